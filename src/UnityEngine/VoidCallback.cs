@@ -1,0 +1,4 @@
+namespace UnityEngine {
+	/// <summary> Callback without arguments</summary>
+	public delegate void VoidCallback();
+}

@@ -1,0 +1,29 @@
+using System.Runtime;
+
+using flash.display;
+using flash.net;
+using flash.external;
+using flash.text;
+using flash.filters;
+using flash.utils;
+using flash.media;
+using flash.events;
+using flash.system;
+using flash.ui;
+using flash.xml;
+using flash.errors;
+using flash.desktop;
+
+
+namespace libs {
+public static class  Res        {
+		/// <summary>
+		/// Loads a sprite from Unity Resources under the game's GUI_URL prefix plus s.
+		/// Resources.Load returns null when nothing matches that path, and callers assign the
+		/// result without checking.
+		/// </summary>
+		public static UnityEngine.Sprite getGuiSprite(string s)        {
+			return UnityEngine.Resources.Load<UnityEngine.Sprite>(com.evvidor.bigfarm.BigFarmGlobals.GUI_URL + s);
+		}
+	}
+}
