@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using flash.display;
 
 namespace UnityEngine
 {
@@ -161,7 +160,6 @@ namespace UnityEngine
 				for (int i = (int)deleteCount; i > 0; i--)
 				{
 					args.RemoveAt(startIndex);
-					startIndex++;
 				}
 			}
 			

@@ -179,7 +179,6 @@ namespace UnityEngine
                     for (int i = (int)deleteCount; i > 0; i--)
                     {
                         args.RemoveAt(startIndex);
-                        startIndex++;
                     }
                 }
                 if (values != null)

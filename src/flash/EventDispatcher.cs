@@ -148,9 +148,6 @@ namespace flash
                         result = true;
                     }
                 }
-                // The snapshot is written back afterwards, which throws away any listener added or
-                // removed during the dispatch.
-                _listeners.args = new List<Listener>(arr);
 
                 return result;
             }

@@ -9,7 +9,6 @@ using flash.net;
 using Object = System.Object;
 using Boolean = System.Boolean;
 using Array = UnityEngine.Array;
-using flash.text;
 using Debug = UnityEngine.Debug;
 
 namespace com.evvidor.achievements

@@ -4,7 +4,6 @@ using UnityEngine;
 
 using flash.events;
 using flash.utils;
-using flash.display;
 
 using Object = System.Object;
 using Boolean = System.Boolean;

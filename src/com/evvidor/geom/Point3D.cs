@@ -1,18 +1,9 @@
 using System.Runtime;
 
-using flash.display;
 using flash.net;
-using flash.external;
-using flash.text;
-using flash.filters;
 using flash.utils;
-using flash.media;
 using flash.events;
-using flash.system;
-using flash.ui;
 using flash.xml;
-using flash.errors;
-using flash.desktop;
 
 
 namespace com.evvidor.geom {

@@ -1,0 +1,85 @@
+// Stand-in for the JSONObject Unity asset (not its code): a JSON value as the game's code reads it,
+// parsed with System.Text.Json.
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text.Json;
+
+public class JSONObject
+{
+    public enum Type { NULL, STRING, NUMBER, INT, OBJECT, ARRAY, BOOL }
+
+    public Type type = Type.NULL;
+    public string str;
+    public float n;
+    public int intValue;
+    public bool b;
+    public List<JSONObject> list = new List<JSONObject>();
+    public List<string> keys = new List<string>();
+
+    public JSONObject() { }
+
+    public JSONObject(string json)
+    {
+        using (var doc = JsonDocument.Parse(json))
+            Read(doc.RootElement);
+    }
+
+    private JSONObject(JsonElement e) { Read(e); }
+
+    private void Read(JsonElement e)
+    {
+        switch (e.ValueKind)
+        {
+            case JsonValueKind.Object:
+                type = Type.OBJECT;
+                foreach (var p in e.EnumerateObject()) { keys.Add(p.Name); list.Add(new JSONObject(p.Value)); }
+                break;
+            case JsonValueKind.Array:
+                type = Type.ARRAY;
+                foreach (var item in e.EnumerateArray()) list.Add(new JSONObject(item));
+                break;
+            case JsonValueKind.String:
+                type = Type.STRING;
+                str = e.GetString();
+                break;
+            case JsonValueKind.Number:
+                int i;
+                n = (float)e.GetDouble();
+                if (e.TryGetInt32(out i)) { type = Type.INT; intValue = i; }
+                else type = Type.NUMBER;
+                break;
+            case JsonValueKind.True:
+            case JsonValueKind.False:
+                type = Type.BOOL;
+                b = e.GetBoolean();
+                break;
+        }
+    }
+
+    /// <summary>The field of an object by name; null when it has none.</summary>
+    public JSONObject this[string key]
+    {
+        get
+        {
+            int index = type == Type.OBJECT ? keys.IndexOf(key) : -1;
+            return index < 0 ? null : list[index];
+        }
+    }
+
+    public override string ToString()
+    {
+        switch (type)
+        {
+            case Type.STRING: return JsonSerializer.Serialize(str);
+            case Type.INT: return intValue.ToString(CultureInfo.InvariantCulture);
+            case Type.NUMBER: return n.ToString("R", CultureInfo.InvariantCulture);
+            case Type.BOOL: return b ? "true" : "false";
+            case Type.ARRAY: return "[" + string.Join(",", list) + "]";
+            case Type.OBJECT:
+                var parts = new List<string>();
+                for (int k = 0; k < keys.Count; k++) parts.Add(JsonSerializer.Serialize(keys[k]) + ":" + list[k]);
+                return "{" + string.Join(",", parts) + "}";
+            default: return "null";
+        }
+    }
+}

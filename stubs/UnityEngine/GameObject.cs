@@ -1,0 +1,159 @@
+// Stand-in for Unity's engine (not Unity's code): GameObjects and their components.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        private bool _activeSelf = true;
+        internal bool isAsset;
+        private string _tag = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, new Type[0]) { }
+        public GameObject(string name, params Type[] types) : this(name, true)
+        {
+            foreach (var t in types) AddComponent(t);
+        }
+
+        internal GameObject(string name, bool register)
+        {
+            this.name = name;
+            components.Add(new Transform { gameObjectField = this });
+            if (register) StandIn.Engine.AddRoot(this);
+        }
+
+        public Transform transform { get { return (Transform)components[0]; } }
+        public GameObject gameObject { get { return this; } }
+        public int layer { get; set; }
+        public bool isStatic { get; set; }
+        public string tag { get { return _tag; } set { _tag = value; } }
+        public bool CompareTag(string t) { return _tag == t; }
+        public Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
+
+        public bool activeSelf { get { return _activeSelf; } }
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (destroyed || !_activeSelf) return false;
+                var p = transform.parent;
+                return p == null ? !isAsset : p.gameObject.activeInHierarchy;
+            }
+        }
+
+        [Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+
+        internal void SetActiveInternal(bool value) { _activeSelf = value; }
+
+        public void SetActive(bool value)
+        {
+            if (_activeSelf == value) return;
+            bool was = activeInHierarchy;
+            _activeSelf = value;
+            bool now = activeInHierarchy;
+            if (was != now) StandIn.Engine.ActiveChanged(this, now);
+        }
+
+        public Component AddComponent(Type type)
+        {
+            return StandIn.Engine.AddComponent(this, type, true);
+        }
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+        public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
+        public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
+        public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
+
+        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+        public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
+        public void GetComponentsInChildren<T>(List<T> result) { GetComponentsInChildren(false, result); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+        {
+            var result = new List<Component>();
+            Collect(this, type, includeInactive, result);
+            return result.ToArray();
+        }
+        private static void Collect(GameObject go, Type type, bool includeInactive, List<Component> result)
+        {
+            if (!includeInactive && !go.activeInHierarchy) return;
+            result.AddRange(go.components.Where(c => !c.destroyed && type.IsInstanceOfType(c)));
+            foreach (var child in go.transform.children.ToArray()) Collect(child.gameObject, type, includeInactive, result);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            for (var t = transform; t != null; t = t.parent)
+            {
+                var c = t.gameObject.GetComponent(typeof(T));
+                if (c != null) return (T)(object)c;
+            }
+            return default(T);
+        }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var result = new List<T>();
+            for (var t = transform; t != null; t = t.parent) result.AddRange(t.gameObject.GetComponents<T>());
+            return result.ToArray();
+        }
+
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            foreach (var c in components.ToArray()) StandIn.Messages.Call(c, methodName, value);
+        }
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            SendMessage(methodName, value, options);
+            foreach (var child in transform.children.ToArray()) child.gameObject.BroadcastMessage(methodName, value, options);
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return null;
+            if (name.Contains("/"))
+            {
+                var parts = name.Trim('/').Split('/');
+                foreach (var root in StandIn.Engine.Roots())
+                {
+                    if (root.name != parts[0] || !root.activeInHierarchy) continue;
+                    var t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts.Skip(1)));
+                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                }
+                return null;
+            }
+            return StandIn.Engine.AllGameObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        }
+        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            return StandIn.Engine.AllGameObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+        }
+
+        internal override void DestroyNow()
+        {
+            if (destroyed) return;
+            if (activeInHierarchy) StandIn.Engine.ActiveChanged(this, false);
+            foreach (var child in transform.children.ToArray()) child.gameObject.DestroyNow();
+            foreach (var c in components.ToArray())
+            {
+                if (c is MonoBehaviour) StandIn.Messages.Call(c, "OnDestroy");
+                c.destroyed = true;
+            }
+            destroyed = true;
+            transform.Detach();
+            StandIn.Engine.RemoveRoot(this);
+        }
+    }
+
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+}

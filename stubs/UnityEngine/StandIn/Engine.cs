@@ -1,0 +1,186 @@
+// Stand-in for Unity's engine (not Unity's code): the scene and the frame loop that runs the
+// MonoBehaviour messages and the coroutines. The player (stubs/Player) and the tests drive it with Step.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.StandIn
+{
+    public static class Engine
+    {
+        private static readonly List<GameObject> _roots = new List<GameObject>();
+        private static readonly HashSet<Object> _keep = new HashSet<Object>();
+        private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
+        private static readonly List<(Object obj, float at)> _pendingDestroy = new List<(Object, float)>();
+        private static float _fixedAccumulator;
+
+        /// <summary>True while no frame should run any more (Application.Quit was called).</summary>
+        public static bool QuitRequested { get; internal set; }
+
+        internal static void AddRoot(GameObject go) { if (!_roots.Contains(go)) _roots.Add(go); }
+        internal static void RemoveRoot(GameObject go) { _roots.Remove(go); }
+        internal static int RootIndex(GameObject go) { return _roots.IndexOf(go); }
+        internal static void SetRootIndex(GameObject go, int index)
+        {
+            _roots.Remove(go);
+            _roots.Insert(Mathf.Clamp(index, 0, _roots.Count), go);
+        }
+        internal static void KeepOnLoad(Object o) { _keep.Add(o is Component c ? c.transform.root.gameObject : o); }
+
+        public static IEnumerable<GameObject> Roots() { return _roots.ToArray(); }
+
+        public static IEnumerable<GameObject> AllGameObjects()
+        {
+            var result = new List<GameObject>();
+            foreach (var r in _roots.ToArray()) Walk(r.transform, result);
+            return result;
+        }
+        private static void Walk(Transform t, List<GameObject> result)
+        {
+            result.Add(t.gameObject);
+            foreach (var c in t.children.ToArray()) Walk(c, result);
+        }
+
+        /// <summary>Destroys every object of the scene but those kept with DontDestroyOnLoad.</summary>
+        public static void UnloadScene()
+        {
+            foreach (var r in _roots.ToArray()) if (!_keep.Contains(r)) r.DestroyNow();
+        }
+
+        /// <summary>Empties the whole scene, stops every coroutine and resets the clocks.</summary>
+        public static void Reset()
+        {
+            foreach (var r in _roots.ToArray()) r.DestroyNow();
+            _roots.Clear(); _keep.Clear(); _coroutines.Clear(); _pendingDestroy.Clear();
+            _fixedAccumulator = 0; QuitRequested = false;
+            Time.Reset();
+        }
+
+        internal static Component AddComponent(GameObject go, Type type, bool fill)
+        {
+            if (type == typeof(Transform)) return go.transform;
+            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
+                throw new ArgumentException("AddComponent asking for invalid type " + type);
+            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (go.GetComponent(req.Type) == null && !req.Type.IsAbstract) AddComponent(go, req.Type, fill);
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.gameObjectField = go;
+            go.components.Add(c);
+            if (fill) Filler.Fill(c);
+            if (c is MonoBehaviour mb && go.activeInHierarchy) Wake(mb);
+            return c;
+        }
+
+        internal static void Wake(MonoBehaviour mb)
+        {
+            if (!mb.awoken)
+            {
+                mb.awoken = true;
+                Messages.Call(mb, "Awake");
+            }
+            if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Messages.Call(mb, "OnEnable");
+        }
+
+        internal static void ActiveChanged(GameObject go, bool active)
+        {
+            var behaviours = new List<MonoBehaviour>();
+            CollectBehaviours(go.transform, behaviours, active);
+            foreach (var mb in behaviours)
+            {
+                if (mb.destroyed) continue;
+                if (active) Wake(mb);
+                else if (mb.enabled) Messages.Call(mb, "OnDisable");
+            }
+            if (!active)
+                foreach (var co in _coroutines.ToArray())
+                    if (co.owner != null && (co.owner.gameObject == go || co.owner.transform.IsChildOf(go.transform))) co.Stop();
+        }
+        private static void CollectBehaviours(Transform t, List<MonoBehaviour> list, bool active)
+        {
+            list.AddRange(t.gameObject.components.OfType<MonoBehaviour>());
+            foreach (var c in t.children.ToArray()) if (c.gameObject.activeSelf) CollectBehaviours(c, list, active);
+        }
+
+        internal static void EnabledChanged(MonoBehaviour mb, bool enabled)
+        {
+            if (enabled) Wake(mb); else Messages.Call(mb, "OnDisable");
+        }
+
+        internal static void ScheduleDestroy(Object obj, float delay)
+        {
+            _pendingDestroy.Add((obj, Time.time + Math.Max(0f, delay)));
+        }
+
+        /// <summary>Runs one frame of the given length: Start, FixedUpdate, Update, coroutines, LateUpdate, OnGUI, destroys.</summary>
+        public static void Step(float deltaTime)
+        {
+            FlushDestroys(false);
+            Time.Advance(deltaTime);
+            var behaviours = ActiveBehaviours();
+            foreach (var mb in behaviours)
+                if (!mb.started && IsLive(mb)) { mb.started = true; Messages.CallStart(mb); }
+            _fixedAccumulator += deltaTime;
+            while (_fixedAccumulator >= Time.fixedDeltaTime)
+            {
+                _fixedAccumulator -= Time.fixedDeltaTime;
+                Time.inFixedTimeStep = true;
+                foreach (var mb in behaviours) if (IsLive(mb)) Messages.Call(mb, "FixedUpdate");
+                Time.inFixedTimeStep = false;
+            }
+            foreach (var mb in behaviours) if (IsLive(mb)) Messages.Call(mb, "Update");
+            foreach (var co in _coroutines.ToArray()) co.Tick();
+            _coroutines.RemoveAll(c => c.done);
+            foreach (var mb in behaviours) if (IsLive(mb)) Messages.Call(mb, "LateUpdate");
+            foreach (var mb in behaviours) if (IsLive(mb)) Messages.Call(mb, "OnGUI");
+            FlushDestroys(false);
+            Input.EndFrame();
+        }
+
+        /// <summary>Destroys what Object.Destroy asked for: what is due, or everything when all is set.</summary>
+        public static void FlushDestroys(bool all)
+        {
+            var due = _pendingDestroy.Where(p => all || p.at <= Time.time).ToList();
+            _pendingDestroy.RemoveAll(p => due.Contains(p));
+            foreach (var p in due) if (p.obj) p.obj.DestroyNow();
+        }
+
+        private static bool IsLive(MonoBehaviour mb) { return !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy; }
+
+        private static List<MonoBehaviour> ActiveBehaviours()
+        {
+            var list = new List<MonoBehaviour>();
+            foreach (var go in AllGameObjects())
+                if (go.activeInHierarchy) list.AddRange(go.components.OfType<MonoBehaviour>().Where(m => m.enabled && !m.destroyed));
+            return list;
+        }
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            if (routine == null) throw new NullReferenceException("routine is null");
+            if (owner != null && !owner.gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                return null;
+            }
+            var co = new Coroutine(owner, routine);
+            _coroutines.Add(co);
+            co.Tick();
+            return co;
+        }
+
+        internal static void StopCoroutine(MonoBehaviour owner, Coroutine routine) { if (routine != null && routine.owner == owner) routine.Stop(); }
+        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            foreach (var co in _coroutines.ToArray()) if (co.owner == owner && co.root == routine) co.Stop();
+        }
+        internal static void StopCoroutine(MonoBehaviour owner, string methodName)
+        {
+            foreach (var co in _coroutines.ToArray()) if (co.owner == owner && co.methodName == methodName) co.Stop();
+        }
+        internal static void StopAllCoroutines(MonoBehaviour owner)
+        {
+            foreach (var co in _coroutines.ToArray()) if (co.owner == owner) co.Stop();
+        }
+    }
+}
