@@ -10,6 +10,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         private bool _activeSelf = true;
         internal bool isAsset;
+        private bool _dying;
         private string _tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
@@ -39,7 +40,7 @@ namespace UnityEngine
         {
             get
             {
-                if (destroyed || !_activeSelf) return false;
+                if (destroyed || _dying || !_activeSelf) return false;
                 var p = transform.parent;
                 return p == null ? !isAsset : p.gameObject.activeInHierarchy;
             }
@@ -143,6 +144,7 @@ namespace UnityEngine
         {
             if (destroyed) return;
             if (activeInHierarchy) StandIn.Engine.ActiveChanged(this, false);
+            _dying = true;
             foreach (var child in transform.children.ToArray()) child.gameObject.DestroyNow();
             foreach (var c in components.ToArray())
             {

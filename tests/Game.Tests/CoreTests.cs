@@ -67,6 +67,34 @@ namespace Game.Tests
             BigFarmDispatcher.instance = null;
         }
 
+        private class Ticking : com.evvidor.runtime.IRuntime
+        {
+            private readonly System.Collections.Generic.List<string> _log;
+            private readonly string _name;
+            public Ticking(System.Collections.Generic.List<string> log, string name) { _log = log; _name = name; }
+            public void update(FEvent e = null) { _log.Add(_name + " update"); }
+            public void fixedUpdate(FEvent e = null) { _log.Add(_name + " fixed"); }
+            public void onGUI(FEvent e = null) { _log.Add(_name + " gui"); }
+        }
+
+        [Fact]
+        public void RuntimeTicksRegisteredObjectsByPriorityUntilUnregistered()
+        {
+            var log = new System.Collections.Generic.List<string>();
+            var game = new Ticking(log, "game");
+            com.evvidor.runtime.Runtime.instance.registerRuntime(game, 100, 1);
+            com.evvidor.runtime.Runtime.instance.registerRuntime(new Ticking(log, "core"), 1001, 1);
+
+            Frames(1);
+            Assert.Equal(new[] { "core fixed", "game fixed", "core update", "game update", "core gui", "game gui" }, log);
+
+            log.Clear();
+            com.evvidor.runtime.Runtime.instance.unregisterRuntime(game);
+            com.evvidor.runtime.Runtime.instance = null;
+            Frames(1);
+            Assert.Empty(log);
+        }
+
         [Fact]
         public void JsonIntegersAndNumbersReadAsInt()
         {
