@@ -4,10 +4,8 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-    public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian = 18, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
+    public enum SystemLanguage { English = 10, French = 14, German = 15, Portuguese = 28, Russian = 30, Spanish = 34, Turkish = 37 }
+    public enum ScreenOrientation { LandscapeLeft = 3 }
 
     public static class Application
     {
@@ -25,20 +23,9 @@ namespace UnityEngine
                 return dir;
             }
         }
-        public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static string version { get; set; } = "1.0";
-        public static string unityVersion { get { return "stand-in"; } }
-        public static string identifier { get { return "game.stand.in"; } }
-        public static string bundleIdentifier { get { return identifier; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static bool isFocused { get { return true; } }
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        public static string version { get { return "1.0"; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static event Action<string, string, LogType> logMessageReceived
         {
             add { Debug.Logged += (m, t) => value(m, "", t); }
@@ -48,7 +35,6 @@ namespace UnityEngine
         public static void Quit() { StandIn.Engine.QuitRequested = true; }
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
         [Obsolete] public static AsyncOperation LoadLevelAsync(string name) { return SceneManagement.SceneManager.LoadSceneAsync(name); }
-        [Obsolete] public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
     }
 
     public static class Screen
@@ -61,12 +47,7 @@ namespace UnityEngine
         public static bool autorotateToPortraitUpsideDown { get; set; }
         public static bool autorotateToLandscapeLeft { get; set; } = true;
         public static bool autorotateToLandscapeRight { get; set; } = true;
-        public static int sleepTimeout { get; set; }
-        public static bool fullScreen { get; set; } = true;
-        public static Rect safeArea { get { return new Rect(0, 0, width, height); } }
     }
-
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public static class SystemInfo
     {
@@ -74,13 +55,13 @@ namespace UnityEngine
         /// <summary>Stable for this machine and user, as a device id is.</summary>
         public static string deviceUniqueIdentifier
         {
-            get { return ((uint)(Environment.MachineName + "/" + Environment.UserName).GetHashCode()).ToString("x8") + "standin"; }
+            get
+            {
+                uint hash = 2166136261;
+                foreach (char c in Environment.MachineName + "/" + Environment.UserName) hash = (hash ^ c) * 16777619;
+                return hash.ToString("x8") + "standin";
+            }
         }
         public static int systemMemorySize { get { return 4096; } }
-        public static int graphicsMemorySize { get { return 1024; } }
-        public static string deviceModel { get { return "stand-in"; } }
-        public static string deviceName { get { return Environment.MachineName; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
         private readonly Dictionary<string, Object> _assets = new Dictionary<string, Object>();
 
         public void Add(string assetName, Object asset) { _assets[assetName] = asset; }
-        public bool Contains(string assetName) { return _assets.ContainsKey(assetName); }
         public Object LoadAsset(string assetName, Type type)
         {
             Object asset;

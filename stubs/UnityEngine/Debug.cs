@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         /// <summary>Every message with its type; the console writer is the first listener.</summary>
         public static event Action<string, LogType> Logged;
-        public static bool isDebugBuild { get { return true; } }
 
         static Debug()
         {
@@ -37,11 +36,5 @@ namespace UnityEngine
         public static void LogErrorFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Error); }
         public static void LogException(Exception exception) { Write(exception, LogType.Exception); }
         public static void LogException(Exception exception, Object context) { Write(exception, LogType.Exception); }
-        public static void Assert(bool condition) { if (!condition) Write("Assertion failed", LogType.Assert); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(message, LogType.Assert); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void Break() { }
     }
 }

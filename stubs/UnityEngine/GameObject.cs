@@ -14,11 +14,7 @@ namespace UnityEngine
         private string _tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, new Type[0]) { }
-        public GameObject(string name, params Type[] types) : this(name, true)
-        {
-            foreach (var t in types) AddComponent(t);
-        }
+        public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool register)
         {
@@ -28,12 +24,7 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
-        public int layer { get; set; }
-        public bool isStatic { get; set; }
         public string tag { get { return _tag; } set { _tag = value; } }
-        public bool CompareTag(string t) { return _tag == t; }
-        public Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
 
         public bool activeSelf { get { return _activeSelf; } }
         public bool activeInHierarchy
@@ -45,8 +36,6 @@ namespace UnityEngine
                 return p == null ? !isAsset : p.gameObject.activeInHierarchy;
             }
         }
-
-        [Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         internal void SetActiveInternal(bool value) { _activeSelf = value; }
 
@@ -67,17 +56,11 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
-        public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
-        public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-        public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public void GetComponentsInChildren<T>(List<T> result) { GetComponentsInChildren(false, result); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             var result = new List<Component>();
@@ -89,32 +72,6 @@ namespace UnityEngine
             if (!includeInactive && !go.activeInHierarchy) return;
             result.AddRange(go.components.Where(c => !c.destroyed && type.IsInstanceOfType(c)));
             foreach (var child in go.transform.children.ToArray()) Collect(child.gameObject, type, includeInactive, result);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var c = t.gameObject.GetComponent(typeof(T));
-                if (c != null) return (T)(object)c;
-            }
-            return default(T);
-        }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var result = new List<T>();
-            for (var t = transform; t != null; t = t.parent) result.AddRange(t.gameObject.GetComponents<T>());
-            return result.ToArray();
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var c in components.ToArray()) StandIn.Messages.Call(c, methodName, value);
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            SendMessage(methodName, value, options);
-            foreach (var child in transform.children.ToArray()) child.gameObject.BroadcastMessage(methodName, value, options);
         }
 
         public static GameObject Find(string name)
@@ -133,13 +90,6 @@ namespace UnityEngine
             }
             return StandIn.Engine.AllGameObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return StandIn.Engine.AllGameObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        }
-
         internal override void DestroyNow()
         {
             if (destroyed) return;
@@ -156,6 +106,4 @@ namespace UnityEngine
             StandIn.Engine.RemoveRoot(this);
         }
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

@@ -13,9 +13,6 @@ namespace UnityEngine
         private readonly int _id = ++_nextId;
 
         public virtual string name { get { return _name; } set { _name = value ?? ""; } }
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() { return _id; }
 
         public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
 
@@ -38,14 +35,10 @@ namespace UnityEngine
             if (!obj) return;
             StandIn.Engine.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) { if (obj) obj.DestroyNow(); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
-        public static void DontDestroyOnLoad(Object target) { StandIn.Engine.KeepOnLoad(target); }
 
         internal virtual void DestroyNow() { destroyed = true; }
 
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
         public static Object[] FindObjectsOfType(Type type)
         {
@@ -60,16 +53,7 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)StandIn.Cloner.Clone(original, null, false, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)StandIn.Cloner.Clone(original, parent, false, null); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)StandIn.Cloner.Clone(original, parent, worldPositionStays, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)StandIn.Cloner.Clone(original, null, true, (position, rotation)); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)StandIn.Cloner.Clone(original, parent, true, (position, rotation)); }
-        public static Object Instantiate(Object original) { return StandIn.Cloner.Clone(original, null, false, null); }
-        public static Object Instantiate(Object original, Transform parent) { return StandIn.Cloner.Clone(original, parent, false, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return StandIn.Cloner.Clone(original, null, true, (position, rotation)); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)StandIn.Cloner.Clone(original, null); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)StandIn.Cloner.Clone(original, parent); }
     }
-
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 }

@@ -23,9 +23,6 @@ namespace UnityEngine
         public string error { get { return _error; } }
         public byte[] bytes { get { return _bytes; } }
         public string text { get { return _bytes == null ? "" : Encoding.UTF8.GetString(_bytes); } }
-        public int bytesDownloaded { get { return _bytes == null ? 0 : _bytes.Length; } }
-        public float progress { get { return _done ? 1f : 0f; } }
-        public float uploadProgress { get { return _done ? 1f : 0f; } }
         public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
         public override bool keepWaiting { get { return !_done; } }
 
@@ -105,13 +102,8 @@ namespace UnityEngine
         {
             get { var t = new Texture2D(2, 2); t.LoadImage(_bytes); return t; }
         }
-        public Texture2D textureNonReadable { get { return texture; } }
         public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(_bytes); }
-        public AudioClip GetAudioClip() { return new AudioClip { name = url }; }
         public void Dispose() { }
-
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s ?? ""); }
     }
 
     public class WWWForm
@@ -119,8 +111,6 @@ namespace UnityEngine
         private readonly List<string> _fields = new List<string>();
         public Dictionary<string, string> headers { get; } = new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
         public void AddField(string fieldName, string value) { _fields.Add(Uri.EscapeDataString(fieldName) + "=" + Uri.EscapeDataString(value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-        public void AddBinaryData(string fieldName, byte[] contents) { AddField(fieldName, Convert.ToBase64String(contents)); }
         public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", _fields)); } }
     }
 }

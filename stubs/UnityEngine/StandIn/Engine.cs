@@ -10,7 +10,6 @@ namespace UnityEngine.StandIn
     public static class Engine
     {
         private static readonly List<GameObject> _roots = new List<GameObject>();
-        private static readonly HashSet<Object> _keep = new HashSet<Object>();
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<(Object obj, float at)> _pendingDestroy = new List<(Object, float)>();
         private static float _fixedAccumulator;
@@ -20,13 +19,6 @@ namespace UnityEngine.StandIn
 
         internal static void AddRoot(GameObject go) { if (!_roots.Contains(go)) _roots.Add(go); }
         internal static void RemoveRoot(GameObject go) { _roots.Remove(go); }
-        internal static int RootIndex(GameObject go) { return _roots.IndexOf(go); }
-        internal static void SetRootIndex(GameObject go, int index)
-        {
-            _roots.Remove(go);
-            _roots.Insert(Mathf.Clamp(index, 0, _roots.Count), go);
-        }
-        internal static void KeepOnLoad(Object o) { _keep.Add(o is Component c ? c.transform.root.gameObject : o); }
 
         public static IEnumerable<GameObject> Roots() { return _roots.ToArray(); }
 
@@ -42,17 +34,17 @@ namespace UnityEngine.StandIn
             foreach (var c in t.children.ToArray()) Walk(c, result);
         }
 
-        /// <summary>Destroys every object of the scene but those kept with DontDestroyOnLoad.</summary>
+        /// <summary>Destroys every object of the scene.</summary>
         public static void UnloadScene()
         {
-            foreach (var r in _roots.ToArray()) if (!_keep.Contains(r)) r.DestroyNow();
+            foreach (var r in _roots.ToArray()) r.DestroyNow();
         }
 
         /// <summary>Empties the whole scene, stops every coroutine and resets the clocks.</summary>
         public static void Reset()
         {
             foreach (var r in _roots.ToArray()) r.DestroyNow();
-            _roots.Clear(); _keep.Clear(); _coroutines.Clear(); _pendingDestroy.Clear();
+            _roots.Clear(); _coroutines.Clear(); _pendingDestroy.Clear();
             _fixedAccumulator = 0; QuitRequested = false;
             Time.Reset();
         }
@@ -62,8 +54,6 @@ namespace UnityEngine.StandIn
             if (type == typeof(Transform)) return go.transform;
             if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
                 throw new ArgumentException("AddComponent asking for invalid type " + type);
-            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (go.GetComponent(req.Type) == null && !req.Type.IsAbstract) AddComponent(go, req.Type, fill);
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObjectField = go;
             go.components.Add(c);
@@ -124,9 +114,7 @@ namespace UnityEngine.StandIn
             while (_fixedAccumulator >= Time.fixedDeltaTime)
             {
                 _fixedAccumulator -= Time.fixedDeltaTime;
-                Time.inFixedTimeStep = true;
                 foreach (var mb in behaviours) if (IsLive(mb)) Messages.Call(mb, "FixedUpdate");
-                Time.inFixedTimeStep = false;
             }
             foreach (var mb in behaviours) if (IsLive(mb)) Messages.Call(mb, "Update");
             foreach (var co in _coroutines.ToArray()) co.Tick();

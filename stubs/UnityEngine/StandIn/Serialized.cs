@@ -45,14 +45,13 @@ namespace UnityEngine.StandIn
 
         public static bool IsPlaceholderAsset(Type t)
         {
-            return t == typeof(Sprite) || typeof(Texture).IsAssignableFrom(t) || t == typeof(Material) || t == typeof(AudioClip)
-                || t == typeof(AnimationClip) || typeof(RuntimeAnimatorController).IsAssignableFrom(t) || t == typeof(Font) || t == typeof(Shader);
+            return t == typeof(Sprite) || typeof(Texture).IsAssignableFrom(t) || t == typeof(Material)
+                || typeof(RuntimeAnimatorController).IsAssignableFrom(t);
         }
 
         public static Object Placeholder(Type t, string name)
         {
             if (t == typeof(Sprite)) return Sprite.Blank(name);
-            if (t == typeof(Shader)) return Shader.Find(name);
             var o = (Object)Activator.CreateInstance(t, true);
             o.name = name;
             return o;
@@ -109,7 +108,7 @@ namespace UnityEngine.StandIn
 
     internal static class Cloner
     {
-        public static Object Clone(Object original, Transform parent, bool worldPositionStays, (Vector3, Quaternion)? placement)
+        public static Object Clone(Object original, Transform parent)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -126,16 +125,6 @@ namespace UnityEngine.StandIn
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
             if (parent != null) root.transform.SetParentInternal(parent);
             else Engine.AddRoot(root);
-            if (placement.HasValue)
-            {
-                root.transform.position = placement.Value.Item1;
-                root.transform.rotation = placement.Value.Item2;
-            }
-            else if (parent != null && worldPositionStays)
-            {
-                root.transform.position = source.transform.position;
-                root.transform.rotation = source.transform.rotation;
-            }
             if (root.activeInHierarchy) Engine.ActiveChanged(root, true);
             return map[original] as Object ?? root;
         }
@@ -145,7 +134,6 @@ namespace UnityEngine.StandIn
             var to = new GameObject(from.name, false);
             to.SetActiveInternal(from.activeSelf);
             to.tag = from.tag;
-            to.layer = from.layer;
             to.transform.localPosition = from.transform.localPosition;
             to.transform.localRotation = from.transform.localRotation;
             to.transform.localScale = from.transform.localScale;
