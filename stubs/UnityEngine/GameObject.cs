@@ -50,7 +50,7 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            return StandIn.Engine.AddComponent(this, type, true);
+            return StandIn.Engine.AddComponent(this, type);
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 

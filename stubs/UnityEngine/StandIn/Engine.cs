@@ -43,13 +43,13 @@ namespace UnityEngine.StandIn
         /// <summary>Empties the whole scene, stops every coroutine and resets the clocks.</summary>
         public static void Reset()
         {
-            foreach (var r in _roots.ToArray()) r.DestroyNow();
+            UnloadScene();
             _roots.Clear(); _coroutines.Clear(); _pendingDestroy.Clear();
             _fixedAccumulator = 0; QuitRequested = false;
             Time.Reset();
         }
 
-        internal static Component AddComponent(GameObject go, Type type, bool fill)
+        internal static Component AddComponent(GameObject go, Type type)
         {
             if (type == typeof(Transform)) return go.transform;
             if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
@@ -57,7 +57,7 @@ namespace UnityEngine.StandIn
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObjectField = go;
             go.components.Add(c);
-            if (fill) Filler.Fill(c);
+            Filler.Fill(c);
             if (c is MonoBehaviour mb && go.activeInHierarchy) Wake(mb);
             return c;
         }

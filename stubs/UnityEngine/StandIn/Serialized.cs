@@ -33,7 +33,7 @@ namespace UnityEngine.StandIn
 
         private static bool EngineInternal(FieldInfo f)
         {
-            return f.DeclaringType == typeof(Component) || f.DeclaringType == typeof(MonoBehaviour) || f.DeclaringType == typeof(Transform);
+            return f.IsInitOnly || f.DeclaringType == typeof(Component) || f.DeclaringType == typeof(MonoBehaviour) || f.DeclaringType == typeof(Transform);
         }
 
         private static bool UserSerialized(FieldInfo f)
@@ -84,7 +84,7 @@ namespace UnityEngine.StandIn
                 {
                     if (t.IsAbstract || t.IsGenericTypeDefinition || _chain.Contains(t)) continue;
                     var child = Child(c, f.Name);
-                    value = t == typeof(Transform) ? child : Engine.AddComponent(child.gameObject, t, true);
+                    value = t == typeof(Transform) ? child : Engine.AddComponent(child.gameObject, t);
                 }
                 else if (Serialized.IsPlaceholderAsset(t) && !t.IsAbstract)
                     value = Serialized.Placeholder(t, f.Name);
