@@ -1,7 +1,6 @@
 // Stand-in for the JSONObject Unity asset (not its code): a JSON value as the game's code reads it,
 // parsed with System.Text.Json.
 using System.Collections.Generic;
-using System.Globalization;
 using System.Text.Json;
 
 public class JSONObject
@@ -12,9 +11,8 @@ public class JSONObject
     public string str;
     public float n;
     public int intValue;
-    public bool b;
-    public List<JSONObject> list = new List<JSONObject>();
-    public List<string> keys = new List<string>();
+    private readonly List<JSONObject> _list = new List<JSONObject>();
+    private readonly List<string> _keys = new List<string>();
 
     public JSONObject() { }
 
@@ -32,11 +30,11 @@ public class JSONObject
         {
             case JsonValueKind.Object:
                 type = Type.OBJECT;
-                foreach (var p in e.EnumerateObject()) { keys.Add(p.Name); list.Add(new JSONObject(p.Value)); }
+                foreach (var p in e.EnumerateObject()) { _keys.Add(p.Name); _list.Add(new JSONObject(p.Value)); }
                 break;
             case JsonValueKind.Array:
                 type = Type.ARRAY;
-                foreach (var item in e.EnumerateArray()) list.Add(new JSONObject(item));
+                foreach (var item in e.EnumerateArray()) _list.Add(new JSONObject(item));
                 break;
             case JsonValueKind.String:
                 type = Type.STRING;
@@ -51,7 +49,6 @@ public class JSONObject
             case JsonValueKind.True:
             case JsonValueKind.False:
                 type = Type.BOOL;
-                b = e.GetBoolean();
                 break;
         }
     }
@@ -61,25 +58,8 @@ public class JSONObject
     {
         get
         {
-            int index = type == Type.OBJECT ? keys.IndexOf(key) : -1;
-            return index < 0 ? null : list[index];
-        }
-    }
-
-    public override string ToString()
-    {
-        switch (type)
-        {
-            case Type.STRING: return JsonSerializer.Serialize(str);
-            case Type.INT: return intValue.ToString(CultureInfo.InvariantCulture);
-            case Type.NUMBER: return n.ToString("R", CultureInfo.InvariantCulture);
-            case Type.BOOL: return b ? "true" : "false";
-            case Type.ARRAY: return "[" + string.Join(",", list) + "]";
-            case Type.OBJECT:
-                var parts = new List<string>();
-                for (int k = 0; k < keys.Count; k++) parts.Add(JsonSerializer.Serialize(keys[k]) + ":" + list[k]);
-                return "{" + string.Join(",", parts) + "}";
-            default: return "null";
+            int index = type == Type.OBJECT ? _keys.IndexOf(key) : -1;
+            return index < 0 ? null : _list[index];
         }
     }
 }
