@@ -75,7 +75,7 @@ namespace UnityEngine.StandIn
         internal static void ActiveChanged(GameObject go, bool active)
         {
             var behaviours = new List<MonoBehaviour>();
-            CollectBehaviours(go.transform, behaviours, active);
+            CollectBehaviours(go.transform, behaviours);
             foreach (var mb in behaviours)
             {
                 if (mb.destroyed) continue;
@@ -86,10 +86,10 @@ namespace UnityEngine.StandIn
                 foreach (var co in _coroutines.ToArray())
                     if (co.owner != null && (co.owner.gameObject == go || co.owner.transform.IsChildOf(go.transform))) co.Stop();
         }
-        private static void CollectBehaviours(Transform t, List<MonoBehaviour> list, bool active)
+        private static void CollectBehaviours(Transform t, List<MonoBehaviour> list)
         {
             list.AddRange(t.gameObject.components.OfType<MonoBehaviour>());
-            foreach (var c in t.children.ToArray()) if (c.gameObject.activeSelf) CollectBehaviours(c, list, active);
+            foreach (var c in t.children.ToArray()) if (c.gameObject.activeSelf) CollectBehaviours(c, list);
         }
 
         internal static void EnabledChanged(MonoBehaviour mb, bool enabled)
@@ -105,7 +105,7 @@ namespace UnityEngine.StandIn
         /// <summary>Runs one frame of the given length: Start, FixedUpdate, Update, coroutines, LateUpdate, OnGUI, destroys.</summary>
         public static void Step(float deltaTime)
         {
-            FlushDestroys(false);
+            FlushDestroys();
             Time.Advance(deltaTime);
             var behaviours = ActiveBehaviours();
             foreach (var mb in behaviours)
@@ -121,14 +121,14 @@ namespace UnityEngine.StandIn
             _coroutines.RemoveAll(c => c.done);
             foreach (var mb in behaviours) if (IsLive(mb)) Messages.Call(mb, "LateUpdate");
             foreach (var mb in behaviours) if (IsLive(mb)) Messages.Call(mb, "OnGUI");
-            FlushDestroys(false);
+            FlushDestroys();
             Input.EndFrame();
         }
 
-        /// <summary>Destroys what Object.Destroy asked for: what is due, or everything when all is set.</summary>
-        public static void FlushDestroys(bool all)
+        /// <summary>Destroys what Object.Destroy asked for and is due.</summary>
+        private static void FlushDestroys()
         {
-            var due = _pendingDestroy.Where(p => all || p.at <= Time.time).ToList();
+            var due = _pendingDestroy.Where(p => p.at <= Time.time).ToList();
             _pendingDestroy.RemoveAll(p => due.Contains(p));
             foreach (var p in due) if (p.obj) p.obj.DestroyNow();
         }
@@ -139,7 +139,7 @@ namespace UnityEngine.StandIn
         {
             var list = new List<MonoBehaviour>();
             foreach (var go in AllGameObjects())
-                if (go.activeInHierarchy) list.AddRange(go.components.OfType<MonoBehaviour>().Where(m => m.enabled && !m.destroyed));
+                list.AddRange(go.components.OfType<MonoBehaviour>().Where(IsLive));
             return list;
         }
 

@@ -25,8 +25,6 @@ namespace UnityEngine.StandIn
             return m;
         }
 
-        public static bool Has(object target, string name) { return Find(target.GetType(), name) != null; }
-
         /// <summary>Calls the method by name; an exception in it is logged, as the engine does.</summary>
         public static object Call(object target, string name, object arg = null)
         {
