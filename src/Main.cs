@@ -17,9 +17,6 @@ using Facebook.Unity;
 using flash.display;
 using flash.events;
 using com.evvidor.bigfarm;
-using com.evvidor.bigfarm.message;
-using com.evvidor.bigfarm.nodes;
-using com.evvidor.bigfarm.staticdata;
 using UnityEngine;
 using Timer = flash.utils.Timer;
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using UnityEngine.UI;
 using com.evvidor.bigfarm;
-using com.evvidor.bigfarm.userInterface;
 using com.evvidor.bigfarm.data;
 using EcoFarm;
 using com.evvidor.bigfarm.library;

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using EcoFarm.Billing;
 using EcoFarm.Core;
-using EcoFarm.gui;
 using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.gui;

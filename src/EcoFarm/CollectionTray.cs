@@ -5,7 +5,6 @@ using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.gui;
 using com.evvidor.bigfarm.library;
-using com.evvidor.bigfarm.userInterface;
 using EcoFarm.Core;
 using UnityEngine;
 

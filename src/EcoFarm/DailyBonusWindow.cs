@@ -1,7 +1,6 @@
 using System;
 using com.evvidor.assets;
 using com.evvidor.bigfarm;
-using com.evvidor.bigfarm.currency;
 using com.evvidor.bigfarm.data;
 using com.evvidor.windows;
 using flash.geom;

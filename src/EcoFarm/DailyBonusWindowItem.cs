@@ -1,6 +1,5 @@
 using com.evvidor.bigfarm;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 
 namespace EcoFarm {

@@ -1,14 +1,10 @@
 using System;
 using com.evvidor.bigfarm;
-using com.evvidor.bigfarm.commands;
 using com.evvidor.bigfarm.data;
-using com.evvidor.bigfarm.data.process;
 using com.evvidor.bigfarm.@field;
 using com.evvidor.bigfarm.gui;
 using com.evvidor.bigfarm.gui.ContextMenu;
 using com.evvidor.bigfarm.library;
-using com.evvidor.bigfarm.menu;
-using com.evvidor.bigfarm.menu.field;
 using com.evvidor.bigfarm.transport;
 using com.evvidor.utils;
 using com.evvidor.windows;

@@ -3,7 +3,6 @@ using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.@field;
 using com.evvidor.bigfarm.gui;
 using com.evvidor.bigfarm.library;
-using com.evvidor.bigfarm.menu;
 using com.evvidor.bigfarm.transport;
 using com.evvidor.utils;
 using com.evvidor.windows;

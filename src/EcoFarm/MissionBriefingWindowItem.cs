@@ -6,9 +6,7 @@ using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.missions;
 using com.evvidor.social;
-using com.evvidor.bigfarm.mechanic;
 using Game;
-using com.evvidor.bigfarm.managers;
 
 namespace EcoFarm
 {

@@ -4,7 +4,6 @@ namespace EcoFarm
     using Billing;
     using com.evvidor.bigfarm;
     using com.evvidor.bigfarm.data;
-    using com.evvidor.bigfarm.windows;
     using com.evvidor.windows;
     using UnityEngine;
 

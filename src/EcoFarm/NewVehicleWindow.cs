@@ -1,7 +1,6 @@
 namespace EcoFarm
 {
     using com.evvidor.bigfarm;
-    using com.evvidor.bigfarm.components;
     using com.evvidor.bigfarm.library;
     using com.evvidor.windows;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Analytics;
 
 using EcoFarm.Core;
 using com.evvidor.bigfarm;

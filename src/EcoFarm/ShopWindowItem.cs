@@ -8,7 +8,6 @@ using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.missions;
-using Zenrerio_EvviDor.Platform;
 
 namespace EcoFarm {
   public class ShopWindowItem : MonoBehaviour {

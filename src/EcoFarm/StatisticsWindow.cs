@@ -1,12 +1,10 @@
 using UnityEngine;
 using com.evvidor.bigfarm;
-using com.evvidor.bigfarm.common;
 using com.evvidor.bigfarm.missions;
 using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.@field;
 using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.network;
-using com.evvidor.exceptions;
 using com.evvidor.windows;
 using EcoFarm.Core;
 using Game.Facade;

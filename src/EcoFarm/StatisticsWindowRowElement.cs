@@ -1,10 +1,7 @@
 using UnityEngine;
 using com.evvidor.bigfarm.library;
 using UnityEngine.UI;
-using com.evvidor.bigfarm.common;
 using com.evvidor.bigfarm.data;
-using com.evvidor.bigfarm.vo;
-using EcoFarm.Hospital;
 
 namespace EcoFarm
 {

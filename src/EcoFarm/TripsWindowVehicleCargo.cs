@@ -1,7 +1,6 @@
 using System;
 using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.library;
-using com.evvidor.bigfarm.sounds;
 using com.evvidor.bigfarm.transport;
 using Game.Facade;
 using UnityEngine;

@@ -1,10 +1,8 @@
 using System;
 using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.gui;
-using com.evvidor.bigfarm.sounds;
 using com.evvidor.bigfarm.transport;
 using com.evvidor.bigfarm.transport.actions;
-using com.evvidor.bigfarm.vehicles;
 using com.evvidor.utils;
 using Game.Facade;
 using UnityEngine;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.library;
-using com.evvidor.bigfarm.model;
 
 namespace EcoFarm
 {

@@ -4,11 +4,8 @@ using com.evvidor.bigfarm;
 using com.evvidor.utils;
 using com.evvidor.windows;
 using EcoFarm.Core;
-using EcoFarm.Utils.Extensions;
 using Game;
 using UnityEngine;
-using UnityEngine.Assertions;
-using UnityEngine.Jobs;
 using UnityEngine.UI;
 
 namespace EcoFarm

@@ -5,8 +5,6 @@ using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.field;
 
-using game.vo;
-using game.renderer.bigfarm.windows;
 
 using flash.geom;
 

@@ -1,4 +1,3 @@
-using com.evvidor.bigfarm.currency;
 using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.field;
 using com.evvidor.bigfarm.library;

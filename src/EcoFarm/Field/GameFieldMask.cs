@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using com.evvidor.bigfarm.field;
 using com.evvidor.bigfarm.library;
-using Evvidor.EcoFarm.State.Mode;
 using UnityEngine;
 using com.evvidor.utils;
 

@@ -6,7 +6,6 @@ using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.missions;
 using com.evvidor.bigfarm.network;
 using com.evvidor.bigfarm.transport;
-using com.evvidor.bigfarm.visitors;
 using EcoFarm.Core;
 using EcoFarm.Data;
 using Game.Facade;

@@ -1,7 +1,6 @@
 using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.field;
 using com.evvidor.bigfarm.gui;
-using com.evvidor.bigfarm.gui.popups;
 using com.evvidor.bigfarm.transport;
 using com.evvidor.bigfarm;
 

@@ -1,5 +1,3 @@
-using TelreLia.Core;
-using TelreLia.Helper;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DataModule;
-using TelreLia.Core;
 using Game;
-using New;
 using UnityEngine;
 
 namespace TelreLia.Billing

@@ -1,4 +1,3 @@
-using TelreLia.Core;
 
 namespace TelreLia.Billing
 {

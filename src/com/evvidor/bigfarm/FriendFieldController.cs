@@ -1,5 +1,4 @@
 using com.evvidor.actions;
-using com.evvidor.bigfarm.actions.friends;
 using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.field;
 using com.evvidor.bigfarm.gui;

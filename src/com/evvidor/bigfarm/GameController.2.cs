@@ -2,32 +2,18 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using com.evvidor.runtime;
-using BigFarm;
-using com.evvidor.logger;
 using com.evvidor.utils;
-using com.evvidor.sound;
 using com.evvidor.social;
-using com.evvidor.tutorial;
 using com.evvidor.bigfarm.data;
-using com.evvidor.bigfarm.assets;
 using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.@field;
-using com.evvidor.bigfarm.basics;
 using com.evvidor.bigfarm.gui;
 using com.evvidor.bigfarm.missions;
 using com.evvidor.bigfarm.network;
 using com.evvidor.bigfarm.transport;
-using BigFarm.API;
-using Stores;
-using BigFarmShared.Network.Server.Packets;
 using EcoFarm;
-using FB;
-using com.evvidor.sound.sfx;
-using com.evvidor.bigfarm.lottery;
 using EcoFarm.Core;
 using EcoFarm.Game.Facade;
-using EcoFarm.Statistics;
-using com.evvidor.bigfarm.particles.@override;
 
 namespace com.evvidor.bigfarm
 {

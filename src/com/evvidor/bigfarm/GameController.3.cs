@@ -6,24 +6,19 @@ using flash;
 using flash.display;
 using flash.events;
 using EcoFarm;
-using ru.ecofarm.core.analytics.events.technical;
 using UnityEngine;
 using Random = System.Random;
 
 namespace com.evvidor.bigfarm
 {
     using com.evvidor.bigfarm.data;
-    using com.evvidor.bigfarm.frozencounter;
     using com.evvidor.bigfarm.library;
     using com.evvidor.bigfarm.missions;
     using com.evvidor.bigfarm.network;
     using com.evvidor.bigfarm.transport;
     using com.evvidor.bigfarm.gui;
     using com.evvidor.runtime;
-    using core;
-    using com.evvidor.bigfarm.typedata;
 
-    using Consts = com.evvidor.bigfarm.Consts;
 
     public partial class GameController : IRuntime, IGameController
     {

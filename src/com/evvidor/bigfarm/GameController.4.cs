@@ -8,7 +8,6 @@ using com.evvidor.bigfarm.gui;
 using com.evvidor.social;
 using com.evvidor.bigfarm.network;
 using com.evvidor.bigfarm.library;
-using com.evvidor.bigfarm.commands;
 using com.evvidor.bigfarm.transport;
 using com.evvidor.bigfarm.missions;
 using flash.net;
@@ -18,9 +17,7 @@ using EcoFarm.Data;
 using EcoFarm.Game.Facade;
 
 using com.evvidor.bigfarm.field;
-using com.evvidor.bigfarm.events;
 
-using ecoFarm;
 using com.evvidor.utils;
 
 namespace com.evvidor.bigfarm

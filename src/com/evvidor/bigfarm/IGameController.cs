@@ -1,15 +1,7 @@
 using flash.geom;
 using com.evvidor.bigfarm;
-using com.evvidor.bigfarm.controller;
-using com.evvidor.bigfarm.achievements;
-using com.symedor.bigfarm.data;
 using flash.display;
-using com.evvidor.bigfarm.enums;
-using com.evvidor.bigfarm.quests;
-using com.symedor.bigfarm.enums;
 using com.evvidor.bigfarm.@field;
-using com.evvidor.xml;
-using com.symedor.bigfarm.graphics;
 
 
 namespace com.evvidor.bigfarm {

@@ -5,7 +5,6 @@ using com.evvidor.social;
 
 using UnityEngine;
 using EcoFarm.Core;
-using EcoFarm.Core.Backend;
 using EcoFarm;
 
 namespace com.evvidor.bigfarm

@@ -4,7 +4,6 @@ using com.evvidor.bigfarm.field;
 using com.evvidor.bigfarm.gui;
 using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.missions;
-using com.evvidor.bigfarm.trip;
 using com.evvidor.bigfarm.transport;
 using com.evvidor.utils;
 using flash.events;

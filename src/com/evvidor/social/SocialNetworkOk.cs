@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using com.evvidor.bigfarm;
-using com.evvidor.bigfarm.bigFarmGUI.panels.eventHandlers;
 using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.missions;
@@ -9,7 +8,6 @@ using com.evvidor.bigfarm.network;
 using com.evvidor.utils;
 using EcoFarm;
 using EcoFarm.Game;
-using EcoFarm.UI;
 using Odnoklassniki;
 using UniRx;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using com.evvidor.actions;
-using com.evvidor.data;
 using com.evvidor.social;
 
 namespace com.evvidor.bigfarm.actions

@@ -1,6 +1,5 @@
 using com.evvidor.actions;
 using com.evvidor.bigfarm.data;
-using com.evvidor.exceptions;
 using com.evvidor.social;
 using com.evvidor.utils;
 using EcoFarm;

@@ -1,11 +1,9 @@
 using com.evvidor.actions;
 using com.evvidor.bigfarm.gui;
 using com.evvidor.bigfarm.missions;
-using com.evvidor.exceptions;
 using com.evvidor.utils;
 using flash.display;
 
-using com.evvidor.bigfarm.features;
 
 
 namespace com.evvidor.bigfarm.actions

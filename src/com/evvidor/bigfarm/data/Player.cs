@@ -1,4 +1,3 @@
-using com.evvidor.display;
 using com.evvidor.social;
 
 namespace com.evvidor.bigfarm.data

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Common.BigFarm.Analytics.Events;
 using com.evvidor.bigfarm.data;
-using com.evvidor.bigfarm.effects;
 using com.evvidor.bigfarm.field.checkers;
 using com.evvidor.bigfarm.gui;
 using com.evvidor.bigfarm.library;
@@ -14,12 +12,10 @@ using com.evvidor.runtime;
 using EcoFarm.Field;
 using EcoFarm.Game.Facade;
 using flash.display;
-using flash.errors;
 using flash.events;
 using flash.geom;
 using flash.utils;
 using UnityEngine;
-using UnityEngine.Assertions;
 using Array = UnityEngine.Array;
 
 namespace com.evvidor.bigfarm.field

@@ -21,11 +21,9 @@ namespace com.evvidor.bigfarm.field
 	using Debug = UnityEngine.Debug;
 	using DisplayObject = flash.display.DisplayObject;
 	using DisplayObjectContainer = flash.display.DisplayObjectContainer;
-	using Error = flash.errors.Error;
 	using FEvent = flash.events.FEvent;
 	using FSprite = flash.display.FSprite;
 	using GameController = com.evvidor.bigfarm.GameController;
-	using IFEventDispatcher = flash.events.IFEventDispatcher;
 	using LibraryItem = com.evvidor.bigfarm.library.LibraryItem;
 	using PriceVO = com.evvidor.bigfarm.data.PriceVO;
 	using Asset = com.evvidor.assets.Asset;

@@ -1,6 +1,5 @@
 using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.library;
-using com.evvidor.bigfarm.state;
 using com.evvidor.geom;
 using com.evvidor.social;
 using flash.events;
@@ -10,7 +9,6 @@ using System.Collections.Generic;
 using EcoFarm;
 using EcoFarm.Core;
 using UnityEngine;
-using com.evvidor.bigfarm.effects;
 
 namespace com.evvidor.bigfarm.field
 {

@@ -1,11 +1,6 @@
 using System;
 using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.data;
-using com.evvidor.bigfarm.player;
-using com.evvidor.bigfarm.player.quests;
-using com.evvidor.bigfarm.technology;
-using com.evvidor.display;
-using com.evvidor.resources;
 using com.evvidor.transitions;
 using libs;
 using com.evvidor.assets;

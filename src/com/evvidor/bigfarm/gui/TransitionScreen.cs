@@ -1,11 +1,8 @@
 using UnityEngine;
-using com.evvidor.display;
 using com.evvidor.transitions;
 using com.evvidor;
 using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.data;
-using com.evvidor.bigfarm.player;
-using com.evvidor.ods;
 
 namespace com.evvidor.bigfarm.gui
 {

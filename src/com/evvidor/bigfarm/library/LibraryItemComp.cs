@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.library;
-using com.evvidor.resources;
 using UnityEngine;
-using EcoFarm.Core.Configurator;
 
 namespace com.evvidor.bigfarm.library
 {

@@ -5,24 +5,17 @@ using com.evvidor.utils;
 using com.evvidor.bigfarm.gui;
 using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.data;
-using com.evvidor.bigfarm.model;
 using com.evvidor.runtime;
 using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.field;
 using System.Collections.Generic;
-using com.evvidor.bigfarm.assets.graphics;
 using com.evvidor.bigfarm.missions;
-using com.evvidor.bigfarm.assets.sounds;
 using EcoFarm.Field;
 using System;
-using EcoFarm.IO.Loaders;
 using com.evvidor.bigfarm.transport;
 using com.evvidor.bigfarm.transport.actions;
-using com.evvidor.bigfarm.transport.windows;
-using com.evvidor.bigfarm.transport.windows.sendCityNewsWindow;
 using EcoFarm.Game.Parts.Transport.Actions;
 using EcoFarm.Game.Parts.Transport.Services;
-using EcoFarm.UI.Windows;
 using Debug = com.evvidor.utils.Debug;
 
 namespace com.evvidor.bigfarm.transport {

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using com.evvidor.cabinet.library;
 using EcoFarm;
 using EcoFarm.Core;
 using flash.display;
@@ -7,7 +6,6 @@ using flash.events;
 using flash.geom;
 using libs;
 using UnityEngine;
-using Loader = flash.display.Loader;
 using Rectangle = flash.geom.Rectangle;
 
 namespace com.evvidor.bigfarm.field.assets

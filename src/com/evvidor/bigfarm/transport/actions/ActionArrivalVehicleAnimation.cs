@@ -1,10 +1,8 @@
 using com.evvidor.bigfarm.@field;
 using com.evvidor.bigfarm.data;
-using com.evvidor.bigfarm.effects;
 using com.evvidor.bigfarm.gui;
 using EcoFarm;
 using EcoFarm.Game;
-using pgr.gaming.mr;
 using UnityEngine;
 
 namespace com.evvidor.bigfarm.transport.actions

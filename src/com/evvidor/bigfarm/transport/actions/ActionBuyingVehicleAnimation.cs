@@ -1,5 +1,4 @@
 using com.evvidor.bigfarm.@field;
-using com.evvidor.bigfarm.effects;
 using com.evvidor.bigfarm.gui;
 using EcoFarm;
 using EcoFarm.Game;

@@ -1,4 +1,3 @@
-using unity;
 using com.evvidor.actions;
 using com.evvidor.bigfarm.@field;
 using com.evvidor.bigfarm.actions;

@@ -1,6 +1,5 @@
 using com.evvidor.actions;
 using com.evvidor.bigfarm.@field;
-using unity;
 using UnityEngine;
 
 namespace com.evvidor.bigfarm.transport.actions

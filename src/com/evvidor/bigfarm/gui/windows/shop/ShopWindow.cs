@@ -1,10 +1,5 @@
-using com.evvidor.bigfarm.assets;
 using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.library;
-using com.evvidor.bigfarm.player;
-using com.evvidor.bigfarm.player.town;
-using com.evvidor.bigfarm.player.upgrades;
-using com.evvidor.display;
 using libs;
 using EcoFarm.Core;
 
