@@ -37,7 +37,7 @@ namespace EcoFarm
             // run.
             go.SetActive(false);
 
-            _cache = new Cache<BonusObject>(Singleton<PrefabsList>.Instance.BonusObject, _cacheContainer, relocateOnCreation: false, usePool: false);
+            _cache = new Cache<BonusObject>(Singleton<PrefabsList>.Instance.BonusObject, _cacheContainer, false, false);
             _bonuses = new List<BonusObject>();
         }
 
@@ -619,7 +619,7 @@ namespace EcoFarm
 
         public Vector2 FieldToGui(FSprite s)
         {
-            return (Vector2)Camera.main.WorldToScreenPoint(new Vector3(s.globalPoint.x, s.globalPoint.y));
+            return (Vector2)Camera.main.WorldToScreenPoint(new Vector3((float)s.globalPoint.x, (float)s.globalPoint.y));
         }
 
         /// <summary>

@@ -4,7 +4,7 @@ using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.transport;
 using EcoFarm.Core;
 using EcoFarm.Transport;
-using Game;
+using EcoFarm.Game;
 using UnityEngine;
 using UnityEngine.UI;
 using Transform = UnityEngine.Transform;
@@ -110,7 +110,7 @@ namespace EcoFarm
             
             // Delivery is offered only in finish mode, for an unfinished row, when some special
             // transport exists.
-            bool specialTransportExists = _mode == BuyItemsWindow.ModeEnum.FinishBuilding && completed == false && Singleton<TransportManager>.Instance.IsSpecialTransportExists;
+            bool specialTransportExists = _mode == BuyItemsWindow.ModeEnum.FinishBuilding && completed == false && Singleton<Transport.TransportManager>.Instance.IsSpecialTransportExists;
 
             bool specialTransportAvailable = Facade.TransportManager.IsSpecialTransportAvailable;
             VehicleVO specialTransport = _mode == BuyItemsWindow.ModeEnum.FinishBuilding && _gameFieldObject != null ? Facade.TransportManager.GetSpecialTransportForBuilding(_gameFieldObject) : null;

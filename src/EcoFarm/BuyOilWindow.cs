@@ -6,8 +6,7 @@ using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.data;
 using com.evvidor.windows;
 using EcoFarm;
-using Game;
-using Game.Facade;
+using EcoFarm.Game;
 using flash.events;
 
 namespace EcoFarm

@@ -10,13 +10,13 @@ using flash.geom;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Game;
-using Game.Facade;
 
 namespace EcoFarm
 {
     public class CollectionWidget : MonoBehaviour
     {
+        private static UserInterface UserInterface { get { return Game.Facade.UserInterface; } }
+
         [SerializeField]
         private Text _title;
 

@@ -4,7 +4,6 @@ using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.data;
 using com.evvidor.windows;
 using flash.geom;
-using Game;
 using UnityEngine;
 using UnityEngine.UI;
 using Point = flash.geom.Point;

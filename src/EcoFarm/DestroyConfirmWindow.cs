@@ -3,7 +3,7 @@ using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.field;
 using com.evvidor.bigfarm.missions;
 using com.evvidor.windows;
-using Game;
+using EcoFarm.Game;
 using UnityEngine;
 using UnityEngine.UI;
 

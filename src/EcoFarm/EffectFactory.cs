@@ -27,13 +27,13 @@ public class EffectFactory : Singleton<EffectFactory>
     private EffectFactoryItem _fortuneWheelStarsEffect;
 
     [SerializeField]
-    private EffectFactoryItem _flyingBonusTextEffect;
+    private FlyingBonusText _flyingBonusTextEffect;
     
     [SerializeField]
     private EffectFactoryItem _bonusAddedCanvasEffect;
 
     [SerializeField]
-    private EffectFactoryItem _productionEffect;
+    private ProductionEffect _productionEffect;
 
     [SerializeField]
     private EffectFactoryItem _statePopupHilight;
@@ -45,13 +45,13 @@ public class EffectFactory : Singleton<EffectFactory>
     private EffectFactoryItem _like;
 
     [SerializeField]
-    private EffectFactoryItem _smallHelpArrow;
+    private SmallHelpArrow _smallHelpArrow;
 
     [SerializeField]
     private EffectFactoryItem _growEffect;
 
     [SerializeField]
-    private EffectFactoryItem _dustEffect;
+    private DustEffect _dustEffect;
     
     [SerializeField]
     private SelectObjectPushAndWait _pushAndWait;
@@ -88,7 +88,7 @@ public class EffectFactory : Singleton<EffectFactory>
     {
         _cache = new Dictionary<GameObject, Stack<EffectFactoryItem>>();
         _bonusAddedParticles = Object.Instantiate(_bonusAddedParticlesPrefab);
-        _bonusAddedParticles.transform.SetParent(Singleton<Game>.Instance.transform, false);
+        _bonusAddedParticles.transform.SetParent(Singleton<main>.Instance.transform, false);
     }
     
     private EffectFactoryItem CreateItem(GameObject prefab)

@@ -200,7 +200,7 @@ namespace EcoFarm
 
             TutorialArrow.TargetTypeEnum type = TutorialArrow.TargetTypeEnum.Vehicle;
 
-            if (vehicle.state == VehicleStates.NOT_LOADED)
+            if (vehicle.state == VehicleState.WAITING_FOR_LOAD)
             {
                 type = isRepairing ? TutorialArrow.TargetTypeEnum.VehicleWindowRepairLoad : TutorialArrow.TargetTypeEnum.VehicleWindowRepair;
             }

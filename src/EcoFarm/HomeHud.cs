@@ -760,7 +760,7 @@ namespace EcoFarm
         public void OnObjectInHandPositionUpdated(com.evvidor.bigfarm.field.GameFieldObject gameFieldObject)
         {
             // это нужно делать немного до следующего рендер - фрейм, чтобы не дёргалось
-            Vector3 screenPos = Camera.main.WorldToScreenPoint(IsoMath.ObjectCenterWorld(gameFieldObject)) + new Vector3(0, gameFieldObject.offsetY + BigFarmGlobals.StatePopupHeight);
+            Vector3 screenPos = Camera.main.WorldToScreenPoint(IsoMath.ObjectCenterWorld(gameFieldObject)) + new Vector3(0, (float)gameFieldObject.offsetY + BigFarmGlobals.StatePopupHeight);
             _buildMode.transform.position = screenPos;
         }
 
@@ -773,7 +773,7 @@ namespace EcoFarm
             if (GameController.instance == null || GameController.instance.objectInHand == null)
                 return;
             com.evvidor.bigfarm.field.GameFieldObject gameFieldObject = GameController.instance.objectInHand;
-            Vector3 screenPos = Camera.main.WorldToScreenPoint(IsoMath.ObjectCenterWorld(gameFieldObject)) + new Vector3(0, gameFieldObject.offsetY + BigFarmGlobals.StatePopupHeight);
+            Vector3 screenPos = Camera.main.WorldToScreenPoint(IsoMath.ObjectCenterWorld(gameFieldObject)) + new Vector3(0, (float)gameFieldObject.offsetY + BigFarmGlobals.StatePopupHeight);
             _buildMode.transform.position = screenPos;
         }
     }

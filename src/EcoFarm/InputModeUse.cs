@@ -3,19 +3,16 @@ using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.@field;
 using com.evvidor.bigfarm.gui;
-using com.evvidor.bigfarm.gui.ContextMenu;
 using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.transport;
 using com.evvidor.utils;
 using com.evvidor.windows;
 using flash.display;
 using flash.utils;
-using Game.Facade;
-using Game.UserInterface.QuickBuy;
-using Game.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Debug = UnityEngine.Debug;
 
 namespace EcoFarm
 {

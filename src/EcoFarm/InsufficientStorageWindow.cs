@@ -11,6 +11,7 @@ using flash.geom;
 using flash.utils;
 using UnityEngine;
 using UnityEngine.UI;
+using Debug = UnityEngine.Debug;
 
 namespace EcoFarm
 {

@@ -8,10 +8,6 @@ using com.evvidor.bigfarm.@field;
 using com.evvidor.bigfarm.library;
 using com.evvidor.utils;
 using EcoFarm.Core;
-using Game.Extensions.Windows;
-using Game.Facade;
-using Game.UserInterface.QuickBuy;
-using Game.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -20,6 +16,7 @@ using flash.events;
 using flash.geom;
 using flash.utils;
 using com.evvidor.assets;
+using Debug = UnityEngine.Debug;
 
 namespace EcoFarm
 {

@@ -14,6 +14,7 @@ using EcoFarm.Core;
 using flash.geom;
 using UnityEngine;
 using UnityEngine.UI;
+using Debug = UnityEngine.Debug;
 
 namespace EcoFarm
 {
@@ -452,7 +453,7 @@ namespace EcoFarm
 			// either way.
 			if (GameController.instance.getResourceValue(item.id) >= 1)
 			{
-				GameController.instance.UseInventoryObject(item, _popup.PointButtonUse);
+				GameController.instance.UseInventoryObject(Library.instance.getItemById(item.libraryItemId), _popup.PointButtonUse);
 			}
 			_popupContainer.SetActive(false);
 			Refresh();

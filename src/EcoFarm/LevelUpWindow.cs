@@ -70,7 +70,7 @@ namespace EcoFarm
             var priceList = new List<PriceVO>
             {
                 new PriceVO("item_coin",
-                    BigFarmGlobals.getBonusCoinsForLevelUp(level)),
+                    (uint)BigFarmGlobals.getBonusCoinsForLevelUp(level)),
                 new PriceVO("item_money", (uint)BigFarmGlobals.LEVEL_UP_BONUS_MONEY)
             };
             // Order here must match the order of _bonus, as GenerateLevelUpBonus pairs them by

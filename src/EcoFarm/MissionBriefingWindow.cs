@@ -4,7 +4,6 @@ using com.evvidor.bigfarm.missions;
 using com.evvidor.utils;
 using com.evvidor.windows;
 using EcoFarm.Core;
-using Game;
 using System;
 using System.Collections;
 using UnityEngine;

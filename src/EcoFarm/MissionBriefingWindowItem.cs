@@ -6,7 +6,7 @@ using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.missions;
 using com.evvidor.social;
-using Game;
+using EcoFarm.Game;
 
 namespace EcoFarm
 {

@@ -8,7 +8,7 @@ using com.evvidor.social;
 using com.evvidor.bigfarm.data;
 using com.evvidor.windows;
 using EcoFarm.Core;
-using Game;
+using EcoFarm.Game;
 
 namespace EcoFarm
 {

@@ -285,7 +285,7 @@ namespace EcoFarm
             StopAllCoroutines();
 
             // During an obligatory tutorial aimed elsewhere, finishing is blocked.
-            if (TutorialManager.instance.isCurrTutorialObligatory() && BigFarmGUI.instance.tutorialArrow != null && BigFarmGUI.instance.tutorialArrow.TargetType != TutorialArrow.TargetTypeEnum.MISSION_ICON)
+            if (Tutorial.TutorialManager.instance.isCurrTutorialObligatory() && BigFarmGUI.instance.tutorialArrow != null && BigFarmGUI.instance.tutorialArrow.TargetType != TutorialArrow.TargetTypeEnum.MISSION_ICON)
                 return;
 
             Game.Facade.TutorialManager.AbortCurrentTutorialEvents();

@@ -84,7 +84,7 @@ namespace EcoFarm
                 var libItem = library.getItemById(_recipe.ingredient1.item);
                 if (libItem != null)
                 {
-                    _containerSize = libItem.capacity;
+                    _containerSize = (uint)libItem.capacity;
                 }
             }
 

@@ -5,6 +5,7 @@ using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.library;
 using com.evvidor.utils;
+using Debug = UnityEngine.Debug;
 
 namespace EcoFarm
 {

@@ -92,7 +92,7 @@ namespace EcoFarm {
 
 			if (item.shopData != null) {
 				// Unit price times the shortfall; a unit cost of 5 and 3 missing items give 15.
-				_price = item.shopData.price.args[0].cnt * _cntInsufficient;
+				_price = (int)(item.shopData.price.args[0].cnt * _cntInsufficient);
 				_button.Price = new Vector<PriceVO>(new[] { new PriceVO(item.shopData.price.args[0].item, (uint)_price) });
 			}
 			

@@ -13,7 +13,7 @@ using com.evvidor.social;
 using com.evvidor.utils;
 using com.evvidor.windows;
 using flash.geom;
-using Game.Facade;
+using Debug = UnityEngine.Debug;
 
 namespace EcoFarm
 {
@@ -1391,7 +1391,7 @@ namespace EcoFarm
 				position = (Vector2) rectTransform.parent.TransformPoint(p);
 			}
 
-			GameController.instance.UseInventoryObject(item, position);
+			GameController.instance.UseInventoryObject(item, position ?? Vector2.zero);
 
 			if (shopItem != null)
 			{

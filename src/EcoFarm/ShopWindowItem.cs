@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Game;
 using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.data;
@@ -207,7 +206,7 @@ namespace EcoFarm {
     public void InitializeIcon() {
 
       Vector2 backSize = _libraryItem.fieldData == null ? new Vector2(0, 0) :
-        IsoMath.GroundPixelSize(_libraryItem.fieldData.sizeX, _libraryItem.fieldData.sizeY);
+        com.evvidor.iso.IsoMath.GroundPixelSize(_libraryItem.fieldData.sizeX, _libraryItem.fieldData.sizeY);
         
       float y;
       // Aligns the icon with the ground plate, centring against the item's isometric footprint,

@@ -7,7 +7,6 @@ using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.network;
 using com.evvidor.windows;
 using EcoFarm.Core;
-using Game.Facade;
 using libs;
 using UnityEngine.UI;
 

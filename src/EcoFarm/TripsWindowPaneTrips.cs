@@ -170,7 +170,7 @@ namespace EcoFarm
             // OilRefillClick re-runs this send for the remembered item.
             if (GameController.instance.getResourceValue("item_oil") < tripVO.fuel)
             {
-                TutorialManager.instance.abortCurrentTutorialEvents();
+                Tutorial.TutorialManager.instance.abortCurrentTutorialEvents();
                 Game.Facade.UserInterface.ShowOilRefillPopUp(new RefillOilPopup.func(OilRefillClick), tripsWindowTripItem.tripsWindowTripCargo.transform);
             }
             else
@@ -214,7 +214,7 @@ namespace EcoFarm
             OnScrollChanged(_listScrollRect.content.localPosition);
         }
 
-        public void showHelpArrowOn(TripVO trip, MissionRequirement requirement)
+        public void showHelpArrowOn(TripVO trip, com.evvidor.bigfarm.missions.MissionRequirement requirement)
         {
             ScrollToTrip(trip);
 

@@ -3,7 +3,7 @@ using com.evvidor.bigfarm.gui;
 using com.evvidor.bigfarm.missions;
 using com.evvidor.bigfarm.transport;
 using EcoFarm.Core;
-using Game.Facade;
+using EcoFarm.Game;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

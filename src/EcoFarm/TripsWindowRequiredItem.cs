@@ -1,4 +1,3 @@
-using Game.Facade;
 using UnityEngine;
 using UnityEngine.UI;
 using EcoFarm.Core;

@@ -1,6 +1,5 @@
 using System;
 using com.evvidor.bigfarm.library;
-using Game.Facade;
 using UnityEngine;
 using UnityEngine.UI;
 

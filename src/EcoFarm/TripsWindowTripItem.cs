@@ -4,7 +4,6 @@ using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.transport;
 using com.evvidor.utils;
-using Game.Facade;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System;
 using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.transport;
-using Game.Facade;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,7 +4,6 @@ using com.evvidor.bigfarm.gui;
 using com.evvidor.bigfarm.transport;
 using com.evvidor.bigfarm.transport.actions;
 using com.evvidor.utils;
-using Game.Facade;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -97,7 +96,7 @@ namespace EcoFarm
             _tripsWindowVehicleCargo.gameObject.SetActive(_onDuty);
             if (_onDuty)
             {
-                PriceVO mainCargo = _vehicle.MainCargo;
+                com.evvidor.bigfarm.data.PriceVO mainCargo = _vehicle.MainCargo;
                 if (mainCargo != null)
                 {
                     _tripsWindowVehicleCargo.LibraryItem = _vehicle.MainCargoLibraryItem;

@@ -92,6 +92,18 @@ namespace EcoFarm
 
         private int _openMessageWindows;
 
+        /// <summary>
+        /// The interface object is the screen canvas its HUD, windows and input sit on (read through
+        /// GetComponent&lt;Canvas&gt;()).
+        /// </summary>
+        void Awake()
+        {
+            if (GetComponent<Canvas>() == null)
+            {
+                gameObject.AddComponent<Canvas>();
+            }
+        }
+
         void Start()
         {
             _windowsManager.WindowShowFinish += HandlerWindowShowFinish;

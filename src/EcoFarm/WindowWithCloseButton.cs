@@ -75,5 +75,13 @@ namespace EcoFarm
         }
 
         public event Action CloseClick;
+
+        /// <summary>
+        /// The services windows name bare (UserInterface.X, WindowsManager.X, ...), as Facade holds them.
+        /// </summary>
+        protected static UserInterface UserInterface { get { return Game.Facade.UserInterface; } }
+        protected static WindowsManager WindowsManager { get { return Game.Facade.WindowsManager; } }
+        protected static Tutorial.TutorialManager TutorialManager { get { return Game.Facade.TutorialManager; } }
+        protected static Tutorial.TargetChecker TargetChecker { get { return Game.Facade.TargetChecker; } }
     }
 }

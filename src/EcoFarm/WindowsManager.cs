@@ -4,9 +4,9 @@ using com.evvidor.bigfarm;
 using com.evvidor.utils;
 using com.evvidor.windows;
 using EcoFarm.Core;
-using Game;
 using UnityEngine;
 using UnityEngine.UI;
+using Debug = UnityEngine.Debug;
 
 namespace EcoFarm
 {

@@ -14,7 +14,24 @@ public class JSONObject
     private readonly List<JSONObject> _list = new List<JSONObject>();
     private readonly List<string> _keys = new List<string>();
 
+    public bool b;
+    public List<JSONObject> list { get { return _list; } }
+    /// <summary>The field names of an object; null for any other value.</summary>
+    public List<string> keys { get { return type == Type.OBJECT ? _keys : null; } }
+    public bool IsBool { get { return type == Type.BOOL; } }
+
     public JSONObject() { }
+
+    /// <summary>An object of string fields.</summary>
+    public JSONObject(Dictionary<string, string> fields)
+    {
+        type = Type.OBJECT;
+        foreach (var field in fields)
+        {
+            _keys.Add(field.Key);
+            _list.Add(new JSONObject { type = Type.STRING, str = field.Value });
+        }
+    }
 
     public JSONObject(string json)
     {
@@ -49,6 +66,7 @@ public class JSONObject
             case JsonValueKind.True:
             case JsonValueKind.False:
                 type = Type.BOOL;
+                b = e.GetBoolean();
                 break;
         }
     }
@@ -60,6 +78,41 @@ public class JSONObject
         {
             int index = type == Type.OBJECT ? _keys.IndexOf(key) : -1;
             return index < 0 ? null : _list[index];
+        }
+    }
+    /// <summary>The elements of an array; null when it is not one.</summary>
+    public static JSONObject[] GetJSONArrayFromArray(JSONObject array)
+    {
+        return array == null || array.type != Type.ARRAY ? null : array._list.ToArray();
+    }
+
+    /// <summary>The fields of an object, each as text (a string as it is, anything else as JSON).</summary>
+    public Dictionary<string, string> ToDictionary()
+    {
+        var result = new Dictionary<string, string>();
+        for (int i = 0; i < _keys.Count; i++)
+            result[_keys[i]] = _list[i].type == Type.STRING ? _list[i].str : _list[i].ToString();
+        return result;
+    }
+
+    /// <summary>The value as JSON text.</summary>
+    public override string ToString()
+    {
+        switch (type)
+        {
+            case Type.STRING: return JsonSerializer.Serialize(str);
+            case Type.INT: return intValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            case Type.NUMBER: return n.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
+            case Type.BOOL: return b ? "true" : "false";
+            case Type.ARRAY:
+                var items = new List<string>();
+                foreach (var item in _list) items.Add(item.ToString());
+                return "[" + string.Join(",", items) + "]";
+            case Type.OBJECT:
+                var fields = new List<string>();
+                for (int i = 0; i < _keys.Count; i++) fields.Add(JsonSerializer.Serialize(_keys[i]) + ":" + _list[i].ToString());
+                return "{" + string.Join(",", fields) + "}";
+            default: return "null";
         }
     }
 }

@@ -5,7 +5,7 @@ using System.IO;
 namespace UnityEngine
 {
     public enum SystemLanguage { English = 10, French = 14, German = 15, Portuguese = 28, Russian = 30, Spanish = 34, Turkish = 37 }
-    public enum ScreenOrientation { LandscapeLeft = 3 }
+    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, Landscape = 3, LandscapeRight = 4, AutoRotation = 5 }
 
     public static class Application
     {

@@ -19,6 +19,9 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 
+        /// <summary>What a built-in component sets up for itself once it is on its object.</summary>
+        internal virtual void Added() { }
+
         internal override void DestroyNow()
         {
             if (destroyed) return;
@@ -65,11 +68,15 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { StandIn.Engine.StopCoroutine(this, routine); }
         public void StopCoroutine(string methodName) { StandIn.Engine.StopCoroutine(this, methodName); }
         public void StopAllCoroutines() { StandIn.Engine.StopAllCoroutines(this); }
+        /// <summary>Calls the method by name after the delay, while the behaviour lives.</summary>
+        public void Invoke(string methodName, float time) { StandIn.Engine.ScheduleInvoke(this, methodName, time); }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName; public string menuName; public int order; }
 }

@@ -23,6 +23,25 @@ namespace UnityEngine
     {
     }
 
+    /// <summary>An animation: only its name; nothing is played.</summary>
+    public class AnimationClip : Object
+    {
+    }
+
+    /// <summary>A controller whose clips are swapped by name: the swaps are kept and read back.</summary>
+    public class AnimatorOverrideController : RuntimeAnimatorController
+    {
+        private readonly Dictionary<string, AnimationClip> _overrides = new Dictionary<string, AnimationClip>();
+
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        public AnimationClip this[string name]
+        {
+            get { AnimationClip c; return _overrides.TryGetValue(name, out c) ? c : null; }
+            set { _overrides[name] = value; }
+        }
+    }
+
     public struct AnimatorStateInfo
     {
         public float length { get; internal set; }
@@ -33,6 +52,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         private readonly HashSet<string> _triggers = new HashSet<string>();
+        private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
         private string _state = "";
         private float _stateStart;
 
@@ -42,6 +62,9 @@ namespace UnityEngine
 
         public void Play(string stateName) { _state = stateName; _stateStart = Time.time; }
         public void SetTrigger(string name) { _triggers.Add(name); }
+        public float speed { get; set; } = 1f;
+        public void SetBool(string name, bool value) { _bools[name] = value; }
+        public bool GetBool(string name) { bool v; return _bools.TryGetValue(name, out v) && v; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {

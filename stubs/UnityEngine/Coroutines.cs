@@ -73,6 +73,7 @@ namespace UnityEngine
                 bool more;
                 try { more = top.MoveNext(); }
                 catch (Exception e) { Debug.LogException(e); Stop(); return; }
+                if (done) return; // the step stopped its own coroutine (StopCoroutine, object deactivated)
                 if (!more)
                 {
                     _stack.Pop();

@@ -19,11 +19,12 @@ namespace UnityEngine
         internal GameObject(string name, bool register)
         {
             this.name = name;
-            components.Add(new Transform { gameObjectField = this });
+            components.Add(new RectTransform { gameObjectField = this });
             if (register) StandIn.Engine.AddRoot(this);
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
+        public GameObject gameObject { get { return this; } }
         public string tag { get { return _tag; } set { _tag = value; } }
 
         public bool activeSelf { get { return _activeSelf; } }

@@ -55,5 +55,20 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object { return (T)StandIn.Cloner.Clone(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)StandIn.Cloner.Clone(original, parent); }
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
+        {
+            var clone = (T)StandIn.Cloner.Clone(original, parent);
+            if (worldPositionStays && parent != null)
+            {
+                var source = original as GameObject ?? (original as Component)?.gameObject;
+                var copy = clone as GameObject ?? (clone as Component)?.gameObject;
+                if (source != null && copy != null)
+                {
+                    copy.transform.position = source.transform.position;
+                    copy.transform.rotation = source.transform.rotation;
+                }
+            }
+            return clone;
+        }
     }
 }

@@ -1,16 +1,39 @@
-// Stand-in for Unity's engine (not Unity's code): UnityEvent keeps its listeners and calls them.
+// Stand-in for Unity's engine (not Unity's code): UnityEvent keeps its listeners and calls them. The
+// persistent ones stand for the calls a scene or prefab wires (StandIn.Wiring adds them); they come
+// first, are copied by Instantiate (pointed at the clone) and stay through RemoveAllListeners.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
     public abstract class UnityEventBase
     {
         protected readonly List<Delegate> listeners = new List<Delegate>();
+        internal readonly List<(Object target, MethodInfo method)> persistent = new List<(Object, MethodInfo)>();
+
         public void RemoveAllListeners() { listeners.Clear(); }
+        public int GetPersistentEventCount() { return persistent.Count; }
+
+        internal void AddPersistent(Object target, MethodInfo method) { persistent.Add((target, method)); }
+
+        protected void InvokePersistent(object[] args)
+        {
+            foreach (var (target, method) in persistent.ToArray())
+            {
+                if (!target) continue;
+                try { method.Invoke(target, method.GetParameters().Length == 0 ? null : args); }
+                catch (TargetInvocationException e) when (e.InnerException != null)
+                {
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                }
+            }
+        }
     }
 
     [Serializable]
@@ -18,6 +41,22 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void Invoke() { foreach (UnityAction l in listeners.ToArray()) l(); }
+        public void Invoke()
+        {
+            InvokePersistent(null);
+            foreach (UnityAction l in listeners.ToArray()) l();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
+        public void Invoke(T0 arg0)
+        {
+            InvokePersistent(new object[] { arg0 });
+            foreach (UnityAction<T0> l in listeners.ToArray()) l(arg0);
+        }
     }
 }

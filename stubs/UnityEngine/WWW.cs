@@ -22,6 +22,7 @@ namespace UnityEngine
         public bool isDone { get { return _done; } }
         public string error { get { return _error; } }
         public byte[] bytes { get { return _bytes; } }
+        public int size { get { return _bytes == null ? 0 : _bytes.Length; } }
         public string text { get { return _bytes == null ? "" : Encoding.UTF8.GetString(_bytes); } }
         public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
         public override bool keepWaiting { get { return !_done; } }

@@ -69,7 +69,7 @@ namespace EcoFarm.Billing
         {
           Id = product.BundleId,
           StoreSpecificId = string.Empty,
-          LocalizedPrice = (double) num,
+          LocalizedPrice = (float) num,
           LocalizedPriceString = num.ToString(),
           IsoCurrencyCode = string.Empty,
           ProductConfig = product,

@@ -7,6 +7,7 @@ using com.evvidor.bigfarm.field;
 
 
 using flash.geom;
+using UnityEngine;
 
 namespace EcoFarm.Core
 {

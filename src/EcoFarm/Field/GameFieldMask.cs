@@ -3,6 +3,7 @@ using com.evvidor.bigfarm.field;
 using com.evvidor.bigfarm.library;
 using UnityEngine;
 using com.evvidor.utils;
+using Debug = UnityEngine.Debug;
 
 
 

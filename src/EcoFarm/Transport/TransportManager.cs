@@ -8,7 +8,6 @@ using com.evvidor.bigfarm.network;
 using com.evvidor.bigfarm.transport;
 using EcoFarm.Core;
 using EcoFarm.Data;
-using Game.Facade;
 using libs;
 using UnityEngine;
 

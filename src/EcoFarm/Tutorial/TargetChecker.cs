@@ -74,7 +74,7 @@ namespace EcoFarm.Tutorial
 			return true;
 		}
 		
-		public bool Check(com.evvidor.bigfarm.library.LibraryItem libraryItem, global::TutorialArrow.TargetTypeEnum targetType)
+		public bool Check(com.evvidor.bigfarm.library.LibraryItem libraryItem, TutorialArrow.TargetTypeEnum targetType)
 		{
 			if (!Game.Facade.UserInterface.TutorialArrow.IsTargetCorrect(libraryItem, targetType))
 			{

@@ -3,6 +3,7 @@ using com.evvidor.bigfarm.gui;
 using EcoFarm.Core;
 using System.Collections.Generic;
 using EcoFarm.Events;
+using com.evvidor.utils;
 using UnityEngine;
 
 namespace EcoFarm.Tutorial

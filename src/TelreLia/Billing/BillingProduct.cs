@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace TelreLia.Billing
+namespace EcoFarm.Billing
 {
     /// <summary>
     /// Store product entry: the price fields hold the store's localized values, and the config

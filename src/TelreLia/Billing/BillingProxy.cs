@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Game;
+using EcoFarm.Core;
+using EcoFarm.Game;
 using UnityEngine;
 
-namespace TelreLia.Billing
+namespace EcoFarm.Billing
 {
     public class BillingProxy : Singleton<BillingProxy>, IBilling
     {

@@ -1,5 +1,5 @@
 
-namespace TelreLia.Billing
+namespace EcoFarm.Billing
 {
     /// <summary>
     /// Carries the discount and multiplier passed to InitiatePurchase.

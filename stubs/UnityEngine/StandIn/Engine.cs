@@ -12,6 +12,7 @@ namespace UnityEngine.StandIn
         private static readonly List<GameObject> _roots = new List<GameObject>();
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<(Object obj, float at)> _pendingDestroy = new List<(Object, float)>();
+        private static readonly List<(MonoBehaviour target, string method, float at)> _invokes = new List<(MonoBehaviour, string, float)>();
         private static float _fixedAccumulator;
 
         /// <summary>True while no frame should run any more (Application.Quit was called).</summary>
@@ -44,20 +45,21 @@ namespace UnityEngine.StandIn
         public static void Reset()
         {
             UnloadScene();
-            _roots.Clear(); _coroutines.Clear(); _pendingDestroy.Clear();
+            _roots.Clear(); _coroutines.Clear(); _pendingDestroy.Clear(); _invokes.Clear();
             _fixedAccumulator = 0; QuitRequested = false;
             Time.Reset();
         }
 
         internal static Component AddComponent(GameObject go, Type type)
         {
-            if (type == typeof(Transform)) return go.transform;
+            if (type == typeof(Transform) || type == typeof(RectTransform)) return go.transform;
             if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
                 throw new ArgumentException("AddComponent asking for invalid type " + type);
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObjectField = go;
             go.components.Add(c);
             Filler.Fill(c);
+            c.Added();
             if (c is MonoBehaviour mb && go.activeInHierarchy) Wake(mb);
             return c;
         }
@@ -116,13 +118,52 @@ namespace UnityEngine.StandIn
                 _fixedAccumulator -= Time.fixedDeltaTime;
                 foreach (var mb in behaviours) if (IsLive(mb)) Messages.Call(mb, "FixedUpdate");
             }
+            PlaceCanvases();
+            PointerEvents();
             foreach (var mb in behaviours) if (IsLive(mb)) Messages.Call(mb, "Update");
             foreach (var co in _coroutines.ToArray()) co.Tick();
+            RunInvokes();
             _coroutines.RemoveAll(c => c.done);
             foreach (var mb in behaviours) if (IsLive(mb)) Messages.Call(mb, "LateUpdate");
             foreach (var mb in behaviours) if (IsLive(mb)) Messages.Call(mb, "OnGUI");
             FlushDestroys();
             Input.EndFrame();
+        }
+
+        internal static void ScheduleInvoke(MonoBehaviour target, string method, float delay)
+        {
+            _invokes.Add((target, method, Time.time + Math.Max(0f, delay)));
+        }
+
+        private static void RunInvokes()
+        {
+            var due = _invokes.Where(i => i.at <= Time.time).ToList();
+            _invokes.RemoveAll(i => due.Contains(i));
+            foreach (var i in due) if (i.target) Messages.Call(i.target, i.method);
+        }
+
+        /// <summary>Root canvases cover the screen (see Canvas).</summary>
+        private static void PlaceCanvases()
+        {
+            foreach (var root in _roots.ToArray()) PlaceCanvases(root.transform);
+        }
+        private static void PlaceCanvases(Transform t)
+        {
+            var canvas = t.GetComponent<Canvas>();
+            if (canvas != null && canvas.enabled) { canvas.PlaceOnScreen(); return; }
+            foreach (var c in t.children.ToArray()) PlaceCanvases(c);
+        }
+
+        /// <summary>The event system hands the pointer to the UI; the scene gets one when it has none.</summary>
+        private static void PointerEvents()
+        {
+            var es = EventSystems.EventSystem.current;
+            if (!es)
+            {
+                if (!Input.pressed && !Input.wasPressed) return;
+                es = new GameObject("EventSystem").AddComponent<EventSystems.EventSystem>();
+            }
+            if (es.isActiveAndEnabled) es.Process();
         }
 
         /// <summary>Destroys what Object.Destroy asked for and is due.</summary>

@@ -21,7 +21,7 @@ namespace UnityEngine.StandIn
             var list = new List<FieldInfo>();
             for (var t = type; t != null && t != typeof(Object); t = t.BaseType)
             {
-                bool engineType = t.Assembly == typeof(Object).Assembly;
+                bool engineType = IsEngineType(t);
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (engineType ? EngineInternal(f) : !UserSerialized(f)) continue;
@@ -29,6 +29,14 @@ namespace UnityEngine.StandIn
                 }
             }
             return _cache[type] = list.ToArray();
+        }
+
+        /// <summary>The engine's own classes (the knot build compiles them into the game's assembly,
+        /// so the namespace tells them apart; the project declares no component in UnityEngine).</summary>
+        public static bool IsEngineType(Type t)
+        {
+            var ns = t.Namespace;
+            return ns != null && (ns == "UnityEngine" || ns.StartsWith("UnityEngine.", StringComparison.Ordinal));
         }
 
         private static bool EngineInternal(FieldInfo f)
@@ -46,7 +54,7 @@ namespace UnityEngine.StandIn
         public static bool IsPlaceholderAsset(Type t)
         {
             return t == typeof(Sprite) || typeof(Texture).IsAssignableFrom(t) || t == typeof(Material)
-                || typeof(RuntimeAnimatorController).IsAssignableFrom(t);
+                || typeof(RuntimeAnimatorController).IsAssignableFrom(t) || t == typeof(AudioClip) || t == typeof(AnimationClip);
         }
 
         public static Object Placeholder(Type t, string name)
@@ -71,20 +79,23 @@ namespace UnityEngine.StandIn
 
         private static void FillFields(Component c)
         {
+            bool prefabList = c.GetType().GetCustomAttributes(true).Any(a => a.GetType().Name == "PrefabAttribute");
             foreach (var f in Serialized.Fields(c.GetType()))
             {
-                if (f.DeclaringType.Assembly == typeof(Object).Assembly) continue;
+                if (Serialized.IsEngineType(f.DeclaringType)) continue;
                 var current = f.GetValue(c);
                 if (current is Object o ? (bool)o : current != null) continue;
                 var t = f.FieldType;
                 object value = null;
+                bool prefab = prefabList || f.Name.EndsWith("prefab", StringComparison.OrdinalIgnoreCase);
                 if (t == typeof(GameObject))
-                    value = Child(c, f.Name).gameObject;
+                    value = Child(c, f.Name, prefab).gameObject;
                 else if (typeof(Component).IsAssignableFrom(t))
                 {
                     if (t.IsAbstract || t.IsGenericTypeDefinition || _chain.Contains(t)) continue;
-                    var child = Child(c, f.Name);
-                    value = t == typeof(Transform) ? child : Engine.AddComponent(child.gameObject, t);
+                    var child = Child(c, f.Name, prefab);
+                    value = Engine.AddComponent(child.gameObject, Named(t, f.Name));
+                    Wiring.Wire(c, f.Name, (Component)value);
                 }
                 else if (Serialized.IsPlaceholderAsset(t) && !t.IsAbstract)
                     value = Serialized.Placeholder(t, f.Name);
@@ -96,12 +107,44 @@ namespace UnityEngine.StandIn
                     value = Activator.CreateInstance(t);
                 if (value != null) f.SetValue(c, value);
             }
+            Wiring.AddButtons(c);
         }
 
-        private static Transform Child(Component c, string name)
+        private static readonly Dictionary<(Type, string), Type> _named = new Dictionary<(Type, string), Type>();
+
+        /// <summary>The class a prefab carries for a field: the field's type, or the one subclass of it
+        /// that the field is named after (_productionEffect of type EffectFactoryItem holds a ProductionEffect).</summary>
+        private static Type Named(Type t, string fieldName)
+        {
+            if (t.IsSealed || Serialized.IsEngineType(t)) return t;
+            if (_named.TryGetValue((t, fieldName), out var known)) return known;
+            return _named[(t, fieldName)] = FindNamed(t, fieldName);
+        }
+
+        private static Type FindNamed(Type t, string fieldName)
+        {
+            var n = (fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName.TrimStart('_'));
+            if (n.EndsWith("prefab", StringComparison.OrdinalIgnoreCase)) n = n.Substring(0, n.Length - 6);
+            if (n.Length == 0) return t;
+            Type[] types;
+            try { types = t.Assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
+            var subs = types.Where(x => x != t && t.IsAssignableFrom(x) && !x.IsAbstract && !x.IsGenericTypeDefinition).ToList();
+            var exact = subs.Where(x => string.Equals(x.Name, n, StringComparison.OrdinalIgnoreCase)).ToList();
+            if (exact.Count == 1) return exact[0];
+            var ending = subs.Where(x => x.Name.EndsWith(n, StringComparison.OrdinalIgnoreCase)).ToList();
+            return ending.Count == 1 ? ending[0] : t;
+        }
+
+        /// <summary>The object a field points at: a part of the holder (a child covering it), or, for a
+        /// field named ...Prefab or any field of a prefab list (a class marked [Prefab]), a prefab asset of
+        /// its own outside the scene, which only Instantiate's copies bring to life.</summary>
+        private static Transform Child(Component c, string name, bool prefab)
         {
             var go = new GameObject(name, false);
-            go.transform.SetParentInternal(c.transform);
+            if (prefab) go.isAsset = true;
+            else go.transform.SetParentInternal(c.transform);
+            ((RectTransform)go.transform).Stretch();
             return go.transform;
         }
     }
@@ -137,6 +180,7 @@ namespace UnityEngine.StandIn
             to.transform.localPosition = from.transform.localPosition;
             to.transform.localRotation = from.transform.localRotation;
             to.transform.localScale = from.transform.localScale;
+            ((RectTransform)to.transform).CopyRectFrom((RectTransform)from.transform);
             map[from] = to;
             map[from.transform] = to.transform;
             foreach (var c in from.components)
@@ -163,7 +207,13 @@ namespace UnityEngine.StandIn
             if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum) return value;
             if (map.TryGetValue(value, out var mapped)) return mapped;
             if (value is Object) return value;
-            if (value is Events.UnityEventBase) return Activator.CreateInstance(value.GetType());
+            if (value is Events.UnityEventBase ev)
+            {
+                var copy = (Events.UnityEventBase)Activator.CreateInstance(value.GetType());
+                foreach (var (target, method) in ev.persistent)
+                    copy.AddPersistent(map.TryGetValue(target, out var t) ? (Object)t : target, method);
+                return copy;
+            }
             if (value is System.Array arr)
             {
                 var copy = System.Array.CreateInstance(arr.GetType().GetElementType(), arr.Length);

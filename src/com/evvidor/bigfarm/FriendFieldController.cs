@@ -6,10 +6,10 @@ using com.evvidor.bigfarm.transport;
 using com.evvidor.runtime;
 using flash.events;
 using UnityEngine;
-using EcoFarm.Game.Facade;
 
 namespace com.evvidor.bigfarm
 {
+	using static EcoFarm.Game.Facade;
 	public class FriendFieldController : IGameController
 	{
 		private GameField _field;

@@ -13,10 +13,10 @@ using com.evvidor.bigfarm.network;
 using com.evvidor.bigfarm.transport;
 using EcoFarm;
 using EcoFarm.Core;
-using EcoFarm.Game.Facade;
 
 namespace com.evvidor.bigfarm
 {
+	using static EcoFarm.Game.Facade;
 	public partial class GameController : IRuntime, IGameController
 	{
         // EVENT HANDLERS ///////////////////////////////////////////////////////

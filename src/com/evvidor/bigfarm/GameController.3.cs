@@ -1,7 +1,6 @@
 using System;
 using EcoFarm.Billing;
 using EcoFarm.Core;
-using EcoFarm.Game.Facade;
 using flash;
 using flash.display;
 using flash.events;
@@ -11,6 +10,7 @@ using Random = System.Random;
 
 namespace com.evvidor.bigfarm
 {
+	using static EcoFarm.Game.Facade;
     using com.evvidor.bigfarm.data;
     using com.evvidor.bigfarm.library;
     using com.evvidor.bigfarm.missions;
@@ -28,7 +28,7 @@ namespace com.evvidor.bigfarm
         /// (a positive value is a supply others may rely on). Returns true when nothing blocks the
         /// action.
         /// </summary>
-        public bool checkModifiers(library.LibraryItem libraryItem, bool reverse, bool interactive = false, bool moveToWarehouse = false)
+        public bool checkModifiers(library.LibraryItem libraryItem, bool reverse = false, bool interactive = false, bool moveToWarehouse = false)
         {
             var modifier = libraryItem.modifierData;
             if (reverse == false)

@@ -14,7 +14,6 @@ using flash.net;
 
 using EcoFarm;
 using EcoFarm.Data;
-using EcoFarm.Game.Facade;
 
 using com.evvidor.bigfarm.field;
 
@@ -22,6 +21,7 @@ using com.evvidor.utils;
 
 namespace com.evvidor.bigfarm
 {
+	using static EcoFarm.Game.Facade;
     public partial class GameController : com.evvidor.runtime.IRuntime, IGameController
     {
         public bool OilRefill(int price, int cnt)
@@ -31,7 +31,7 @@ namespace com.evvidor.bigfarm
             if (getResourceValue("item_money") < price)
             {
                 WindowsManager.CloseAllWindows();
-                UserInterface.ShowBankWindow("item_money");
+                UserInterface.ShowBankWindow("item_money", null);
                 return false;
             }
             BigFarmSounds.instance.playBuyOil();

@@ -13,19 +13,17 @@ using com.evvidor.geom;
 using com.evvidor.runtime;
 using EcoFarm;
 using EcoFarm.Field;
-using EcoFarm.Game.Facade;
 using EcoFarm.Tutorial;
 using Facebook.Unity;
 using flash.display;
 using flash.events;
-using Odnoklassniki.Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using EcoFarm.Game.Facade.MasterClassAPI;
-using EcoFarm.Field.ContextMenu;
 using EcoFarm.Core;
 
 namespace com.evvidor.bigfarm {
+	using static EcoFarm.Game.Facade;
+	using TransportManager = com.evvidor.bigfarm.transport.TransportManager;
 	/// <summary>
 	/// Игровой контроллер.
 	/// Реализует игровую логику
@@ -429,7 +427,7 @@ namespace com.evvidor.bigfarm {
 				var tutorailArrow = UserInterface.TutorialArrow;
 				if (BigFarmGUI.instance.blockedByTutorialArrow () 
 					// не блокируем стрелочку по установке фабрикатора
-					&& !tutorailArrow.IsTargetCorrect(TutorialArrow.TargetTypeEnum.PlaceForObjectOnField,TutorialArrow.TargetTypeEnum.BuildConfimButton)) {
+					&& !tutorailArrow.IsTargetCorrect(EcoFarm.TutorialArrow.TargetTypeEnum.PlaceForObjectOnField,EcoFarm.TutorialArrow.TargetTypeEnum.BuildConfimButton)) {
 					return;
 				}
 
@@ -452,7 +450,7 @@ namespace com.evvidor.bigfarm {
 
 				// Payment happens before the object is added. Any later failure would leave the
 				// player charged.
-				checkCanBuy(go.libraryItem, false);//Снимаем деньги, или ресурсы с логикой получения на критическое недостаток денег
+				checkCanBuy(go.libraryItem, false, true);//Снимаем деньги, или ресурсы с логикой получения на критическое недостаток денег
 
 				this.releaseObjectInHand();
 

@@ -25,6 +25,8 @@ namespace com.evvidor.bigfarm
    using UnityEngine;
    using Random = UnityEngine.Random;
    using Debug = UnityEngine.Debug;
+   using Game = EcoFarm.Game;
+   using Core = EcoFarm.Core;
    
    public partial class GameController : IRuntime, IGameController
    {
@@ -446,7 +448,7 @@ namespace com.evvidor.bigfarm
 
           if (BigFarmGUI.instance.blockedByTutorialArrow() && 
               BigFarmGUI.instance.tutorialArrow.TargetType !=
-              TutorialArrow.TargetTypeEnum.BUY_EXTENSION)
+              EcoFarm.TutorialArrow.TargetTypeEnum.BUY_EXTENSION)
           {
               Game.Facade.UserInterface.ShowVignetteOnArrowObject();
               return;
@@ -548,7 +550,7 @@ namespace com.evvidor.bigfarm
           }
 
           var tutorialArrow = Game.Facade.UserInterface.TutorialArrow;
-          if (tutorialArrow.TargetType == TutorialArrow.TargetTypeEnum.ObjectOnField &&
+          if (tutorialArrow.TargetType == EcoFarm.TutorialArrow.TargetTypeEnum.ObjectOnField &&
               ReferenceEquals(tutorialArrow.TargetObject, gameFieldObject))
           {
               return true;
@@ -688,7 +690,7 @@ namespace com.evvidor.bigfarm
       public void OnFieldPointerPushDown(GameFieldObject gameFieldObject, Vector3 pointerPosition)
       {
           if (BigFarmGUI.instance.blockedByTutorialArrow() &&
-              !Game.Facade.UserInterface.TutorialArrow.IsTargetCorrect(TutorialArrow.TargetTypeEnum.BuildButton))
+              !Game.Facade.UserInterface.TutorialArrow.IsTargetCorrect(EcoFarm.TutorialArrow.TargetTypeEnum.BuildButton))
           {
               return;
           }

@@ -1,7 +1,6 @@
 using System;
 using com.evvidor.bigfarm.network;
 using EcoFarm.Core;
-using EcoFarm.Game.Facade.UserInterface;
 
 namespace com.evvidor.bigfarm
 {
@@ -143,7 +142,7 @@ namespace com.evvidor.bigfarm
 
         private void UpdateGui(int timeLeft)
         {
-            HomeHud.UpdateOil((int)_value, (int)_maxValue, timeLeft);
+            EcoFarm.Game.Facade.UserInterface.HomeHud.UpdateOil((int)_value, (int)_maxValue, timeLeft);
         }
 
         public uint Value

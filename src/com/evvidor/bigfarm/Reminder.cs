@@ -2,12 +2,13 @@ using System;
 using com.evvidor.bigfarm.gui;
 using com.evvidor.bigfarm.missions;
 using com.evvidor.bigfarm.transport;
-using EcoFarm.Game.Facade;
 using flash.events;
 using flash.utils;
 
 namespace com.evvidor.bigfarm
 {
+	using static EcoFarm.Game.Facade;
+	using TransportManager = com.evvidor.bigfarm.transport.TransportManager;
     /// <summary>
     /// When no player input reset the counter for TIME_REMIND ticks, shows a random hint about a
     /// mission or a vehicle.

@@ -15,6 +15,18 @@ namespace com.evvidor.utils {
 			}
 		}
 
+		public static void Log(string message) {
+			UnityEngine.Debug.Log(message);
+		}
+
+		public static void LogWarning(string message) {
+			UnityEngine.Debug.LogWarning(message);
+		}
+
+		public static Debug getInstance() {
+			return instance;
+		}
+
 		public void writeLog(string message) {
 			UnityEngine.Debug.Log(message);
 		}

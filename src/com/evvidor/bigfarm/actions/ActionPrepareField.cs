@@ -6,6 +6,7 @@ using com.evvidor.utils;
 using EcoFarm;
 using EcoFarm.Core;
 using EcoFarm.Field;
+using Game = EcoFarm.Game;
 
 namespace com.evvidor.bigfarm.actions
 {

@@ -2,6 +2,7 @@ using com.evvidor.actions;
 using EcoFarm;
 using EcoFarm.Core;
 using UnityEngine;
+using Game = EcoFarm.Game;
 
 namespace com.evvidor.bigfarm.actions
 {

@@ -3,6 +3,7 @@ using com.evvidor.bigfarm.missions;
 using EcoFarm;
 using EcoFarm.Core;
 using UnityEngine;
+using Game = EcoFarm.Game;
 
 namespace com.evvidor.bigfarm.actions
 {

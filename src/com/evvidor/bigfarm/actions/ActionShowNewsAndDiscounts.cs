@@ -2,6 +2,7 @@ using com.evvidor.actions;
 using com.evvidor.bigfarm.data;
 using EcoFarm;
 using UnityEngine;
+using Game = EcoFarm.Game;
 
 namespace com.evvidor.bigfarm.actions
 {

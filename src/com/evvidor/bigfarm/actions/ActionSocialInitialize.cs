@@ -3,6 +3,7 @@ using com.evvidor.bigfarm.data;
 using com.evvidor.social;
 using com.evvidor.utils;
 using EcoFarm;
+using Game = EcoFarm.Game;
 
 namespace com.evvidor.bigfarm.actions
 {

@@ -179,7 +179,7 @@ namespace com.evvidor.bigfarm.data
             }
         }
 
-        public void modifyItem(string itemId, int delta, bool updateVisual)
+        public void modifyItem(string itemId, int delta, bool updateVisual = true)
         {
             getItem(itemId).modify(delta, updateVisual);
         }

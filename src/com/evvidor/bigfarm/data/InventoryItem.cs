@@ -165,7 +165,7 @@ namespace com.evvidor.bigfarm.data
         }
 
         /// <summary>
-        /// Returns reserved units to the available amount. The shown amount is not restored here.
+        /// Returns reserved units to the available and shown amounts.
         /// </summary>
         public void cancelReserve(uint value)
         {
@@ -182,6 +182,7 @@ namespace com.evvidor.bigfarm.data
             uint newQty = qty;
             dispatchEvent(new InventoryEvent(InventoryEvent.VALUE_CHANGED, _id, (int)oldQty, (int)newQty));
             OnChanged((int)oldQty, (int)newQty);
+            finishModify((int)value);
         }
 
         public int tabMisc

@@ -10,16 +10,17 @@ using com.evvidor.geom;
 using com.evvidor.iso;
 using com.evvidor.runtime;
 using EcoFarm.Field;
-using EcoFarm.Game.Facade;
 using flash.display;
 using flash.events;
 using flash.geom;
 using flash.utils;
 using UnityEngine;
 using Array = UnityEngine.Array;
+using BonusObject = EcoFarm.BonusObject;
 
 namespace com.evvidor.bigfarm.field
 {
+	using static EcoFarm.Game.Facade;
 	public class GameField : FSprite, IRuntime
 	{
 		public static int CAN_PLACE_UNDEFINED;

@@ -18,6 +18,7 @@ namespace com.evvidor.bigfarm.field
 	using Vector3Int = UnityEngine.Vector3Int;
 	using Action = System.Action;
 	using Array = UnityEngine.Array;
+	using Bitmap = flash.display.Bitmap;
 	using Debug = UnityEngine.Debug;
 	using DisplayObject = flash.display.DisplayObject;
 	using DisplayObjectContainer = flash.display.DisplayObjectContainer;
@@ -36,6 +37,14 @@ namespace com.evvidor.bigfarm.field
 	
 	public class GameFieldObject : FSprite
 	{
+		/// <summary>
+		/// Building states the windows compare buildingData.state with: 3 is built and idle.
+		/// </summary>
+		public static class FieldElementState
+		{
+			public const int READY = 3;
+		}
+
 		public const int DISPLAY_MODE_NONE = 0;
 		public const int DISPLAY_MODE_NORMAL = 1;
 		public const int DISPLAY_MODE_CONSTRUCTION_SITE = 2;

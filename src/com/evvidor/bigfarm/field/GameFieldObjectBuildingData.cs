@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using EcoFarm;
 using EcoFarm.Core;
 using UnityEngine;
+using com.evvidor.bigfarm.effects;
 
 namespace com.evvidor.bigfarm.field
 {

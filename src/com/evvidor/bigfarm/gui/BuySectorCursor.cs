@@ -7,7 +7,6 @@ using com.evvidor.bigfarm.gui;
 using com.evvidor.bigfarm.library;
 using com.evvidor.geom;
 using libs;
-using EcoFarm.Game.SectorExpansion;
 using EcoFarm.Core;
 
 namespace com.evvidor.bigfarm.gui

@@ -14,8 +14,6 @@ using EcoFarm.Field;
 using System;
 using com.evvidor.bigfarm.transport;
 using com.evvidor.bigfarm.transport.actions;
-using EcoFarm.Game.Parts.Transport.Actions;
-using EcoFarm.Game.Parts.Transport.Services;
 using Debug = com.evvidor.utils.Debug;
 
 namespace com.evvidor.bigfarm.transport {

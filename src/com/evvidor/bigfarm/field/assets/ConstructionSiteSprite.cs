@@ -10,6 +10,7 @@ using flash.geom;
 using libs;
 using UnityEngine;
 using Point = flash.geom.Point;
+using IsoMath = com.evvidor.iso.IsoMath;
 
 namespace com.evvidor.bigfarm.field.assets
 {
@@ -385,7 +386,7 @@ namespace com.evvidor.bigfarm.field.assets
             _animation = null;
             reset();
             if(_craneObj != null){
-                EcoFarm.Core.Singleton<EcoFarm.GarbageCollector>.Instance.Cache.ReturnToCache<VisualCraneObject>(EcoFarm.Core.Singleton<EcoFarm.PrefabsList>.Instance.Crane,_craneObj);
+                EcoFarm.Core.Singleton<GarbageCollector>.Instance.Cache.ReturnToCache<VisualCraneObject>(EcoFarm.Core.Singleton<EcoFarm.PrefabsList>.Instance.Crane,_craneObj);
                 _craneObj = null;
             }
             if (_backWalls != null && _backWalls.parent != null)

@@ -3,6 +3,7 @@ using com.evvidor.bigfarm.gui;
 using EcoFarm;
 using EcoFarm.Game;
 using UnityEngine;
+using com.evvidor.bigfarm.effects;
 
 namespace com.evvidor.bigfarm.transport.actions
 {

@@ -3,7 +3,6 @@ using com.evvidor.bigfarm.@field;
 using com.evvidor.bigfarm.actions;
 using com.evvidor.bigfarm.data;
 using EcoFarm;
-using EcoFarm.Game.Facade.UserInterface;
 
 namespace com.evvidor.bigfarm.transport.actions
 {
@@ -189,7 +188,7 @@ namespace com.evvidor.bigfarm.transport.actions
 		
 		override public void onActionFinish()
 		{
-			TutorialArrow.UpdateSuspended();
+			EcoFarm.Game.Facade.UserInterface.TutorialArrow.UpdateSuspended();
 		}
 		
 		override public void onActionKilled()

@@ -1,0 +1,9 @@
+namespace EcoFarm
+{
+    /// <summary>
+    /// The window stack (WindowsManager).
+    /// </summary>
+    public interface IWindowsManager
+    {
+    }
+}

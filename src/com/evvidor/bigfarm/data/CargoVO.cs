@@ -1,0 +1,40 @@
+using System.Xml;
+using UnityEngine;
+
+namespace com.evvidor.bigfarm.data
+{
+    /// <summary>
+    /// One cargo a vehicle can carry: &lt;cargo id cnt fuel time disabled temporary&gt; with the
+    /// reward as price children.
+    /// </summary>
+    public class CargoVO
+    {
+        public string id;
+        public uint cnt;
+        public uint fuel;
+        public uint time;
+        public Vector<PriceVO> price = new Vector<PriceVO>(new PriceVO[0]);
+        public bool disabled;
+        public bool temporary;
+
+        public CargoVO()
+        {
+        }
+
+        public CargoVO parseFromXMLNode(XmlNode node)
+        {
+            if (node.Attributes["id"] != null)
+                id = node.Attributes["id"].Value;
+            if (node.Attributes["cnt"] != null)
+                cnt = uint.Parse(node.Attributes["cnt"].Value);
+            if (node.Attributes["fuel"] != null)
+                fuel = uint.Parse(node.Attributes["fuel"].Value);
+            if (node.Attributes["time"] != null)
+                time = uint.Parse(node.Attributes["time"].Value);
+            disabled = node.Attributes["disabled"] != null && node.Attributes["disabled"].Value == "1";
+            temporary = node.Attributes["temporary"] != null && node.Attributes["temporary"].Value == "1";
+            price = PriceVO.parsePriceNode(node);
+            return this;
+        }
+    }
+}

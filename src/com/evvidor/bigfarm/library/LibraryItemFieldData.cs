@@ -1,0 +1,65 @@
+using System.Xml;
+using UnityEngine;
+using EcoFarm.Field;
+
+namespace com.evvidor.bigfarm.library
+{
+    /// <summary>
+    /// How a catalogue item sits on the field: &lt;fieldData sizeX sizeY offsetX offsetY layer
+    /// fillMode snapX snapY tags&gt;.
+    /// </summary>
+    public class LibraryItemFieldData
+    {
+        public int sizeX = 1;
+        public int sizeY = 1;
+        public double offsetX;
+        public double offsetY;
+        public int layer;
+        public int fillMode;
+        public int snapX = 1;
+        public int snapY = 1;
+        public Array tags;
+
+        public LibraryItemFieldData()
+        {
+        }
+
+        public Vector3Int Size
+        {
+            get { return new Vector3Int(sizeX, sizeY, 0); }
+        }
+
+        public Vector2Int Snap
+        {
+            get { return new Vector2Int(snapX, snapY); }
+        }
+
+        public GameFieldLayer Layer
+        {
+            get { return (GameFieldLayer)layer; }
+        }
+
+        public LibraryItemFieldData parseFromXMLNode(XmlNode node)
+        {
+            if (node.Attributes["sizeX"] != null)
+                sizeX = int.Parse(node.Attributes["sizeX"].Value);
+            if (node.Attributes["sizeY"] != null)
+                sizeY = int.Parse(node.Attributes["sizeY"].Value);
+            if (node.Attributes["offsetX"] != null)
+                offsetX = double.Parse(node.Attributes["offsetX"].Value, System.Globalization.CultureInfo.InvariantCulture);
+            if (node.Attributes["offsetY"] != null)
+                offsetY = double.Parse(node.Attributes["offsetY"].Value, System.Globalization.CultureInfo.InvariantCulture);
+            if (node.Attributes["layer"] != null)
+                layer = int.Parse(node.Attributes["layer"].Value);
+            if (node.Attributes["fillMode"] != null)
+                fillMode = int.Parse(node.Attributes["fillMode"].Value);
+            if (node.Attributes["snapX"] != null)
+                snapX = int.Parse(node.Attributes["snapX"].Value);
+            if (node.Attributes["snapY"] != null)
+                snapY = int.Parse(node.Attributes["snapY"].Value);
+            if (node.Attributes["tags"] != null)
+                tags = Array.Split(node.Attributes["tags"].Value, ",", new object[0]);
+            return this;
+        }
+    }
+}

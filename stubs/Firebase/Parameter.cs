@@ -1,0 +1,23 @@
+// Stand-in for the Firebase SDK (not its code): only the members the game calls. Dependencies are always
+// available; analytics records and sends nothing.
+namespace Firebase.Analytics
+{
+    /// <summary>A named event value.</summary>
+    public class Parameter
+    {
+        public string Name { get; private set; }
+        public object Value { get; private set; }
+
+        public Parameter(string name, string value)
+        {
+            Name = name;
+            Value = value;
+        }
+
+        public Parameter(string name, long value)
+        {
+            Name = name;
+            Value = value;
+        }
+    }
+}

@@ -1,0 +1,78 @@
+// Stand-in for Unity's engine (not Unity's code). A prefab also wires each button's onClick to a
+// method of the script that holds the button (or of a script above it). The prefabs are not here,
+// so the filler does that part by name, as the scripts name both: a button held in field "_okButton",
+// "_buttonOk" or "_btnOk" calls the public parameterless method OnOkClick (else OnClickOk, else OnOk)
+// of the holder, else of the nearest script above it that has one; a field named just "_button" calls
+// the holder's OnClick. No match, no wiring. A public parameterless OnXClick that no button field
+// calls gets a button of its own: a child "XButton" (just "Button" for OnClick) wired to it, as the
+// prefab's plain buttons (a HUD's) would be.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine.StandIn
+{
+    internal static class Wiring
+    {
+        public static void Wire(Component holder, string fieldName, Component value)
+        {
+            var button = value as UI.Button;
+            if (button == null) return;
+            var x = Subject(fieldName);
+            var names = x == "" ? new[] { "OnClick" } : new[] { "On" + x + "Click", "OnClick" + x, "On" + x };
+            foreach (var target in Targets(holder, x != ""))
+            {
+                foreach (var n in names)
+                {
+                    var m = target.GetType().GetMethod(n, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+                    if (m == null || m.ReturnType != typeof(void)) continue;
+                    button.onClick.AddPersistent(target, m);
+                    return;
+                }
+            }
+        }
+
+        public static void AddButtons(Component holder)
+        {
+            if (Serialized.IsEngineType(holder.GetType()) || !(holder is MonoBehaviour)) return;
+            var wired = new HashSet<MethodInfo>();
+            foreach (var f in Serialized.Fields(holder.GetType()))
+                if (f.GetValue(holder) is UI.Button b && b)
+                    foreach (var (target, method) in b.onClick.persistent)
+                        if (ReferenceEquals(target, holder)) wired.Add(method);
+            foreach (var m in holder.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (Serialized.IsEngineType(m.DeclaringType) || m.ReturnType != typeof(void) || m.GetParameters().Length != 0 || m.IsGenericMethod) continue;
+                if (!m.Name.StartsWith("On") || !m.Name.EndsWith("Click") || wired.Contains(m)) continue;
+                var go = new GameObject(m.Name.Substring(2, m.Name.Length - 7) + "Button", false);
+                go.transform.SetParentInternal(holder.transform);
+                ((RectTransform)go.transform).Stretch();
+                var button = (UI.Button)Engine.AddComponent(go, typeof(UI.Button));
+                button.onClick.AddPersistent(holder, m);
+            }
+        }
+
+        /// <summary>"_okButton", "_buttonOk", "_btnOk" give "Ok"; "_button" gives "".</summary>
+        private static string Subject(string fieldName)
+        {
+            var n = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName.TrimStart('_');
+            foreach (var word in new[] { "button", "btn" })
+            {
+                if (n.StartsWith(word, StringComparison.OrdinalIgnoreCase)) { n = n.Substring(word.Length); break; }
+                if (n.EndsWith(word, StringComparison.OrdinalIgnoreCase)) { n = n.Substring(0, n.Length - word.Length); break; }
+            }
+            return n.Length == 0 ? "" : char.ToUpperInvariant(n[0]) + n.Substring(1);
+        }
+
+        /// <summary>The holder, then the other scripts on its object, then those above it, nearest first.</summary>
+        private static System.Collections.Generic.IEnumerable<Component> Targets(Component holder, bool climb)
+        {
+            yield return holder;
+            if (!climb) yield break;
+            for (var t = holder.transform; t != null; t = t.parent)
+                foreach (var c in t.gameObject.components.OfType<MonoBehaviour>().ToArray())
+                    if (c != holder && !Serialized.IsEngineType(c.GetType())) yield return c;
+        }
+    }
+}
