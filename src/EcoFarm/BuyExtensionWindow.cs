@@ -12,12 +12,11 @@ namespace EcoFarm
     /// <summary>
     /// Buys one 8x8 land sector for coins or banknotes. The price is the extensionNumber-th entry
     /// of BigFarmGlobals.ExtensionPricesCoins/ExtensionPricesMoney (the last one past the end);
-    /// a bought sector gets its "opened_territory" object and is unlocked on the ground.
+    /// a bought sector (areaX/areaY: its first cell, as GameController.TryToBuySector passes it) gets its
+    /// "opened_territory" object, which unlocks it on the ground.
     /// </summary>
     public class BuyExtensionWindow : WindowWithCloseButton
     {
-        private const int SectorSize = 8;
-
         [SerializeField] private Text _text;
         [SerializeField] private ButtonWithPrice _buyForCoinsButton;
         [SerializeField] private ButtonWithPrice _buyForMoneyButton;
@@ -73,10 +72,9 @@ namespace EcoFarm
             game.modifyResourceValue(resourceId, -price);
 
             var territory = new GameFieldObject(Library.instance.getItemById("opened_territory"));
-            territory.isoX = _areaX * SectorSize;
-            territory.isoY = _areaY * SectorSize;
+            territory.isoX = _areaX;
+            territory.isoY = _areaY;
             game.field.addObject(territory);
-            Game.Facade.GameGround.SetSectorUnlocked(_areaX, _areaY);
 
             var packet = new BigFarmNetworkPacket(method);
             packet.addField(BigFarmNetworkPacket.FIELD_X, _areaX);

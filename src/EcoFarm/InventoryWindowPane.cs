@@ -159,7 +159,7 @@ namespace EcoFarm
         /// </summary>
         public GameObject ScrollToItem(LibraryItem libraryItem)
         {
-            if (_listScrollRect != null && _layoutGroup != null)
+            if (_isCollections && _listScrollRect != null && _layoutGroup != null)
             {
                 var idx = _libItems.IndexOf(libraryItem);
                 Debug.LogFormat("Scroll to item: {0}, idx: {1}", libraryItem.id, idx);

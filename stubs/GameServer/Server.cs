@@ -23,7 +23,8 @@ namespace GameServerStandIn
 
         public string ContentDir { get; private set; }
 
-        public Server(int port)
+        /// <param name="dataDir">where the API's answers are read from (a test's own progress); else data/ beside the server</param>
+        public Server(int port, string dataDir = null)
         {
             _port = port;
             ContentDir = Environment.GetEnvironmentVariable(ContentSetting);
@@ -31,7 +32,7 @@ namespace GameServerStandIn
             {
                 ContentDir = Path.Combine(AppContext.BaseDirectory, "content");
             }
-            _api = new Api(Path.Combine(AppContext.BaseDirectory, "data"));
+            _api = new Api(dataDir ?? Path.Combine(AppContext.BaseDirectory, "data"));
             _listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         }
 

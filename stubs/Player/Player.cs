@@ -40,6 +40,10 @@ namespace PlayerStandIn
         public void Load()
         {
             Engine.Reset();
+            // The scene's main camera, carrying the camera controller the game finds on it (GameGround's bounds).
+            var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+            camera.AddComponent<Camera>();
+            camera.AddComponent<EcoFarm.CameraController>();
             new GameObject("Stage").AddComponent<main>();
             _lastFrame = DateTime.UtcNow;
             Frame();

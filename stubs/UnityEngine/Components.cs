@@ -63,7 +63,17 @@ namespace UnityEngine
         public void Play(string stateName) { _state = stateName; _stateStart = Time.time; }
         public void SetTrigger(string name) { _triggers.Add(name); }
         public float speed { get; set; } = 1f;
-        public void SetBool(string name, bool value) { _bools[name] = value; }
+        public void SetBool(string name, bool value)
+        {
+            _bools[name] = value;
+            // The clips are not here: a show/hide driven by "Visible" ends after a moment with the end event its
+            // clip sends, a public On...ShowComplete / On...HideComplete of the object's scripts (CollectionTray).
+            if (name != "Visible" || runtimeAnimatorController != null) return;
+            foreach (var script in new List<Component>(gameObject.components))
+                foreach (var m in script.GetType().GetMethods())
+                    if (script is MonoBehaviour b && m.Name.StartsWith("On") && m.Name.EndsWith(value ? "ShowComplete" : "HideComplete") && m.GetParameters().Length == 0)
+                        b.Invoke(m.Name, 0.5f);
+        }
         public bool GetBool(string name) { bool v; return _bools.TryGetValue(name, out v) && v; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine (not Unity's code): UnityEvent keeps its listeners and calls them. The
-// persistent ones stand for the calls a scene or prefab wires (StandIn.Wiring adds them); they come
-// first, are copied by Instantiate (pointed at the clone) and stay through RemoveAllListeners.
+// persistent ones stand for the calls a scene or prefab wires (StandIn.Wiring adds them by name); they
+// come first, are copied by Instantiate (pointed at the clone) and stay through RemoveAllListeners. One
+// that the code also adds itself with AddListener runs once, as the code's.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -26,7 +27,7 @@ namespace UnityEngine.Events
         {
             foreach (var (target, method) in persistent.ToArray())
             {
-                if (!target) continue;
+                if (!target || listeners.Exists(l => ReferenceEquals(l.Target, target) && l.Method == method)) continue;
                 try { method.Invoke(target, method.GetParameters().Length == 0 ? null : args); }
                 catch (TargetInvocationException e) when (e.InnerException != null)
                 {

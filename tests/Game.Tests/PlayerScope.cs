@@ -78,6 +78,8 @@ namespace Game.Tests
             if (Player != null)
                 Obnulyator2000.KillInstance();
             main.isConnected = false;
+            main.stage = null;
+            com.evvidor.iso.IsoMath.transformationObject = null;
             base.Dispose();
         }
     }

@@ -69,17 +69,33 @@ namespace UnityEngine.StandIn
     internal static class Filler
     {
         private static readonly List<Type> _chain = new List<Type>();
+        private const int ArtArrayLength = 16;
+        private const int SlotCount = 5;
 
         public static void Fill(Component c)
         {
             _chain.Add(c.GetType());
-            try { FillFields(c); }
+            try { FillFields(c, c); }
             finally { _chain.RemoveAt(_chain.Count - 1); }
+            Wiring.AddButtons(c);
         }
 
-        private static void FillFields(Component c)
+        /// <summary>A ScriptableObject asset for a field: a new one, its own fields filled the same way.</summary>
+        private static ScriptableObject Asset(Type t, string name, Component holder)
         {
-            bool prefabList = c.GetType().GetCustomAttributes(true).Any(a => a.GetType().Name == "PrefabAttribute");
+            var so = (ScriptableObject)Activator.CreateInstance(t, true);
+            so.name = name;
+            _chain.Add(t);
+            try { FillFields(so, holder); }
+            finally { _chain.RemoveAt(_chain.Count - 1); }
+            return so;
+        }
+
+        /// <summary>Fills the empty serialized fields of a component, or of a ScriptableObject (whose
+        /// objects are then prefab assets, as an asset holds no scene parts).</summary>
+        private static void FillFields(Object c, Component holder)
+        {
+            bool prefabList = !(c is Component) || c.GetType().GetCustomAttributes(true).Any(a => a.GetType().Name == "PrefabAttribute");
             foreach (var f in Serialized.Fields(c.GetType()))
             {
                 if (Serialized.IsEngineType(f.DeclaringType)) continue;
@@ -89,16 +105,46 @@ namespace UnityEngine.StandIn
                 object value = null;
                 bool prefab = prefabList || f.Name.EndsWith("prefab", StringComparison.OrdinalIgnoreCase);
                 if (t == typeof(GameObject))
-                    value = Child(c, f.Name, prefab).gameObject;
+                    value = Part(holder, f.Name, prefab, true).gameObject;
+                // A scene object's camera field points at the scene's camera tagged MainCamera (GameGround, CameraController).
+                else if (t == typeof(Camera) && !prefab && Camera.main != null && Camera.main.gameObject.tag == "MainCamera")
+                    value = Camera.main;
                 else if (typeof(Component).IsAssignableFrom(t))
                 {
                     if (t.IsAbstract || t.IsGenericTypeDefinition || _chain.Contains(t)) continue;
-                    var child = Child(c, f.Name, prefab);
+                    var child = Part(holder, f.Name, prefab, !Serialized.IsEngineType(t));
                     value = Engine.AddComponent(child.gameObject, Named(t, f.Name));
-                    Wiring.Wire(c, f.Name, (Component)value);
+                    // A button comes with its label, as Unity makes one (the scripts write it through GetComponentInChildren<Text>).
+                    if (value.GetType() == typeof(UI.Button)) Engine.AddComponent(Part(child, "Text", false, false).gameObject, typeof(UI.Text));
+                    // A game part that takes the pointer is a UI element its prefab draws (InteractiveResource reads its Image).
+                    if (value is EventSystems.IEventSystemHandler && !Serialized.IsEngineType(t) && child.GetComponent<UI.Graphic>() == null)
+                        Engine.AddComponent(child.gameObject, typeof(UI.Image));
+                    if (c is Component owner) Wiring.Wire(owner, f.Name, (Component)value);
+                }
+                else if (typeof(ScriptableObject).IsAssignableFrom(t))
+                {
+                    if (t.IsAbstract || t.IsGenericTypeDefinition || _chain.Contains(t)) continue;
+                    value = Asset(t, f.Name, holder);
                 }
                 else if (Serialized.IsPlaceholderAsset(t) && !t.IsAbstract)
                     value = Serialized.Placeholder(t, f.Name);
+                else if (t.IsArray && Serialized.IsPlaceholderAsset(t.GetElementType()) && !t.GetElementType().IsAbstract)
+                {
+                    // Art arrays are indexed by fixed positions (a tile set): missing art is blanks, enough of them.
+                    var art = System.Array.CreateInstance(t.GetElementType(), ArtArrayLength);
+                    for (int i = 0; i < art.Length; i++) art.SetValue(Serialized.Placeholder(t.GetElementType(), f.Name + i), i);
+                    value = art;
+                }
+                else if (t.IsArray && Keys(c.GetType(), t.GetElementType()) is object[] keys)
+                    value = Row(holder, t.GetElementType(), keys);
+                // A row of slots the code fills by position (bonus days, a collection's elements, extra goods): a few parts.
+                else if (t.IsArray && typeof(Component).IsAssignableFrom(t.GetElementType()) && !Serialized.IsEngineType(t.GetElementType()) && !t.GetElementType().IsAbstract)
+                {
+                    var slots = System.Array.CreateInstance(t.GetElementType(), SlotCount);
+                    for (int i = 0; i < SlotCount; i++)
+                        slots.SetValue(Engine.AddComponent(Part(holder, f.Name + i, prefab, true).gameObject, t.GetElementType()), i);
+                    value = slots;
+                }
                 else if (t.IsArray)
                     value = System.Array.CreateInstance(t.GetElementType(), 0);
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
@@ -107,7 +153,41 @@ namespace UnityEngine.StandIn
                     value = Activator.CreateInstance(t);
                 if (value != null) f.SetValue(c, value);
             }
-            Wiring.AddButtons(c);
+        }
+
+        /// <summary>The field that tells a prefab row's elements apart: a tab's string Type (ShopWindowTab's editor
+        /// Reset takes it from the object's name), else a serialized enum (a bank card's Bundle).</summary>
+        private static FieldInfo Key(Type e)
+        {
+            if (!typeof(Component).IsAssignableFrom(e) || Serialized.IsEngineType(e) || e.IsAbstract) return null;
+            return Serialized.Fields(e).FirstOrDefault(f => f.Name == "Type" && f.FieldType == typeof(string))
+                ?? Serialized.Fields(e).FirstOrDefault(f => f.FieldType.IsEnum);
+        }
+
+        /// <summary>The elements a prefab's row of tabs or cards holds, as the code names them: for a tab row the
+        /// holder's tab names (its string constants Tab*/TAB_*), for cards each value of their enum but None.</summary>
+        private static object[] Keys(Type holder, Type e)
+        {
+            var key = Key(e);
+            if (key == null) return null;
+            if (key.FieldType.IsEnum) return Enum.GetValues(key.FieldType).Cast<object>().Where(v => v.ToString() != "None").ToArray();
+            var names = holder.GetFields(BindingFlags.Public | BindingFlags.Static)
+                .Where(k => k.IsLiteral && k.FieldType == typeof(string) && k.Name.StartsWith("Tab", StringComparison.OrdinalIgnoreCase))
+                .Select(k => k.GetRawConstantValue()).ToArray();
+            return names.Length > 0 ? names : null;
+        }
+
+        /// <summary>A row: one part of the holder per key, named after it, its key field set.</summary>
+        private static System.Array Row(Component holder, Type e, object[] keys)
+        {
+            var row = System.Array.CreateInstance(e, keys.Length);
+            for (int i = 0; i < keys.Length; i++)
+            {
+                var element = Engine.AddComponent(Part(holder, keys[i].ToString(), false, true).gameObject, e);
+                Key(e).SetValue(element, keys[i]);
+                row.SetValue(element, i);
+            }
+            return row;
         }
 
         private static readonly Dictionary<(Type, string), Type> _named = new Dictionary<(Type, string), Type>();
@@ -138,13 +218,23 @@ namespace UnityEngine.StandIn
 
         /// <summary>The object a field points at: a part of the holder (a child covering it), or, for a
         /// field named ...Prefab or any field of a prefab list (a class marked [Prefab]), a prefab asset of
-        /// its own outside the scene, which only Instantiate's copies bring to life.</summary>
-        private static Transform Child(Component c, string name, bool prefab)
+        /// its own outside the scene, which only Instantiate's copies bring to life. The game's scripts read
+        /// an Animator and a ParticleSystem with GetComponent from the objects their prefabs give them (a
+        /// GameObject or one of the game's components); such a part carries both (they keep what they are
+        /// told and draw nothing).</summary>
+        private static Transform Part(Component holder, string name, bool prefab, bool animated)
         {
             var go = new GameObject(name, false);
             if (prefab) go.isAsset = true;
-            else go.transform.SetParentInternal(c.transform);
+            else go.transform.SetParentInternal(holder.transform);
+            // A scene's container for hidden objects (_disabledContainer, _disabledTransform) is inactive.
+            if (name.StartsWith("_disabled", StringComparison.Ordinal)) go.SetActiveInternal(false);
             ((RectTransform)go.transform).Stretch();
+            if (animated)
+            {
+                Engine.AddComponent(go, typeof(Animator));
+                Engine.AddComponent(go, typeof(ParticleSystem));
+            }
             return go.transform;
         }
     }

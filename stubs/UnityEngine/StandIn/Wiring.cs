@@ -3,7 +3,7 @@
 // so the filler does that part by name, as the scripts name both: a button held in field "_okButton",
 // "_buttonOk" or "_btnOk" calls the public parameterless method OnOkClick (else OnClickOk, else OnOk)
 // of the holder, else of the nearest script above it that has one; a field named just "_button" calls
-// the holder's OnClick. No match, no wiring. A public parameterless OnXClick that no button field
+// the holder's OnClick (else its OnTakeClick: PendingBonusWindow); a prefab's HandlerXClick (else the one HandlerX...; any case) is taken likewise. No match, no wiring. A public parameterless OnXClick that no button field
 // calls gets a button of its own: a child "XButton" (just "Button" for OnClick) wired to it, as the
 // prefab's plain buttons (a HUD's) would be.
 using System;
@@ -20,14 +20,22 @@ namespace UnityEngine.StandIn
             var button = value as UI.Button;
             if (button == null) return;
             var x = Subject(fieldName);
-            var names = x == "" ? new[] { "OnClick" } : new[] { "On" + x + "Click", "OnClick" + x, "On" + x };
+            var names = x == "" ? new[] { "OnClick", "OnTakeClick" } : new[] { "On" + x + "Click", "OnClick" + x, "On" + x, "Handler" + x + "Click", "Handler" + x };
             foreach (var target in Targets(holder, x != ""))
             {
                 foreach (var n in names)
                 {
-                    var m = target.GetType().GetMethod(n, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+                    var m = target.GetType().GetMethod(n, BindingFlags.Instance | BindingFlags.Public | (n.StartsWith("Handler") ? BindingFlags.IgnoreCase : 0), null, Type.EmptyTypes, null);
                     if (m == null || m.ReturnType != typeof(void)) continue;
                     button.onClick.AddPersistent(target, m);
+                    return;
+                }
+                // _buttonFinish -> HandlerFinishBuilding: the one public parameterless Handler<X>... of the script.
+                var named = x == "" ? new MethodInfo[0] : target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                    .Where(m => m.Name.StartsWith("Handler" + x, StringComparison.OrdinalIgnoreCase) && m.GetParameters().Length == 0 && m.ReturnType == typeof(void)).ToArray();
+                if (named.Length == 1)
+                {
+                    button.onClick.AddPersistent(target, named[0]);
                     return;
                 }
             }

@@ -36,6 +36,8 @@ namespace com.evvidor.bigfarm
 			main.stage.addChild(this);
 
 			BigFarmGlobals.LOADING = true;
+			// The field's iso -> screen projection (16/32 px steps), the one EcoFarm.IsoMath and PlaceFinder read back.
+			com.evvidor.iso.IsoMath.transformationObject = new com.evvidor.iso.transformations.CustomTransformation2();
 			_controller = GameController.instantinate();
 			_controller.runtime.registerRuntime(_controller.field, 100, 1);
 			addChild(_controller.viewPort);

@@ -364,7 +364,7 @@ namespace com.evvidor.bigfarm {
 			}
 
 			if (!this.field.canPlaceObject(go, false)) {
-				showMessageAboutCantPlaceObject(go);
+				showMessageAboutCantPlaceObject();
 				return;
 			}
 
@@ -488,7 +488,7 @@ namespace com.evvidor.bigfarm {
 				TutorialManager.instance.showNextTutorialArrow();
 			}
 			else{
-				showMessageAboutCantPlaceObject(go);
+				showMessageAboutCantPlaceObject();
 				if(BigFarmGUI.instance.blockedByTutorialArrow() )
 				{
 					return;
@@ -565,7 +565,7 @@ namespace com.evvidor.bigfarm {
 				onFinishObjectMove(go);
 				RevealAllObjects();
 			}else{
-				showMessageAboutCantPlaceObject(go);			
+				showMessageAboutCantPlaceObject();			
 			}
 		}
 

@@ -332,6 +332,10 @@ namespace com.evvidor.bigfarm
 
 		public void RefillBuilding(GameFieldObject gameFieldObject)
 		{
+			foreach (PriceVO price in gameFieldObject.libraryItem.buildingData.RefillPrice)
+			{
+				modifyResourceValue(price.item, -(int)price.cnt);
+			}
 			gameFieldObject.buildingData.CollectCount = 0;
 			gameFieldObject.buildingData.buildingTime = TimeManager.UnixTimeRound;
 			gameFieldObject.buildingData.state = 3;
@@ -346,6 +350,7 @@ namespace com.evvidor.bigfarm
 
 		public void destroyObject(GameFieldObject gameFieldObject)
 		{
+			leaveHand(gameFieldObject);
 			field.removeObject(gameFieldObject);
 			onFieldObjectRemoved(gameFieldObject, true);
 
@@ -359,6 +364,7 @@ namespace com.evvidor.bigfarm
 
 		public void moveObjectToWarehouseFromField(GameFieldObject gameFieldObject)
 		{
+			leaveHand(gameFieldObject);
 			field.removeObject(gameFieldObject);
 			onFieldObjectRemoved(gameFieldObject, true);
 			modifyResourceValue(gameFieldObject.libraryItem.id, 1);
@@ -367,6 +373,17 @@ namespace com.evvidor.bigfarm
 			packet.addField(BigFarmNetworkPacket.FIELD_OID, gameFieldObject.objectId);
 			BigFarmNetwork.instance.sendPacket(packet);
 			gameFieldObject.kill();
+		}
+
+		/// <summary>
+		/// The object lifted in the build mode (the one the HUD's destroy / to-warehouse buttons act on)
+		/// leaves the hand, and taps pick objects again.
+		/// </summary>
+		private void leaveHand(GameFieldObject gameFieldObject)
+		{
+			if (objectInHand != gameFieldObject) return;
+			releaseObjectInHand();
+			buildMode = 0;
 		}
 
 		#endregion

@@ -4,8 +4,8 @@ using EcoFarm.Game;
 namespace com.evvidor.bigfarm.actions
 {
 	/// <summary>
-	/// Shows the daily bonus window while fewer bonuses were taken than days played; the day is the
-	/// row of the bonus table the next bonus comes from.
+	/// Shows the daily bonus window while fewer bonuses were taken than days played; the day (1-based,
+	/// as DailyBonusWindow.CurrentDay counts) is the row of the bonus table the next bonus comes from.
 	/// </summary>
 	public class ActionCheckForDailyBonus : Action
 	{
@@ -20,7 +20,7 @@ namespace com.evvidor.bigfarm.actions
 			int days = BigFarmGlobals.DAILY_BONUS_TABLE == null ? 0 : (int) BigFarmGlobals.DAILY_BONUS_TABLE.length;
 			if (days > 0 && playerSelf.bonusTakedDaily < playerSelf.daysrunning)
 			{
-				Facade.UserInterface.ShowDailyBonusWindow(playerSelf.bonusTakedDaily % days);
+				Facade.UserInterface.ShowDailyBonusWindow(playerSelf.bonusTakedDaily % days + 1);
 			}
 			finishAction();
 		}

@@ -25,10 +25,9 @@ namespace com.evvidor.bigfarm.field
 		{
 			var container = _field.containerObjects;
 			_objects = new List<GameFieldObject>();
-			for (int i = 0; i < container.numChildren; i++)
+			foreach (var obj in _field.getAllObjects.args)
 			{
-				var obj = container.getChildAt(i) as GameFieldObject;
-				if (obj != null)
+				if (obj.parent == container)
 				{
 					_objects.Add(obj);
 				}
@@ -43,10 +42,7 @@ namespace com.evvidor.bigfarm.field
 
 			for (int i = 0; i < _order.Count; i++)
 			{
-				if (container.getChildIndex(_order[i]) != i)
-				{
-					container.setChildIndex(_order[i], i);
-				}
+				container.setChildIndex(_order[i], i);
 			}
 
 			_visited = null;

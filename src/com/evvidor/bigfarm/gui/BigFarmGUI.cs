@@ -249,6 +249,7 @@ namespace com.evvidor.bigfarm.gui
 					gameController.placeObjectInHandOnField();
 					break;
 			}
+			if (gameController.objectInHand == null) gameController.buildMode = 0;
 		}
 
 		/// <summary>

@@ -1,0 +1,134 @@
+using System.Linq;
+using com.evvidor.bigfarm;
+using com.evvidor.bigfarm.data;
+using com.evvidor.bigfarm.library;
+using com.evvidor.bigfarm.missions;
+using com.evvidor.bigfarm.transport;
+using com.evvidor.bigfarm.transport.actions;
+using EcoFarm;
+using EcoFarm.Game;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The transport jobs T1-T4 from the program's start: a guest login loads the stand-in's farm (a garage, a
+    /// truck and a road to the main road), then the calls the trips window and a tap on the truck make.
+    /// </summary>
+    public class TransportJobsTests : PlayerScope
+    {
+        private TransportManager _transport;
+        private GameController _game;
+        private VehicleVO _truck;
+
+        private void LoginAsGuest()
+        {
+            Start();
+            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
+            Run("click _buttonGuest");
+            Assert.True(WaitUntil(() => GameController.instance != null && !BigFarmGlobals.LOADING
+                                        && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf));
+            _transport = TransportManager.instance;
+            _game = GameController.instance;
+            _truck = _transport.vehicles.args.First(v => v.libraryItem.id == "truck_01");
+        }
+
+        private void SendTruckWithWheat()
+        {
+            TripVO trip = _transport.getAvailableTripsByVehicleId("truck_01").args.First(t => t.cargoId == "item_wheat");
+            _game.TrySendItemWithoutDialog(trip, null);
+            Assert.True(WaitUntil(() => _truck.state == VehicleState.WAITING_FOR_LOAD));
+            _game.OnVehicleClick(_truck);
+            Assert.True(WaitUntil(() => _transport.getVehiclesOnDuty().indexOf(_truck) >= 0));
+        }
+
+        // T1: pick a trip, fuel, load, the truck leaves and comes back when the trip time has passed; its revenue is collected.
+        [Fact]
+        public void TripFuelsLoadsLeavesReturnsAndPaysItsRevenue()
+        {
+            LoginAsGuest();
+            int coins = _game.getResourceValue("item_coin");
+
+            SendTruckWithWheat();
+            Assert.Equal(95, _game.getResourceValue("item_oil"));
+            Assert.Equal(0, _game.getResourceValue("item_wheat"));
+
+            Assert.True(WaitUntil(() => _truck.state == VehicleState.READY_FOR_COLLECTING_REVENUE));
+            _game.OnVehicleClick(_truck);
+            Assert.True(WaitUntil(() => _truck.state == VehicleVO.IN_GARAGE));
+            Assert.Equal(coins + 40, _game.getResourceValue("item_coin"));
+
+            // With the road by the garage gone, the trucker says there is no way out.
+            _game.destroyObject(_game.field.Mask.GetObjectAt(6, 8, EcoFarm.Field.GameFieldLayer.Default));
+            _game.TrySendItemWithoutDialog(_transport.getAvailableTripsByVehicleId("truck_01").args[0], null);
+            Assert.IsType<MessageWindow>(Facade.WindowsManager.WindowOnTop);
+            Assert.Contains(BigFarmTexts.TXT_PATH_NOT_FOUND, Run("show"));
+            Assert.Equal(VehicleVO.IN_GARAGE, _truck.state);
+        }
+
+        // T2: the garage window lists the truck; a car bought in the shop drives in and the new-vehicle window
+        // opens; a trip sped up for money comes back at once.
+        [Fact]
+        public void GarageBuyingACarAndSpeedingATripUpForMoney()
+        {
+            LoginAsGuest();
+            foreach (Mission mission in MissionManager.instance.missions.args)
+                mission.state = Mission.STATE_COMPLETED; // the new-vehicle window waits for the end of the tutorial
+
+            _game.OnFieldObjectClick(_game.field.GetObjectByLibraryItem("garage"));
+            Assert.IsType<GarageWindow>(Facade.WindowsManager.WindowOnTop);
+            Assert.Contains("Truck", Run("show"));
+
+            int coins = _game.getResourceValue("item_coin");
+            Assert.True(BigFarm.instance.handlerShopBuyItem(Library.instance.getItemById("pickup_01"), null, "shop"));
+            VehicleVO bought = _transport.vehicles.args.First(v => v.libraryItem.id == "pickup_01");
+            Assert.True(WaitUntil(() => _transport.freeVehicles.indexOf(bought) >= 0));
+            Assert.IsType<NewVehicleWindow>(Facade.WindowsManager.WindowOnTop);
+            Assert.Equal(coins - 250, _game.getResourceValue("item_coin"));
+
+            SendTruckWithWheat();
+            Assert.True(_game.vehicleSpeedUpForMoney(_truck));
+            Assert.Equal(9, _game.getResourceValue("item_money"));
+            Assert.True(WaitUntil(() => _truck.state == VehicleState.READY_FOR_COLLECTING_REVENUE));
+            Assert.True(_truck.sendTime + 60 > EcoFarm.Core.Singleton<EcoFarm.Core.TimeManager>.Instance.UnixTime);
+        }
+
+        // T3: a trip sped up for oil pays in oil; the generator adds one unit per 120 s below its maximum; a canister
+        // bought for money and one from the inventory each put 10 oil in the tank.
+        [Fact]
+        public void OilSpeedUpGeneratorBoughtOilAndCanister()
+        {
+            LoginAsGuest();
+            SendTruckWithWheat();
+            Assert.True(_game.vehicleSpeedUpForOil(_truck));
+            Assert.Equal(94, _game.getResourceValue("item_oil"));
+            Assert.True(WaitUntil(() => _truck.state == VehicleState.READY_FOR_COLLECTING_REVENUE));
+
+            int oil = _game.getResourceValue("item_oil");
+            Run("wait 121");
+            Assert.Equal(oil + 1, _game.getResourceValue("item_oil"));
+
+            Assert.True(_game.BuyOil(0, UnityEngine.Vector3.zero));
+            Assert.Equal(8, _game.getResourceValue("item_money"));
+            _game.UseInventoryObject(Library.instance.getItemById("item_oil_canister"), UnityEngine.Vector2.zero);
+            Assert.Equal(oil + 21, _game.getResourceValue("item_oil"));
+            Assert.Equal(0, _game.getResourceValue("item_oil_canister"));
+        }
+
+        // T4: an NPC car drives along the main road; the same car later comes as a guest to the garage's road and a
+        // tap collects its bonus (a coin and a point of experience).
+        [Fact]
+        public void NpcTrafficAndAGuestCarWhoseBonusIsCollected()
+        {
+            LoginAsGuest();
+            VehicleVO car = _transport.npcVehicles.args[0];
+            Assert.True(WaitUntil(() => car.activeAction is ActionNPCVehicleAnimation && !car.guest));
+            Assert.True(WaitUntil(() => car.activeAction is ActionGuestVehicleWaiting));
+            int coins = _game.getResourceValue("item_coin");
+
+            _game.OnVehicleClick(car);
+            Assert.Equal(coins + 1, _game.getResourceValue("item_coin"));
+            Assert.False(car.activeAction is ActionGuestVehicleWaiting);
+        }
+    }
+}
