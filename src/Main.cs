@@ -271,7 +271,10 @@ public class main : Singleton<main>
             PlayerPrefs.SetFloat(KeyInstallDay, DateTime.Now.DayOfYear);
 
             Facade.LoginHelper.MarkLaunched();
-            Facade.UserInterface.ShowLoginPanel();
+            if (PlayerPrefs.HasKey("LicenceAgreementAccepted"))
+                Facade.UserInterface.ShowLoginPanel();
+            else
+                Facade.UserInterface.ShowGDPRWindow(Facade.UserInterface.ShowLoginPanel);
         }
         else
         {

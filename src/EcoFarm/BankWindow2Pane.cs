@@ -50,7 +50,7 @@ namespace EcoFarm
 
         public void ScrollTo(float position)
         {
-            ScrollRect scrollRect = GetComponentInChildren<ScrollRect>();
+            ScrollRect scrollRect = GetComponentInChildren<ScrollRect>(true);
             scrollRect.horizontalNormalizedPosition = position;
         }
 

@@ -102,11 +102,11 @@ namespace EcoFarm
             // label.
             if (!string.IsNullOrEmpty(Currency))
             {
-                _buttonBuy.GetComponentInChildren<Text>().text = Currency + " " + Price.ToString(CultureInfo.CurrentCulture) ;
+                _buttonBuy.GetComponentInChildren<Text>(true).text = Currency + " " + Price.ToString(CultureInfo.CurrentCulture) ;
             }
             else if (_product is BillingVKProduct)
             {
-                _buttonBuy.GetComponentInChildren<Text>().text = Price.ToString(CultureInfo.CurrentCulture) + " " + ((BillingVKProduct)_product).CurrencyText;
+                _buttonBuy.GetComponentInChildren<Text>(true).text = Price.ToString(CultureInfo.CurrentCulture) + " " + ((BillingVKProduct)_product).CurrencyText;
             }
 
 

@@ -75,8 +75,8 @@ namespace EcoFarm
                 _info.text = BigFarmTexts.TXT_NO_WAREHOUSE_CAPACITY;
             }
 
-            _btnSell.GetComponentInChildren<Text>().text = BigFarmTexts.TXT_RECYCLE_BTN_SELL_ALL;
-            _btnSend.GetComponentInChildren<Text>().text = BigFarmTexts.TXT_VEHICLES_SEND_BTN;
+            _btnSell.GetComponentInChildren<Text>(true).text = BigFarmTexts.TXT_RECYCLE_BTN_SELL_ALL;
+            _btnSend.GetComponentInChildren<Text>(true).text = BigFarmTexts.TXT_VEHICLES_SEND_BTN;
 
             // Send is shown only when a trip for this cargo exists and the player can either buy
             // its vehicle or already has a nonzero count of it.

@@ -956,7 +956,8 @@ namespace EcoFarm
 			
 			foreach (ShopWindowItem item in items)
 			{
-				if (item != null)
+				// Plates past the end of the tab are hidden by OnScrollChanged and hold no item.
+				if (item != null && item.gameObject.activeSelf)
 				{
 					item.Refresh();
 				}

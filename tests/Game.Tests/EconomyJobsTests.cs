@@ -11,7 +11,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// The economy jobs E1-E3 from the program's start: a guest login loads the stand-in's farm (wheat 4, an oil
-    /// canister, 1000 coins, 10 banknotes), the tutorial missions are taken as done, then the HUD's buttons.
+    /// canister, 1000 coins, 10 banknotes; 2 coupons given), the missions are taken as done (but the one a test
+    /// starts), then the HUD's buttons and the calls the windows' buttons make.
     /// </summary>
     public class EconomyJobsTests : PlayerScope
     {
@@ -19,19 +20,19 @@ namespace Game.Tests
 
         private void LoginAsGuest(string startingMission = null)
         {
-            UnityEngine.Debug.Logged += (m, t) => { if (t == UnityEngine.LogType.Exception || t == UnityEngine.LogType.Error) System.IO.File.AppendAllText("/tmp/econ.log", t + ": " + m + "\n"); };
             Start();
             Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
             Run("click _buttonGuest");
             Assert.True(WaitUntil(() => GameController.instance != null && !BigFarmGlobals.LOADING
                                         && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf));
             _game = GameController.instance;
+            Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is DailyBonusWindow));
+            Facade.WindowsManager.CloseAllWindows();
+            _game.modifyResourceValue("item_coupon", 2);
             foreach (Mission mission in MissionManager.instance.missions.args)
                 if (mission.id != startingMission)
                     mission.state = Mission.STATE_COMPLETED;
-            Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is DailyBonusWindow));
-            Facade.WindowsManager.CloseAllWindows();
-            Run("wait 1");
+            Run("wait 2");
         }
 
         private static void Tap(UnityEngine.Component target)
@@ -50,7 +51,6 @@ namespace Game.Tests
         public void InventoryListsUsesRecyclesAndAFullWarehouseSaysSo()
         {
             LoginAsGuest();
-            System.IO.File.AppendAllText("/tmp/econ.log", Run("show"));
             Run("click InventoryButton");
             var window = Assert.IsType<InventoryWindow>(Facade.WindowsManager.WindowOnTop);
             Assert.NotNull(Listed(window, "item_wheat"));
@@ -72,12 +72,83 @@ namespace Game.Tests
             Assert.Equal(coins + 4 - _game.getResourceValue("item_wheat"), _game.getResourceValue("item_coin"));
 
             // A warehouse full of wheat: one more does not fit, the insufficient-storage window opens; it sells all.
-            _game.modifyResourceValue("item_wheat", (int)_game.playerSelf.warehouseCapacityWithMultiplier - _game.getResourceValue("item_wheat"));
-            Assert.False(_game.checkCanAddMoreToInventory(Library.instance.getItemById("item_wheat"), 1, true));
-            Assert.IsType<InsufficientStorageWindow>(Facade.WindowsManager.WindowOnTop);
-            Run("click _btnSell");
-            Run("wait 3");
-            Assert.Equal(0, _game.getResourceValue("item_wheat"));
+            for (int time = 0; time < 2; time++)
+            {
+                _game.modifyResourceValue("item_wheat", _game.playerSelf.warehouseCapacityWithMultiplier - _game.getResourceValue("item_wheat"));
+                Assert.False(_game.checkCanAddMoreToInventory(Library.instance.getItemById("item_wheat"), 1, true));
+                Assert.IsType<InsufficientStorageWindow>(Facade.WindowsManager.WindowOnTop);
+                Run("click _btnSell");
+                Run("wait 3");
+                Assert.Equal(0, _game.getResourceValue("item_wheat"));
+            }
+        }
+
+        // E2: the fair (an exchange mission) opens the exchange window: a coupon buys a flowerbed. A truck
+        // waiting for wheat the farm lacks opens the buy-items window: the wheat is bought for banknotes.
+        [Fact]
+        public void ExchangeTradesMissionCurrencyAndMissingItemsAreBoughtForMoney()
+        {
+            LoginAsGuest("e001");
+            Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is ExchangeWindow));
+            var row = ((ExchangeWindow)Facade.WindowsManager.WindowOnTop).GetComponentsInChildren<ExchangeWindowItem>().Single();
+            row.OnClick();
+            Assert.Equal(1, _game.getResourceValue("item_coupon"));
+            Assert.Equal(1, _game.getResourceValue("flowerbed"));
+            Facade.WindowsManager.CloseAllWindows();
+
+            var transport = com.evvidor.bigfarm.transport.TransportManager.instance;
+            var truck = transport.vehicles.args.First(v => v.libraryItem.id == "truck_01");
+            _game.modifyResourceValue("item_wheat", -4);
+            _game.TrySendItemWithoutDialog(transport.getAvailableTripsByVehicleId("truck_01").args.First(t => t.cargoId == "item_wheat"), null);
+            Assert.True(WaitUntil(() => truck.state == com.evvidor.bigfarm.transport.VehicleState.WAITING_FOR_LOAD));
+            _game.OnVehicleClick(truck);
+            Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is BuyItemsWindow));
+            var wheat = ((BuyItemsWindow)Facade.WindowsManager.WindowOnTop).GetComponentsInChildren<BuyItemsWindowItem>().Single();
+            int money = _game.getResourceValue("item_money");
+            wheat.HandlerBuyClick();
+            Assert.Equal(1, _game.getResourceValue("item_wheat"));
+            Assert.Equal(money - 1, _game.getResourceValue("item_money"));
+        }
+
+        // E3: the bank shows its cards with the store's prices; a card's buy is refused by the store stand-in (the
+        // wait timer closes, nothing credited); a store paying for the test gets the pack credited from the
+        // purchase-complete window.
+        [Fact]
+        public void BankCardsBuyUnpaidThenPaidThroughPurchaseComplete()
+        {
+            LoginAsGuest();
+            Run("click BankButton");
+            var bank = Assert.IsType<BankWindow2>(Facade.WindowsManager.WindowOnTop);
+            var card = bank.GetComponentsInChildren<BankWindowProductBundle>(true).First(c => c.Product != null && c.Product.Id == "money_50");
+            Assert.Equal("USD 0.99", card.GetComponentsInChildren<UnityEngine.UI.Text>(true).Select(t => t.text).First(t => t.StartsWith("USD")));
+            int money = _game.getResourceValue("item_money");
+
+            card.HandlerBuyClick();
+            Assert.Same(bank, Facade.WindowsManager.WindowOnTop);
+            Assert.Equal(money, _game.getResourceValue("item_money"));
+
+            EcoFarm.Billing.BillingUnity.PaysForTest = true;
+            try { card.HandlerBuyClick(); }
+            finally { EcoFarm.Billing.BillingUnity.PaysForTest = false; }
+            Assert.IsType<PurchaseCompleteWindow2>(Facade.WindowsManager.WindowOnTop);
+            Run("click _okButton");
+            Assert.True(WaitUntil(() => _game.getResourceValue("item_money") == money + card.TotalValue));
+            Assert.Equal(100, card.TotalValue); // 50, doubled for the first purchase
+
+            // Too few coins for a cottage: the coins offer (its buy is refused too); a banknote discount's window
+            // leads to the bank, whose cards carry the discount.
+            _game.modifyResourceValue("item_coin", 50 - _game.getResourceValue("item_coin"));
+            BigFarm.instance.handlerShopBuyItem(Library.instance.getItemById("house_1"), null, "shop");
+            var offer = Assert.IsType<CoinsOfferWindow>(Facade.WindowsManager.WindowOnTop);
+            offer.HandlerBuyClick();
+            Assert.Same(offer, Facade.WindowsManager.WindowOnTop);
+            Assert.Equal(50, _game.getResourceValue("item_coin"));
+            Facade.WindowsManager.CloseAllWindows();
+            _game.discounts.addDiscount("d1", "bank", "item_money", 0, 20, 3600);
+            var discount = Assert.IsType<DiscountWindow>(_game.discounts.showNextDiscountWindow(true));
+            discount.OnOpenClick();
+            bank = Assert.IsType<BankWindow2>(Facade.WindowsManager.WindowOnTop);
+            Assert.Equal(20, bank.GetComponentsInChildren<BankWindowProductBundle>(true).First(c => c.Product != null).DiscountValue);
         }
     }
 }

@@ -33,11 +33,13 @@ namespace Game.Tests
             Player.Wait(1f);
         }
 
-        /// <summary>Closes the windows the start opens (daily bonus, the first mission's message and its shop).</summary>
+        /// <summary>Closes the windows the start opens (daily bonus, the first mission's message and its shop; the
+        /// tutorial's arrow in the shop is put away, else the shop stays open until its item is bought).</summary>
         private void CloseWindows()
         {
             for (int i = 0; i < 6 && Windows.IsAnyWindowOpened(); i++)
             {
+                Facade.UserInterface.TutorialArrow.Kill();
                 Run("click _closeButton");
                 Player.Wait(0.3f);
             }
@@ -57,12 +59,18 @@ namespace Game.Tests
             return Camera.main.WorldToScreenPoint(fieldObject.target.GetComponentInChildren<Collider2D>().transform.position);
         }
 
+        private void Tap(Vector3 screen)
+        {
+            Run(FormattableString.Invariant($"tap {screen.x} {screen.y}"));
+        }
+
         private static Vector3 CameraIso()
         {
             return IsoMath.ToIso(Camera.main.transform.position);
         }
 
-        // U1: the HUD shows the player's coins, money, level and oil, follows an earning, and its buttons open their windows.
+        // U1: the HUD shows the player's coins, money, level and oil and follows an earning and a spending; its buttons open
+        // their windows and panels.
         [Fact]
         public void HudShowsTheCountersAndItsButtonsOpenTheirWindows()
         {
@@ -93,6 +101,9 @@ namespace Game.Tests
             Assert.Equal(HomeHud.ModeEnum.Use, Hud.Mode);
             Run("click RoadsButton");
             Assert.Equal(HomeHud.ModeEnum.BuildRoad, Hud.Mode);
+            Vector3 ground = Camera.main.WorldToScreenPoint(IsoMath.ToWorld(new Vector3(8.5f, 8.5f, 0)));
+            Tap(ground);
+            Assert.True(WaitUntil(() => Shown().Contains("1090")));
             Run("click _cancelButton");
             Assert.Equal(HomeHud.ModeEnum.Use, Hud.Mode);
         }
@@ -104,7 +115,7 @@ namespace Game.Tests
         {
             StartFarm();
             Vector3 garage = ScreenPointOf("garage");
-            Run("tap " + garage.x + " " + garage.y);
+            Tap(garage);
             Assert.IsType<GarageWindow>(Windows.WindowOnTop);
             Run("click _closeButton");
 
@@ -120,7 +131,7 @@ namespace Game.Tests
 
             int isoX = inHand.isoX;
             Vector3 ground = Camera.main.WorldToScreenPoint(IsoMath.ToWorld(new Vector3(isoX + 3.5f, inHand.isoY + 0.5f, 0)));
-            Run("tap " + ground.x + " " + ground.y);
+            Tap(ground);
             Assert.True(inHand.isoX > isoX);
         }
 

@@ -26,6 +26,8 @@ namespace Game.Tests
             Port = ((IPEndPoint) listener.LocalEndpoint).Port;
             listener.Stop();
             Environment.SetEnvironmentVariable("STANDIN_SERVER", "127.0.0.1:" + Port);
+            // The first start's consent (GDPRWarningStartupWindow) counts as given; ScreenJobsTests drops it.
+            UnityEngine.PlayerPrefs.SetInt("LicenceAgreementAccepted", 1);
             if (startServer)
                 StartServer();
         }

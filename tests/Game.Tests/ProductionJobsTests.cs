@@ -1,21 +1,55 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
 using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.field;
 using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.missions;
 using EcoFarm;
+using EcoFarm.Core;
 using EcoFarm.Game;
+using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// The production jobs P1-P4 from the program's start: a guest login loads the stand-in's farm, then the
-    /// calls the shop, a tap on a field object and the production windows make.
+    /// The production jobs P1-P4 from the program's start: a guest login loads the stand-in's farm (with the
+    /// test's own production buildings), then the calls the shop, a tap on a field object and the production
+    /// windows make.
     /// </summary>
-    public class ProductionJobsTests : PlayerScope
+    public class ProductionJobsTests : PlayerScope, IDisposable
     {
+        private readonly string _data = Path.Combine(Path.GetTempPath(), "prodjobs-" + Guid.NewGuid().ToString("N"));
         private GameController _game;
+
+        public ProductionJobsTests() : base(false)
+        {
+            Directory.CreateDirectory(_data);
+            foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))
+                File.Copy(file, Path.Combine(_data, Path.GetFileName(file)));
+            Server = new Server(Port, _data);
+            Server.Start();
+        }
+
+        public new void Dispose()
+        {
+            base.Dispose();
+            Directory.Delete(_data, true);
+        }
+
+        /// <summary>The saved farm also holds these objects ("id|x|y|state|time"), at the given level.</summary>
+        private void Farm(string level, params string[] objects)
+        {
+            string path = Path.Combine(_data, "load.json");
+            JsonObject progress = JsonNode.Parse(File.ReadAllText(path)).AsObject();
+            progress["profile"]["level"] = level;
+            for (int i = 0; i < objects.Length; i++)
+                progress["objects"]["10" + i] = objects[i];
+            File.WriteAllText(path, progress.ToJsonString());
+        }
 
         private void LoginAsGuest()
         {
@@ -42,6 +76,24 @@ namespace Game.Tests
             return placed;
         }
 
+        /// <summary>The server's clock moves on by the given seconds (as after a pause), then a frame runs.</summary>
+        private void Later(uint seconds)
+        {
+            TimeManager time = Singleton<TimeManager>.Instance;
+            time.Initialize(time.UnixTimeRound + seconds);
+            Run("wait 1.1");
+        }
+
+        /// <summary>The view is moved over the object, then a finger taps its picture.</summary>
+        private void Tap(GameFieldObject obj)
+        {
+            Vector3 picture = obj.target.GetComponentInChildren<Collider2D>().transform.position;
+            Facade.CameraController.LookAt(picture);
+            Run("wait 0.1");
+            Vector3 screen = Camera.main.WorldToScreenPoint(picture);
+            Run(System.FormattableString.Invariant($"tap {screen.x} {screen.y}"));
+        }
+
         /// <summary>Runs frames until the flying bonuses have landed.</summary>
         private void Landed()
         {
@@ -58,14 +110,14 @@ namespace Game.Tests
             int coins = _game.getResourceValue("item_coin");
             int wheat = _game.getResourceValue("item_wheat");
 
-            GameFieldObject crop = Place("wheat", 6, 0);
+            GameFieldObject crop = Place("wheat", 14, 0);
             Assert.Equal(coins - 5, _game.getResourceValue("item_coin"));
             Run("wait 59");
             Assert.False(crop.growData.isReady());
             Run("wait 2");
             Assert.True(crop.growData.isReady());
 
-            _game.OnFieldObjectClick(crop);
+            _game.OnFieldObjectClick(crop); // the tap's handler: a crop's pictures are prefabs the stand-in leaves empty
             Assert.True(Facade.BonusManager.hasBonuses);
             Assert.Equal(wheat, _game.getResourceValueVisual("item_wheat"));
             Landed();
@@ -78,17 +130,113 @@ namespace Game.Tests
             Assert.Equal(1, _game.getResourceValue("item_bulb_fertilizer"));
             Assert.Equal(8, _game.getResourceValue("item_money"));
 
-            GameFieldObject growing = Place("wheat", 8, 0);
+            GameFieldObject growing = Place("wheat", 14, 2);
             _game.OnFieldObjectClick(growing);
-            InteractiveResource fertilizer = Object.FindObjectOfType<InteractiveResource>();
+            InteractiveResource fertilizer = UnityEngine.Object.FindObjectOfType<InteractiveResource>();
             fertilizer.OnHitObject(growing); // the icon dragged over the crop
             Assert.True(growing.growData.isReady());
             Assert.Equal(0, _game.getResourceValue("item_bulb_fertilizer"));
 
-            Run("wait 601");
+            Later(660);
             Assert.True(growing.growData.isWithered());
             _game.OnFieldObjectClick(growing);
             Assert.DoesNotContain(growing, _game.field.getAllObjects.args);
+        }
+
+        // P2: the bakery's ProductionWindow refuses its recipe without the ingredients (the window to buy them opens),
+        // starts it with them in stock, and when the recipe's time has passed a tap collects the product, flying to the HUD.
+        [Fact]
+        public void ProductionBuildingRefusesWithoutIngredientsProducesAndItsProductIsCollected()
+        {
+            Farm("1", "bakery|10|5|3|0");
+            LoginAsGuest();
+            GameFieldObject bakery = _game.field.GetObjectByLibraryItem("bakery");
+            _game.modifyResourceValue("item_wheat", -3); // one wheat left: the recipe takes two
+
+            Tap(bakery);
+            Assert.IsType<ProductionWindow>(Facade.WindowsManager.WindowOnTop);
+            Run("click " + BigFarmTexts.TXT_PRODUCTION_BTN_PRODUCE);
+            Assert.IsType<BuyItemsWindow>(Facade.WindowsManager.WindowOnTop);
+            Assert.Equal(3, bakery.buildingData.state);
+            Facade.WindowsManager.CloseAllWindows();
+
+            _game.modifyResourceValue("item_wheat", 1);
+            Tap(bakery);
+            Run("click " + BigFarmTexts.TXT_PRODUCTION_BTN_PRODUCE);
+            Assert.Equal(4, bakery.buildingData.state);
+            Assert.Equal(0, _game.getResourceValue("item_wheat"));
+            Later(30);
+            Assert.Equal(4, bakery.buildingData.state);
+            Later(30);
+            Assert.Equal(13, bakery.buildingData.state);
+
+            Tap(bakery);
+            Assert.True(Facade.BonusManager.hasBonuses);
+            Landed();
+            Assert.Equal(1, _game.getResourceValueVisual("item_flour"));
+            Assert.Equal(3, bakery.buildingData.state);
+        }
+
+        // P3: the packaging plant takes a box: its window lists the goods that fit, they fill the box by weight and
+        // Pack starts it (the goods and the box leave the inventory); the packed box is collected when ready.
+        [Fact]
+        public void PackagingPlantPacksGoodsIntoABox()
+        {
+            Farm("2", "packaging_plant|10|5|3|0");
+            LoginAsGuest();
+            GameFieldObject plant = _game.field.GetObjectByLibraryItem("packaging_plant");
+            Assert.True(BigFarm.instance.handlerShopBuyItem(Library.instance.getItemById("item_box"), null, "shop"));
+            _game.modifyResourceValue("item_apple", 3); // a harvest of apples: weight 2 each, the wheat 1 each
+
+            Tap(plant);
+            Run("click " + BigFarmTexts.TXT_PRODUCTION_BTN_PRODUCE);
+            PackagingPlantWindow window = Assert.IsType<PackagingPlantWindow>(Facade.WindowsManager.WindowOnTop);
+            foreach (PackagingWindowItem item in window.GetComponentsInChildren<PackagingWindowItem>())
+                for (int i = 0; i < 4; i++)
+                    item.HandlerClick(); // a tap on a good moves one into the box
+            Run("click " + BigFarmTexts.TXT_PACKAGING_BUTTON);
+
+            Assert.Equal(4, plant.buildingData.state);
+            Assert.Equal(0, _game.getResourceValue("item_box"));
+            Assert.Equal(0, _game.getResourceValue("item_wheat"));
+            Assert.Equal(0, _game.getResourceValue("item_apple"));
+            Later(120);
+            Assert.Equal(13, plant.buildingData.state);
+            Tap(plant);
+            Landed();
+            Assert.Equal(1, _game.getResourceValue("item_box_packed"));
+        }
+
+        // P4: the chicken coop yields by time: its eggs are collected with a tap and fly to the HUD; it then works again
+        // and has a new yield once its generation time has passed. The beauty bonus a level-5 farm with decor gets on a
+        // government building is collected with a tap.
+        [Fact]
+        public void GeneratorYieldsByTimeAndItsOutputIsCollected()
+        {
+            Farm("5", "chicken_coop|5|0|3|0", "school|10|5|3|0", "flowerbed|14|0");
+            LoginAsGuest();
+            GameFieldObject coop = _game.field.getAllObjects.args.First(o => o.libraryItem.id == "chicken_coop" && o.isoX == 5);
+            Assert.True(WaitUntil(() => coop.buildingData.state == 13));
+            int coins = _game.getResourceValue("item_coin");
+
+            Tap(coop);
+            Landed();
+            Assert.Equal(3, _game.getResourceValueVisual("item_egg"));
+            Assert.Equal(coins + 10, _game.getResourceValue("item_coin"));
+            Run("wait 1");
+            Assert.Equal(4, coop.buildingData.state);
+            Later(60);
+            Assert.Equal(4, coop.buildingData.state);
+            Later(60);
+            Assert.Equal(13, coop.buildingData.state);
+
+            GameFieldObject school = _game.field.GetObjectByLibraryItem("school");
+            Assert.NotNull(school.additionalBonus); // a level-5 farm with beauty gets its daily beauty bonus
+            coins = _game.getResourceValue("item_coin");
+            Tap(school);
+            Landed();
+            Assert.Equal(coins + (int)_game.calcBeautyBonus(), _game.getResourceValue("item_coin"));
+            Assert.Null(school.additionalBonus);
         }
     }
 }

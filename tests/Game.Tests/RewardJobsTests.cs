@@ -6,6 +6,7 @@ using System.Text.Json.Nodes;
 using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.library;
+using com.evvidor.bigfarm.missions;
 using EcoFarm;
 using EcoFarm.Game;
 using GameServerStandIn;
@@ -68,15 +69,15 @@ namespace Game.Tests
         {
             Progress(p => { p["profile"]["level"] = "1"; p["inventory"]["item_experience"] = "0"; p["pendingbonuses"] = new JsonArray(); });
             LoginAsGuest();
-            foreach (com.evvidor.bigfarm.missions.Mission mission in com.evvidor.bigfarm.missions.MissionManager.instance.missions.args)
-                mission.state = com.evvidor.bigfarm.missions.Mission.STATE_COMPLETED; // their briefings would come back
+            foreach (Mission mission in MissionManager.instance.missions.args)
+                mission.state = Mission.STATE_COMPLETED; // their briefings would come back
             Run("wait 2");
             Facade.WindowsManager.CloseAllWindows();
             Run("wait 1");
             Assert.False(Facade.WindowsManager.IsAnyWindowOpened(), Run("show"));
         }
 
-        /// <summary>Clicks the window on top once its flying rewards have landed, and waits for the next one.</summary>
+        /// <summary>Clicks the button, waits until its flying rewards have landed and the next window is up.</summary>
         private void Answer(string button)
         {
             Run("click " + button);
@@ -104,8 +105,8 @@ namespace Game.Tests
             Assert.IsType<DailyBonusWindow>(Facade.WindowsManager.WindowOnTop);
         }
 
-        // The daily bonus (after the pending bonuses) pays the table row of the day and counts it taken;
-        // the fortune wheel comes next.
+        // The daily bonus (after the pending bonuses) marks today's tile, pays the table row of the day and
+        // counts it taken; the fortune wheel comes next.
         [Fact]
         public void DailyBonusPaysTheDaysRow()
         {
@@ -115,6 +116,7 @@ namespace Game.Tests
             int coins = _game.getResourceValue("item_coin");
 
             Assert.IsType<DailyBonusWindow>(Facade.WindowsManager.WindowOnTop);
+            Assert.Contains(BigFarmTexts.TXT_DAILY_BONUS_TODAY, Run("show"));
             Answer("_takeButton");
             Assert.Equal(coins + 100, _game.getResourceValue("item_coin"));
             Assert.Equal(1, _game.playerSelf.bonusTakedDaily);
@@ -195,13 +197,15 @@ namespace Game.Tests
                 new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current), (h, d) => h.OnPointerClick(d));
             Run("wait 1");
             Assert.IsType<InventoryWindow>(Facade.WindowsManager.WindowOnTop);
-            UnityEngine.Debug.Logged += (m, t) => { if (t == UnityEngine.LogType.Exception || t == UnityEngine.LogType.Error) System.IO.File.AppendAllText("/tmp/rewardjobs.log", t + ": " + m + "\n"); };
-            Run("wait 2");
-            var iw = Facade.UserInterface.InventoryWindow;
-            var f = typeof(InventoryWindow).GetField("_currentTab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            var tabs = (ShopWindowTab[])typeof(InventoryWindow).GetField("_tabs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(iw);
-            System.IO.File.WriteAllText("/tmp/rewardjobs.dbg", ((ShopWindowTab)f.GetValue(iw)).Type + " tabs=" + string.Join(",", tabs.Select(t => t.Type)) + " nav=" + iw.NavToTab + " arrowSusp=" + Facade.TutorialManager.TutorialArrow.Suspended + " blocked=" + Facade.TutorialManager.BlockedByTutorialArrow + " stack=" + Facade.WindowsManager.WindowOnTop);
-            System.IO.File.WriteAllText("/tmp/rewardjobs.show", Run("show"));
+            // What the collections list's prefab gives and the stand-in lacks: its scroll view's viewport and content
+            // (the rows' container). The list lays out its rows on its next refresh (the first one that finds the
+            // first row's index unchanged only resets it).
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            var pane = (InventoryWindowPane) typeof(InventoryWindow).GetField("_collectionsPane", flags).GetValue(Facade.WindowsManager.WindowOnTop);
+            pane.ListScrollRect.viewport = (UnityEngine.RectTransform) Facade.UserInterface.transform; // the screen
+            pane.ListScrollRect.content = (UnityEngine.RectTransform) (UnityEngine.Transform) typeof(InventoryWindowPane).GetField("_itemsContainer", flags).GetValue(pane);
+            pane.Refresh();
+            pane.Refresh();
             Answer("_buttonSell");
             Assert.Equal(0, _game.getResourceValue("item_rose"));
             Assert.Equal(coins + 500, _game.getResourceValue("item_coin"));

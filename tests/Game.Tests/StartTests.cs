@@ -80,6 +80,7 @@ namespace Game.Tests
 
             Singleton<main>.Instance.ResetAfterError();
             Assert.True(WaitUntil(() => BigFarm.instance != null && BigFarm.instance != first && GameStarted()));
+            Assert.Contains("1000", Run("show").Split('\n', System.StringSplitOptions.TrimEntries));
         }
 
         // S5: the Facebook sign-in stand-in refuses, so the guest stays a guest.

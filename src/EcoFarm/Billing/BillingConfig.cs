@@ -5,7 +5,8 @@ namespace EcoFarm.Billing
 {
     /// <summary>
     /// The packs the game sells: what each store product gives. A pack's id says what it holds
-    /// ("coins" or "money"), as the bank windows read it.
+    /// ("coins" or "money"), as the bank windows read it, and is the id of its bank card
+    /// (BankWindowProductBundle.ProductID).
     /// </summary>
     public class BillingConfig
     {
@@ -21,10 +22,10 @@ namespace EcoFarm.Billing
 
         public List<Entry> Products = new List<Entry>
         {
-            new Entry { BundleId = "coins_pack_1", ResourceId = ObjectId.ITEM_COIN, BaseValue = 2500 },
-            new Entry { BundleId = "coins_pack_2", ResourceId = ObjectId.ITEM_COIN, BaseValue = 12500, ConstantDiscount = 10 },
-            new Entry { BundleId = "money_pack_1", ResourceId = ObjectId.ITEM_MONEY, BaseValue = 50 },
-            new Entry { BundleId = "money_pack_2", ResourceId = ObjectId.ITEM_MONEY, BaseValue = 250, ConstantDiscount = 10 }
+            new Entry { BundleId = "coins_2500", ResourceId = ObjectId.ITEM_COIN, BaseValue = 2500 },
+            new Entry { BundleId = "coins_10000", ResourceId = ObjectId.ITEM_COIN, BaseValue = 10000, ConstantDiscount = 10 },
+            new Entry { BundleId = "money_50", ResourceId = ObjectId.ITEM_MONEY, BaseValue = 50 },
+            new Entry { BundleId = "money_200", ResourceId = ObjectId.ITEM_MONEY, BaseValue = 200, ConstantDiscount = 10 }
         };
     }
 }

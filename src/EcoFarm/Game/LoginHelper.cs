@@ -157,12 +157,13 @@ namespace EcoFarm.Game
         }
 
         /// <summary>
-        /// The player drops the Facebook login and stays a guest.
+        /// The player drops the Facebook login and stays a guest: the session ends, back to the login panel.
         /// </summary>
         public void LogoutFromFbImpl()
         {
             FB.LogOut();
             WasLoggedInNetwork = SocialNetworkGuest.Code;
+            main.ClosePoint();
         }
 
         private void StartGame(bool guest)

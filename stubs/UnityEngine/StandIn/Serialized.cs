@@ -51,6 +51,26 @@ namespace UnityEngine.StandIn
             return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
         }
 
+        private static Dictionary<string, string> _values;
+
+        /// <summary>A value a prefab sets that no code settles (a list's row size): Resources/serialized.txt,
+        /// one "Class field numbers..." a line (a Vector2/Vector3 or a number).</summary>
+        public static object Value(FieldInfo f)
+        {
+            if (_values == null)
+            {
+                var file = System.IO.Path.Combine(Application.dataPath, "Resources", "serialized.txt");
+                _values = !System.IO.File.Exists(file) ? new Dictionary<string, string>() : System.IO.File.ReadAllLines(file)
+                    .Select(l => l.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries)).Where(l => l.Length == 3 && !l[0].StartsWith("#"))
+                    .ToDictionary(l => l[0] + " " + l[1], l => l[2]);
+            }
+            if (!_values.TryGetValue(f.DeclaringType.FullName + " " + f.Name, out var text)) return null;
+            var n = text.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            if (f.FieldType == typeof(Vector3)) return new Vector3(n[0], n[1], n[2]);
+            if (f.FieldType == typeof(Vector2)) return new Vector2(n[0], n[1]);
+            return Convert.ChangeType(n[0], f.FieldType);
+        }
+
         public static bool IsPlaceholderAsset(Type t)
         {
             return t == typeof(Sprite) || typeof(Texture).IsAssignableFrom(t) || t == typeof(Material)
@@ -99,6 +119,7 @@ namespace UnityEngine.StandIn
             foreach (var f in Serialized.Fields(c.GetType()))
             {
                 if (Serialized.IsEngineType(f.DeclaringType)) continue;
+                if (Serialized.Value(f) is object set) { f.SetValue(c, set); continue; }
                 var current = f.GetValue(c);
                 if (current is Object o ? (bool)o : current != null) continue;
                 var t = f.FieldType;
@@ -116,8 +137,18 @@ namespace UnityEngine.StandIn
                     value = Engine.AddComponent(child.gameObject, Named(t, f.Name));
                     // A button comes with its label, as Unity makes one (the scripts write it through GetComponentInChildren<Text>).
                     if (value.GetType() == typeof(UI.Button)) Engine.AddComponent(Part(child, "Text", false, false).gameObject, typeof(UI.Text));
-                    // A game part that takes the pointer is a UI element its prefab draws (InteractiveResource reads its Image).
-                    if (value is EventSystems.IEventSystemHandler && !Serialized.IsEngineType(t) && child.GetComponent<UI.Graphic>() == null)
+                    // A scroll view comes with its viewport and content, as Unity makes one (the shop, trips and inventory lists scroll its content).
+                    if (value is UI.ScrollRect scroll)
+                    {
+                        scroll.viewport = (RectTransform)Part(child, "Viewport", false, false);
+                        scroll.content = (RectTransform)Part(scroll.viewport, "Content", false, false);
+                    }
+                    // The prefabs' texts are outlined (PriceElement recolours the Outline of its text).
+                    if (value.GetType() == typeof(UI.Text)) Engine.AddComponent(child.gameObject, typeof(UI.Outline));
+                    // A game part that takes the pointer is a UI element its prefab draws (InteractiveResource reads its Image);
+                    // so is a list's row made from a "...ItemPrefab" field (MissionsListWindowItem colours its background Image).
+                    if ((value is EventSystems.IEventSystemHandler || f.Name.EndsWith("ItemPrefab", StringComparison.OrdinalIgnoreCase))
+                        && !Serialized.IsEngineType(t) && child.GetComponent<UI.Graphic>() == null)
                         Engine.AddComponent(child.gameObject, typeof(UI.Image));
                     if (c is Component owner) Wiring.Wire(owner, f.Name, (Component)value);
                 }
@@ -153,6 +184,21 @@ namespace UnityEngine.StandIn
                     value = Activator.CreateInstance(t);
                 if (value != null) f.SetValue(c, value);
             }
+            LinkPanes(c);
+        }
+
+        /// <summary>A row of tabs shows the holder's panes, declared in the same order as its tab names
+        /// (TripsWindow: trips, garage, collection and _paneTrips, _paneVehicles, _paneCollection).</summary>
+        private static void LinkPanes(Object c)
+        {
+            var panes = Serialized.Fields(c.GetType()).Where(f => typeof(Component).IsAssignableFrom(f.FieldType) && f.Name.IndexOf("pane", StringComparison.OrdinalIgnoreCase) >= 0)
+                .Select(f => f.GetValue(c) as Component).ToArray();
+            foreach (var f in Serialized.Fields(c.GetType()).Where(f => f.FieldType.IsArray && Key(f.FieldType.GetElementType()) != null))
+            {
+                var pane = Serialized.Fields(f.FieldType.GetElementType()).FirstOrDefault(g => g.FieldType == typeof(GameObject) && g.Name.TrimStart('_') == "pane");
+                if (!(f.GetValue(c) is System.Array row) || pane == null || row.Length != panes.Length || panes.Any(p => p == null)) continue;
+                for (int i = 0; i < row.Length; i++) pane.SetValue(row.GetValue(i), panes[i].gameObject);
+            }
         }
 
         /// <summary>The field that tells a prefab row's elements apart: a tab's string Type (ShopWindowTab's editor
@@ -177,14 +223,28 @@ namespace UnityEngine.StandIn
             return names.Length > 0 ? names : null;
         }
 
-        /// <summary>A row: one part of the holder per key, named after it, its key field set.</summary>
+        /// <summary>A row: one part of the holder per key, named after it, its key field set. Cards sit in a
+        /// scroll view of the holder (the bank pane scrolls its cards with the ScrollRect it finds in its children).</summary>
         private static System.Array Row(Component holder, Type e, object[] keys)
         {
             var row = System.Array.CreateInstance(e, keys.Length);
+            Component parent = holder;
+            if (Key(e).FieldType.IsEnum)
+            {
+                var view = Part(holder, "ScrollView", false, false);
+                var scroll = (UI.ScrollRect)Engine.AddComponent(view.gameObject, typeof(UI.ScrollRect));
+                scroll.viewport = (RectTransform)view;
+                scroll.content = (RectTransform)Part(view, "Content", false, false);
+                parent = scroll.content;
+            }
             for (int i = 0; i < keys.Length; i++)
             {
-                var element = Engine.AddComponent(Part(holder, keys[i].ToString(), false, true).gameObject, e);
+                var element = Engine.AddComponent(Part(parent, keys[i].ToString(), false, true).gameObject, e);
                 Key(e).SetValue(element, keys[i]);
+                // A tab that also carries an enum gets the value of the same name (TripsWindowTab: "trips" -> Trips).
+                foreach (var g in Serialized.Fields(e).Where(g => g.FieldType.IsEnum && g != Key(e)))
+                    if (Enum.GetNames(g.FieldType).FirstOrDefault(n => string.Equals(n, keys[i].ToString(), StringComparison.OrdinalIgnoreCase)) is string name)
+                        g.SetValue(element, Enum.Parse(g.FieldType, name));
                 row.SetValue(element, i);
             }
             return row;
@@ -227,8 +287,10 @@ namespace UnityEngine.StandIn
             var go = new GameObject(name, false);
             if (prefab) go.isAsset = true;
             else go.transform.SetParentInternal(holder.transform);
-            // A scene's container for hidden objects (_disabledContainer, _disabledTransform) is inactive.
-            if (name.StartsWith("_disabled", StringComparison.Ordinal)) go.SetActiveInternal(false);
+            // The window manager's container for hidden windows is inactive (its Awake makes it so when none is
+            // set). UserInterface's _disabledTransform, where new windows are made and set up before they open,
+            // stays active: their setup reads their parts with GetComponentInChildren, which skips inactive ones.
+            if (name == "_disabledContainer") go.SetActiveInternal(false);
             ((RectTransform)go.transform).Stretch();
             if (animated)
             {

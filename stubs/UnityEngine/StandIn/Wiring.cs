@@ -3,9 +3,9 @@
 // so the filler does that part by name, as the scripts name both: a button held in field "_okButton",
 // "_buttonOk" or "_btnOk" calls the public parameterless method OnOkClick (else OnClickOk, else OnOk)
 // of the holder, else of the nearest script above it that has one; a field named just "_button" calls
-// the holder's OnClick (else its OnTakeClick: PendingBonusWindow); a prefab's HandlerXClick (else the one HandlerX...; any case) is taken likewise. No match, no wiring. A public parameterless OnXClick that no button field
+// the holder's OnClick (else its OnTakeClick: PendingBonusWindow; else its one HandlerX: ComixWindow); a prefab's HandlerXClick (else the one HandlerX...; any case) is taken likewise. No match, no wiring. A public parameterless OnXClick that no button field
 // calls gets a button of its own: a child "XButton" (just "Button" for OnClick) wired to it, as the
-// prefab's plain buttons (a HUD's) would be.
+// prefab's plain buttons (a HUD's) would be, standing on a block "X" that carries an Animator.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,7 +31,8 @@ namespace UnityEngine.StandIn
                     return;
                 }
                 // _buttonFinish -> HandlerFinishBuilding: the one public parameterless Handler<X>... of the script.
-                var named = x == "" ? new MethodInfo[0] : target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                // (_button -> the script's one Handler...: ComixWindow.HandlerClose.)
+                var named = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                     .Where(m => m.Name.StartsWith("Handler" + x, StringComparison.OrdinalIgnoreCase) && m.GetParameters().Length == 0 && m.ReturnType == typeof(void)).ToArray();
                 if (named.Length == 1)
                 {
@@ -39,6 +40,9 @@ namespace UnityEngine.StandIn
                     return;
                 }
             }
+            // An "Ok" no script answers closes its window (ConnectionWindow: closing it resets the session).
+            var close = x == "Ok" ? holder.GetType().GetMethod("OnCloseClick", BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null) : null;
+            if (close != null) button.onClick.AddPersistent(holder, close);
         }
 
         public static void AddButtons(Component holder)
@@ -52,13 +56,31 @@ namespace UnityEngine.StandIn
             foreach (var m in holder.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
             {
                 if (Serialized.IsEngineType(m.DeclaringType) || m.ReturnType != typeof(void) || m.GetParameters().Length != 0 || m.IsGenericMethod) continue;
+                // HandlerOk (GDPRWarningStartupWindow's agree: no button field names it) gets an "OkButton" too.
+                if (m.Name == "HandlerOk" && !wired.Contains(m)) { AddButton(holder, m, "OkButton"); continue; }
                 if (!m.Name.StartsWith("On") || !m.Name.EndsWith("Click") || wired.Contains(m)) continue;
-                var go = new GameObject(m.Name.Substring(2, m.Name.Length - 7) + "Button", false);
-                go.transform.SetParentInternal(holder.transform);
-                ((RectTransform)go.transform).Stretch();
-                var button = (UI.Button)Engine.AddComponent(go, typeof(UI.Button));
-                button.onClick.AddPersistent(holder, m);
+                AddButton(holder, m, m.Name.Substring(2, m.Name.Length - 7) + "Button");
             }
+        }
+
+        private static void AddButton(Component holder, MethodInfo m, string name)
+        {
+            // "XButton" stands on the prefab's block "X", which a script finds by name and animates
+            // (HomeHud.OnExperienceClick: GameObject.Find("Experience") and its Animator).
+            var parent = holder.transform;
+            if (name != "Button")
+            {
+                var block = new GameObject(name.Substring(0, name.Length - "Button".Length), false);
+                block.transform.SetParentInternal(parent);
+                ((RectTransform)block.transform).Stretch();
+                Engine.AddComponent(block, typeof(Animator));
+                parent = block.transform;
+            }
+            var go = new GameObject(name, false);
+            go.transform.SetParentInternal(parent);
+            ((RectTransform)go.transform).Stretch();
+            var button = (UI.Button)Engine.AddComponent(go, typeof(UI.Button));
+            button.onClick.AddPersistent(holder, m);
         }
 
         /// <summary>"_okButton", "_buttonOk", "_btnOk" give "Ok"; "_button" gives "".</summary>

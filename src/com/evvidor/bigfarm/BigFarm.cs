@@ -27,6 +27,7 @@ namespace com.evvidor.bigfarm
 
 		private GameController _controller;
 		private ActionInitializeGame _actionInitializeGame;
+		public com.evvidor.bigfarm.snowfall.Snowfall snowfall;
 
 		public BigFarm(bool guest)
 		{
@@ -45,6 +46,10 @@ namespace com.evvidor.bigfarm
 			{
 				_controller.viewPort.addChild(_controller.field);
 			}
+			// The snowfall over the field: ready once its tables are built, falling while isAnimationEnabled.
+			snowfall = new com.evvidor.bigfarm.snowfall.Snowfall();
+			addChild(snowfall);
+			snowfall.init(Screen.width, Screen.height);
 
 			addEventListener("complete", handlerLoadingComplete);
 			_actionInitializeGame = new ActionInitializeGame(this, _controller, _controller.field);
@@ -75,6 +80,7 @@ namespace com.evvidor.bigfarm
 			GrowManager.instance.onGameInitialized();
 			Facade.TransportManager.OnGameInitialized();
 			BigFarmGUI.instance.onGameInitialized();
+			Facade.UserInterface.SetHomeHudMode();
 			Facade.UserInterface.LoadingScreen.HideScreen();
 			Debug.Log("Game started");
 		}
@@ -122,6 +128,7 @@ namespace com.evvidor.bigfarm
 			}
 			if (item.fieldData != null)
 			{
+				BigFarmGUI.instance.killHelpArrow();
 				Facade.WindowsManager.CloseAllWindows();
 				_controller.gameMode = GameController.MODE_BUILD;
 				_controller.buildMode = 2;

@@ -162,8 +162,8 @@ namespace com.evvidor.bigfarm
 		#region taps
 
 		/// <summary>
-		/// A tap on an object in use mode: harvest what is ripe, collect what a building made, open
-		/// a building that is built, otherwise show the building's window.
+		/// A tap on an object in use mode: harvest what is ripe, collect a beauty bonus or what a
+		/// building made, open a building that is built, otherwise show the building's window.
 		/// </summary>
 		public void OnFieldObjectClick(GameFieldObject gameFieldObject)
 		{
@@ -182,6 +182,11 @@ namespace com.evvidor.bigfarm
 				{
 					Facade.UserInterface.ShowInteractiveContainer(Library.instance.getItemById("item_bulb_fertilizer"), gameFieldObject);
 				}
+				return;
+			}
+			if (gameFieldObject.additionalBonusState == AdditionalBonusVO.STATE_BONUS_READY_FOR_COLLECT)
+			{
+				onBeautyBonusCollect(gameFieldObject);
 				return;
 			}
 			if (gameFieldObject.buildingData == null)
@@ -590,6 +595,7 @@ namespace com.evvidor.bigfarm
 
 			Facade.Analytics.OnMissionComplete(mission.id);
 			TutorialManager.instance.showNextTutorialArrow();
+			CheckAndShowMoveTutorial();
 		}
 
 		#endregion

@@ -10,10 +10,10 @@ namespace com.evvidor.bigfarm
 	/// <summary>
 	/// Times crops and buildings: once per second of game time it moves each registered object's
 	/// state on by the clock (the extensions' updateVisualState), which reports a ripe crop and a
-	/// finished building to the game controller; a crop that withers is reported to the missions. A
-	/// crop stays registered while it lives; a building
-	/// leaves when it reaches a state that waits for the player, and is registered again when the
-	/// player starts its next phase.
+	/// finished building to the game controller; a crop of the player's own that withers is reported
+	/// to the missions. A crop stays registered while it lives; a building leaves when it reaches a
+	/// state that waits for the player, and is registered again when the player starts its next
+	/// phase.
 	/// </summary>
 	public class GrowManager : IRuntime
 	{
@@ -80,7 +80,7 @@ namespace com.evvidor.bigfarm
 				}
 				bool withered = gameFieldObject.growData.isWithered();
 				gameFieldObject.growData.updateVisualState();
-				if (!withered && gameFieldObject.growData != null && gameFieldObject.growData.isWithered())
+				if (!withered && !gameFieldObject.isFriendOwner && gameFieldObject.growData != null && gameFieldObject.growData.isWithered())
 				{
 					MissionManager.instance.onWithered(gameFieldObject);
 				}

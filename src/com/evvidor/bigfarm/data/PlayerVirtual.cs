@@ -14,6 +14,7 @@ namespace com.evvidor.bigfarm.data
         {
             _uid = uid;
             _avatarUrl = avatarUrl;
+            inGame = true;
             updateName(firstName, lastName);
         }
 

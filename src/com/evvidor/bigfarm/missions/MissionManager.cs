@@ -62,6 +62,8 @@ namespace com.evvidor.bigfarm.missions
 		private MissionRequirementFactory _requirementFactory = new MissionRequirementFactory();
 		private bool _initialized;
 		private bool _stateChanged;
+		// The next tutorial arrow is due once the closing message window has left the window stack.
+		private bool _showNextArrow;
 		private double _lastCheckTime;
 
 		public MissionManager()
@@ -524,7 +526,7 @@ namespace com.evvidor.bigfarm.missions
 			mission.messagesQueueLength--;
 			if (mission.messagesQueueLength <= 0 && mission.tutorial && mission.state == Mission.STATE_STARTED)
 			{
-				TutorialManager.instance.showNextTutorialArrow();
+				_showNextArrow = true;
 			}
 		}
 
@@ -648,6 +650,8 @@ namespace com.evvidor.bigfarm.missions
 		public void onPlaceObject(GameFieldObject gameFieldObject)
 		{
 			forEachRequirement<MissionRequirementPlaceObject>(r => { if (!(r is MissionRequirementHavePlacedObject)) r.addProgress(gameFieldObject); });
+			// At once: the tutorial's next arrow is chosen right after the placement.
+			refreshStartedMissions();
 			_stateChanged = true;
 		}
 
@@ -710,6 +714,11 @@ namespace com.evvidor.bigfarm.missions
 				return;
 			}
 			processModified();
+			if (_showNextArrow)
+			{
+				_showNextArrow = false;
+				TutorialManager.instance.showNextTutorialArrow();
+			}
 			double time = now;
 			if (_stateChanged || time - _lastCheckTime >= 1)
 			{

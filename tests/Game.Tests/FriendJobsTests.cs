@@ -1,0 +1,136 @@
+using System;
+using System.Linq;
+using com.evvidor.bigfarm;
+using com.evvidor.bigfarm.data;
+using EcoFarm;
+using EcoFarm.Game;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Friends (jobs F1, F2) from the program's start: the guest's neighbour, a visit, help, gifts, requests.</summary>
+    public class FriendJobsTests : PlayerScope
+    {
+        private static WindowsManager Windows { get { return Facade.WindowsManager; } }
+
+        private void Login()
+        {
+            Start();
+            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
+            Run("click _buttonGuest");
+            Assert.True(WaitUntil(() => GameController.instance != null && !BigFarmGlobals.LOADING
+                                        && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf));
+            Player.Wait(1f);
+        }
+
+        /// <summary>Closes the windows the start opens.</summary>
+        private void CloseWindows()
+        {
+            for (int i = 0; i < 6 && Windows.IsAnyWindowOpened(); i++)
+            {
+                Facade.UserInterface.TutorialArrow.Kill(); // the tutorial's shop stays open while its arrow points at Buy
+                Run("click _closeButton");
+                Player.Wait(0.3f);
+            }
+            Assert.False(Windows.IsAnyWindowOpened());
+        }
+
+        private void Press(UnityEngine.UI.Button button)
+        {
+            UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerClickHandler>(button.gameObject,
+                new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current),
+                (handler, data) => handler.OnPointerClick(data));
+            Player.Frame();
+        }
+
+        /// <summary>A tap on the object's picture.</summary>
+        private void Tap(com.evvidor.bigfarm.field.GameFieldObject fieldObject)
+        {
+            var screen = UnityEngine.Camera.main.WorldToScreenPoint(fieldObject.target.GetComponentInChildren<UnityEngine.Collider2D>().transform.position);
+            Run(FormattableString.Invariant($"tap {screen.x} {screen.y}"));
+        }
+
+        // F1: the friends window lists the neighbour; visiting loads its farm with the friend HUD; helping a building
+        // gives the friend-action reward and counts against the day's limit; home restores the own farm.
+        [Fact]
+        public void VisitTheNeighbourHelpThereAndReturnHome()
+        {
+            Login();
+            CloseWindows();
+            Run("click FriendsButton");
+            var window = Facade.UserInterface.FriendsWindow;
+            var neighbour = window.GetComponentsInChildren<FriendSelectorWindowItem>().Single();
+            Assert.Contains(neighbour.player.displayName, Run("show"));
+            Press(neighbour.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.gameObject.name == "Button"));
+            Run("click _visitButton");
+            Assert.True(WaitUntil(() => GameController.instance.isVisitingFriend()
+                                        && GameController.instance.friendFieldController.field.GetObjectByLibraryItem("house_1") != null
+                                        && GameController.instance.viewPort.mouseEnabled));
+            Player.Wait(1f);
+            var hud = (FriendHud)Facade.UserInterface.FriendHud;
+            Assert.True(hud.gameObject.activeInHierarchy);
+            Assert.Contains("[button] HomeButton", Run("show"));
+            var friend = GameController.instance.friendFieldController.player;
+            Assert.IsType<PlayerVirtual>(friend);
+            uint coins = GameController.instance.playerSelf.inventory.getItemQty("item_coin");
+            uint limit = GameController.instance.getNumOfActionsOnFriendField(friend);
+            Assert.True(limit > 0);
+
+            var house = GameController.instance.friendFieldController.field.GetObjectByLibraryItem("house_1");
+            Tap(house);
+            Player.Wait(3f);
+            Assert.Equal(1u, friend.numOfFriendActionsToday);
+            Assert.Equal(limit - 1, GameController.instance.getNumOfActionsOnFriendField(friend));
+            Assert.Equal(1000, house.buildingData.state);
+            Assert.Equal(coins + 15, GameController.instance.playerSelf.inventory.getItemQty("item_coin"));
+
+            Run("click HomeButton");
+            Assert.True(WaitUntil(() => !GameController.instance.isVisitingFriend() && GameController.instance.viewPort.mouseEnabled));
+            Assert.Same(GameController.instance.field, GameController.instance.viewPort.field);
+            Assert.False(hud.gameObject.activeInHierarchy);
+            Assert.Contains("[button] FriendsButton", Run("show"));
+        }
+
+        // F2: the neighbour's request comes with the notifications (load_notifications) and is answered from the
+        // notifications window; the gift window opens from the friends list with the giftable items.
+        [Fact]
+        public void AnswerTheNeighboursRequestAndOpenTheGiftWindow()
+        {
+            string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "friendjobs-" + Port);
+            System.IO.Directory.CreateDirectory(data);
+            foreach (var file in System.IO.Directory.GetFiles(System.IO.Path.Combine(AppContext.BaseDirectory, "data")))
+                System.IO.File.Copy(file, System.IO.Path.Combine(data, System.IO.Path.GetFileName(file)), true);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(data, "load_notifications.json"),
+                "{\"data\": [{\"type\": \"request\", \"uid\": \"npc001\", \"time\": 1700000000, \"item\": \"item_wheat\"}]}");
+            Server.Stop();
+            Server = new GameServerStandIn.Server(Port, data);
+            Server.Start();
+
+            Login();
+            var neighbour = PlayerList.getInstance().getPlayerById("npc001");
+            for (int i = 0; i < 6 && !(Windows.WindowOnTop is NotificationsWindow); i++)
+            {
+                Run("click _closeButton");
+                Player.Wait(0.3f);
+            }
+            Assert.IsType<NotificationsWindow>(Windows.WindowOnTop);
+            Assert.True(neighbour.canSendResponseForRequest);
+            Run("click _sendButton");
+            Player.Wait(0.5f);
+            Assert.False(neighbour.canSendResponseForRequest);
+            Assert.False(Windows.WindowOnTop is NotificationsWindow);
+
+            CloseWindows();
+            Run("click FriendsButton");
+            var row = Facade.UserInterface.FriendsWindow.GetComponentsInChildren<FriendSelectorWindowItem>().Single();
+            Press(row.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.gameObject.name == "Button"));
+            Run("click _giftButton");
+            var gifts = Assert.IsType<SendGiftsWindow>(Windows.WindowOnTop);
+            Assert.Contains(neighbour.displayName, Run("show"));
+            var icons = gifts.GetComponentsInChildren<AssetIcon>().Where(icon => icon.GetComponent<UnityEngine.UI.Button>() != null).ToArray();
+            Assert.Equal(com.evvidor.bigfarm.library.Library.instance.items.args.Count(item => item.can_gift != 0), icons.Length);
+            Press(icons[0].GetComponent<UnityEngine.UI.Button>());
+            Assert.True(gifts.GetComponentsInChildren<ButtonWithText>().First(b => b.name == "_sendButton").Interactable);
+        }
+    }
+}

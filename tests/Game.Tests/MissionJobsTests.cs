@@ -1,0 +1,156 @@
+using System;
+using com.evvidor.bigfarm;
+using com.evvidor.bigfarm.field;
+using com.evvidor.bigfarm.missions;
+using EcoFarm;
+using EcoFarm.Game;
+using UnityEngine;
+using Xunit;
+using TutorialArrow = EcoFarm.TutorialArrow;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Missions (M1) and the tutorial (M2) from the program's start: a new guest's farm, its daily bonus taken,
+    /// then the missions of content/xml/missions.xml as the game starts them. A crop is tapped by the call a tap
+    /// makes (OnFieldObjectClick): the crops' pictures are prefab content the stand-in lacks.
+    /// </summary>
+    public class MissionJobsTests : PlayerScope
+    {
+        private GameController _game;
+
+        private Mission MissionById(string id)
+        {
+            return MissionManager.instance.getMissionById(id);
+        }
+
+        /// <summary>
+        /// Logs in as a new guest (the user agreement accepted before) and takes the daily bonus: then the first
+        /// tutorial mission starts.
+        /// </summary>
+        private void LoginAsNewGuest()
+        {
+            PlayerPrefs.SetString("LicenceAgreementAccepted", "true");
+            Start();
+            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
+            Run("click _buttonGuest");
+            Assert.True(WaitUntil(() => GameController.instance != null && !BigFarmGlobals.LOADING
+                                        && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf));
+            _game = GameController.instance;
+            Assert.True(WaitUntil(() => Run("show").Contains("[button] _takeButton")));
+            Run("click _takeButton");
+            Assert.True(WaitUntil(() => MissionById("t001").state == Mission.STATE_STARTED));
+        }
+
+        private void CloseMessages()
+        {
+            while (Facade.WindowsManager.WindowOnTop is MessageWindow)
+                Run("click _okButton");
+        }
+
+        // M1: a mission started after the tutorial moves by a game event (items collected) and the HUD's progress
+        // badge shows the fulfilled requirement; the missions list shows it, the briefing lists the requirements, one
+        // is skipped for money; the finish opens the mission-complete window, whose OK credits the reward, and the next
+        // mission starts; with the tutorial complete, the move-object animated tutorial shows once.
+        [Fact]
+        public void MissionProgressesIsSkippedForMoneyAndItsRewardIsCredited()
+        {
+            LoginAsNewGuest();
+            MissionManager.instance.setMissionCompleted(MissionById("t001"), false, true);
+            MissionManager.instance.setMissionCompleted(MissionById("t002"), false, true);
+            _game.playerSelf.level = 3;
+            Mission mission = MissionById("m001");
+            Assert.True(WaitUntil(() => mission.state == Mission.STATE_STARTED));
+            Player.Wait(0.5f);
+            CloseMessages();
+
+            _game.modifyResourceValue("item_wheat", 10);
+            Player.Wait(0.5f);
+            Assert.Contains("Collect 10 wheat", Run("show"));
+
+            Run("click MissionsButton");
+            string list = Run("show");
+            Assert.Contains("Bread for the village", list);
+            Assert.Contains("1 / 2", list);
+            Run("click _closeButton");
+            Facade.UserInterface.ShowMissionBriefingWindow(mission); // what the list's row and the badge open
+            Player.Wait(0.5f);
+            string briefing = Run("show");
+            Assert.Contains("Make flour at the bakery", briefing);
+            Assert.Contains("0/2", briefing);
+            int money = _game.getResourceValue("item_money");
+            Run("click _skipButton");
+            Assert.Equal(money - 3, _game.getResourceValue("item_money"));
+            Assert.True(mission.finishRequirements.args[1].skipped);
+
+            int coins = _game.getResourceValue("item_coin");
+            Run("click _finishButton");
+            Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is MissionCompleteWindow));
+            Run("click _okButton");
+            Assert.True(WaitUntil(() => _game.getResourceValue("item_coin") == coins + 150));
+            Assert.Equal(Mission.STATE_COMPLETED, mission.state);
+            Assert.True(WaitUntil(() => MissionById("m003").state == Mission.STATE_STARTED));
+
+            // The tutorial is complete: the move-object animated tutorial shows once.
+            Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is AnimatedTutorialWindow
+                                        || Facade.WindowsManager.WindowOnTop is MessageWindow && CloseMessagesOnce()));
+            Run("click _closeButton");
+            CloseMessages();
+            _game.CheckAndShowMoveTutorial();
+            Assert.Null(Facade.WindowsManager.WindowOnTop);
+        }
+
+        private bool CloseMessagesOnce()
+        {
+            Run("click _okButton");
+            return false;
+        }
+
+        // M2: the first tutorial mission's arrow points at its step and is obligatory (a tap on another object is
+        // refused); its steps (plant wheat, harvest it) complete it, the mission-complete window credits its reward and
+        // the next tutorial mission starts with its comix, shown once.
+        [Fact]
+        public void TutorialArrowLeadsAndBlocksUntilTheFirstMissionIsDone()
+        {
+            LoginAsNewGuest();
+            Assert.True(WaitUntil(() => Run("show").Contains("Welcome to your farm!")));
+            CloseMessages();
+            Player.Wait(0.5f);
+
+            TutorialArrow arrow = Facade.UserInterface.TutorialArrow;
+            Assert.Equal(TutorialArrow.TargetTypeEnum.ShopBuyButton, arrow.TargetType);
+            Run("click _closeButton");
+            Assert.IsType<ShopWindow>(Facade.WindowsManager.WindowOnTop);
+            Run("click _buyButton");
+            GameFieldObject wheat = _game.objectInHand;
+            Assert.Equal("wheat", wheat.libraryItem.id);
+            Facade.CameraController.LookAt(IsoMath.ToWorld(new Vector3(3.5f, 15.5f, 0)));
+            Player.Wait(0.5f);
+            Vector3 cell = Camera.main.WorldToScreenPoint(IsoMath.ToWorld(new Vector3(3.5f, 15.5f, 0)));
+            Run(FormattableString.Invariant($"tap {cell.x} {cell.y}"));
+            Run("click ConfirmBuildButton");
+            Player.Wait(0.5f);
+
+            Assert.True(Facade.TutorialManager.BlockedByTutorialArrow);
+            Assert.Equal(TutorialArrow.TargetTypeEnum.ObjectOnField, arrow.TargetType);
+            Assert.Same(wheat, arrow.TargetObject);
+            _game.OnFieldObjectClick(_game.field.getObjectByObjectId(6));
+            Assert.Null(Facade.WindowsManager.WindowOnTop);
+
+            Player.Wait(11f);
+            int coins = _game.getResourceValue("item_coin");
+            _game.OnFieldObjectClick(wheat);
+            Assert.True(WaitUntil(() => Run("show").Contains("Well done: the first wheat is in the barn.")));
+            CloseMessages();
+            Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is MissionCompleteWindow));
+            Run("click _okButton");
+            Assert.True(WaitUntil(() => _game.getResourceValue("item_coin") == coins + 50));
+            Assert.Equal(Mission.STATE_STARTED, MissionById("t002").state);
+            Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is ComixWindow));
+            Assert.Contains("The farm needs people. Build them a cottage.", Run("show"));
+            Run("click _button");
+            Player.Wait(2f);
+            Assert.Null(Facade.WindowsManager.WindowOnTop);
+        }
+    }
+}

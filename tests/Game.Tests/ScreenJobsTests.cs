@@ -1,0 +1,160 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using com.evvidor.bigfarm;
+using EcoFarm;
+using EcoFarm.Game;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The other screens and the effects (jobs O1, O2), from the program's start.</summary>
+    public class ScreenJobsTests : PlayerScope
+    {
+        private static WindowsManager Windows { get { return Facade.WindowsManager; } }
+
+        private void LoginAsGuest()
+        {
+            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
+            Run("click _buttonGuest");
+            WaitForFarm();
+            CloseWindows();
+        }
+
+        private void WaitForFarm()
+        {
+            Assert.True(WaitUntil(() => GameController.instance != null && !BigFarmGlobals.LOADING
+                                        && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf));
+            Player.Wait(1f);
+        }
+
+        private void CloseWindows()
+        {
+            for (int i = 0; i < 6 && Windows.IsAnyWindowOpened(); i++)
+            {
+                Run("click _closeButton");
+                Player.Wait(0.3f);
+            }
+            Windows.CloseAllWindows(); // the first mission's shop may keep no close button
+        }
+
+        // O1: the consent shows on the first start and is kept once agreed; settings turn music and sound off and a restart
+        // keeps them; the exit window quits; logout goes back to the login panel.
+        [Fact]
+        public void ConsentSettingsExitAndLogout()
+        {
+            PlayerPrefs.DeleteKey("LicenceAgreementAccepted");
+            Start();
+            Assert.True(WaitUntil(() => Windows.WindowOnTop is GDPRWarningStartupWindow));
+            Assert.DoesNotContain("[button] _buttonGuest", Run("show"));
+            Run("click OkButton");
+            LoginAsGuest();
+
+            Run("click SettingsButton");
+            Assert.IsType<SettingsWindow>(Windows.WindowOnTop);
+            Run("click _musicOffButton");
+            Run("click _soundOffButton");
+            Assert.Contains("[button] _musicOnButton", Run("show"));
+            Run("click _closeButton");
+
+            Facade.UserInterface.OpenLogoutWindow();
+            Run("click _okButton");
+            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
+
+            main.musicState = main.soundState = true;
+            Start();
+            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest") || GameController.instance != null));
+            Assert.False(Windows.WindowOnTop is GDPRWarningStartupWindow);
+            Assert.False(Facade.AudioManager.MusicEnabled);
+            Assert.False(Facade.AudioManager.SoundsEnabled);
+
+            Facade.UserInterface.OpenExitWindow();
+            Run("click _okButton");
+            Assert.True(Player.Quit);
+        }
+
+        // O1: a building without production opens the statistics window; a lost server connection opens the connection
+        // window and its button starts the session again.
+        [Fact]
+        public void ConnectionLostAndStatistics()
+        {
+            Start();
+            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
+            Run("click _buttonGuest");
+            WaitForFarm();
+            Server.Stop();
+            Run("click _takeButton"); // the daily bonus asks the server
+            Assert.True(WaitUntil(() => Windows.WindowOnTop is ConnectionWindow));
+            StartServer();
+            var farm = BigFarm.instance;
+            // The start's messages below hold _okButtons too: the connection window's own one is pressed.
+            ((Component)Windows.WindowOnTop).GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == "_okButton").onClick.Invoke();
+            Assert.True(WaitUntil(() => BigFarm.instance != farm && BigFarm.instance != null));
+            WaitForFarm();
+            CloseWindows();
+
+            // The first mission's tutorial lets no tap reach the house (TargetChecker), so the window opens as
+            // GameController.openBuildingWindow opens it.
+            Facade.UserInterface.ShowStatisticsWindow(GameController.instance.field.GetObjectByLibraryItem("house_1"));
+            Assert.IsType<StatisticsWindow>(Windows.WindowOnTop);
+            Assert.Contains(BigFarmTexts.TXT_TOOLTIP_POPULATION, Run("show"));
+        }
+
+        // O1: news the server sends with the farm opens its window once the farm has loaded (from level 5).
+        [Fact]
+        public void NewsAfterLoadingOpensItsWindow()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "screenjobs-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))
+                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
+            var load = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "load.json")));
+            load["profile"]["level"] = "5";
+            var news = new JsonObject();
+            foreach (string field in new[] { "date_created", "date_start", "date_finish", "state", "network_vk", "network_ok",
+                         "network_fb", "network_dev", "subtitle", "image_url", "npc", "window_class", "window_background",
+                         "window_header", "window_podium" })
+                news[field] = "";
+            news["id"] = "7";
+            news["test"] = "1";
+            news["title"] = "Harvest fair";
+            news["text"] = "The fair opens today.";
+            load["news"] = new JsonArray(news);
+            File.WriteAllText(Path.Combine(dir, "load.json"), load.ToJsonString());
+            Server.Stop();
+            Server = new GameServerStandIn.Server(Port, dir);
+            Server.Start();
+
+            Start();
+            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
+            Run("click _buttonGuest");
+            WaitForFarm();
+            Assert.True(WaitUntil(() =>
+            {
+                if (Windows.WindowOnTop is AnnouncementWindow)
+                    return true;
+                Run("click _closeButton"); // the daily bonus and the start's messages come first
+                return false;
+            }));
+            Assert.Contains("The fair opens today.", Run("show"));
+        }
+
+        // O2: a bonus flies with its value as a flying text; the snowfall, once enabled, lets flakes fall over the farm.
+        [Fact]
+        public void FlyingTextAndSnowfall()
+        {
+            Start();
+            LoginAsGuest();
+            // A beauty bonus over the house: its coins fly up with their value as a flying text.
+            Facade.BonusManager.GenerateBonusForBeauty(GameController.instance.field.GetObjectByLibraryItem("house_1"), 1);
+            Assert.True(WaitUntil(() => Facade.UserInterface.BonusesLayer.GetComponentsInChildren<FlyingBonusText>().Length > 0));
+
+            var snowfall = BigFarm.instance.snowfall;
+            snowfall.isAnimationEnabled = true;
+            Player.Wait(1f);
+            Assert.True(snowfall.numChildren > 0);
+        }
+    }
+}

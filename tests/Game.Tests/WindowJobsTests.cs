@@ -1,0 +1,83 @@
+using System.Linq;
+using com.evvidor.bigfarm;
+using com.evvidor.bigfarm.missions;
+using EcoFarm;
+using EcoFarm.Game;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The windows the HUD opens whose tabs, panes and lists were prefab content (B1 shop, T1 trips): from a guest
+    /// login on the stand-in's farm, through the HUD's buttons and the windows' own buttons.
+    /// </summary>
+    public class WindowJobsTests : PlayerScope
+    {
+        private void LoginAsGuest()
+        {
+            Start();
+            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
+            Run("click _buttonGuest");
+            Assert.True(WaitUntil(() => GameController.instance != null && !BigFarmGlobals.LOADING
+                                        && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf));
+            foreach (Mission mission in MissionManager.instance.missions.args)
+                mission.state = Mission.STATE_COMPLETED;
+            MissionManager.instance.missionsTutorial = new Vector<Mission>();
+            Player.Wait(0.5f);
+            Facade.WindowsManager.CloseAllWindows();
+        }
+
+        /// <summary>Presses a window tab's button (the tabs show icons, no names to click by).</summary>
+        private void PressTab(Component window, string tabName)
+        {
+            var tab = window.GetComponentsInChildren<ShopWindowTab>().Single(t => t.Type == tabName);
+            ExecuteEvents.Execute<IPointerClickHandler>(tab.GetComponentInChildren<Button>().gameObject,
+                new PointerEventData(EventSystem.current), (h, d) => h.OnPointerClick(d));
+            Player.Frame();
+        }
+
+        // B1: the shop opens on its houses tab with the cottage for sale; the farm tab shows the level-2 tree as locked;
+        // the cottage's plate and the Buy button put a cottage in hand.
+        [Fact]
+        public void ShopListsItemsByTabAndLevelAndBuyPutsTheItemInHand()
+        {
+            LoginAsGuest();
+            Run("click ShopButton");
+            var shop = Assert.IsType<ShopWindow>(Facade.WindowsManager.WindowOnTop);
+            Assert.Contains("Cottage", Run("show"));
+
+            PressTab(shop, ShopWindow.TabFarm);
+            Assert.Contains(BigFarmTexts.TXT_SHOP_MIN_LEVEL.Replace("{1}", "2"), Run("show"));
+
+            PressTab(shop, ShopWindow.TabHouses);
+            Run("click _button");
+            Run("click _buyButton");
+            Assert.Equal("house_1", GameController.instance.objectInHand.libraryItem.id);
+        }
+
+        // T1: the trips window opens on its trips pane with the farm's trips; its tabs switch to the vehicles and
+        // collection panes.
+        [Fact]
+        public void TripsWindowShowsTripsVehiclesAndCollectionPanes()
+        {
+            LoginAsGuest();
+            Run("click TripsButton");
+            var trips = Assert.IsType<TripsWindow>(Facade.WindowsManager.WindowOnTop);
+            string shown = Run("show");
+            Assert.Contains("Wheat", shown);
+            Assert.Contains("[button] SendButton", shown);
+
+            PressTab(trips, TripsWindow.TabGarage);
+            Assert.Equal(TripsWindowTab.TabEnum.Garage, trips.SelectedTabEnum);
+            Assert.True(trips.GetComponentInChildren<TripsWindowPaneVehicles>().gameObject.activeInHierarchy);
+            Assert.Contains("Truck", Run("show"));
+            Assert.False(trips.GetComponentInChildren<TripsWindowPaneTrips>(true).gameObject.activeInHierarchy);
+
+            PressTab(trips, TripsWindow.TabCollection);
+            Assert.True(trips.GetComponentInChildren<TripsWindowPaneCollection>().gameObject.activeInHierarchy);
+        }
+    }
+}
