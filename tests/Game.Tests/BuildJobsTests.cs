@@ -23,17 +23,9 @@ namespace Game.Tests
         /// <summary>Logs in as a guest; the new farm's tutorial missions are marked done, so they open no windows.</summary>
         private void LoginAsGuest()
         {
-            Start();
-            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
-            Run("click _buttonGuest");
-            Assert.True(WaitUntil(() => GameController.instance != null && !BigFarmGlobals.LOADING
-                                        && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf));
+            StartAsGuest();
             _game = GameController.instance;
-            foreach (Mission mission in MissionManager.instance.missions.args)
-                mission.state = Mission.STATE_COMPLETED;
-            MissionManager.instance.missionsTutorial = new Vector<Mission>();
-            Player.Wait(0.5f);
-            Facade.WindowsManager.CloseAllWindows();
+            SkipTutorialAndCloseWindows();
         }
 
         private void TapAt(Vector3 iso)

@@ -20,18 +20,11 @@ namespace Game.Tests
 
         private void LoginAsGuest(string startingMission = null)
         {
-            Start();
-            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
-            Run("click _buttonGuest");
-            Assert.True(WaitUntil(() => GameController.instance != null && !BigFarmGlobals.LOADING
-                                        && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf));
+            StartAsGuest();
             _game = GameController.instance;
-            Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is DailyBonusWindow));
-            Facade.WindowsManager.CloseAllWindows();
+            CloseDailyBonus();
             _game.modifyResourceValue("item_coupon", 2);
-            foreach (Mission mission in MissionManager.instance.missions.args)
-                if (mission.id != startingMission)
-                    mission.state = Mission.STATE_COMPLETED;
+            CompleteMissions(startingMission);
             Run("wait 2");
         }
 

@@ -15,24 +15,8 @@ namespace Game.Tests
 
         private void Login()
         {
-            Start();
-            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
-            Run("click _buttonGuest");
-            Assert.True(WaitUntil(() => GameController.instance != null && !BigFarmGlobals.LOADING
-                                        && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf));
+            StartAsGuest();
             Player.Wait(1f);
-        }
-
-        /// <summary>Closes the windows the start opens.</summary>
-        private void CloseWindows()
-        {
-            for (int i = 0; i < 6 && Windows.IsAnyWindowOpened(); i++)
-            {
-                Facade.UserInterface.TutorialArrow.Kill(); // the tutorial's shop stays open while its arrow points at Buy
-                Run("click _closeButton");
-                Player.Wait(0.3f);
-            }
-            Assert.False(Windows.IsAnyWindowOpened());
         }
 
         private void Press(UnityEngine.UI.Button button)
@@ -56,7 +40,7 @@ namespace Game.Tests
         public void VisitTheNeighbourHelpThereAndReturnHome()
         {
             Login();
-            CloseWindows();
+            CloseStartWindows();
             Run("click FriendsButton");
             var window = Facade.UserInterface.FriendsWindow;
             var neighbour = window.GetComponentsInChildren<FriendSelectorWindowItem>().Single();
@@ -96,15 +80,11 @@ namespace Game.Tests
         [Fact]
         public void AnswerTheNeighboursRequestAndOpenTheGiftWindow()
         {
-            string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "friendjobs-" + Port);
-            System.IO.Directory.CreateDirectory(data);
-            foreach (var file in System.IO.Directory.GetFiles(System.IO.Path.Combine(AppContext.BaseDirectory, "data")))
-                System.IO.File.Copy(file, System.IO.Path.Combine(data, System.IO.Path.GetFileName(file)), true);
+            string data = OwnServerData("friendjobs");
             System.IO.File.WriteAllText(System.IO.Path.Combine(data, "load_notifications.json"),
                 "{\"data\": [{\"type\": \"request\", \"uid\": \"npc001\", \"time\": 1700000000, \"item\": \"item_wheat\"}]}");
             Server.Stop();
-            Server = new GameServerStandIn.Server(Port, data);
-            Server.Start();
+            StartServer(data);
 
             Login();
             var neighbour = PlayerList.getInstance().getPlayerById("npc001");
@@ -120,7 +100,7 @@ namespace Game.Tests
             Assert.False(neighbour.canSendResponseForRequest);
             Assert.False(Windows.WindowOnTop is NotificationsWindow);
 
-            CloseWindows();
+            CloseStartWindows();
             Run("click FriendsButton");
             var row = Facade.UserInterface.FriendsWindow.GetComponentsInChildren<FriendSelectorWindowItem>().Single();
             Press(row.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.gameObject.name == "Button"));

@@ -25,31 +25,14 @@ namespace Game.Tests
 
         private void Login()
         {
-            Start();
-            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
-            Run("click _buttonGuest");
-            Assert.True(WaitUntil(() => GameController.instance != null && !BigFarmGlobals.LOADING
-                                        && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf));
+            StartAsGuest();
             Player.Wait(1f);
-        }
-
-        /// <summary>Closes the windows the start opens (daily bonus, the first mission's message and its shop; the
-        /// tutorial's arrow in the shop is put away, else the shop stays open until its item is bought).</summary>
-        private void CloseWindows()
-        {
-            for (int i = 0; i < 6 && Windows.IsAnyWindowOpened(); i++)
-            {
-                Facade.UserInterface.TutorialArrow.Kill();
-                Run("click _closeButton");
-                Player.Wait(0.3f);
-            }
-            Assert.False(Windows.IsAnyWindowOpened());
         }
 
         private void StartFarm()
         {
             Login();
-            CloseWindows();
+            CloseStartWindows();
         }
 
         /// <summary>Where the object's picture is on the screen.</summary>
@@ -83,7 +66,7 @@ namespace Game.Tests
 
             Run("click _takeButton");
             Assert.True(WaitUntil(() => Shown().Contains("1100")));
-            CloseWindows();
+            CloseStartWindows();
 
             foreach (var (button, window) in new[] { ("ShopButton", "ShopWindow"), ("SettingsButton", "SettingsWindow"),
                          ("MissionsButton", "MissionsListWindow"), ("FriendsButton", "FriendsWindow"),

@@ -31,11 +31,7 @@ namespace Game.Tests
         private void LoginAsNewGuest()
         {
             PlayerPrefs.SetString("LicenceAgreementAccepted", "true");
-            Start();
-            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
-            Run("click _buttonGuest");
-            Assert.True(WaitUntil(() => GameController.instance != null && !BigFarmGlobals.LOADING
-                                        && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf));
+            StartAsGuest();
             _game = GameController.instance;
             Assert.True(WaitUntil(() => Run("show").Contains("[button] _takeButton")));
             Run("click _takeButton");

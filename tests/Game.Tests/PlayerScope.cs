@@ -1,10 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json.Nodes;
+using com.evvidor.bigfarm;
+using com.evvidor.bigfarm.missions;
+using EcoFarm;
+using EcoFarm.Game;
 using GameServerStandIn;
 using PlayerStandIn;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -18,6 +25,7 @@ namespace Game.Tests
         protected Server Server;
         protected readonly StringWriter Output = new StringWriter();
         protected Player Player;
+        private readonly List<string> _ownData = new List<string>();
 
         protected PlayerScope(bool startServer = true)
         {
@@ -32,10 +40,34 @@ namespace Game.Tests
                 StartServer();
         }
 
-        protected void StartServer()
+        /// <param name="data">the test's own data folder (see OwnServerData); else the stand-in's data/</param>
+        protected void StartServer(string data = null)
         {
-            Server = new Server(Port);
+            Server = new Server(Port, data);
             Server.Start();
+        }
+
+        /// <summary>
+        /// A copy of the server stand-in's data folder in a temp folder of the test's own (deleted on Dispose), to
+        /// edit and serve with StartServer(data).
+        /// </summary>
+        protected string OwnServerData(string prefix)
+        {
+            string data = Path.Combine(Path.GetTempPath(), prefix + "-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(data);
+            _ownData.Add(data);
+            foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))
+                File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+            return data;
+        }
+
+        /// <summary>Edits the saved progress (load.json) of a data folder from OwnServerData.</summary>
+        protected static void EditLoad(string data, Action<JsonObject> edit)
+        {
+            string path = Path.Combine(data, "load.json");
+            JsonObject progress = JsonNode.Parse(File.ReadAllText(path)).AsObject();
+            edit(progress);
+            File.WriteAllText(path, progress.ToJsonString());
         }
 
         /// <summary>
@@ -72,6 +104,77 @@ namespace Game.Tests
             return true;
         }
 
+        /// <summary>The game has started: its controller is up and the loading screen is gone.</summary>
+        protected static bool FarmLoaded()
+        {
+            return GameController.instance != null && !BigFarmGlobals.LOADING
+                   && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf;
+        }
+
+        /// <summary>Waits for the login panel's guest button.</summary>
+        protected void WaitForLoginPanel()
+        {
+            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
+        }
+
+        /// <summary>Waits until the farm has loaded.</summary>
+        protected void WaitForLoadedFarm()
+        {
+            Assert.True(WaitUntil(FarmLoaded));
+        }
+
+        /// <summary>On the login panel: presses the guest button and waits for the loaded farm.</summary>
+        protected void PressGuestLogin()
+        {
+            WaitForLoginPanel();
+            Run("click _buttonGuest");
+            WaitForLoadedFarm();
+        }
+
+        /// <summary>Starts the program, logs in as a guest and waits for the loaded farm.</summary>
+        protected void StartAsGuest()
+        {
+            Start();
+            PressGuestLogin();
+        }
+
+        /// <summary>Marks the missions done (but the one given), so they open no windows.</summary>
+        protected static void CompleteMissions(string except = null)
+        {
+            foreach (Mission mission in MissionManager.instance.missions.args)
+                if (mission.id != except)
+                    mission.state = Mission.STATE_COMPLETED;
+        }
+
+        /// <summary>The missions marked done and the tutorial dropped; then the windows the start opened are closed.</summary>
+        protected void SkipTutorialAndCloseWindows()
+        {
+            CompleteMissions();
+            MissionManager.instance.missionsTutorial = new UnityEngine.Vector<Mission>();
+            Player.Wait(0.5f);
+            Facade.WindowsManager.CloseAllWindows();
+        }
+
+        /// <summary>Waits for the daily bonus window the start opens, then closes all windows.</summary>
+        protected void CloseDailyBonus()
+        {
+            Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is DailyBonusWindow));
+            Facade.WindowsManager.CloseAllWindows();
+        }
+
+        /// <summary>Closes the windows the start opens by their close buttons (daily bonus, the first mission's message
+        /// and its shop; the tutorial's arrow in the shop is put away, else the shop stays open until its item is bought).</summary>
+        protected void CloseStartWindows()
+        {
+            for (int i = 0; i < 6 && Facade.WindowsManager.IsAnyWindowOpened(); i++)
+            {
+                Facade.UserInterface.TutorialArrow.Kill();
+                Run("click _closeButton");
+                Player.Wait(0.3f);
+            }
+            Assert.False(Facade.WindowsManager.IsAnyWindowOpened());
+        }
+
         /// <summary>The server stops and the game's static state is dropped, so later tests start clean.</summary>
         public new void Dispose()
         {
@@ -83,6 +186,8 @@ namespace Game.Tests
             main.stage = null;
             com.evvidor.iso.IsoMath.transformationObject = null;
             base.Dispose();
+            foreach (string data in _ownData)
+                Directory.Delete(data, true);
         }
     }
 }

@@ -20,49 +20,34 @@ namespace Game.Tests
     /// test's own production buildings), then the calls the shop, a tap on a field object and the production
     /// windows make.
     /// </summary>
-    public class ProductionJobsTests : PlayerScope, IDisposable
+    public class ProductionJobsTests : PlayerScope
     {
-        private readonly string _data = Path.Combine(Path.GetTempPath(), "prodjobs-" + Guid.NewGuid().ToString("N"));
+        private readonly string _data;
         private GameController _game;
 
         public ProductionJobsTests() : base(false)
         {
-            Directory.CreateDirectory(_data);
-            foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))
-                File.Copy(file, Path.Combine(_data, Path.GetFileName(file)));
-            Server = new Server(Port, _data);
-            Server.Start();
-        }
-
-        public new void Dispose()
-        {
-            base.Dispose();
-            Directory.Delete(_data, true);
+            _data = OwnServerData("prodjobs");
+            StartServer(_data);
         }
 
         /// <summary>The saved farm also holds these objects ("id|x|y|state|time"), at the given level.</summary>
         private void Farm(string level, params string[] objects)
         {
-            string path = Path.Combine(_data, "load.json");
-            JsonObject progress = JsonNode.Parse(File.ReadAllText(path)).AsObject();
-            progress["profile"]["level"] = level;
-            for (int i = 0; i < objects.Length; i++)
-                progress["objects"]["10" + i] = objects[i];
-            File.WriteAllText(path, progress.ToJsonString());
+            EditLoad(_data, progress =>
+            {
+                progress["profile"]["level"] = level;
+                for (int i = 0; i < objects.Length; i++)
+                    progress["objects"]["10" + i] = objects[i];
+            });
         }
 
         private void LoginAsGuest()
         {
-            Start();
-            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
-            Run("click _buttonGuest");
-            Assert.True(WaitUntil(() => GameController.instance != null && !BigFarmGlobals.LOADING
-                                        && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf));
+            StartAsGuest();
             _game = GameController.instance;
-            foreach (Mission mission in MissionManager.instance.missions.args)
-                mission.state = Mission.STATE_COMPLETED; // the tutorial's arrows refuse taps off their path
-            Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is DailyBonusWindow));
-            Facade.WindowsManager.CloseAllWindows();
+            CompleteMissions(); // the tutorial's arrows refuse taps off their path
+            CloseDailyBonus();
         }
 
         /// <summary>Buys the item in the shop and sets it on the given cell.</summary>

@@ -18,17 +18,15 @@ namespace Game.Tests
     /// The reward job E4 from the program's start: a guest login loads a level-5 progress whose pending
     /// bonuses, bonus link, daily bonus and fortune wheel are due; the windows are answered with `click`.
     /// </summary>
-    public class RewardJobsTests : PlayerScope, IDisposable
+    public class RewardJobsTests : PlayerScope
     {
-        private readonly string _data = Path.Combine(Path.GetTempPath(), "rewardjobs-" + Guid.NewGuid().ToString("N"));
+        private readonly string _data;
         private GameController _game;
 
         public RewardJobsTests() : base(false)
         {
-            Directory.CreateDirectory(_data);
-            foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))
-                File.Copy(file, Path.Combine(_data, Path.GetFileName(file)));
-            Progress(p =>
+            _data = OwnServerData("rewardjobs");
+            EditLoad(_data, p =>
             {
                 p["profile"]["level"] = "5";
                 p["profile"]["bonus_link"] = "promo42";
@@ -36,41 +34,21 @@ namespace Game.Tests
                 p["pendingbonuses"] = new JsonArray("7|default|shop|1700000000|item_money;5",
                     "8|bonuslink|promo42|1700000000|item_coin;250");
             });
-            Server = new Server(Port, _data);
-            Server.Start();
-        }
-
-        public new void Dispose()
-        {
-            base.Dispose();
-            Directory.Delete(_data, true);
-        }
-
-        private void Progress(Action<JsonObject> edit)
-        {
-            string path = Path.Combine(_data, "load.json");
-            var progress = JsonNode.Parse(File.ReadAllText(path)).AsObject();
-            edit(progress);
-            File.WriteAllText(path, progress.ToJsonString());
+            StartServer(_data);
         }
 
         private void LoginAsGuest()
         {
-            Start();
-            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
-            Run("click _buttonGuest");
-            Assert.True(WaitUntil(() => GameController.instance != null && !BigFarmGlobals.LOADING
-                                        && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf));
+            StartAsGuest();
             _game = GameController.instance;
             Run("wait 1");
         }
 
         private void LoginAtLevel1WithNoWindowOpen()
         {
-            Progress(p => { p["profile"]["level"] = "1"; p["inventory"]["item_experience"] = "0"; p["pendingbonuses"] = new JsonArray(); });
+            EditLoad(_data, p => { p["profile"]["level"] = "1"; p["inventory"]["item_experience"] = "0"; p["pendingbonuses"] = new JsonArray(); });
             LoginAsGuest();
-            foreach (Mission mission in MissionManager.instance.missions.args)
-                mission.state = Mission.STATE_COMPLETED; // their briefings would come back
+            CompleteMissions(); // their briefings would come back
             Run("wait 2");
             Facade.WindowsManager.CloseAllWindows();
             Run("wait 1");

@@ -17,16 +17,14 @@ namespace Game.Tests
 
         private void LoginAsGuest()
         {
-            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
-            Run("click _buttonGuest");
-            WaitForFarm();
+            PressGuestLogin();
+            Player.Wait(1f);
             CloseWindows();
         }
 
         private void WaitForFarm()
         {
-            Assert.True(WaitUntil(() => GameController.instance != null && !BigFarmGlobals.LOADING
-                                        && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf));
+            WaitForLoadedFarm();
             Player.Wait(1f);
         }
 
@@ -61,7 +59,7 @@ namespace Game.Tests
 
             Facade.UserInterface.OpenLogoutWindow();
             Run("click _okButton");
-            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
+            WaitForLoginPanel();
 
             main.musicState = main.soundState = true;
             Start();
@@ -80,10 +78,8 @@ namespace Game.Tests
         [Fact]
         public void ConnectionLostAndStatistics()
         {
-            Start();
-            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
-            Run("click _buttonGuest");
-            WaitForFarm();
+            StartAsGuest();
+            Player.Wait(1f);
             Server.Stop();
             Run("click _takeButton"); // the daily bonus asks the server
             Assert.True(WaitUntil(() => Windows.WindowOnTop is ConnectionWindow));
@@ -106,31 +102,26 @@ namespace Game.Tests
         [Fact]
         public void NewsAfterLoadingOpensItsWindow()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "screenjobs-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))
-                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
-            var load = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "load.json")));
-            load["profile"]["level"] = "5";
-            var news = new JsonObject();
-            foreach (string field in new[] { "date_created", "date_start", "date_finish", "state", "network_vk", "network_ok",
-                         "network_fb", "network_dev", "subtitle", "image_url", "npc", "window_class", "window_background",
-                         "window_header", "window_podium" })
-                news[field] = "";
-            news["id"] = "7";
-            news["test"] = "1";
-            news["title"] = "Harvest fair";
-            news["text"] = "The fair opens today.";
-            load["news"] = new JsonArray(news);
-            File.WriteAllText(Path.Combine(dir, "load.json"), load.ToJsonString());
+            string dir = OwnServerData("screenjobs");
+            EditLoad(dir, load =>
+            {
+                load["profile"]["level"] = "5";
+                var news = new JsonObject();
+                foreach (string field in new[] { "date_created", "date_start", "date_finish", "state", "network_vk", "network_ok",
+                             "network_fb", "network_dev", "subtitle", "image_url", "npc", "window_class", "window_background",
+                             "window_header", "window_podium" })
+                    news[field] = "";
+                news["id"] = "7";
+                news["test"] = "1";
+                news["title"] = "Harvest fair";
+                news["text"] = "The fair opens today.";
+                load["news"] = new JsonArray(news);
+            });
             Server.Stop();
-            Server = new GameServerStandIn.Server(Port, dir);
-            Server.Start();
+            StartServer(dir);
 
-            Start();
-            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
-            Run("click _buttonGuest");
-            WaitForFarm();
+            StartAsGuest();
+            Player.Wait(1f);
             Assert.True(WaitUntil(() =>
             {
                 if (Windows.WindowOnTop is AnnouncementWindow)

@@ -8,20 +8,6 @@ namespace Game.Tests
 {
     public class StartTests : PlayerScope
     {
-        private bool GameStarted()
-        {
-            return GameController.instance != null && !BigFarmGlobals.LOADING
-                   && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf;
-        }
-
-        private void LoginAsGuest()
-        {
-            Start();
-            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
-            Run("click _buttonGuest");
-            Assert.True(WaitUntil(GameStarted));
-        }
-
         // S1: the loading screen warns while the connection probe fails and goes on once the host answers.
         [Fact]
         public void StartWaitsForTheConnectionWithAWarning()
@@ -32,7 +18,7 @@ namespace Game.Tests
             Assert.True(WaitUntil(() => Run("show").Contains(LocalTexts.NetworkWarningText)));
 
             StartServer();
-            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
+            WaitForLoginPanel();
             Assert.DoesNotContain(LocalTexts.NetworkWarningText, Run("show"));
         }
 
@@ -40,7 +26,7 @@ namespace Game.Tests
         [Fact]
         public void FirstLaunchGuestLoginKeepsTheAccount()
         {
-            LoginAsGuest();
+            StartAsGuest();
 
             Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("uid")));
             Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("token")));
@@ -50,11 +36,11 @@ namespace Game.Tests
         [Fact]
         public void SecondLaunchLogsInByItself()
         {
-            LoginAsGuest();
+            StartAsGuest();
             string uid = PlayerPrefs.GetString("uid");
 
             Start();
-            Assert.True(WaitUntil(GameStarted));
+            WaitForLoadedFarm();
             Assert.DoesNotContain("[button] _buttonGuest", Run("show"));
             Assert.Equal(uid, PlayerPrefs.GetString("uid"));
         }
@@ -63,7 +49,7 @@ namespace Game.Tests
         [Fact]
         public void LoadedFarmShowsTheProgressInTheHud()
         {
-            LoginAsGuest();
+            StartAsGuest();
 
             string[] shown = Run("show").Split('\n', System.StringSplitOptions.TrimEntries);
             Assert.Contains("1000", shown);
@@ -75,11 +61,11 @@ namespace Game.Tests
         [Fact]
         public void ResetAfterErrorLoadsTheFarmAgain()
         {
-            LoginAsGuest();
+            StartAsGuest();
             BigFarm first = BigFarm.instance;
 
             Singleton<main>.Instance.ResetAfterError();
-            Assert.True(WaitUntil(() => BigFarm.instance != null && BigFarm.instance != first && GameStarted()));
+            Assert.True(WaitUntil(() => BigFarm.instance != null && BigFarm.instance != first && FarmLoaded()));
             Assert.Contains("1000", Run("show").Split('\n', System.StringSplitOptions.TrimEntries));
         }
 
@@ -87,7 +73,7 @@ namespace Game.Tests
         [Fact]
         public void FacebookLoginFromGuestIsRefused()
         {
-            LoginAsGuest();
+            StartAsGuest();
 
             Facade.LoginHelper.LoginToFacebookFromGuest();
             Player.Wait(1f);

@@ -23,11 +23,7 @@ namespace Game.Tests
 
         private void LoginAsGuest()
         {
-            Start();
-            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
-            Run("click _buttonGuest");
-            Assert.True(WaitUntil(() => GameController.instance != null && !BigFarmGlobals.LOADING
-                                        && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf));
+            StartAsGuest();
             _transport = TransportManager.instance;
             _game = GameController.instance;
             _truck = _transport.vehicles.args.First(v => v.libraryItem.id == "truck_01");
@@ -72,8 +68,7 @@ namespace Game.Tests
         public void GarageBuyingACarAndSpeedingATripUpForMoney()
         {
             LoginAsGuest();
-            foreach (Mission mission in MissionManager.instance.missions.args)
-                mission.state = Mission.STATE_COMPLETED; // the new-vehicle window waits for the end of the tutorial
+            CompleteMissions(); // the new-vehicle window waits for the end of the tutorial
 
             _game.OnFieldObjectClick(_game.field.GetObjectByLibraryItem("garage"));
             Assert.IsType<GarageWindow>(Facade.WindowsManager.WindowOnTop);

@@ -18,16 +18,8 @@ namespace Game.Tests
     {
         private void LoginAsGuest()
         {
-            Start();
-            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest")));
-            Run("click _buttonGuest");
-            Assert.True(WaitUntil(() => GameController.instance != null && !BigFarmGlobals.LOADING
-                                        && !Facade.UserInterface.LoadingScreen.gameObject.activeSelf));
-            foreach (Mission mission in MissionManager.instance.missions.args)
-                mission.state = Mission.STATE_COMPLETED;
-            MissionManager.instance.missionsTutorial = new Vector<Mission>();
-            Player.Wait(0.5f);
-            Facade.WindowsManager.CloseAllWindows();
+            StartAsGuest();
+            SkipTutorialAndCloseWindows();
         }
 
         /// <summary>Presses a window tab's button (the tabs show icons, no names to click by).</summary>
