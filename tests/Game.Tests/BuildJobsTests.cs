@@ -40,12 +40,6 @@ namespace Game.Tests
             TapAt(new Vector3(x + 0.5f, y + 0.5f, 0));
         }
 
-        private void TapObject(GameFieldObject obj)
-        {
-            Vector3 screen = IsoMath.ToScreen(IsoMath.ObjectCenterWorld(obj));
-            Run(FormattableString.Invariant($"tap {screen.x} {screen.y}"));
-        }
-
         private void DragAcross(Vector3 fromIso, Vector3 toIso)
         {
             Vector3 a = Camera.main.WorldToScreenPoint(IsoMath.ToWorld(fromIso));
@@ -84,7 +78,7 @@ namespace Game.Tests
             Assert.Equal(1, house.buildingData.state);
 
             Assert.True(WaitUntil(() => house.buildingData.state == 11));
-            _game.OnFieldObjectClick(house);
+            TapObject(house);
             Assert.IsType<BuyItemsWindow>(Facade.WindowsManager.WindowOnTop);
             Run("click _buttonFinish");
             Assert.Equal(3, house.buildingData.state);
@@ -192,14 +186,14 @@ namespace Game.Tests
             _game.playerSelf.level = 2; // the big warehouse is offered from level 2
             GameFieldObject warehouse = _game.field.GetObjectByLibraryItem("warehouse_1");
 
-            _game.OnFieldObjectClick(warehouse);
+            TapObject(warehouse);
             Run("click _buttonUpgrade");
             Assert.IsType<UpgradeWindow>(Facade.WindowsManager.WindowOnTop);
             Run("click _upgradeButton");
             Assert.Equal(500, _game.getResourceValue("item_coin"));
             Assert.Equal(6, warehouse.buildingData.state);
 
-            _game.OnFieldObjectClick(warehouse);
+            TapObject(warehouse);
             Assert.IsType<BuildingSpeedupWindow>(Facade.WindowsManager.WindowOnTop);
             Run("click _speedupButton");
             Assert.Equal(9, _game.getResourceValue("item_money"));
@@ -207,7 +201,7 @@ namespace Game.Tests
 
             GameFieldObject coop = _game.field.GetObjectByLibraryItem("chicken_coop");
             Assert.Equal(17, coop.buildingData.state);
-            _game.OnFieldObjectClick(coop);
+            TapObject(coop);
             Run("click _buttonRefill");
             Assert.NotEqual(17, coop.buildingData.state);
             Assert.Equal(0, _game.getResourceValue("item_wheat"));

@@ -27,13 +27,6 @@ namespace Game.Tests
             Player.Frame();
         }
 
-        /// <summary>A tap on the object's picture.</summary>
-        private void Tap(com.evvidor.bigfarm.field.GameFieldObject fieldObject)
-        {
-            var screen = UnityEngine.Camera.main.WorldToScreenPoint(fieldObject.target.GetComponentInChildren<UnityEngine.Collider2D>().transform.position);
-            Run(FormattableString.Invariant($"tap {screen.x} {screen.y}"));
-        }
-
         // F1: the friends window lists the neighbour; visiting loads its farm with the friend HUD; helping a building
         // gives the friend-action reward and counts against the day's limit; home restores the own farm.
         [Fact]
@@ -61,7 +54,7 @@ namespace Game.Tests
             Assert.True(limit > 0);
 
             var house = GameController.instance.friendFieldController.field.GetObjectByLibraryItem("house_1");
-            Tap(house);
+            TapObject(house);
             Player.Wait(3f);
             Assert.Equal(1u, friend.numOfFriendActionsToday);
             Assert.Equal(limit - 1, GameController.instance.getNumOfActionsOnFriendField(friend));

@@ -12,8 +12,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// Missions (M1) and the tutorial (M2) from the program's start: a new guest's farm, its daily bonus taken,
-    /// then the missions of content/xml/missions.xml as the game starts them. A crop is tapped by the call a tap
-    /// makes (OnFieldObjectClick): the crops' pictures are prefab content the stand-in lacks.
+    /// then the missions of content/xml/missions.xml as the game starts them.
     /// </summary>
     public class MissionJobsTests : PlayerScope
     {
@@ -130,12 +129,12 @@ namespace Game.Tests
             Assert.True(Facade.TutorialManager.BlockedByTutorialArrow);
             Assert.Equal(TutorialArrow.TargetTypeEnum.ObjectOnField, arrow.TargetType);
             Assert.Same(wheat, arrow.TargetObject);
-            _game.OnFieldObjectClick(_game.field.getObjectByObjectId(6));
+            TapObject(_game.field.getObjectByObjectId(6));
             Assert.Null(Facade.WindowsManager.WindowOnTop);
 
             Player.Wait(11f);
             int coins = _game.getResourceValue("item_coin");
-            _game.OnFieldObjectClick(wheat);
+            TapObject(wheat);
             Assert.True(WaitUntil(() => Run("show").Contains("Well done: the first wheat is in the barn.")));
             CloseMessages();
             Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is MissionCompleteWindow));

@@ -90,6 +90,16 @@ namespace Game.Tests
             return Output.ToString();
         }
 
+        /// <summary>The view is moved over the field object, then a finger taps its picture.</summary>
+        protected void TapObject(com.evvidor.bigfarm.field.GameFieldObject obj)
+        {
+            UnityEngine.Vector3 picture = obj.target.GetComponentInChildren<UnityEngine.Collider2D>().transform.position;
+            Facade.CameraController.LookAt(picture);
+            Run("wait 0.1");
+            UnityEngine.Vector3 screen = UnityEngine.Camera.main.WorldToScreenPoint(picture);
+            Run(FormattableString.Invariant($"tap {screen.x} {screen.y}"));
+        }
+
         /// <summary>Runs frames until the condition holds (false after 60 s of real time).</summary>
         protected bool WaitUntil(Func<bool> condition)
         {

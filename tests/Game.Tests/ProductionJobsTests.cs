@@ -56,7 +56,7 @@ namespace Game.Tests
             Assert.True(BigFarm.instance.handlerShopBuyItem(Library.instance.getItemById(id), null, "shop"));
             GameFieldObject placed = _game.objectInHand;
             _game.UpdatePositionObjectInHand(new Vector3(x, y, 0));
-            _game.placeObjectInHandOnField();
+            Run("click ConfirmBuildButton");
             Assert.Same(placed.field, _game.field);
             return placed;
         }
@@ -67,16 +67,6 @@ namespace Game.Tests
             TimeManager time = Singleton<TimeManager>.Instance;
             time.Initialize(time.UnixTimeRound + seconds);
             Run("wait 1.1");
-        }
-
-        /// <summary>The view is moved over the object, then a finger taps its picture.</summary>
-        private void Tap(GameFieldObject obj)
-        {
-            Vector3 picture = obj.target.GetComponentInChildren<Collider2D>().transform.position;
-            Facade.CameraController.LookAt(picture);
-            Run("wait 0.1");
-            Vector3 screen = Camera.main.WorldToScreenPoint(picture);
-            Run(System.FormattableString.Invariant($"tap {screen.x} {screen.y}"));
         }
 
         /// <summary>Runs frames until the flying bonuses have landed.</summary>
@@ -102,7 +92,7 @@ namespace Game.Tests
             Run("wait 2");
             Assert.True(crop.growData.isReady());
 
-            _game.OnFieldObjectClick(crop); // the tap's handler: a crop's pictures are prefabs the stand-in leaves empty
+            TapObject(crop);
             Assert.True(Facade.BonusManager.hasBonuses);
             Assert.Equal(wheat, _game.getResourceValueVisual("item_wheat"));
             Landed();
@@ -116,15 +106,16 @@ namespace Game.Tests
             Assert.Equal(8, _game.getResourceValue("item_money"));
 
             GameFieldObject growing = Place("wheat", 14, 2);
-            _game.OnFieldObjectClick(growing);
+            TapObject(growing);
             InteractiveResource fertilizer = UnityEngine.Object.FindObjectOfType<InteractiveResource>();
-            fertilizer.OnHitObject(growing); // the icon dragged over the crop
+            fertilizer.OnHitObject(growing); // the icon dragged over the crop (the stand-in lays the container's
+            fertilizer.OnEndDrag(null);      // counter over the whole icon, so the pointer can't take the icon)
             Assert.True(growing.growData.isReady());
             Assert.Equal(0, _game.getResourceValue("item_bulb_fertilizer"));
 
             Later(660);
             Assert.True(growing.growData.isWithered());
-            _game.OnFieldObjectClick(growing);
+            TapObject(growing);
             Assert.DoesNotContain(growing, _game.field.getAllObjects.args);
         }
 
@@ -138,7 +129,7 @@ namespace Game.Tests
             GameFieldObject bakery = _game.field.GetObjectByLibraryItem("bakery");
             _game.modifyResourceValue("item_wheat", -3); // one wheat left: the recipe takes two
 
-            Tap(bakery);
+            TapObject(bakery);
             Assert.IsType<ProductionWindow>(Facade.WindowsManager.WindowOnTop);
             Run("click " + BigFarmTexts.TXT_PRODUCTION_BTN_PRODUCE);
             Assert.IsType<BuyItemsWindow>(Facade.WindowsManager.WindowOnTop);
@@ -146,7 +137,7 @@ namespace Game.Tests
             Facade.WindowsManager.CloseAllWindows();
 
             _game.modifyResourceValue("item_wheat", 1);
-            Tap(bakery);
+            TapObject(bakery);
             Run("click " + BigFarmTexts.TXT_PRODUCTION_BTN_PRODUCE);
             Assert.Equal(4, bakery.buildingData.state);
             Assert.Equal(0, _game.getResourceValue("item_wheat"));
@@ -155,7 +146,7 @@ namespace Game.Tests
             Later(30);
             Assert.Equal(13, bakery.buildingData.state);
 
-            Tap(bakery);
+            TapObject(bakery);
             Assert.True(Facade.BonusManager.hasBonuses);
             Landed();
             Assert.Equal(1, _game.getResourceValueVisual("item_flour"));
@@ -173,7 +164,7 @@ namespace Game.Tests
             Assert.True(BigFarm.instance.handlerShopBuyItem(Library.instance.getItemById("item_box"), null, "shop"));
             _game.modifyResourceValue("item_apple", 3); // a harvest of apples: weight 2 each, the wheat 1 each
 
-            Tap(plant);
+            TapObject(plant);
             Run("click " + BigFarmTexts.TXT_PRODUCTION_BTN_PRODUCE);
             PackagingPlantWindow window = Assert.IsType<PackagingPlantWindow>(Facade.WindowsManager.WindowOnTop);
             foreach (PackagingWindowItem item in window.GetComponentsInChildren<PackagingWindowItem>())
@@ -187,7 +178,7 @@ namespace Game.Tests
             Assert.Equal(0, _game.getResourceValue("item_apple"));
             Later(120);
             Assert.Equal(13, plant.buildingData.state);
-            Tap(plant);
+            TapObject(plant);
             Landed();
             Assert.Equal(1, _game.getResourceValue("item_box_packed"));
         }
@@ -204,7 +195,7 @@ namespace Game.Tests
             Assert.True(WaitUntil(() => coop.buildingData.state == 13));
             int coins = _game.getResourceValue("item_coin");
 
-            Tap(coop);
+            TapObject(coop);
             Landed();
             Assert.Equal(3, _game.getResourceValueVisual("item_egg"));
             Assert.Equal(coins + 10, _game.getResourceValue("item_coin"));
@@ -218,7 +209,7 @@ namespace Game.Tests
             GameFieldObject school = _game.field.GetObjectByLibraryItem("school");
             Assert.NotNull(school.additionalBonus); // a level-5 farm with beauty gets its daily beauty bonus
             coins = _game.getResourceValue("item_coin");
-            Tap(school);
+            TapObject(school);
             Landed();
             Assert.Equal(coins + (int)_game.calcBeautyBonus(), _game.getResourceValue("item_coin"));
             Assert.Null(school.additionalBonus);

@@ -69,8 +69,9 @@ namespace Game.Tests
         {
             LoginAsGuest();
             CompleteMissions(); // the new-vehicle window waits for the end of the tutorial
+            CloseDailyBonus();
 
-            _game.OnFieldObjectClick(_game.field.GetObjectByLibraryItem("garage"));
+            TapObject(_game.field.GetObjectByLibraryItem("garage"));
             Assert.IsType<GarageWindow>(Facade.WindowsManager.WindowOnTop);
             Assert.Contains("Truck", Run("show"));
 
