@@ -14,7 +14,7 @@ namespace EcoFarm
 	/// </summary>
 	public class ShopAssetIcon : MonoBehaviour
 	{
-		[SerializeField] private Image _image;
+		[SerializeField] protected Image _image;
 		private RectTransform _imageTransform;
 		private LibraryItem _libraryItem;
 		private bool _isVehicle;
