@@ -85,8 +85,11 @@ namespace Game.Tests
             SendTruckWithWheat();
             Assert.True(_game.vehicleSpeedUpForMoney(_truck));
             Assert.Equal(9, _game.getResourceValue("item_money"));
+            // It sets off home at once: unsped, its way home starts 21 s before the end of the 60 s trip (the drive
+            // home itself takes a varying time, by the road and the traffic).
+            Assert.True(WaitUntil(() => _truck.isWaitingForPath || _truck.IsArriving));
+            Assert.True(_truck.sendTime + 60 - 21 > EcoFarm.Core.Singleton<EcoFarm.Core.TimeManager>.Instance.UnixTime);
             Assert.True(WaitUntil(() => _truck.state == VehicleState.READY_FOR_COLLECTING_REVENUE));
-            Assert.True(_truck.sendTime + 60 > EcoFarm.Core.Singleton<EcoFarm.Core.TimeManager>.Instance.UnixTime);
         }
 
         // T3: a trip sped up for oil pays in oil; the generator adds one unit per 120 s below its maximum; a canister
