@@ -3,9 +3,11 @@
 // so the filler does that part by name, as the scripts name both: a button held in field "_okButton",
 // "_buttonOk" or "_btnOk" calls the public parameterless method OnOkClick (else OnClickOk, else OnOk)
 // of the holder, else of the nearest script above it that has one; a field named just "_button" calls
-// the holder's OnClick (else its OnTakeClick: PendingBonusWindow; else its one HandlerX: ComixWindow); a prefab's HandlerXClick (else the one HandlerX...; any case) is taken likewise. No match, no wiring. A public parameterless OnXClick that no button field
-// calls gets a button of its own: a child "XButton" (just "Button" for OnClick) wired to it, as the
-// prefab's plain buttons (a HUD's) would be, standing on a block "X" that carries an Animator.
+// the holder's OnClick (else its OnTakeClick: PendingBonusWindow; else its one HandlerX: ComixWindow); a prefab's
+// HandlerXClick (else the one HandlerX...; any case) is taken likewise. No match, no wiring. A public parameterless
+// OnXClick, HandlerXClick or HandlerX that no button field calls gets a button of its own: a child "XButton" (just
+// "Button" for OnClick) wired to it, as the prefab's plain buttons (a HUD's) would be, standing on a block "X" that
+// carries an Animator.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,10 +58,12 @@ namespace UnityEngine.StandIn
             foreach (var m in holder.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
             {
                 if (Serialized.IsEngineType(m.DeclaringType) || m.ReturnType != typeof(void) || m.GetParameters().Length != 0 || m.IsGenericMethod) continue;
-                // HandlerOk (GDPRWarningStartupWindow's agree: no button field names it) gets an "OkButton" too.
-                if (m.Name == "HandlerOk" && !wired.Contains(m)) { AddButton(holder, m, "OkButton"); continue; }
-                if (!m.Name.StartsWith("On") || !m.Name.EndsWith("Click") || wired.Contains(m)) continue;
-                AddButton(holder, m, m.Name.Substring(2, m.Name.Length - 7) + "Button");
+                if (wired.Contains(m)) continue;
+                // OnXClick, HandlerXClick and HandlerX (GDPRWarningStartupWindow's HandlerOk) stand for X.
+                if (m.Name.StartsWith("On") && m.Name.EndsWith("Click"))
+                    AddButton(holder, m, m.Name.Substring(2, m.Name.Length - 7) + "Button");
+                else if (m.Name.StartsWith("Handler"))
+                    AddButton(holder, m, (m.Name.EndsWith("Click") ? m.Name.Substring(7, m.Name.Length - 12) : m.Name.Substring(7)) + "Button");
             }
         }
 
