@@ -438,9 +438,10 @@ namespace com.evvidor.bigfarm
 			modifyResourceValue(libraryItem.id, -1);
 			if (libraryItem.useData != null && libraryItem.useData.slots != null)
 			{
+				bool isBooster = BoostManager.checkItemIsBooster(libraryItem.id);
 				foreach (PriceVO slot in libraryItem.useData.slots.args)
 				{
-					if (BoostManager.checkItemIsBooster(libraryItem.id))
+					if (isBooster)
 					{
 						_boostManager.startBooster(libraryItem.id, TimeManager.UnixTime + slot.cnt);
 						continue;
@@ -586,7 +587,6 @@ namespace com.evvidor.bigfarm
 					modifyResourceValue(price.item, (int) price.cnt);
 				}
 			}
-			mission.onMissionFinished();
 
 			BigFarmNetworkPacket packet = new BigFarmNetworkPacket(BigFarmNetworkPacket.METHOD_MISSION_COMPLETED);
 			packet.addField(BigFarmNetworkPacket.FIELD_MISSION_ID, mission.id);

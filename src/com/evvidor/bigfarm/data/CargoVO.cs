@@ -1,4 +1,5 @@
 using System.Xml;
+using EcoFarm.Core;
 using UnityEngine;
 
 namespace com.evvidor.bigfarm.data
@@ -23,16 +24,15 @@ namespace com.evvidor.bigfarm.data
 
         public CargoVO parseFromXMLNode(XmlNode node)
         {
-            if (node.Attributes["id"] != null)
-                id = node.Attributes["id"].Value;
+            id = node.GetString("id");
             if (node.Attributes["cnt"] != null)
                 cnt = uint.Parse(node.Attributes["cnt"].Value);
             if (node.Attributes["fuel"] != null)
                 fuel = uint.Parse(node.Attributes["fuel"].Value);
             if (node.Attributes["time"] != null)
                 time = uint.Parse(node.Attributes["time"].Value);
-            disabled = node.Attributes["disabled"] != null && node.Attributes["disabled"].Value == "1";
-            temporary = node.Attributes["temporary"] != null && node.Attributes["temporary"].Value == "1";
+            disabled = node.GetBoolean("disabled");
+            temporary = node.GetBoolean("temporary");
             price = PriceVO.parsePriceNode(node);
             return this;
         }

@@ -1,4 +1,5 @@
 using System.Xml;
+using EcoFarm.Core;
 
 namespace com.evvidor.bigfarm.data
 {
@@ -47,9 +48,8 @@ namespace com.evvidor.bigfarm.data
             recipe.product3 = readPrice(node, "product3");
             if (node.Attributes["experience"] != null)
                 recipe.experience = new PriceVO(ObjectId.ITEM_EXPERIENCE, uint.Parse(node.Attributes["experience"].Value));
-            if (node.Attributes["duration"] != null)
-                recipe.duration = int.Parse(node.Attributes["duration"].Value);
-            recipe.disabled = node.Attributes["disabled"] != null && node.Attributes["disabled"].Value == "1";
+            recipe.duration = node.GetInt("duration");
+            recipe.disabled = node.GetBoolean("disabled");
             return recipe;
         }
 

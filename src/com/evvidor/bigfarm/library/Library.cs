@@ -135,11 +135,6 @@ namespace com.evvidor.bigfarm.library
             return item == null ? null : getItemById(item.child_id);
         }
 
-        public LibraryItem PrevLibraryItem(LibraryItem item)
-        {
-            return item == null ? null : getItemById(item.parent_id);
-        }
-
         public bool isWarehouse2Item(string id)
         {
             LibraryItem item = getItemById(id);

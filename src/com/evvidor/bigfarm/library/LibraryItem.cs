@@ -1,4 +1,5 @@
 using System.Xml;
+using EcoFarm.Core;
 using UnityEngine;
 using com.evvidor.bigfarm.data;
 
@@ -72,28 +73,28 @@ namespace com.evvidor.bigfarm.library
         public LibraryItem parseFromXML(XmlElement node, string category)
         {
             this.category = category;
-            id = attr(node, "id");
-            title = attr(node, "title");
-            tooltip = attr(node, "tooltip");
-            url = attr(node, "url");
-            url_anim = attr(node, "url_anim");
-            fieldBackFrame = intAttr(node, "fieldBackFrame");
-            parent_id = attr(node, "parent_id");
-            child_id = attr(node, "child_id");
-            discountText = attr(node, "discountText");
-            limit = intAttr(node, "limit");
-            exchangeLimit = intAttr(node, "exchangeLimit");
-            can_gift = intAttr(node, "can_gift");
-            can_gift_paid = intAttr(node, "can_gift_paid");
-            recyclePrice = (uint)intAttr(node, "recyclePrice");
-            canBeRecycledFromInventory = intAttr(node, "canBeRecycled") != 0;
-            system = intAttr(node, "system");
-            capacity = intAttr(node, "capacity");
-            movePrice = intAttr(node, "movePrice");
-            showFieldBackInShop = intAttr(node, "showFieldBackInShop") != 0;
-            fbId = attr(node, "fb_id");
-            if (attr(node, "tags") != null)
-                tags = Array.Split(attr(node, "tags"), ",", new object[0]);
+            id = node.GetString("id");
+            title = node.GetString("title");
+            tooltip = node.GetString("tooltip");
+            url = node.GetString("url");
+            url_anim = node.GetString("url_anim");
+            fieldBackFrame = node.GetInt("fieldBackFrame");
+            parent_id = node.GetString("parent_id");
+            child_id = node.GetString("child_id");
+            discountText = node.GetString("discountText");
+            limit = node.GetInt("limit");
+            exchangeLimit = node.GetInt("exchangeLimit");
+            can_gift = node.GetInt("can_gift");
+            can_gift_paid = node.GetInt("can_gift_paid");
+            recyclePrice = (uint)node.GetInt("recyclePrice");
+            canBeRecycledFromInventory = node.GetInt("canBeRecycled") != 0;
+            system = node.GetInt("system");
+            capacity = node.GetInt("capacity");
+            movePrice = node.GetInt("movePrice");
+            showFieldBackInShop = node.GetInt("showFieldBackInShop") != 0;
+            fbId = node.GetString("fb_id");
+            if (node.GetString("tags") != null)
+                tags = Array.Split(node.GetString("tags"), ",", new object[0]);
 
             foreach (XmlNode child in node.ChildNodes)
             {
@@ -117,16 +118,6 @@ namespace com.evvidor.bigfarm.library
             if (modifierData != null)
                 garageType = modifierData.garageType;
             return this;
-        }
-
-        private static string attr(XmlNode node, string name)
-        {
-            return node.Attributes[name] != null ? node.Attributes[name].Value : null;
-        }
-
-        private static int intAttr(XmlNode node, string name)
-        {
-            return node.Attributes[name] != null ? int.Parse(node.Attributes[name].Value) : 0;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Xml;
+using EcoFarm.Core;
 using UnityEngine;
 using EcoFarm.Field;
 
@@ -41,24 +42,18 @@ namespace com.evvidor.bigfarm.library
 
         public LibraryItemFieldData parseFromXMLNode(XmlNode node)
         {
-            if (node.Attributes["sizeX"] != null)
-                sizeX = int.Parse(node.Attributes["sizeX"].Value);
-            if (node.Attributes["sizeY"] != null)
-                sizeY = int.Parse(node.Attributes["sizeY"].Value);
+            sizeX = node.GetInt("sizeX", sizeX);
+            sizeY = node.GetInt("sizeY", sizeY);
             if (node.Attributes["offsetX"] != null)
                 offsetX = double.Parse(node.Attributes["offsetX"].Value, System.Globalization.CultureInfo.InvariantCulture);
             if (node.Attributes["offsetY"] != null)
                 offsetY = double.Parse(node.Attributes["offsetY"].Value, System.Globalization.CultureInfo.InvariantCulture);
-            if (node.Attributes["layer"] != null)
-                layer = int.Parse(node.Attributes["layer"].Value);
-            if (node.Attributes["fillMode"] != null)
-                fillMode = int.Parse(node.Attributes["fillMode"].Value);
-            if (node.Attributes["snapX"] != null)
-                snapX = int.Parse(node.Attributes["snapX"].Value);
-            if (node.Attributes["snapY"] != null)
-                snapY = int.Parse(node.Attributes["snapY"].Value);
-            if (node.Attributes["tags"] != null)
-                tags = Array.Split(node.Attributes["tags"].Value, ",", new object[0]);
+            layer = node.GetInt("layer");
+            fillMode = node.GetInt("fillMode");
+            snapX = node.GetInt("snapX", snapX);
+            snapY = node.GetInt("snapY", snapY);
+            if (node.GetString("tags") != null)
+                tags = Array.Split(node.GetString("tags"), ",", new object[0]);
             return this;
         }
     }

@@ -1,4 +1,5 @@
 using System.Xml;
+using EcoFarm.Core;
 
 namespace com.evvidor.bigfarm.library
 {
@@ -38,31 +39,26 @@ namespace com.evvidor.bigfarm.library
 
         public LibraryItemModifierData parseFromXMLNode(XmlNode node)
         {
-            population = intAttr(node, "population");
-            electricity = intAttr(node, "electricity");
-            government = intAttr(node, "modGovernment");
-            commerce = intAttr(node, "modCommerce");
-            ecology = intAttr(node, "modEcology");
-            beauty = intAttr(node, "modBeauty");
-            warehouseCapacity = intAttr(node, "modWarehouse");
-            warehouse2Capacity = intAttr(node, "modWarehouse2");
-            garageCapacity = intAttr(node, "modGarage");
-            terminalCapacity = intAttr(node, "modTerminal");
-            schoolCapacity = intAttr(node, "modSchool");
-            portCapacity = intAttr(node, "modPort");
-            recycleCapacity = intAttr(node, "modRecycle");
-            taxiCapacity = intAttr(node, "modTaxi");
-            police = intAttr(node, "modPolice");
-            fire = intAttr(node, "modFire");
-            ambulance = intAttr(node, "modAmbulance");
-            garageType = intAttr(node, "garageType");
-            capacity = intAttr(node, "garageCapacity");
+            population = node.GetInt("population");
+            electricity = node.GetInt("electricity");
+            government = node.GetInt("modGovernment");
+            commerce = node.GetInt("modCommerce");
+            ecology = node.GetInt("modEcology");
+            beauty = node.GetInt("modBeauty");
+            warehouseCapacity = node.GetInt("modWarehouse");
+            warehouse2Capacity = node.GetInt("modWarehouse2");
+            garageCapacity = node.GetInt("modGarage");
+            terminalCapacity = node.GetInt("modTerminal");
+            schoolCapacity = node.GetInt("modSchool");
+            portCapacity = node.GetInt("modPort");
+            recycleCapacity = node.GetInt("modRecycle");
+            taxiCapacity = node.GetInt("modTaxi");
+            police = node.GetInt("modPolice");
+            fire = node.GetInt("modFire");
+            ambulance = node.GetInt("modAmbulance");
+            garageType = node.GetInt("garageType");
+            capacity = node.GetInt("garageCapacity");
             return this;
-        }
-
-        private static int intAttr(XmlNode node, string name)
-        {
-            return node.Attributes[name] != null ? int.Parse(node.Attributes[name].Value) : 0;
         }
     }
 }

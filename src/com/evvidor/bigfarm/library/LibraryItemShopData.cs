@@ -1,4 +1,5 @@
 using System.Xml;
+using EcoFarm.Core;
 using UnityEngine;
 using com.evvidor.bigfarm.data;
 
@@ -69,29 +70,24 @@ namespace com.evvidor.bigfarm.library
 
         public LibraryItemShopData parseFromXMLNode(XmlNode node)
         {
-            minLevel = intAttr(node, "minLevel");
-            serialPurchase = intAttr(node, "serialPurchase") != 0;
-            hidden = intAttr(node, "hidden");
+            minLevel = node.GetInt("minLevel");
+            serialPurchase = node.GetInt("serialPurchase") != 0;
+            hidden = node.GetInt("hidden");
             if (node.Attributes["hidden_before_mission"] != null)
                 hiddenBeforeMissionComplete = node.Attributes["hidden_before_mission"].Value;
-            newTill = intAttr(node, "new_till");
-            tabSpecial = intAttr(node, "tabSpecial");
-            tabTransport = intAttr(node, "tabTransport");
-            tabProduction = intAttr(node, "tabProduction");
-            tabHouses = intAttr(node, "tabHouses");
-            tabFarm = intAttr(node, "tabFarm");
-            tabCommerce = intAttr(node, "tabCommerce");
-            tabElectricity = intAttr(node, "tabElectricity");
-            tabMunicipal = intAttr(node, "tabMunicipal");
-            tabDecor = intAttr(node, "tabDecor");
-            tabMisc = intAttr(node, "tabMisc");
+            newTill = node.GetInt("new_till");
+            tabSpecial = node.GetInt("tabSpecial");
+            tabTransport = node.GetInt("tabTransport");
+            tabProduction = node.GetInt("tabProduction");
+            tabHouses = node.GetInt("tabHouses");
+            tabFarm = node.GetInt("tabFarm");
+            tabCommerce = node.GetInt("tabCommerce");
+            tabElectricity = node.GetInt("tabElectricity");
+            tabMunicipal = node.GetInt("tabMunicipal");
+            tabDecor = node.GetInt("tabDecor");
+            tabMisc = node.GetInt("tabMisc");
             price = PriceVO.parsePriceNode(node);
             return this;
-        }
-
-        private static int intAttr(XmlNode node, string name)
-        {
-            return node.Attributes[name] != null ? int.Parse(node.Attributes[name].Value) : 0;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Xml;
+using EcoFarm.Core;
 using UnityEngine;
 using com.evvidor.bigfarm.data;
 
@@ -19,8 +20,7 @@ namespace com.evvidor.bigfarm.library
 
         public LibraryItemUseData parseFromXMLNode(XmlNode node)
         {
-            if (node.Attributes["use_mode"] != null)
-                useMode = node.Attributes["use_mode"].Value;
+            useMode = node.GetString("use_mode");
             slots = PriceVO.parsePriceNode(node);
             return this;
         }

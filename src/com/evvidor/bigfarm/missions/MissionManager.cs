@@ -54,7 +54,6 @@ namespace com.evvidor.bigfarm.missions
 		public event Action MissionsListUpdate;
 
 		private Dictionary<string, Mission> _missionsById = new Dictionary<string, Mission>();
-		private Dictionary<MissionRandomType, RandomMissionsGroup> _randomGroups = new Dictionary<MissionRandomType, RandomMissionsGroup>();
 		private List<Mission> _newMissions = new List<Mission>();
 		private List<Mission> _modified = new List<Mission>();
 		// The progress string the server was last given for each mission.
@@ -79,11 +78,6 @@ namespace com.evvidor.bigfarm.missions
 		{
 			missions = new Vector<Mission>();
 			_missionsById.Clear();
-			foreach (RandomMissionsGroup group in _randomGroups.Values)
-			{
-				group.Kill();
-			}
-			_randomGroups.Clear();
 
 			foreach (XmlNode node in root.ChildNodes)
 			{
@@ -94,16 +88,6 @@ namespace com.evvidor.bigfarm.missions
 				Mission mission = new Mission().parseFromXML(node, _requirementFactory);
 				missions.push(mission);
 				_missionsById[mission.id] = mission;
-				if (mission.IsRandom)
-				{
-					RandomMissionsGroup group;
-					if (!_randomGroups.TryGetValue(mission.RandomType, out group))
-					{
-						group = new RandomMissionsGroup(mission.RandomType);
-						_randomGroups[mission.RandomType] = group;
-					}
-					group.RegisterMission(mission);
-				}
 			}
 
 			MissionManagerEvent e = new MissionManagerEvent(MissionManagerEvent.MISSION_LIST_LOADED);
@@ -667,11 +651,6 @@ namespace com.evvidor.bigfarm.missions
 			_stateChanged = true;
 		}
 
-		public void onUseObject(GameFieldObject gameFieldObject)
-		{
-			forEachRequirement<MissionRequirementUseObject>(r => r.addProgress(gameFieldObject));
-		}
-
 		public void onGrowComplete(GameFieldObject gameFieldObject)
 		{
 			forEachRequirement<MissionRequirementGrowComplete>(r => r.addProgress(gameFieldObject));
@@ -993,21 +972,21 @@ namespace com.evvidor.bigfarm.missions
 			{
 				return false;
 			}
-			_savedProgress[mission.id] = progress;
 			mission.rtModifiedServer = true;
-			BigFarmNetworkPacket packet = new BigFarmNetworkPacket(BigFarmNetworkPacket.METHOD_UPDATE_MISSION_PROGRESS);
-			packet.addField(BigFarmNetworkPacket.FIELD_MISSION_ID, mission.id);
-			packet.addField(BigFarmNetworkPacket.FIELD_MISSION_REQUIREMENTS, progress);
-			BigFarmNetwork.instance.sendPacket(packet);
+			sendMissionPacket(BigFarmNetworkPacket.METHOD_UPDATE_MISSION_PROGRESS, mission, progress);
 			return true;
 		}
 
 		/// <summary>
-		/// A change of the mission's state, sent with its progress string as the server keeps it.
+		/// A change of the mission's state, sent with its progress string as the server keeps it
+		/// (the given one, or else the mission's current one).
 		/// </summary>
-		private void sendMissionPacket(string method, Mission mission)
+		private void sendMissionPacket(string method, Mission mission, string progress = null)
 		{
-			string progress = getMissionProgress(mission);
+			if (progress == null)
+			{
+				progress = getMissionProgress(mission);
+			}
 			_savedProgress[mission.id] = progress;
 			BigFarmNetworkPacket packet = new BigFarmNetworkPacket(method);
 			packet.addField(BigFarmNetworkPacket.FIELD_MISSION_ID, mission.id);

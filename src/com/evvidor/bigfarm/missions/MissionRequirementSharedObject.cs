@@ -1,4 +1,5 @@
 using System.Xml;
+using EcoFarm.Core;
 
 using UnityEngine;
 
@@ -20,10 +21,10 @@ namespace com.evvidor.bigfarm.missions
 		public override MissionRequirement parseFromXML(XmlNode node)
 		{
 			base.parseFromXML(node);
-			key = node.Attributes["value"] != null ? node.Attributes["value"].Value : null;
-			url = node.Attributes["url"] != null ? node.Attributes["url"].Value : null;
-			urlIcon = node.Attributes["url_icon"] != null ? node.Attributes["url_icon"].Value : null;
-			btnText = node.Attributes["btn_text"] != null ? node.Attributes["btn_text"].Value : null;
+			key = node.GetString("value");
+			url = node.GetString("url");
+			urlIcon = node.GetString("url_icon");
+			btnText = node.GetString("btn_text");
 			return this;
 		}
 
