@@ -8,14 +8,12 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, Object> _assets = new Dictionary<string, Object>();
 
-        public void Add(string assetName, Object asset) { _assets[assetName] = asset; }
         public Object LoadAsset(string assetName, Type type)
         {
             Object asset;
             return _assets.TryGetValue(assetName, out asset) && type.IsInstanceOfType(asset) ? asset : null;
         }
         public AssetBundleRequest LoadAssetAsync(string assetName, Type type) { return new AssetBundleRequest { asset = LoadAsset(assetName, type) }; }
-        public void Unload(bool unloadAllLoadedObjects) { _assets.Clear(); }
     }
 
     public class AssetBundleRequest : AsyncOperation
@@ -25,6 +23,5 @@ namespace UnityEngine
 
     public class AssetBundleManifest : Object
     {
-        public string[] GetAllAssetBundles() { return new string[0]; }
     }
 }

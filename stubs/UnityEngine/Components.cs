@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (not Unity's code): built-in components kept as state. Nothing is drawn;
-// an Animator keeps what it is told.
+// an Animator keeps its controller and when its state began.
 using System;
 using System.Collections.Generic;
 
@@ -48,24 +48,18 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
     }
 
-    /// <summary>Keeps what it is told: controller, state and triggers; plays nothing.</summary>
+    /// <summary>Keeps its controller and when its state began; plays nothing.</summary>
     public class Animator : Behaviour
     {
-        private readonly HashSet<string> _triggers = new HashSet<string>();
-        private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-        private string _state = "";
         private float _stateStart;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public string CurrentState { get { return _state; } }
-        public bool IsTriggerSet(string name) { return _triggers.Contains(name); }
 
-        public void Play(string stateName) { _state = stateName; _stateStart = Time.time; }
-        public void SetTrigger(string name) { _triggers.Add(name); }
+        public void Play(string stateName) { _stateStart = Time.time; }
+        public void SetTrigger(string name) { }
         public float speed { get; set; } = 1f;
         public void SetBool(string name, bool value)
         {
-            _bools[name] = value;
             // The clips are not here: a show/hide driven by "Visible" ends after a moment with the end event its
             // clip sends, a public On...ShowComplete / On...HideComplete of the object's scripts (CollectionTray).
             if (name != "Visible" || runtimeAnimatorController != null) return;
@@ -74,7 +68,6 @@ namespace UnityEngine
                     if (script is MonoBehaviour b && m.Name.StartsWith("On") && m.Name.EndsWith(value ? "ShowComplete" : "HideComplete") && m.GetParameters().Length == 0)
                         b.Invoke(m.Name, 0.5f);
         }
-        public bool GetBool(string name) { bool v; return _bools.TryGetValue(name, out v) && v; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {

@@ -89,7 +89,7 @@ namespace UnityEngine
                 }
                 return null;
             }
-            return StandIn.Engine.AllGameObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+            return StandIn.Engine.ActiveGameObjects().FirstOrDefault(g => g.name == name);
         }
         internal override void DestroyNow()
         {

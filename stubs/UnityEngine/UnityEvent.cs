@@ -10,7 +10,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
     public abstract class UnityEventBase
@@ -19,7 +18,6 @@ namespace UnityEngine.Events
         internal readonly List<(Object target, MethodInfo method)> persistent = new List<(Object, MethodInfo)>();
 
         public void RemoveAllListeners() { listeners.Clear(); }
-        public int GetPersistentEventCount() { return persistent.Count; }
 
         internal void AddPersistent(Object target, MethodInfo method) { persistent.Add((target, method)); }
 
@@ -41,7 +39,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void Invoke()
         {
             InvokePersistent(null);
@@ -53,7 +50,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void Invoke(T0 arg0)
         {
             InvokePersistent(new object[] { arg0 });

@@ -23,16 +23,20 @@ namespace UnityEngine.StandIn
 
         public static IEnumerable<GameObject> Roots() { return _roots.ToArray(); }
 
-        public static IEnumerable<GameObject> AllGameObjects()
+        public static IEnumerable<GameObject> AllGameObjects() { return GameObjects(false); }
+        /// <summary>The objects active in hierarchy (an inactive object's subtree is not walked).</summary>
+        internal static List<GameObject> ActiveGameObjects() { return GameObjects(true); }
+        private static List<GameObject> GameObjects(bool activeOnly)
         {
             var result = new List<GameObject>();
-            foreach (var r in _roots.ToArray()) Walk(r.transform, result);
+            foreach (var r in _roots.ToArray()) Walk(r.transform, result, activeOnly);
             return result;
         }
-        private static void Walk(Transform t, List<GameObject> result)
+        private static void Walk(Transform t, List<GameObject> result, bool activeOnly)
         {
+            if (activeOnly && !t.gameObject.activeInHierarchy) return;
             result.Add(t.gameObject);
-            foreach (var c in t.children.ToArray()) Walk(c, result);
+            foreach (var c in t.children.ToArray()) Walk(c, result, activeOnly);
         }
 
         /// <summary>Destroys every object of the scene.</summary>
@@ -71,7 +75,7 @@ namespace UnityEngine.StandIn
                 mb.awoken = true;
                 Messages.Call(mb, "Awake");
             }
-            if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Messages.Call(mb, "OnEnable");
+            if (IsLive(mb)) Messages.Call(mb, "OnEnable");
         }
 
         internal static void ActiveChanged(GameObject go, bool active)
@@ -137,9 +141,7 @@ namespace UnityEngine.StandIn
 
         private static void RunInvokes()
         {
-            var due = _invokes.Where(i => i.at <= Time.time).ToList();
-            _invokes.RemoveAll(i => due.Contains(i));
-            foreach (var i in due) if (i.target) Messages.Call(i.target, i.method);
+            foreach (var i in TakeDue(_invokes, x => x.at)) if (i.target) Messages.Call(i.target, i.method);
         }
 
         /// <summary>Root canvases cover the screen (see Canvas).</summary>
@@ -169,9 +171,15 @@ namespace UnityEngine.StandIn
         /// <summary>Destroys what Object.Destroy asked for and is due.</summary>
         private static void FlushDestroys()
         {
-            var due = _pendingDestroy.Where(p => p.at <= Time.time).ToList();
-            _pendingDestroy.RemoveAll(p => due.Contains(p));
-            foreach (var p in due) if (p.obj) p.obj.DestroyNow();
+            foreach (var p in TakeDue(_pendingDestroy, x => x.at)) if (p.obj) p.obj.DestroyNow();
+        }
+
+        /// <summary>Takes out of the list, in order, the items whose time has come.</summary>
+        private static List<T> TakeDue<T>(List<T> list, Func<T, float> at)
+        {
+            var due = list.Where(x => at(x) <= Time.time).ToList();
+            list.RemoveAll(x => due.Contains(x));
+            return due;
         }
 
         private static bool IsLive(MonoBehaviour mb) { return !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy; }
@@ -179,9 +187,8 @@ namespace UnityEngine.StandIn
         private static List<MonoBehaviour> ActiveBehaviours()
         {
             var list = new List<MonoBehaviour>();
-            foreach (var go in AllGameObjects())
-                list.AddRange(go.components.OfType<MonoBehaviour>().Where(IsLive));
-            return list;
+            foreach (var root in _roots.ToArray()) if (root.activeInHierarchy) CollectBehaviours(root.transform, list);
+            return list.Where(IsLive).ToList();
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)

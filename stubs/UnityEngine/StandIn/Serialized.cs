@@ -51,6 +51,9 @@ namespace UnityEngine.StandIn
             return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
         }
 
+        /// <summary>A field's name without its "m_" or leading "_".</summary>
+        public static string BareName(string fieldName) { return fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName.TrimStart('_'); }
+
         private static Dictionary<string, string> _values;
 
         /// <summary>A value a prefab sets that no code settles (a list's row size): Resources/serialized.txt,
@@ -263,7 +266,7 @@ namespace UnityEngine.StandIn
 
         private static Type FindNamed(Type t, string fieldName)
         {
-            var n = (fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName.TrimStart('_'));
+            var n = Serialized.BareName(fieldName);
             if (n.EndsWith("prefab", StringComparison.OrdinalIgnoreCase)) n = n.Substring(0, n.Length - 6);
             if (n.Length == 0) return t;
             Type[] types;
@@ -282,7 +285,7 @@ namespace UnityEngine.StandIn
         /// an Animator and a ParticleSystem with GetComponent from the objects their prefabs give them (a
         /// GameObject or one of the game's components); such a part carries both (they keep what they are
         /// told and draw nothing).</summary>
-        private static Transform Part(Component holder, string name, bool prefab, bool animated)
+        internal static Transform Part(Component holder, string name, bool prefab, bool animated)
         {
             var go = new GameObject(name, false);
             if (prefab) go.isAsset = true;

@@ -74,23 +74,17 @@ namespace UnityEngine.StandIn
             var parent = holder.transform;
             if (name != "Button")
             {
-                var block = new GameObject(name.Substring(0, name.Length - "Button".Length), false);
-                block.transform.SetParentInternal(parent);
-                ((RectTransform)block.transform).Stretch();
-                Engine.AddComponent(block, typeof(Animator));
-                parent = block.transform;
+                parent = Filler.Part(parent, name.Substring(0, name.Length - "Button".Length), false, false);
+                Engine.AddComponent(parent.gameObject, typeof(Animator));
             }
-            var go = new GameObject(name, false);
-            go.transform.SetParentInternal(parent);
-            ((RectTransform)go.transform).Stretch();
-            var button = (UI.Button)Engine.AddComponent(go, typeof(UI.Button));
+            var button = (UI.Button)Engine.AddComponent(Filler.Part(parent, name, false, false).gameObject, typeof(UI.Button));
             button.onClick.AddPersistent(holder, m);
         }
 
         /// <summary>"_okButton", "_buttonOk", "_btnOk" give "Ok"; "_button" gives "".</summary>
         private static string Subject(string fieldName)
         {
-            var n = fieldName.StartsWith("m_") ? fieldName.Substring(2) : fieldName.TrimStart('_');
+            var n = Serialized.BareName(fieldName);
             foreach (var word in new[] { "button", "btn" })
             {
                 if (n.StartsWith(word, StringComparison.OrdinalIgnoreCase)) { n = n.Substring(word.Length); break; }

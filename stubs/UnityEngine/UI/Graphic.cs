@@ -13,6 +13,5 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
 
         public virtual void SetAllDirty() { }
-        public virtual void SetNativeSize() { }
     }
 }

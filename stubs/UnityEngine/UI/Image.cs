@@ -8,12 +8,6 @@ namespace UnityEngine.UI
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
         public bool preserveAspect { get { return m_PreserveAspect; } set { m_PreserveAspect = value; } }
-
-        /// <summary>The rectangle takes the sprite's size.</summary>
-        public override void SetNativeSize()
-        {
-            if (m_Sprite != null) rectTransform.sizeDelta = new Vector2(m_Sprite.rect.width, m_Sprite.rect.height);
-        }
     }
 
     public class RawImage : Graphic
