@@ -32,24 +32,34 @@ namespace EcoFarm
             _callbackOk = callbackOk;
             _itemIcon.Load(item);
             _okButton.Title = BigFarmTexts.TXT_BTN_OK;
-            foreach (var old in _items)
+            ShowFriends(_items, _itemPrefab, _listContainer, true, OnItemClick);
+            UpdateSelection();
+        }
+
+        /// <summary>
+        /// Replaces the rows with one a player in the game, without the player himself, and when
+        /// onlyAskable only those who can be asked for an item. Also FriendsWindow's list.
+        /// </summary>
+        internal static void ShowFriends(List<FriendSelectorWindowItem> items, FriendSelectorWindowItem prefab,
+            RectTransform container, bool onlyAskable, Action<FriendSelectorWindowItem> onClick)
+        {
+            foreach (var old in items)
             {
                 Destroy(old.gameObject);
             }
-            _items.Clear();
+            items.Clear();
             var playerList = PlayerList.getInstance();
             foreach (var player in playerList.players.args)
             {
-                if (player == playerList.playerSelf || !player.inGame || !player.can_ask)
+                if (player == playerList.playerSelf || !player.inGame || onlyAskable && !player.can_ask)
                 {
                     continue;
                 }
-                var row = Instantiate(_itemPrefab, _listContainer);
+                var row = Instantiate(prefab, container);
                 row.player = player;
-                row.Click += OnItemClick;
-                _items.Add(row);
+                row.Click += onClick;
+                items.Add(row);
             }
-            UpdateSelection();
         }
 
         /// <summary>

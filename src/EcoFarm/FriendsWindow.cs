@@ -25,24 +25,8 @@ namespace EcoFarm
         public void Initialize()
         {
             Title = BigFarmTexts.TXT_FRIENDS_WINDOW_TITLE;
-            foreach (var item in _items)
-            {
-                Destroy(item.gameObject);
-            }
-            _items.Clear();
             _selected = null;
-            var playerList = PlayerList.getInstance();
-            foreach (var player in playerList.players.args)
-            {
-                if (player == playerList.playerSelf || !player.inGame)
-                {
-                    continue;
-                }
-                var item = Instantiate(_itemPrefab, _listContainer);
-                item.player = player;
-                item.Click += OnItemClick;
-                _items.Add(item);
-            }
+            FriendSelectorWindow.ShowFriends(_items, _itemPrefab, _listContainer, false, OnItemClick);
             UpdateButtons();
         }
 

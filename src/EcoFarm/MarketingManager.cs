@@ -1,14 +1,13 @@
 using System.Collections.Generic;
 using EcoFarm.Billing;
 using EcoFarm.Core;
-using UnityEngine;
 
 namespace EcoFarm
 {
     /// <summary>
     /// Offers a pack from the store when the player runs short: coins when a purchase lacks coins,
     /// money when the money is spent to nothing. Each offer is made once a session, only while the
-    /// game runs and the player is active.
+    /// game runs.
     /// </summary>
     public class MarketingManager : Singleton<MarketingManager>
     {
@@ -18,7 +17,6 @@ namespace EcoFarm
         private bool _gameStarted;
         private bool _coinsOfferShown;
         private bool _moneyOfferShown;
-        private float _lastActionTime;
 
         public void OnGameStarted()
         {
@@ -30,7 +28,6 @@ namespace EcoFarm
 
         public void TrackPlayerAction()
         {
-            _lastActionTime = Time.realtimeSinceStartup;
         }
 
         public void OnLevelUp()

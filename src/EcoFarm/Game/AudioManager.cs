@@ -19,7 +19,7 @@ namespace EcoFarm.Game
                 main.soundState = value;
                 PlayerPrefs.SetString(KeySound, value ? "true" : "false");
                 PlayerPrefs.Save();
-                UpdateSoundsState();
+                UpdateAudioState();
             }
         }
 
@@ -31,26 +31,14 @@ namespace EcoFarm.Game
                 main.musicState = value;
                 PlayerPrefs.SetString(KeyMusic, value ? "true" : "false");
                 PlayerPrefs.Save();
-                UpdateMusicState();
+                UpdateAudioState();
             }
         }
 
-        public void UpdateMusicState()
+        public void UpdateAudioState()
         {
             foreach (AudioSource source in Object.FindObjectsOfType<AudioSource>())
-            {
-                if (source.loop)
-                    source.mute = !main.musicState;
-            }
-        }
-
-        public void UpdateSoundsState()
-        {
-            foreach (AudioSource source in Object.FindObjectsOfType<AudioSource>())
-            {
-                if (!source.loop)
-                    source.mute = !main.soundState;
-            }
+                source.mute = source.loop ? !main.musicState : !main.soundState;
         }
     }
 }

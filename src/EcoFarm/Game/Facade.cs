@@ -29,9 +29,9 @@ namespace EcoFarm.Game
 
         public static BonusManager BonusManager { get { return Singleton<BonusManager>.Instance; } }
 
-        public static CameraController CameraController { get { return FindOrCreate<CameraController>(); } }
+        public static CameraController CameraController { get { return Singleton<CameraController>.Instance; } }
 
-        public static GameGround GameGround { get { return FindOrCreate<GameGround>(); } }
+        public static GameGround GameGround { get { return Singleton<GameGround>.Instance; } }
 
         public static ObjectConcealer ObjectConcealer { get { return FindOrCreate<ObjectConcealer>(); } }
 

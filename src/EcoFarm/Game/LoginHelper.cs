@@ -82,33 +82,19 @@ namespace EcoFarm.Game
         /// </summary>
         public void LoginToFacebook()
         {
-            FB.LogInWithReadPermissions(new System.Collections.Generic.List<string> { "public_profile", "user_friends" }, result =>
+            FacebookLogin(() =>
             {
-                if (FB.IsLoggedIn)
-                {
-                    WasLoggedInNetwork = SocialNetworkFB.Code;
-                    StartGame(false);
-                }
-                else
-                {
-                    Debug.Log("Facebook login refused");
-                }
+                WasLoggedInNetwork = SocialNetworkFB.Code;
+                StartGame(false);
             });
         }
 
         public void LoginToOk()
         {
-            OK.Auth(success =>
+            OkLogin(() =>
             {
-                if (success)
-                {
-                    WasLoggedInNetwork = SocialNetworkOk.Code;
-                    StartGame(false);
-                }
-                else
-                {
-                    Debug.Log("Odnoklassniki login refused");
-                }
+                WasLoggedInNetwork = SocialNetworkOk.Code;
+                StartGame(false);
             });
         }
 
@@ -117,33 +103,41 @@ namespace EcoFarm.Game
         /// </summary>
         public void LoginToFacebookFromGuest()
         {
-            FB.LogInWithReadPermissions(new System.Collections.Generic.List<string> { "public_profile", "user_friends" }, result =>
+            FacebookLogin(() =>
             {
-                if (FB.IsLoggedIn)
-                {
-                    Facade.UserInterface.LoadingScreen.ShowScreen();
-                    Facade.UserInterface.ShowFacebookProgressPanel();
-                }
-                else
-                {
-                    Debug.Log("Facebook login refused");
-                }
+                Facade.UserInterface.LoadingScreen.ShowScreen();
+                Facade.UserInterface.ShowFacebookProgressPanel();
             });
         }
 
         public void LoginToOkFromGuest()
         {
+            OkLogin(() =>
+            {
+                WasLoggedInNetwork = SocialNetworkOk.Code;
+                Singleton<main>.Instance.ResetGameSession(AutoLogin);
+            });
+        }
+
+        private void FacebookLogin(System.Action onGranted)
+        {
+            FB.LogInWithReadPermissions(new System.Collections.Generic.List<string> { "public_profile", "user_friends" }, result =>
+            {
+                if (FB.IsLoggedIn)
+                    onGranted();
+                else
+                    Debug.Log("Facebook login refused");
+            });
+        }
+
+        private void OkLogin(System.Action onGranted)
+        {
             OK.Auth(success =>
             {
                 if (success)
-                {
-                    WasLoggedInNetwork = SocialNetworkOk.Code;
-                    Singleton<main>.Instance.ResetGameSession(AutoLogin);
-                }
+                    onGranted();
                 else
-                {
                     Debug.Log("Odnoklassniki login refused");
-                }
             });
         }
 

@@ -26,8 +26,7 @@ namespace com.evvidor.bigfarm.actions
 		
 		override public void onActionFinish()
 		{
-			EcoFarm.Game.Facade.AudioManager.UpdateMusicState();
-			EcoFarm.Game.Facade.AudioManager.UpdateSoundsState();
+			EcoFarm.Game.Facade.AudioManager.UpdateAudioState();
 			BigFarmSounds.instance.InitializeMusic();
 			Debug.instance.writeLog("FinishLaunching OK");
 			EcoFarm.Game.Facade.UserInterface.LoadingScreen.ProgressBar.goToPercent((100));
