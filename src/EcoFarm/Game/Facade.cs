@@ -33,7 +33,7 @@ namespace EcoFarm.Game
 
         public static GameGround GameGround { get { return Singleton<GameGround>.Instance; } }
 
-        public static ObjectConcealer ObjectConcealer { get { return FindOrCreate<ObjectConcealer>(); } }
+        public static ObjectConcealer ObjectConcealer { get { return Singleton<ObjectConcealer>.Instance; } }
 
         public static TargetChecker TargetChecker { get { return _targetChecker ?? (_targetChecker = new TargetChecker()); } }
 
@@ -57,12 +57,6 @@ namespace EcoFarm.Game
         public static void CloseApplication()
         {
             Application.Quit();
-        }
-
-        private static T FindOrCreate<T>() where T : MonoBehaviour
-        {
-            T service = Object.FindObjectOfType<T>();
-            return service != null ? service : new GameObject(typeof(T).Name).AddComponent<T>();
         }
     }
 }
