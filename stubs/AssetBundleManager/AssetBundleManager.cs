@@ -1,8 +1,7 @@
 // Stand-in for the parts of Unity's AssetBundleManager sample that src/AssetBundles extends (not the
-// sample's code): a register of loaded bundles and the load operation over one of them.
+// sample's code): the manifest it publishes to and the load operation over a bundle (no bundle is ever loaded).
 // Compiled into the game's assembly, as the sample's scripts were.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace AssetBundles
@@ -16,20 +15,7 @@ namespace AssetBundles
 
     public static class AssetBundleManager
     {
-        private static readonly Dictionary<string, LoadedAssetBundle> _loaded = new Dictionary<string, LoadedAssetBundle>();
-
         public static AssetBundleManifest AssetBundleManifestObject { get; set; }
-
-        public static void AddLoadedAssetBundle(string bundleName, AssetBundle bundle)
-        {
-            _loaded[bundleName] = new LoadedAssetBundle(bundle);
-        }
-
-        public static LoadedAssetBundle GetLoadedAssetBundle(string bundleName)
-        {
-            LoadedAssetBundle bundle;
-            return _loaded.TryGetValue(bundleName, out bundle) ? bundle : null;
-        }
     }
 
     public class AssetBundleLoadAssetOperationFull : AssetBundleLoadAssetOperation
@@ -51,14 +37,10 @@ namespace AssetBundles
             return m_Request != null && m_Request.isDone ? m_Request.asset as T : null;
         }
 
-        /// <summary>Starts the load once the bundle is loaded; false when done.</summary>
+        /// <summary>Waits for the bundle, which is never loaded: true (not done).</summary>
         public override bool Update()
         {
-            if (m_Request != null) return false;
-            LoadedAssetBundle bundle = AssetBundleManager.GetLoadedAssetBundle(m_AssetBundleName);
-            if (bundle == null) return true;
-            m_Request = bundle.m_AssetBundle.LoadAssetAsync(m_AssetName, m_Type);
-            return false;
+            return true;
         }
 
         public override bool IsDone()

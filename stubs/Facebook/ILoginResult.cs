@@ -4,6 +4,5 @@ namespace Facebook.Unity
 {
     public interface ILoginResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 }

@@ -6,8 +6,6 @@ namespace Facebook.Unity
 {
     public interface IResult
     {
-        string Error { get; }
-        bool Cancelled { get; }
         string RawResult { get; }
         IDictionary<string, object> ResultDictionary { get; }
     }

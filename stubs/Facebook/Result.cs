@@ -7,18 +7,13 @@ namespace Facebook.Unity
     /// <summary>The answer to every refused call: an error, no data.</summary>
     internal class Result : ILoginResult, IGraphResult, IAppRequestResult, IAppInviteResult
     {
-        public string Error { get; private set; }
-        public bool Cancelled { get; private set; }
         public string RawResult { get; private set; }
         public IDictionary<string, object> ResultDictionary { get; private set; }
-        public AccessToken AccessToken { get { return null; } }
 
         public static Result Refused()
         {
             return new Result
             {
-                Error = "Refused by the Facebook stand-in",
-                Cancelled = true,
                 RawResult = "{\"error\":\"refused\"}",
                 ResultDictionary = new Dictionary<string, object>()
             };

@@ -5,19 +5,12 @@ namespace Firebase.Analytics
     /// <summary>A named event value.</summary>
     public class Parameter
     {
-        public string Name { get; private set; }
-        public object Value { get; private set; }
-
         public Parameter(string name, string value)
         {
-            Name = name;
-            Value = value;
         }
 
         public Parameter(string name, long value)
         {
-            Name = name;
-            Value = value;
         }
     }
 }

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -19,14 +20,12 @@ namespace GameServerStandIn
 
         private readonly HttpListener _listener = new HttpListener();
         private readonly Api _api;
-        private readonly int _port;
 
         public string ContentDir { get; private set; }
 
         /// <param name="dataDir">where the API's answers are read from (a test's own progress); else data/ beside the server</param>
         public Server(int port, string dataDir = null)
         {
-            _port = port;
             ContentDir = Environment.GetEnvironmentVariable(ContentSetting);
             if (string.IsNullOrEmpty(ContentDir))
             {
@@ -34,6 +33,16 @@ namespace GameServerStandIn
             }
             _api = new Api(dataDir ?? Path.Combine(AppContext.BaseDirectory, "data"));
             _listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        }
+
+        /// <summary>A loopback port free at the moment (for a server and its STANDIN_SERVER setting).</summary>
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint) listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         public void Start()

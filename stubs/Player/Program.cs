@@ -3,8 +3,6 @@
 // reading the commands from standard input until quit or the end of input.
 using System;
 using System.Collections.Concurrent;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 
 namespace PlayerStandIn
@@ -18,7 +16,7 @@ namespace PlayerStandIn
             GameServerStandIn.Server server = null;
             if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(ServerSetting)))
             {
-                int port = FreePort();
+                int port = GameServerStandIn.Server.FreePort();
                 server = new GameServerStandIn.Server(port);
                 server.Start();
                 Environment.SetEnvironmentVariable(ServerSetting, "127.0.0.1:" + port);
@@ -50,15 +48,6 @@ namespace PlayerStandIn
             if (server != null)
                 server.Stop();
             return 0;
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint) listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
     }
 }

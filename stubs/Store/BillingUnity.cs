@@ -1,9 +1,8 @@
 // Stand-in for the app store backend (not the store's code): the packs of BillingConfig at fixed prices. Every
 // purchase comes back unpaid (Fail); only a test that sets PaysForTest gets it paid, and a paid pack is credited
-// as the game's VK backend does it.
+// by the game's VK backend (BillingVK.Credit).
 using System;
 using System.Collections.Generic;
-using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.data;
 
 namespace EcoFarm.Billing
@@ -75,11 +74,7 @@ namespace EcoFarm.Billing
             {
                 Success(purchase);
             }
-            BillingConfig.Entry config = product.ProductConfig;
-            int withBonus = config.BaseValue + config.BaseValue * config.ConstantDiscount / 100;
-            int withDiscount = withBonus + withBonus * discount / 100;
-            PaymentVO payment = new PaymentVO(config.ResourceId, 0, (uint)discount, multiplier == 2, (uint)config.BaseValue, (uint)(withDiscount * multiplier), (uint)config.Coupons);
-            GameController.instance.OnPaymentComplete(product, payment);
+            BillingVK.Credit(purchase);
         }
 
         public void ReadyToProcessPayments()

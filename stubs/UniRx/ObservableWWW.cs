@@ -32,8 +32,8 @@ namespace UniRx
             public IDisposable Subscribe(IObserver<WWW> observer)
             {
                 WWW www = _form == null ? new WWW(_url) : new WWW(_url, _form);
-                Coroutine running = MainThreadDispatcher.Instance.StartCoroutine(Wait(www, observer));
-                return new Subscription(running);
+                MainThreadDispatcher.Instance.StartCoroutine(Wait(www, observer));
+                return www;
             }
 
             private static IEnumerator Wait(WWW www, IObserver<WWW> observer)
@@ -47,25 +47,6 @@ namespace UniRx
                 {
                     observer.OnNext(www);
                     observer.OnCompleted();
-                }
-            }
-        }
-
-        private class Subscription : IDisposable
-        {
-            private Coroutine _running;
-
-            public Subscription(Coroutine running)
-            {
-                _running = running;
-            }
-
-            public void Dispose()
-            {
-                if (_running != null)
-                {
-                    MainThreadDispatcher.Instance.StopCoroutine(_running);
-                    _running = null;
                 }
             }
         }

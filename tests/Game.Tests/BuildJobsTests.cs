@@ -30,8 +30,7 @@ namespace Game.Tests
 
         private void TapAt(Vector3 iso)
         {
-            Vector3 screen = Camera.main.WorldToScreenPoint(IsoMath.ToWorld(iso));
-            Run(FormattableString.Invariant($"tap {screen.x} {screen.y}"));
+            TapScreen(Camera.main.WorldToScreenPoint(IsoMath.ToWorld(iso)));
         }
 
         /// <summary>Taps the middle of a cell (a 4x4 building in hand is centred there: its corner is 2 cells back).</summary>

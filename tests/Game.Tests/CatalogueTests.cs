@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.library;
@@ -14,11 +13,10 @@ namespace Game.Tests
         /// <summary>
         /// The catalogue the game downloads (content/xml/library.xml), parsed as ActionLoadLibrary does.
         /// </summary>
-        private static Library LoadCatalogue([CallerFilePath] string here = "")
+        private static Library LoadCatalogue()
         {
-            string root = Path.Combine(Path.GetDirectoryName(here), "..", "..");
             var library = new Library();
-            library.parseXML(File.ReadAllText(Path.Combine(root, "content", "xml", "library.xml")));
+            library.parseXML(File.ReadAllText(EngineScope.ContentFile("library.xml")));
             Library.instance = library;
             return library;
         }

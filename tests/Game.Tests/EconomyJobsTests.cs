@@ -4,7 +4,6 @@ using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.missions;
 using EcoFarm;
 using EcoFarm.Game;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
@@ -28,11 +27,6 @@ namespace Game.Tests
             Run("wait 2");
         }
 
-        private static void Tap(UnityEngine.Component target)
-        {
-            ExecuteEvents.Execute<IPointerClickHandler>(target.gameObject, new PointerEventData(EventSystem.current), (h, d) => h.OnPointerClick(d));
-        }
-
         private InventoryWindowItem Listed(InventoryWindow window, string itemId)
         {
             return window.GetComponentsInChildren<InventoryWindowItem>().FirstOrDefault(i => i.InventoryItem != null && i.InventoryItem.libraryItemId == itemId);
@@ -48,7 +42,7 @@ namespace Game.Tests
             var window = Assert.IsType<InventoryWindow>(Facade.WindowsManager.WindowOnTop);
             Assert.NotNull(Listed(window, "item_wheat"));
             int oil = _game.getResourceValue("item_oil");
-            Tap(Listed(window, "item_oil_canister"));
+            Press(Listed(window, "item_oil_canister"));
             Run("wait 1");
             var popup = window.GetComponentInChildren<InventoryPopup>();
             Assert.NotNull(popup);
@@ -57,7 +51,7 @@ namespace Game.Tests
             Assert.Null(Listed(window, "item_oil_canister"));
 
             int coins = _game.getResourceValue("item_coin");
-            Tap(Listed(window, "item_wheat"));
+            Press(Listed(window, "item_wheat"));
             Run("wait 1");
             window.GetComponentInChildren<InventoryPopup>().HandlerSellClick();
             Run("wait 3");

@@ -17,6 +17,15 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("STANDIN_DATA", dir);
         }
 
+        /// <summary>A file of the content the game downloads (content/xml/).</summary>
+        internal static string ContentFile(string name)
+        {
+            string dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "Game.sln")))
+                dir = Path.GetDirectoryName(dir);
+            return Path.Combine(dir, "content", "xml", name);
+        }
+
         protected static void Frames(int count, float seconds = 0.02f)
         {
             for (int i = 0; i < count; i++) Engine.Step(seconds);

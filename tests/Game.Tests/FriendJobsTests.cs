@@ -19,14 +19,6 @@ namespace Game.Tests
             Player.Wait(1f);
         }
 
-        private void Press(UnityEngine.UI.Button button)
-        {
-            UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerClickHandler>(button.gameObject,
-                new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current),
-                (handler, data) => handler.OnPointerClick(data));
-            Player.Frame();
-        }
-
         // F1: the friends window lists the neighbour; visiting loads its farm with the friend HUD; helping a building
         // gives the friend-action reward and counts against the day's limit; home restores the own farm.
         [Fact]

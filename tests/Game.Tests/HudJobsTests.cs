@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.data;
@@ -18,11 +17,6 @@ namespace Game.Tests
 
         private static HomeHud Hud { get { return (HomeHud)Facade.UserInterface.HomeHud; } }
 
-        private string[] Shown()
-        {
-            return Run("show").Split('\n', StringSplitOptions.TrimEntries);
-        }
-
         private void Login()
         {
             StartAsGuest();
@@ -40,11 +34,6 @@ namespace Game.Tests
         {
             var fieldObject = GameController.instance.field.GetObjectByLibraryItem(libraryItemId);
             return Camera.main.WorldToScreenPoint(fieldObject.target.GetComponentInChildren<Collider2D>().transform.position);
-        }
-
-        private void Tap(Vector3 screen)
-        {
-            Run(FormattableString.Invariant($"tap {screen.x} {screen.y}"));
         }
 
         private static Vector3 CameraIso()
@@ -85,7 +74,7 @@ namespace Game.Tests
             Run("click RoadsButton");
             Assert.Equal(HomeHud.ModeEnum.BuildRoad, Hud.Mode);
             Vector3 ground = Camera.main.WorldToScreenPoint(IsoMath.ToWorld(new Vector3(8.5f, 8.5f, 0)));
-            Tap(ground);
+            TapScreen(ground);
             Assert.True(WaitUntil(() => Shown().Contains("1090")));
             Run("click _cancelButton");
             Assert.Equal(HomeHud.ModeEnum.Use, Hud.Mode);
@@ -98,7 +87,7 @@ namespace Game.Tests
         {
             StartFarm();
             Vector3 garage = ScreenPointOf("garage");
-            Tap(garage);
+            TapScreen(garage);
             Assert.IsType<GarageWindow>(Windows.WindowOnTop);
             Run("click _closeButton");
 
@@ -114,7 +103,7 @@ namespace Game.Tests
 
             int isoX = inHand.isoX;
             Vector3 ground = Camera.main.WorldToScreenPoint(IsoMath.ToWorld(new Vector3(isoX + 3.5f, inHand.isoY + 0.5f, 0)));
-            Tap(ground);
+            TapScreen(ground);
             Assert.True(inHand.isoX > isoX);
         }
 

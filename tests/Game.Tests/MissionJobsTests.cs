@@ -1,4 +1,3 @@
-using System;
 using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.field;
 using com.evvidor.bigfarm.missions;
@@ -29,7 +28,6 @@ namespace Game.Tests
         /// </summary>
         private void LoginAsNewGuest()
         {
-            PlayerPrefs.SetString("LicenceAgreementAccepted", "true");
             StartAsGuest();
             _game = GameController.instance;
             Assert.True(WaitUntil(() => Run("show").Contains("[button] _takeButton")));
@@ -122,7 +120,7 @@ namespace Game.Tests
             Facade.CameraController.LookAt(IsoMath.ToWorld(new Vector3(3.5f, 15.5f, 0)));
             Player.Wait(0.5f);
             Vector3 cell = Camera.main.WorldToScreenPoint(IsoMath.ToWorld(new Vector3(3.5f, 15.5f, 0)));
-            Run(FormattableString.Invariant($"tap {cell.x} {cell.y}"));
+            TapScreen(cell);
             Run("click ConfirmBuildButton");
             Player.Wait(0.5f);
 

@@ -33,15 +33,6 @@ namespace Game.Tests
             GameController.instantinate();
         }
 
-        /// <summary>A file of the content the game downloads (content/xml/).</summary>
-        private static string ContentFile(string name)
-        {
-            string dir = System.AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "Game.sln")))
-                dir = Path.GetDirectoryName(dir);
-            return Path.Combine(dir, "content", "xml", name);
-        }
-
         /// <summary>
         /// A new manager with the list the game downloads (content/xml/missions.xml), or the given
         /// list, parsed as ActionLoadMissions does.

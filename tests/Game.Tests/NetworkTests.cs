@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using System.Threading;
 using com.evvidor.actions;
@@ -17,21 +15,12 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The guest login and the game server calls, against the server stand-in on a free loopback port.</summary>
-    public class NetworkTests : EngineScope, IDisposable
+    public class NetworkTests : PlayerScope
     {
         private const string ApiUrl = "https://bffb.game-server.example/bf/apifb/api.php";
-        private readonly Server _server;
 
         public NetworkTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            _server = new Server(port);
-            _server.Start();
-            Environment.SetEnvironmentVariable("STANDIN_SERVER", "127.0.0.1:" + port);
-
             BigFarmNetwork.instance = null;
             BigFarmNetwork.API_URL = null;
             BigFarmNetwork.VIEWER_ID = null;
@@ -89,12 +78,6 @@ namespace Game.Tests
 
             var expected = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "load.json")));
             Assert.True(JsonNode.DeepEquals(expected, JsonNode.Parse(answer.ToString())), answer.ToString());
-        }
-
-        public new void Dispose()
-        {
-            _server.Stop();
-            base.Dispose();
         }
 
         private static void StartGuest(flash.events.EventDispatcher.Listen onInitialized)

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.missions;
@@ -29,10 +27,7 @@ namespace Game.Tests
 
         protected PlayerScope(bool startServer = true)
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Port = ((IPEndPoint) listener.LocalEndpoint).Port;
-            listener.Stop();
+            Port = Server.FreePort();
             Environment.SetEnvironmentVariable("STANDIN_SERVER", "127.0.0.1:" + Port);
             // The first start's consent (GDPRWarningStartupWindow) counts as given; ScreenJobsTests drops it.
             UnityEngine.PlayerPrefs.SetInt("LicenceAgreementAccepted", 1);
@@ -96,8 +91,34 @@ namespace Game.Tests
             UnityEngine.Vector3 picture = obj.target.GetComponentInChildren<UnityEngine.Collider2D>().transform.position;
             Facade.CameraController.LookAt(picture);
             Run("wait 0.1");
-            UnityEngine.Vector3 screen = UnityEngine.Camera.main.WorldToScreenPoint(picture);
-            Run(FormattableString.Invariant($"tap {screen.x} {screen.y}"));
+            TapScreen(UnityEngine.Camera.main.WorldToScreenPoint(picture));
+        }
+
+        /// <summary>A finger taps the screen point.</summary>
+        protected void TapScreen(UnityEngine.Vector3 screen)
+        {
+            Player.Tap(screen.x, screen.y);
+        }
+
+        /// <summary>Presses the UI element (a click on it), then a frame runs.</summary>
+        protected void Press(UnityEngine.Component target)
+        {
+            UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerClickHandler>(target.gameObject,
+                new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current),
+                (handler, data) => handler.OnPointerClick(data));
+            Player.Frame();
+        }
+
+        /// <summary>What `show` printed, line by line.</summary>
+        protected string[] Shown()
+        {
+            return Run("show").Split('\n', StringSplitOptions.TrimEntries);
+        }
+
+        /// <summary>Runs frames until the flying bonuses have landed.</summary>
+        protected void Landed()
+        {
+            Assert.True(WaitUntil(() => !Facade.BonusManager.hasBonuses));
         }
 
         /// <summary>Runs frames until the condition holds (false after 60 s of real time).</summary>

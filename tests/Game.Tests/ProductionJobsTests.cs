@@ -69,12 +69,6 @@ namespace Game.Tests
             Run("wait 1.1");
         }
 
-        /// <summary>Runs frames until the flying bonuses have landed.</summary>
-        private void Landed()
-        {
-            Assert.True(WaitUntil(() => !Facade.BonusManager.hasBonuses));
-        }
-
         // P1: a crop bought in the shop grows by time; a tap harvests it and its bonus flies to the HUD into the
         // inventory; fertilizer bought in the BuyFertilizerWindow and brought to a growing crop from the container
         // a tap opens ripens it at once; a ripe crop left alone withers and a tap clears it.

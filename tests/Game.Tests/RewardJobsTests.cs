@@ -59,7 +59,7 @@ namespace Game.Tests
         private void Answer(string button)
         {
             Run("click " + button);
-            Assert.True(WaitUntil(() => !Facade.BonusManager.hasBonuses));
+            Landed();
             Run("wait 1");
         }
 
@@ -116,7 +116,7 @@ namespace Game.Tests
 
             Run("click _spinButton");
             Run("wait 4");
-            Assert.True(WaitUntil(() => !Facade.BonusManager.hasBonuses));
+            Landed();
             int[] prize = { 200, 20, 3 };
             int[] gained = prizes.Select((p, i) => _game.getResourceValue(p) - before[i]).ToArray();
             int won = Array.FindIndex(gained, g => g != 0);
@@ -166,13 +166,12 @@ namespace Game.Tests
             CollectionTray tray = Facade.UserInterface.CommonHud.CollectionTray;
             Assert.True(tray.gameObject.activeSelf);
             Assert.Equal("collection_flowers", tray.Collection.id);
-            Assert.True(WaitUntil(() => !Facade.BonusManager.hasBonuses));
+            Landed();
             Assert.Equal(1, _game.getResourceValue("item_rose"));
             Assert.Equal(1, _game.getResourceValue("item_tulip"));
 
             Assert.True(tray.gameObject.activeSelf); // it hides 3 s after the last element lands
-            UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerClickHandler>(tray.transform.Find("Button").gameObject,
-                new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current), (h, d) => h.OnPointerClick(d));
+            Press(tray.transform.Find("Button"));
             Run("wait 1");
             Assert.IsType<InventoryWindow>(Facade.WindowsManager.WindowOnTop);
             // What the collections list's prefab gives and the stand-in lacks: its scroll view's viewport and content

@@ -51,7 +51,7 @@ namespace Game.Tests
         {
             StartAsGuest();
 
-            string[] shown = Run("show").Split('\n', System.StringSplitOptions.TrimEntries);
+            string[] shown = Shown();
             Assert.Contains("1000", shown);
             Assert.Contains("10", shown);
             Assert.Contains("1", shown);
@@ -66,7 +66,7 @@ namespace Game.Tests
 
             Singleton<main>.Instance.ResetAfterError();
             Assert.True(WaitUntil(() => BigFarm.instance != null && BigFarm.instance != first && FarmLoaded()));
-            Assert.Contains("1000", Run("show").Split('\n', System.StringSplitOptions.TrimEntries));
+            Assert.Contains("1000", Shown());
         }
 
         // S5: the Facebook sign-in stand-in refuses, so the guest stays a guest.

@@ -4,7 +4,6 @@ using com.evvidor.bigfarm.missions;
 using EcoFarm;
 using EcoFarm.Game;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -26,9 +25,7 @@ namespace Game.Tests
         private void PressTab(Component window, string tabName)
         {
             var tab = window.GetComponentsInChildren<ShopWindowTab>().Single(t => t.Type == tabName);
-            ExecuteEvents.Execute<IPointerClickHandler>(tab.GetComponentInChildren<Button>().gameObject,
-                new PointerEventData(EventSystem.current), (h, d) => h.OnPointerClick(d));
-            Player.Frame();
+            Press(tab.GetComponentInChildren<Button>());
         }
 
         // B1: the shop opens on its houses tab with the cottage for sale; the farm tab shows the level-2 tree as locked;

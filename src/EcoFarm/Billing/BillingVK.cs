@@ -105,6 +105,12 @@ namespace EcoFarm.Billing
       Action<BillingPurchase> action = this.Success;
       if (action != null)
         action(purchase);
+      BillingVK.Credit(purchase);
+    }
+
+    // Credits the paid pack; the store stand-in credits its paid purchases here too.
+    internal static void Credit(BillingPurchase purchase)
+    {
       IBillingProduct data = purchase.Data as IBillingProduct;
       BillingConfig.Entry productConfig = data.ProductConfig;
       // Bonuses add percentages, each step truncating, e.g. BaseValue 100, ConstantDiscount 20
