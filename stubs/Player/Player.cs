@@ -14,13 +14,14 @@ using UnityEngine.UI;
 namespace PlayerStandIn
 {
     /// <summary>
-    /// The scene and its frames, and the commands: show, click NAME, tap X Y, drag X1 Y1 X2 Y2, wait SECONDS,
-    /// quit. With a real clock each frame lasts as long as it takes; otherwise frames of FrameTime follow at
-    /// once (tests).
+    /// The scene and its frames, and the commands: show, click NAME [#N], tap X Y, hold X Y SECONDS,
+    /// drag X1 Y1 X2 Y2 [SECONDS], back, wait SECONDS, quit. With a real clock each frame lasts as long as it
+    /// takes; otherwise frames of FrameTime follow at once (tests).
     /// </summary>
     public class Player
     {
         public const float FrameTime = 1f / 60f;
+        public const float DragTime = 0.2f;
 
         private readonly TextWriter _output;
         private readonly bool _realClock;
@@ -73,11 +74,7 @@ namespace PlayerStandIn
         {
             float end = Time.time + seconds;
             while (Time.time < end && !Quit)
-            {
-                if (_realClock)
-                    System.Threading.Thread.Sleep((int) (FrameTime * 1000));
-                Frame();
-            }
+                Tick();
         }
 
         /// <summary>
@@ -96,17 +93,33 @@ namespace PlayerStandIn
                 case "click":
                     if (words.Length < 2)
                         break;
-                    Click(line.Trim().Substring(words[0].Length).Trim());
+                    string name = line.Trim().Substring(words[0].Length).Trim();
+                    int number = 1;
+                    int mark = name.LastIndexOf(" #", StringComparison.Ordinal);
+                    if (mark > 0 && int.TryParse(name.Substring(mark + 2), out number))
+                        name = name.Substring(0, mark);
+                    Click(name, number);
                     return true;
                 case "tap":
                     if (words.Length < 3)
                         break;
                     Tap(Number(words[1]), Number(words[2]));
                     return true;
+                case "hold":
+                    if (words.Length < 4)
+                        break;
+                    Hold(Number(words[1]), Number(words[2]), Number(words[3]));
+                    return true;
                 case "drag":
                     if (words.Length < 5)
                         break;
-                    Drag(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4]));
+                    Drag(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4]), words.Length > 5 ? Number(words[5]) : DragTime);
+                    return true;
+                case "back":
+                    InputDriver.PressKey(KeyCode.Escape);
+                    Tick();
+                    InputDriver.ReleaseKey(KeyCode.Escape);
+                    Tick();
                     return true;
                 case "wait":
                     if (words.Length < 2)
@@ -117,22 +130,25 @@ namespace PlayerStandIn
                     Quit = true;
                     return true;
             }
-            _output.WriteLine("? commands: show | click NAME | tap X Y | drag X1 Y1 X2 Y2 | wait SECONDS | quit");
+            _output.WriteLine("? commands: show | click NAME [#N] | tap X Y | hold X Y SECONDS | drag X1 Y1 X2 Y2 [SECONDS] | back | wait SECONDS | quit");
             return false;
         }
 
         /// <summary>
-        /// The open windows and HUD: the text of each active Text and the name of each active Button.
+        /// The open windows and HUD, from the top (Engine.ActiveFromTheTop): the text of each active Text, and
+        /// "[button] NAME" for each thing that takes a press (a Button, a Toggle, a list's row); the second and
+        /// later of one name are "NAME #2", "NAME #3", as click takes them.
         /// </summary>
         public void Show()
         {
-            foreach (GameObject go in Engine.AllGameObjects())
+            var seen = new Dictionary<string, int>();
+            foreach (GameObject go in Engine.ActiveFromTheTop())
             {
-                if (!go.activeInHierarchy)
-                    continue;
-                Button button = go.GetComponent<Button>();
-                if (button != null && button.enabled)
-                    _output.WriteLine("[button] " + go.name);
+                if (Pressable(go))
+                {
+                    seen[go.name] = seen.TryGetValue(go.name, out int count) ? count + 1 : 1;
+                    _output.WriteLine("[button] " + go.name + (seen[go.name] > 1 ? " #" + seen[go.name] : ""));
+                }
                 Text text = go.GetComponent<Text>();
                 if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
                     _output.WriteLine(text.text);
@@ -140,18 +156,21 @@ namespace PlayerStandIn
         }
 
         /// <summary>
-        /// Presses the active Button whose GameObject name or text is the given name.
+        /// Presses the number-th thing, from the top, that takes a press and whose GameObject name (else text) is
+        /// the given name.
         /// </summary>
-        public void Click(string name)
+        public void Click(string name, int number = 1)
         {
-            Button button = ActiveButtons().FirstOrDefault(b => b.gameObject.name == name)
-                            ?? ActiveButtons().FirstOrDefault(b => b.GetComponentsInChildren<Text>().Any(t => t.text == name));
-            if (button == null)
+            List<GameObject> pressable = Engine.ActiveFromTheTop().Where(Pressable).ToList();
+            List<GameObject> named = pressable.Where(go => go.name == name).ToList();
+            if (named.Count == 0)
+                named = pressable.Where(go => go.GetComponentsInChildren<Text>().Any(t => t.text == name)).ToList();
+            if (number < 1 || number > named.Count)
             {
-                _output.WriteLine("no active button " + name);
+                _output.WriteLine("no active button " + name + (number > 1 ? " #" + number : ""));
                 return;
             }
-            ExecuteEvents.Execute<IPointerClickHandler>(button.gameObject, new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left },
+            ExecuteEvents.Execute<IPointerClickHandler>(named[number - 1], new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left },
                 (handler, data) => handler.OnPointerClick(data));
             Frame();
         }
@@ -164,23 +183,44 @@ namespace PlayerStandIn
             Frame();
         }
 
-        public void Drag(float x1, float y1, float x2, float y2)
+        /// <summary>A finger pressed on the point for the given seconds, then lifted.</summary>
+        public void Hold(float x, float y, float seconds)
         {
-            const int steps = 10;
+            InputDriver.Press(new Vector2(x, y));
+            Frame();
+            Wait(seconds);
+            InputDriver.Release();
+            Frame();
+        }
+
+        /// <summary>A finger pressed, moved to the end point over the given seconds and lifted while still moving.</summary>
+        public void Drag(float x1, float y1, float x2, float y2, float seconds = DragTime)
+        {
+            int steps = Math.Max(1, (int) Math.Round(seconds / FrameTime));
             InputDriver.Press(new Vector2(x1, y1));
             Frame();
             for (int i = 1; i <= steps; i++)
             {
                 InputDriver.Move(new Vector2(x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps));
-                Frame();
+                if (i == steps)
+                    InputDriver.Release();
+                Tick();
             }
-            InputDriver.Release();
+        }
+
+        /// <summary>One frame after FrameTime of the clock (at once on the test clock).</summary>
+        private void Tick()
+        {
+            if (_realClock)
+                System.Threading.Thread.Sleep((int) (FrameTime * 1000));
             Frame();
         }
 
-        private static IEnumerable<Button> ActiveButtons()
+        /// <summary>What takes a press: a click handler that takes no drag (the field's input surface takes both).</summary>
+        private static bool Pressable(GameObject go)
         {
-            return Engine.AllGameObjects().Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Button>()).Where(b => b != null && b.enabled);
+            var handler = go.GetComponent<IPointerClickHandler>();
+            return handler != null && !(handler is IDragHandler) && (!(handler is Behaviour b) || b.enabled);
         }
 
         private static float Number(string word)

@@ -10,6 +10,8 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         private bool _activeSelf = true;
         internal bool isAsset;
+        /// <summary>The root of a copy Instantiate made (of a prefab, as a window, a HUD or a list's row).</summary>
+        internal bool isCopy;
         private bool _dying;
         private string _tag = "Untagged";
 

@@ -1,6 +1,7 @@
-// Stand-in for Unity's engine (not Unity's code): the pointer, as the player (stubs/Player) sets it
-// between frames through StandIn.InputDriver. It is a touch screen: while the finger is down (and in
-// the frame it lifts) there is one touch, and the mouse button 0 follows it, as on a phone.
+// Stand-in for Unity's engine (not Unity's code): the pointer and the keys, as the player (stubs/Player)
+// sets them between frames through StandIn.InputDriver. It is a touch screen: while the finger is down (and
+// in the frame it lifts) there is one touch, and the mouse button 0 follows it, as on a phone. A phone's one
+// key is its back key, Escape.
 namespace UnityEngine
 {
     public struct Touch
@@ -18,6 +19,7 @@ namespace UnityEngine
     {
         internal static bool pressed, wasPressed;
         internal static Vector3 position, lastPosition;
+        internal static readonly System.Collections.Generic.HashSet<KeyCode> keys = new System.Collections.Generic.HashSet<KeyCode>(), lastKeys = new System.Collections.Generic.HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get { return position; } }
         public static bool GetMouseButton(int button) { return button == 0 && pressed; }
@@ -31,9 +33,9 @@ namespace UnityEngine
             return new Touch { position = position, deltaPosition = wasPressed ? (Vector2)(position - lastPosition) : Vector2.zero };
         }
 
-        /// <summary>A phone has no keyboard and no mouse wheel.</summary>
-        public static bool GetKeyDown(KeyCode key) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
+        /// <summary>A phone has no keyboard and no mouse wheel: only its back key goes down and up.</summary>
+        public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !lastKeys.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && lastKeys.Contains(key); }
         public static float GetAxis(string axisName) { return 0f; }
 
         /// <summary>What was new in a frame becomes the past once it has run.</summary>
@@ -41,6 +43,8 @@ namespace UnityEngine
         {
             wasPressed = pressed;
             lastPosition = position;
+            lastKeys.Clear();
+            lastKeys.UnionWith(keys);
         }
     }
 }
@@ -53,5 +57,7 @@ namespace UnityEngine.StandIn
         public static void Press(Vector2 screenPoint) { Input.position = screenPoint; Input.pressed = true; }
         public static void Move(Vector2 screenPoint) { Input.position = screenPoint; }
         public static void Release() { Input.pressed = false; }
+        public static void PressKey(KeyCode key) { Input.keys.Add(key); }
+        public static void ReleaseKey(KeyCode key) { Input.keys.Remove(key); }
     }
 }

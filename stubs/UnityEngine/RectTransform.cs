@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine (not Unity's code): the rectangle of a UI object. Scenes are not here,
 // so every GameObject's transform is one (a plain world object only ignores the rectangle); a child
-// that stands for a prefab's part (StandIn.Filler) covers its parent. The rectangle
+// that stands for a prefab's part (StandIn.Filler) covers its parent or stands at its centre (Filler.Place). The rectangle
 // follows from the anchors, the pivot and sizeDelta inside the parent's rectangle; nothing else lays it out.
 namespace UnityEngine
 {
@@ -94,6 +94,13 @@ namespace UnityEngine
         internal void Stretch()
         {
             _anchorMin = Vector2.zero; _anchorMax = Vector2.one; _sizeDelta = Vector2.zero;
+            localPosition = Vector3.zero;
+        }
+
+        /// <summary>A rectangle of the given size at the parent's centre, as the engine makes a new UI object.</summary>
+        internal void Centre(Vector2 size)
+        {
+            _anchorMin = _anchorMax = _pivot = new Vector2(0.5f, 0.5f); _sizeDelta = size;
             localPosition = Vector3.zero;
         }
 

@@ -32,28 +32,37 @@ namespace Game.Tests
             return window.GetComponentsInChildren<InventoryWindowItem>().FirstOrDefault(i => i.InventoryItem != null && i.InventoryItem.libraryItemId == itemId);
         }
 
-        // E1: the inventory lists the stock by pane; an oil canister is used, wheat recycled for coins; a full
-        // warehouse opens the insufficient-storage window.
+        /// <summary>Presses the item's row: the rows show icons and counts, so `show` numbers them ("#2") in their order.</summary>
+        private void ClickListed(InventoryWindow window, string itemId)
+        {
+            int row = System.Array.IndexOf(window.GetComponentsInChildren<InventoryWindowItem>(), Listed(window, itemId)) + 1;
+            Run("click _inventoryWindowItemPrefab(Clone) #" + row);
+            Run("wait 1");
+        }
+
+        // E1: the inventory lists the stock by pane (its tabs switch them); an oil canister is used, wheat recycled for
+        // coins; a full warehouse opens the insufficient-storage window.
         [Fact]
         public void InventoryListsUsesRecyclesAndAFullWarehouseSaysSo()
         {
             LoginAsGuest();
             Run("click InventoryButton");
             var window = Assert.IsType<InventoryWindow>(Facade.WindowsManager.WindowOnTop);
+            Run("click tab_boostersButton");
+            Assert.Null(Listed(window, "item_wheat"));
+            Run("click tab_miscButton");
             Assert.NotNull(Listed(window, "item_wheat"));
             int oil = _game.getResourceValue("item_oil");
-            Press(Listed(window, "item_oil_canister"));
-            Run("wait 1");
-            var popup = window.GetComponentInChildren<InventoryPopup>();
-            Assert.NotNull(popup);
-            popup.HandlerUseClick();
+            ClickListed(window, "item_oil_canister");
+            Run("click _btnUse");
             Assert.Equal(oil + 10, _game.getResourceValue("item_oil"));
+            Run("wait 1");
+            Run("click InventoryButton"); // the use closed it
             Assert.Null(Listed(window, "item_oil_canister"));
 
             int coins = _game.getResourceValue("item_coin");
-            Press(Listed(window, "item_wheat"));
-            Run("wait 1");
-            window.GetComponentInChildren<InventoryPopup>().HandlerSellClick();
+            ClickListed(window, "item_wheat");
+            Run("click _btnSell");
             Run("wait 3");
             Assert.True(_game.getResourceValue("item_wheat") < 4);
             Assert.Equal(coins + 4 - _game.getResourceValue("item_wheat"), _game.getResourceValue("item_coin"));

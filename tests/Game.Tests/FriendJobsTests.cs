@@ -30,7 +30,7 @@ namespace Game.Tests
             var window = Facade.UserInterface.FriendsWindow;
             var neighbour = window.GetComponentsInChildren<FriendSelectorWindowItem>().Single();
             Assert.Contains(neighbour.player.displayName, Run("show"));
-            Press(neighbour.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.gameObject.name == "Button"));
+            Run("click _itemPrefabButton"); // the neighbour's row
             Run("click _visitButton");
             Assert.True(WaitUntil(() => GameController.instance.isVisitingFriend()
                                         && GameController.instance.friendFieldController.field.GetObjectByLibraryItem("house_1") != null
@@ -88,13 +88,13 @@ namespace Game.Tests
             CloseStartWindows();
             Run("click FriendsButton");
             var row = Facade.UserInterface.FriendsWindow.GetComponentsInChildren<FriendSelectorWindowItem>().Single();
-            Press(row.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.gameObject.name == "Button"));
+            Run("click _itemPrefabButton");
             Run("click _giftButton");
             var gifts = Assert.IsType<SendGiftsWindow>(Windows.WindowOnTop);
             Assert.Contains(neighbour.displayName, Run("show"));
             var icons = gifts.GetComponentsInChildren<AssetIcon>().Where(icon => icon.GetComponent<UnityEngine.UI.Button>() != null).ToArray();
             Assert.Equal(com.evvidor.bigfarm.library.Library.instance.items.args.Count(item => item.can_gift != 0), icons.Length);
-            Press(icons[0].GetComponent<UnityEngine.UI.Button>());
+            Run("click _itemPrefab(Clone)"); // the first gift
             Assert.True(gifts.GetComponentsInChildren<ButtonWithText>().First(b => b.name == "_sendButton").Interactable);
         }
     }

@@ -5,7 +5,6 @@ using com.evvidor.bigfarm.gui;
 using EcoFarm;
 using EcoFarm.Game;
 using UnityEngine;
-using UnityEngine.StandIn;
 using Xunit;
 
 namespace Game.Tests
@@ -80,22 +79,25 @@ namespace Game.Tests
             Assert.Equal(HomeHud.ModeEnum.Use, Hud.Mode);
         }
 
-        // U2: in the use mode a tap on a field object picks it (the garage opens its window); a press held on a
+        // U2: in the use mode a tap on a field object picks it (the garage opens its window), but not through an open
+        // window; a press held on a
         // building lifts it into the hand, and the move mode takes the next tap to move it there.
         [Fact]
         public void TapPicksAFieldObjectAndPressAndHoldLiftsIt()
         {
             StartFarm();
             Vector3 garage = ScreenPointOf("garage");
+            Run("click SettingsButton");
+            TapScreen(garage); // the open window takes it: the field gets nothing
+            Run("click _closeButton");
+            Player.Wait(1f);
+            Assert.False(Windows.IsAnyWindowOpened());
             TapScreen(garage);
             Assert.IsType<GarageWindow>(Windows.WindowOnTop);
             Run("click _closeButton");
 
             Vector3 house = ScreenPointOf("house_1");
-            InputDriver.Press(house);
-            Player.Wait(BigFarmGlobals.SelectionPushDownTime + 0.2f);
-            InputDriver.Release();
-            Player.Frame();
+            Run($"hold {house.x} {house.y} {BigFarmGlobals.SelectionPushDownTime + 0.2f}");
 
             var inHand = GameController.instance.objectInHand;
             Assert.Equal("house_1", inHand.libraryItem.id);
@@ -116,16 +118,7 @@ namespace Game.Tests
             Run("drag 700 360 500 360");
             Assert.True(Camera.main.transform.position.x > start.x + 150);
 
-            InputDriver.Press(new Vector2(700, 360));
-            Player.Frame();
-            for (int x = 680; x >= 600; x -= 20)
-            {
-                InputDriver.Move(new Vector2(x, 360));
-                Player.Frame();
-            }
-            InputDriver.Move(new Vector2(580, 360));
-            InputDriver.Release();
-            Player.Frame();
+            Run("drag 700 360 580 360");
             float released = Camera.main.transform.position.x;
             Player.Wait(1f);
             Assert.True(Camera.main.transform.position.x > released + 10);
@@ -143,7 +136,8 @@ namespace Game.Tests
             Assert.True(((Vector2)(Camera.main.transform.position - target)).magnitude < 5f);
         }
 
-        // U4: a message over an open window stacks on it and closes back to it; the wait timer covers the window
+        // U4: a message over an open window stacks on it and closes back to it (by the name of its close button, which
+        // the window under it has too); the wait timer covers the window
         // until it is closed; closing the last window gives the pointer back to the field.
         [Fact]
         public void MessagesAndTheWaitTimerStackOverTheOpenWindow()
@@ -152,9 +146,13 @@ namespace Game.Tests
             Run("click SettingsButton");
             var settings = Windows.WindowOnTop;
 
+            BigFarmGUI.instance.openMessageWindow("Note", "A message over the settings", NPC.SECRETARY, true, null);
+            Assert.IsType<MessageWindow>(Windows.WindowOnTop);
+            Run("click _closeButton"); // the top window's
+            Assert.Same(settings, Windows.WindowOnTop);
+
             bool closed = false;
             BigFarmGUI.instance.openMessageWindow("Note", "A message over the settings", NPC.SECRETARY, true, () => closed = true);
-            Assert.IsType<MessageWindow>(Windows.WindowOnTop);
             Assert.Contains("A message over the settings", Shown());
             Run("click _okButton");
             Assert.True(closed);

@@ -194,7 +194,8 @@ namespace Game.Tests
         }
 
         /// <summary>Closes the windows the start opens by their close buttons (daily bonus, the first mission's message
-        /// and its shop; the tutorial's arrow in the shop is put away, else the shop stays open until its item is bought).</summary>
+        /// and its shop; the tutorial's arrow in the shop is put away, else the shop stays open until its item is bought),
+        /// until the last has left the screen.</summary>
         protected void CloseStartWindows()
         {
             for (int i = 0; i < 6 && Facade.WindowsManager.IsAnyWindowOpened(); i++)
@@ -204,6 +205,7 @@ namespace Game.Tests
                 Player.Wait(0.3f);
             }
             Assert.False(Facade.WindowsManager.IsAnyWindowOpened());
+            Assert.True(WaitUntil(() => !Run("show").Contains("[button] _background"))); // the last one has gone
         }
 
         /// <summary>The server stops and the game's static state is dropped, so later tests start clean.</summary>

@@ -101,9 +101,9 @@ namespace Game.Tests
 
             GameFieldObject growing = Place("wheat", 14, 2);
             TapObject(growing);
-            InteractiveResource fertilizer = UnityEngine.Object.FindObjectOfType<InteractiveResource>();
-            fertilizer.OnHitObject(growing); // the icon dragged over the crop (the stand-in lays the container's
-            fertilizer.OnEndDrag(null);      // counter over the whole icon, so the pointer can't take the icon)
+            Vector3 icon = UnityEngine.Object.FindObjectOfType<InteractiveResource>().transform.position;
+            Vector3 picture = Camera.main.WorldToScreenPoint(growing.target.GetComponentInChildren<Collider2D>().transform.position);
+            Run($"drag {icon.x} {icon.y} {picture.x + 20} {picture.y}"); // the container's icon over the crop
             Assert.True(growing.growData.isReady());
             Assert.Equal(0, _game.getResourceValue("item_bulb_fertilizer"));
 
@@ -160,10 +160,9 @@ namespace Game.Tests
 
             TapObject(plant);
             Run("click " + BigFarmTexts.TXT_PRODUCTION_BTN_PRODUCE);
-            PackagingPlantWindow window = Assert.IsType<PackagingPlantWindow>(Facade.WindowsManager.WindowOnTop);
-            foreach (PackagingWindowItem item in window.GetComponentsInChildren<PackagingWindowItem>())
-                for (int i = 0; i < 4; i++)
-                    item.HandlerClick(); // a tap on a good moves one into the box
+            Assert.IsType<PackagingPlantWindow>(Facade.WindowsManager.WindowOnTop);
+            for (int i = 0; i < 7; i++)
+                Run(i < 4 ? "click _itemPrefabButton" : "click _itemPrefabButton #2"); // a press on a good's row (wheat, apples) moves one into the box
             Run("click " + BigFarmTexts.TXT_PACKAGING_BUTTON);
 
             Assert.Equal(4, plant.buildingData.state);
@@ -187,6 +186,8 @@ namespace Game.Tests
             LoginAsGuest();
             GameFieldObject coop = _game.field.getAllObjects.args.First(o => o.libraryItem.id == "chicken_coop" && o.isoX == 5);
             Assert.True(WaitUntil(() => coop.buildingData.state == 13));
+            Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is FortuneWheelWindow)); // the level-5 farm's
+            CloseStartWindows();
             int coins = _game.getResourceValue("item_coin");
 
             TapObject(coop);

@@ -171,7 +171,7 @@ namespace Game.Tests
             Assert.Equal(1, _game.getResourceValue("item_tulip"));
 
             Assert.True(tray.gameObject.activeSelf); // it hides 3 s after the last element lands
-            Press(tray.transform.Find("Button"));
+            Run("click CollectionTrayButton");
             Run("wait 1");
             Assert.IsType<InventoryWindow>(Facade.WindowsManager.WindowOnTop);
             // What the collections list's prefab gives and the stand-in lacks: its scroll view's viewport and content

@@ -39,7 +39,7 @@ namespace Game.Tests
         }
 
         // O1: the consent shows on the first start and is kept once agreed; settings turn music and sound off and a restart
-        // keeps them; the exit window quits; logout goes back to the login panel.
+        // keeps them; the back key opens the exit window, which quits; logout goes back to the login panel.
         [Fact]
         public void ConsentSettingsExitAndLogout()
         {
@@ -68,7 +68,10 @@ namespace Game.Tests
             Assert.False(Facade.AudioManager.MusicEnabled);
             Assert.False(Facade.AudioManager.SoundsEnabled);
 
-            Facade.UserInterface.OpenExitWindow();
+            WaitForFarm();
+            CloseWindows();
+            Run("back"); // the phone's back key, with no window open
+            Assert.IsType<ExitWindow>(Windows.WindowOnTop);
             Run("click _okButton");
             Assert.True(Player.Quit);
         }
@@ -85,8 +88,7 @@ namespace Game.Tests
             Assert.True(WaitUntil(() => Windows.WindowOnTop is ConnectionWindow));
             StartServer();
             var farm = BigFarm.instance;
-            // The start's messages below hold _okButtons too: the connection window's own one is pressed.
-            ((Component)Windows.WindowOnTop).GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == "_okButton").onClick.Invoke();
+            Run("click _okButton"); // the connection window's, over the start's messages that hold _okButtons too
             Assert.True(WaitUntil(() => BigFarm.instance != farm && BigFarm.instance != null));
             WaitForFarm();
             CloseWindows();

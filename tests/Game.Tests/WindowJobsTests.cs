@@ -21,15 +21,8 @@ namespace Game.Tests
             SkipTutorialAndCloseWindows();
         }
 
-        /// <summary>Presses a window tab's button (the tabs show icons, no names to click by).</summary>
-        private void PressTab(Component window, string tabName)
-        {
-            var tab = window.GetComponentsInChildren<ShopWindowTab>().Single(t => t.Type == tabName);
-            Press(tab.GetComponentInChildren<Button>());
-        }
-
-        // B1: the shop opens on its houses tab with the cottage for sale; the farm tab shows the level-2 tree as locked;
-        // the cottage's plate and the Buy button put a cottage in hand.
+        // B1: the shop opens on its houses tab with the cottage for sale; the farm tab shows the level-2 tree as locked, the
+        // transport tab the vehicles; on the houses tab the cottage's plate and the Buy button put a cottage in hand.
         [Fact]
         public void ShopListsItemsByTabAndLevelAndBuyPutsTheItemInHand()
         {
@@ -38,17 +31,19 @@ namespace Game.Tests
             var shop = Assert.IsType<ShopWindow>(Facade.WindowsManager.WindowOnTop);
             Assert.Contains("Cottage", Run("show"));
 
-            PressTab(shop, ShopWindow.TabFarm);
+            Run("click farmButton"); // the tabs show icons: their buttons are named after the tabs
             Assert.Contains(BigFarmTexts.TXT_SHOP_MIN_LEVEL.Replace("{1}", "2"), Run("show"));
+            Run("click transportButton");
+            Assert.Contains("Truck", Run("show"));
 
-            PressTab(shop, ShopWindow.TabHouses);
+            Run("click housesButton");
             Run("click _button");
             Run("click _buyButton");
             Assert.Equal("house_1", GameController.instance.objectInHand.libraryItem.id);
         }
 
         // T1: the trips window opens on its trips pane with the farm's trips; its tabs switch to the vehicles and
-        // collection panes.
+        // collection panes; a row's send (the third, wheat) sends its truck.
         [Fact]
         public void TripsWindowShowsTripsVehiclesAndCollectionPanes()
         {
@@ -59,14 +54,19 @@ namespace Game.Tests
             Assert.Contains("Wheat", shown);
             Assert.Contains("[button] SendButton", shown);
 
-            PressTab(trips, TripsWindow.TabGarage);
+            Run("click garageButton");
             Assert.Equal(TripsWindowTab.TabEnum.Garage, trips.SelectedTabEnum);
             Assert.True(trips.GetComponentInChildren<TripsWindowPaneVehicles>().gameObject.activeInHierarchy);
             Assert.Contains("Truck", Run("show"));
             Assert.False(trips.GetComponentInChildren<TripsWindowPaneTrips>(true).gameObject.activeInHierarchy);
 
-            PressTab(trips, TripsWindow.TabCollection);
+            Run("click collectionButton");
             Assert.True(trips.GetComponentInChildren<TripsWindowPaneCollection>().gameObject.activeInHierarchy);
+
+            Run("click tripsButton");
+            Run("click SendButton #3"); // the third row's: wheat, by truck
+            var truck = com.evvidor.bigfarm.transport.TransportManager.instance.vehicles.args.First(v => v.libraryItem.id == "truck_01");
+            Assert.True(WaitUntil(() => truck.state == com.evvidor.bigfarm.transport.VehicleState.WAITING_FOR_LOAD));
         }
     }
 }

@@ -39,6 +39,25 @@ namespace UnityEngine.StandIn
             foreach (var c in t.children.ToArray()) Walk(c, result, activeOnly);
         }
 
+        /// <summary>The active objects from the top of the screen down: the scene's own layers topmost (last drawn)
+        /// first, so the top window comes before the one under it and the windows before the HUD; inside a
+        /// prefab's copy (a window, a HUD, a list's row) in reading order.</summary>
+        public static List<GameObject> ActiveFromTheTop()
+        {
+            var result = new List<GameObject>();
+            foreach (var r in _roots.ToArray().Reverse()) FromTheTop(r.transform, false, result);
+            return result;
+        }
+        private static void FromTheTop(Transform t, bool inCopy, List<GameObject> result)
+        {
+            if (!t.gameObject.activeInHierarchy) return;
+            result.Add(t.gameObject);
+            inCopy |= t.gameObject.isCopy;
+            var children = t.children.ToArray();
+            if (!inCopy) System.Array.Reverse(children);
+            foreach (var c in children) FromTheTop(c, inCopy, result);
+        }
+
         /// <summary>Destroys every object of the scene.</summary>
         public static void UnloadScene()
         {

@@ -154,6 +154,7 @@ namespace UnityEngine.StandIn
                         && !Serialized.IsEngineType(t) && child.GetComponent<UI.Graphic>() == null)
                         Engine.AddComponent(child.gameObject, typeof(UI.Image));
                     if (c is Component owner) Wiring.Wire(owner, f.Name, (Component)value);
+                    Place((Component)value);
                 }
                 else if (typeof(ScriptableObject).IsAssignableFrom(t))
                 {
@@ -188,6 +189,27 @@ namespace UnityEngine.StandIn
                 if (value != null) f.SetValue(c, value);
             }
             LinkPanes(c);
+        }
+
+        /// <summary>Where a part for a field stands. One that holds parts of its own (a window, a pane, a list, a HUD)
+        /// covers its holder; a leaf (a picture, a label, a game script with no parts, such as a drag icon) is
+        /// 100 x 100 at its holder's centre, as the engine makes a new UI object; a button or toggle, whose place
+        /// only the prefab knew, takes no room (the player's click presses it). A game script that takes the
+        /// pointer lies under its holder's other parts, as a scene lays the field's input surface under the HUD
+        /// and the windows.</summary>
+        internal static void Place(Component c)
+        {
+            var rt = (RectTransform)c.transform;
+            var t = c.GetType();
+            if (c is UI.Selectable) rt.Centre(Vector2.zero);
+            else if (c is UI.Graphic || !Serialized.IsEngineType(t) && !Serialized.Fields(t).Any(f => !Serialized.IsEngineType(f.DeclaringType) && IsPart(f.FieldType)))
+                rt.Centre(new Vector2(100f, 100f));
+            if (c is EventSystems.IEventSystemHandler && !(c is UI.Selectable) && !Serialized.IsEngineType(t)) rt.SetAsFirstSibling();
+        }
+        private static bool IsPart(Type t)
+        {
+            var e = t.IsArray ? t.GetElementType() : t.IsGenericType ? t.GetGenericArguments()[0] : t;
+            return e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e);
         }
 
         /// <summary>A row of tabs shows the holder's panes, declared in the same order as its tab names
@@ -319,6 +341,7 @@ namespace UnityEngine.StandIn
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var root = CopyTree(source, map);
             root.name = source.name + "(Clone)";
+            root.isCopy = true;
             foreach (var pair in map.ToArray())
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
             if (parent != null) root.transform.SetParentInternal(parent);

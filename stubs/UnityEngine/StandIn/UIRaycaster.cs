@@ -1,7 +1,8 @@
 // Stand-in for Unity's engine (not Unity's code): what the pointer is over. Candidates are the active
-// objects below an enabled Canvas that show an enabled Graphic, or (prefabs' invisible hit areas are not
-// here) carry an enabled event handler. An object is hit when its rectangle holds the point; the topmost
-// is the one drawn last, the later in the hierarchy.
+// objects below an enabled Canvas that show an enabled Graphic other than a Text (the prefabs' labels let
+// the pointer through), or (prefabs' invisible hit areas are not here) carry an enabled event handler. An
+// object is hit when its rectangle holds the point; the topmost is the one drawn last, the later in the
+// hierarchy.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.EventSystems;
@@ -43,7 +44,7 @@ namespace UnityEngine.StandIn
             foreach (var comp in go.components)
             {
                 if (comp.destroyed || !(comp is Behaviour b) || !b.enabled) continue;
-                if (comp is UI.Graphic || comp is IEventSystemHandler) return true;
+                if ((comp is UI.Graphic && !(comp is UI.Text)) || comp is IEventSystemHandler) return true;
             }
             return false;
         }

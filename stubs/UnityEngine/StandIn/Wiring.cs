@@ -5,8 +5,8 @@
 // of the holder, else of the nearest script above it that has one; a field named just "_button" calls
 // the holder's OnClick (else its OnTakeClick: PendingBonusWindow; else its one HandlerX: ComixWindow); a prefab's
 // HandlerXClick (else the one HandlerX...; any case) is taken likewise. No match, no wiring. A public parameterless
-// OnXClick, HandlerXClick or HandlerX that no button field calls gets a button of its own: a child "XButton" (just
-// "Button" for OnClick) wired to it, as the prefab's plain buttons (a HUD's) would be, standing on a block "X" that
+// OnXClick, HandlerXClick or HandlerX that no button field calls gets a button of its own: a child "XButton" (for
+// OnClick, the holder's name and "Button") wired to it, as the prefab's plain buttons (a HUD's) would be, standing on a block "X" that
 // carries an Animator.
 using System;
 using System.Collections.Generic;
@@ -77,8 +77,10 @@ namespace UnityEngine.StandIn
                 parent = Filler.Part(parent, name.Substring(0, name.Length - "Button".Length), false, false);
                 Engine.AddComponent(parent.gameObject, typeof(Animator));
             }
+            else name = holder.name + name; // the holder's own OnClick: "housesButton" on the shop's tab "houses"
             var button = (UI.Button)Engine.AddComponent(Filler.Part(parent, name, false, false).gameObject, typeof(UI.Button));
             button.onClick.AddPersistent(holder, m);
+            Filler.Place(button);
         }
 
         /// <summary>"_okButton", "_buttonOk", "_btnOk" give "Ok"; "_button" gives "".</summary>
