@@ -25,8 +25,8 @@ namespace EcoFarm
         
 	    private void Initialize()
 	    {
-	        // The hide handler is attached once; without this check every show would add another.
-	        if (_windowAnimation == null)
+	        // The hide handler is attached once (when the panel has a WindowAnimation); without this check every show would add another.
+	        if (_windowAnimation == null && GetComponent<WindowAnimation>() != null)
 	        {
 	            _windowAnimation = GetComponent<WindowAnimation>();
 	            _windowAnimation.HideFinish += delegate(IWindowAnimated window)
