@@ -11,10 +11,11 @@ namespace GameServerStandIn
 {
     /// <summary>
     /// Answers one API call from its form fields. get_user_id gives a device its guest uid and
-    /// token (both derived from the device id, so nothing is stored); init checks the token and
-    /// opens a session; load, load_friends_data, load_friends_data2, load_friend_profile,
-    /// load_notifications and load_global_missions_progress answer from the data files; any other
-    /// call is an empty success. Errors are {"error": reason}.
+    /// token (both derived from the device id, so nothing is stored); init checks the token (a
+    /// guest's or a sign-in stand-in's) and opens a session; load, load_friends_data,
+    /// load_friends_data2, load_friend_profile, load_notifications and
+    /// load_global_missions_progress answer from the data files; any other call is an empty
+    /// success. Errors are {"error": reason}.
     /// </summary>
     public class Api
     {
@@ -63,12 +64,19 @@ namespace GameServerStandIn
             return answer.ToJsonString();
         }
 
+        /// <summary>
+        /// The token is a guest's ("token"), or one the Facebook ("fb_token") or Odnoklassniki ("token") sign-in
+        /// stand-in issued to its user (signin.json, copied beside the server).
+        /// </summary>
         private string Init(Dictionary<string, string> fields)
         {
-            string uid, token;
+            string uid, token, fbToken;
             fields.TryGetValue("uid", out uid);
             fields.TryGetValue("token", out token);
-            if (string.IsNullOrEmpty(uid) || token != TokenOf(uid))
+            bool known = fields.TryGetValue("fb_token", out fbToken)
+                ? SignedIn("facebook", uid, fbToken)
+                : token == TokenOf(uid) || SignedIn("odnoklassniki", uid, token);
+            if (string.IsNullOrEmpty(uid) || !known)
             {
                 return Error("authorization failed");
             }
@@ -76,6 +84,12 @@ namespace GameServerStandIn
             answer["session"] = Guid.NewGuid().ToString("N");
             answer["server_time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             return answer.ToJsonString();
+        }
+
+        private static bool SignedIn(string network, string uid, string token)
+        {
+            JsonNode user = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "signin.json")))[network]["user"];
+            return (string)user["id"] == uid && (string)user["token"] == token;
         }
 
         public static string TokenOf(string uid)

@@ -1,6 +1,8 @@
 // Stand-in for the game's server and content host (not the real server): an HTTP listener on 127.0.0.1 that
 // answers the connection probe, serves content/ and answers the game's API calls (see Api).
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -22,6 +24,9 @@ namespace GameServerStandIn
         private readonly Api _api;
 
         public string ContentDir { get; private set; }
+
+        /// <summary>The API methods called so far, in the order they came.</summary>
+        public readonly ConcurrentQueue<string> Methods = new ConcurrentQueue<string>();
 
         /// <param name="dataDir">where the API's answers are read from (a test's own progress); else data/ beside the server</param>
         public Server(int port, string dataDir = null)
@@ -90,7 +95,10 @@ namespace GameServerStandIn
                     {
                         body = reader.ReadToEnd();
                     }
-                    Send(response, 200, "application/json", Encoding.UTF8.GetBytes(_api.Answer(Api.ParseForm(body + "&" + context.Request.Url.Query.TrimStart('?')))));
+                    Dictionary<string, string> fields = Api.ParseForm(body + "&" + context.Request.Url.Query.TrimStart('?'));
+                    string method;
+                    Methods.Enqueue(fields.TryGetValue("method", out method) ? method : null);
+                    Send(response, 200, "application/json", Encoding.UTF8.GetBytes(_api.Answer(fields)));
                 }
                 else
                 {

@@ -97,5 +97,43 @@ namespace Game.Tests
             Press(icons[0].GetComponent<UnityEngine.UI.Button>());
             Assert.True(gifts.GetComponentsInChildren<ButtonWithText>().First(b => b.name == "_sendButton").Interactable);
         }
+
+        // F2: on Facebook a free gift to a friend goes to the server (send_gift) and is not offered again that day; the
+        // oil window's Ask sends the friends the request (ask_for_item).
+        [Fact]
+        public void SendAFreeGiftToAFacebookFriendAndAskForOil()
+        {
+            string data = OwnServerData("friendjobs");
+            EditLoad(data, progress => progress["inventory"].AsObject().Remove("item_oil_canister"));
+            Server.Stop();
+            StartServer(data);
+            Start();
+            PressLogin("Facebook");
+            Player.Wait(1f);
+            CloseStartWindows();
+            var friend = PlayerList.getInstance().getPlayerById("100002");
+
+            Run("click FriendsButton");
+            Press(FriendRow(friend).GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.gameObject.name == "Button"));
+            Run("click _giftButton");
+            var gifts = Assert.IsType<SendGiftsWindow>(Windows.WindowOnTop);
+            Press(gifts.GetComponentsInChildren<AssetIcon>().First(icon => icon.GetComponent<UnityEngine.UI.Button>() != null).GetComponent<UnityEngine.UI.Button>());
+            Run("click _sendButton");
+            Assert.True(WaitUntil(() => Server.Methods.Contains("send_gift")));
+            Assert.False(Windows.WindowOnTop is SendGiftsWindow);
+            Press(FriendRow(friend).GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.gameObject.name == "Button"));
+            Assert.False(Facade.UserInterface.FriendsWindow.GetComponentsInChildren<ButtonWithText>().First(b => b.name == "_giftButton").Interactable);
+            Run("click _closeButton");
+
+            Run("click FuelButton");
+            Run("click _askButton");
+            Assert.True(WaitUntil(() => Server.Methods.Contains("ask_for_item")));
+            Assert.False(friend.can_ask);
+        }
+
+        private static FriendSelectorWindowItem FriendRow(Player friend)
+        {
+            return Facade.UserInterface.FriendsWindow.GetComponentsInChildren<FriendSelectorWindowItem>().Single(row => row.player == friend);
+        }
     }
 }

@@ -157,8 +157,14 @@ namespace Game.Tests
         /// <summary>On the login panel: presses the guest button and waits for the loaded farm.</summary>
         protected void PressGuestLogin()
         {
+            PressLogin("_buttonGuest");
+        }
+
+        /// <summary>On the login panel: presses the button ("_buttonGuest", "Facebook", "Odnoklassniki") and waits for the loaded farm.</summary>
+        protected void PressLogin(string button)
+        {
             WaitForLoginPanel();
-            Run("click _buttonGuest");
+            Run("click " + button);
             WaitForLoadedFarm();
         }
 

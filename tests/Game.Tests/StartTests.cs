@@ -1,4 +1,7 @@
 using com.evvidor.bigfarm;
+using com.evvidor.bigfarm.data;
+using com.evvidor.bigfarm.network;
+using EcoFarm;
 using EcoFarm.Core;
 using EcoFarm.Game;
 using UnityEngine;
@@ -69,17 +72,59 @@ namespace Game.Tests
             Assert.Contains("1000", Shown());
         }
 
-        // S5: the Facebook sign-in stand-in refuses, so the guest stays a guest.
+        // S4: on Facebook the settings offer logout; its window's OK ends the session and the login panel comes back.
         [Fact]
-        public void FacebookLoginFromGuestIsRefused()
+        public void LogoutFromFacebookReturnsToTheLoginPanel()
+        {
+            Start();
+            PressLogin("Facebook");
+            Player.Wait(1f);
+            CloseStartWindows();
+
+            Run("click SettingsButton");
+            Run("click _logoutButton");
+            Assert.IsType<LogoutWindow>(Facade.WindowsManager.WindowOnTop);
+            Run("click _okButton");
+            WaitForLoginPanel();
+            Assert.False(Facebook.Unity.FB.IsLoggedIn);
+            Assert.Equal("guest", Facade.LoginHelper.WasLoggedInNetwork);
+        }
+
+        // S5: Facebook or Odnoklassniki on the login panel loads the farm for the sign-in stand-in's user, with their
+        // friend among the players; a later launch logs in by itself on the same network.
+        [Theory]
+        [InlineData("Facebook", "100001", "100002")]
+        [InlineData("Odnoklassniki", "500001", "500002")]
+        public void SocialLoginLoadsTheUsersFarmAndALaterLaunchLogsInByItself(string button, string uid, string friend)
+        {
+            Start();
+            PressLogin(button);
+            Assert.Equal(uid, BigFarmNetwork.VIEWER_ID);
+            Assert.NotNull(PlayerList.getInstance().getPlayerById(friend));
+
+            Start();
+            WaitForLoadedFarm();
+            Assert.DoesNotContain("[button] _buttonGuest", Run("show"));
+            Assert.Equal(uid, BigFarmNetwork.VIEWER_ID);
+        }
+
+        // S5: from a guest's settings the Facebook login asks in its progress panel; OK starts the session again as the
+        // Facebook user.
+        [Fact]
+        public void FacebookLoginFromAGuestGoesOnAsTheFacebookUser()
         {
             StartAsGuest();
-
-            Facade.LoginHelper.LoginToFacebookFromGuest();
             Player.Wait(1f);
+            CloseStartWindows();
+            BigFarm guest = BigFarm.instance;
 
-            Assert.Equal("guest", Facade.LoginHelper.WasLoggedInNetwork);
-            Assert.False(Facade.UserInterface.LoadingScreen.gameObject.activeSelf);
+            Run("click SettingsButton");
+            Run("click _loginButton");
+            Assert.Contains("[button] _buttonConfirm", Run("show"));
+            Run("click _buttonConfirm");
+            Assert.True(WaitUntil(() => BigFarm.instance != null && BigFarm.instance != guest && FarmLoaded()));
+            Assert.Equal("100001", BigFarmNetwork.VIEWER_ID);
+            Assert.Equal("fb", Facade.LoginHelper.WasLoggedInNetwork);
         }
     }
 }
