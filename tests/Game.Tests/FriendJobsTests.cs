@@ -114,14 +114,14 @@ namespace Game.Tests
             var friend = PlayerList.getInstance().getPlayerById("100002");
 
             Run("click FriendsButton");
-            Press(FriendRow(friend).GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.gameObject.name == "Button"));
+            ClickRow(friend);
             Run("click _giftButton");
-            var gifts = Assert.IsType<SendGiftsWindow>(Windows.WindowOnTop);
-            Press(gifts.GetComponentsInChildren<AssetIcon>().First(icon => icon.GetComponent<UnityEngine.UI.Button>() != null).GetComponent<UnityEngine.UI.Button>());
+            Assert.IsType<SendGiftsWindow>(Windows.WindowOnTop);
+            Run("click _itemPrefab(Clone)"); // the first gift
             Run("click _sendButton");
             Assert.True(WaitUntil(() => Server.Methods.Contains("send_gift")));
             Assert.False(Windows.WindowOnTop is SendGiftsWindow);
-            Press(FriendRow(friend).GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.gameObject.name == "Button"));
+            ClickRow(friend);
             Assert.False(Facade.UserInterface.FriendsWindow.GetComponentsInChildren<ButtonWithText>().First(b => b.name == "_giftButton").Interactable);
             Run("click _closeButton");
 
@@ -131,9 +131,11 @@ namespace Game.Tests
             Assert.False(friend.can_ask);
         }
 
-        private static FriendSelectorWindowItem FriendRow(Player friend)
+        /// <summary>Presses the friend's row: `show` numbers the rows' buttons ("#2") in the rows' order.</summary>
+        private void ClickRow(Player friend)
         {
-            return Facade.UserInterface.FriendsWindow.GetComponentsInChildren<FriendSelectorWindowItem>().Single(row => row.player == friend);
+            var rows = Facade.UserInterface.FriendsWindow.GetComponentsInChildren<FriendSelectorWindowItem>();
+            Run("click _itemPrefabButton #" + (System.Array.FindIndex(rows, row => row.player == friend) + 1));
         }
     }
 }
