@@ -81,7 +81,7 @@ namespace Game.Tests
         }
 
         // U2: in the use mode a tap on a field object picks it (the garage opens its window); a press held on a
-        // building lifts it into the hand, and the move mode takes the next tap to move it there.
+        // building lifts it into the hand, and the move mode takes the next tap to move it there; Roads puts it back.
         [Fact]
         public void TapPicksAFieldObjectAndPressAndHoldLiftsIt()
         {
@@ -105,6 +105,12 @@ namespace Game.Tests
             Vector3 ground = Camera.main.WorldToScreenPoint(IsoMath.ToWorld(new Vector3(isoX + 3.5f, inHand.isoY + 0.5f, 0)));
             TapScreen(ground);
             Assert.True(inHand.isoX > isoX);
+
+            // Roads puts the lifted building back where it stood; the road panel's cancel leaves it there.
+            Run("click RoadsButton");
+            Run("click _cancelButton");
+            Assert.Same(inHand, GameController.instance.field.GetObjectByLibraryItem("house_1"));
+            Assert.Equal(isoX, inHand.isoX);
         }
 
         // U3: a drag pans the camera, a flick slides on, the camera stays within the field's bounds, a look-at glides there.

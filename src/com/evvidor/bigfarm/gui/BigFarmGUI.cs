@@ -203,11 +203,12 @@ namespace com.evvidor.bigfarm.gui
 
 		/// <summary>
 		/// Roads: road building (build mode 4; each tile dragged over is bought at once) with the
-		/// road panel showing the price of a tile.
+		/// road panel showing the price of a tile. An object lifted to be moved goes back first.
 		/// </summary>
 		private void handlerRoadsClick()
 		{
 			if (!canUseHud()) return;
+			if (gameController.buildMode == 1) gameController.returnAndReleaseObjectInHand();
 			gameController.gameMode = 7;
 			gameController.buildMode = 4;
 			Facade.RoadBuilder.Reinitialize();
