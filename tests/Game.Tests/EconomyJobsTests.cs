@@ -71,7 +71,8 @@ namespace Game.Tests
         }
 
         // E2: the fair (an exchange mission) opens the exchange window: a coupon buys a flowerbed. A truck
-        // waiting for wheat the farm lacks opens the buy-items window: the wheat is bought for banknotes.
+        // waiting for wheat the farm lacks opens the buy-items window: the wheat is bought for banknotes, and the truck
+        // is loaded once it is all there.
         [Fact]
         public void ExchangeTradesMissionCurrencyAndMissingItemsAreBoughtForMoney()
         {
@@ -95,6 +96,16 @@ namespace Game.Tests
             wheat.HandlerBuyClick();
             Assert.Equal(1, _game.getResourceValue("item_wheat"));
             Assert.Equal(money - 1, _game.getResourceValue("item_money"));
+            // Closed with wheat still missing, it stays closed; closed with all four bought, the truck is loaded.
+            Run("click _closeButton");
+            Run("wait 1");
+            Assert.False(Facade.WindowsManager.IsAnyWindowOpened());
+            _game.OnVehicleClick(truck);
+            Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is BuyItemsWindow));
+            for (int i = 0; i < 3; i++)
+                wheat.HandlerBuyClick();
+            Run("click _closeButton");
+            Assert.True(WaitUntil(() => truck.state == com.evvidor.bigfarm.transport.VehicleState.LOADING));
         }
 
         // E3: the bank shows its cards with the store's prices; a card's buy is refused by the store stand-in (the

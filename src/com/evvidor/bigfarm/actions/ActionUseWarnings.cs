@@ -8,7 +8,7 @@ namespace com.evvidor.bigfarm.actions
 {
 	/// <summary>
 	/// Started when a vehicle cannot be fuelled or loaded for want of oil or cargo: opens the
-	/// oil shop, or the window that buys the missing cargo and then tries the loading again.
+	/// oil shop, or the window that buys the missing cargo and, once it is there, tries the loading again.
 	/// </summary>
 	public class ActionUseWarnings : Action
 	{
@@ -28,7 +28,8 @@ namespace com.evvidor.bigfarm.actions
 				cargo.Add(vehicle.MainCargo);
 				EcoFarm.Game.Facade.UserInterface.ShowBuyItemsWindow(cargo, delegate()
 				{
-					ActionManager.instance.startAction(new ActionUseVehicle(waiting), BigFarmGlobals.USE_ACTION_QUEUE);
+					if (GameController.instance.getResourceValue(cargo[0].item) >= cargo[0].cnt)
+						ActionManager.instance.startAction(new ActionUseVehicle(waiting), BigFarmGlobals.USE_ACTION_QUEUE);
 				});
 			}
 			finishAction();
