@@ -92,8 +92,8 @@ namespace Game.Tests
             Assert.True(WaitUntil(() => _truck.state == VehicleState.READY_FOR_COLLECTING_REVENUE));
         }
 
-        // T3: a trip sped up for oil pays in oil; the generator adds one unit per 120 s below its maximum; a canister
-        // bought for money and one from the inventory each put 10 oil in the tank.
+        // T3: a trip sped up for oil pays in oil; the generator adds one unit per 120 s below its maximum; the fuel
+        // window's barrel costs the banknotes it shows and puts 50 oil in the tank, a canister from the inventory 10.
         [Fact]
         public void OilSpeedUpGeneratorBoughtOilAndCanister()
         {
@@ -107,10 +107,13 @@ namespace Game.Tests
             Run("wait 121");
             Assert.Equal(oil + 1, _game.getResourceValue("item_oil"));
 
-            Assert.True(_game.BuyOil(0, UnityEngine.Vector3.zero));
-            Assert.Equal(8, _game.getResourceValue("item_money"));
+            SkipTutorialAndCloseWindows();
+            Run("click FuelButton");
+            Assert.Equal(new[] { "[button] _buyButton", "8", "50" }, Shown().SkipWhile(line => line != "[button] _buyButton").Take(3));
+            Run("click _buyButton");
+            Assert.Equal(2, _game.getResourceValue("item_money"));
             _game.UseInventoryObject(Library.instance.getItemById("item_oil_canister"), UnityEngine.Vector2.zero);
-            Assert.Equal(oil + 21, _game.getResourceValue("item_oil"));
+            Assert.Equal(oil + 61, _game.getResourceValue("item_oil"));
             Assert.Equal(0, _game.getResourceValue("item_oil_canister"));
         }
 

@@ -67,9 +67,10 @@ namespace com.evvidor.bigfarm
         // Rewards and prices.
         public static int TAKE_FRIEND_BONUS_COINS = 10;
         public static int LEVEL_UP_BONUS_MONEY = 1;
+        // The oil packs' oil and banknotes: the catalogue's canister, barrel and barrels, the price BuyOil charges.
         public static List<KeyValuePair<int, int>> BuyOilTable = new List<KeyValuePair<int, int>>
         {
-            new KeyValuePair<int, int>(10, 5), new KeyValuePair<int, int>(50, 20), new KeyValuePair<int, int>(150, 50)
+            new KeyValuePair<int, int>(10, 2), new KeyValuePair<int, int>(50, 8), new KeyValuePair<int, int>(150, 20)
         };
         public static List<KeyValuePair<int, int>> BuyFertilizersTable = new List<KeyValuePair<int, int>>
         {
