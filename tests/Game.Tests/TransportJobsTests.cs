@@ -118,10 +118,15 @@ namespace Game.Tests
         }
 
         // T4: an NPC car drives along the main road; the same car later comes as a guest to the garage's road and a
-        // tap collects its bonus (a coin and a point of experience).
+        // tap collects its bonus (a coin and a point of experience). A guest ship sails to the seaport, and a tap
+        // collects its bonus too.
         [Fact]
         public void NpcTrafficAndAGuestCarWhoseBonusIsCollected()
         {
+            string data = OwnServerData("transportjobs");
+            EditLoad(data, progress => progress["objects"]["14"] = "seaport|12|8|3|0");
+            Server.Stop();
+            StartServer(data);
             LoginAsGuest();
             VehicleVO car = _transport.npcVehicles.args[0];
             Assert.True(WaitUntil(() => car.activeAction is ActionNPCVehicleAnimation && !car.guest));
@@ -131,6 +136,14 @@ namespace Game.Tests
             _game.OnVehicleClick(car);
             Assert.Equal(coins + 1, _game.getResourceValue("item_coin"));
             Assert.False(car.activeAction is ActionGuestVehicleWaiting);
+
+            // The ship stops at the sea lane's tile past the port's dock.
+            var lane = _game.field.Mask.GetObjectAt(16, 10, EcoFarm.Field.GameFieldLayer.Default);
+            VehicleVO ship = null;
+            Assert.True(WaitUntil(() => (ship = Enumerable.Range(0, lane.numChildren).Select(lane.getChildAt).OfType<VehicleSprite>()
+                .Select(sprite => sprite.vehicle).FirstOrDefault()) != null && ship.activeAction is ActionGuestVehicleWaiting));
+            _game.OnVehicleClick(ship);
+            Assert.Equal(coins + 2, _game.getResourceValue("item_coin"));
         }
     }
 }

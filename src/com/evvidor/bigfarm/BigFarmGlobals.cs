@@ -62,7 +62,7 @@ namespace com.evvidor.bigfarm
 
         // Vehicles of the traffic on the main road and the guest ships.
         public static string[] NPC_VEHICLES = { "car_npc" };
-        public static string[] NPC_SHIPS = { };
+        public static string[] NPC_SHIPS = { "boat_npc" };
 
         // Rewards and prices.
         public static int TAKE_FRIEND_BONUS_COINS = 10;
