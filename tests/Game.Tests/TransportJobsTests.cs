@@ -92,8 +92,8 @@ namespace Game.Tests
             Assert.True(WaitUntil(() => _truck.state == VehicleState.READY_FOR_COLLECTING_REVENUE));
         }
 
-        // T3: a trip sped up for oil pays in oil; the generator adds one unit per 120 s below its maximum; a canister
-        // bought for money and one from the inventory each put 10 oil in the tank.
+        // T3: a trip sped up for oil pays in oil; the generator adds one unit per 120 s below its maximum; the fuel
+        // window's barrel costs the banknotes it shows and puts 50 oil in the tank, a canister from the inventory 10.
         [Fact]
         public void OilSpeedUpGeneratorBoughtOilAndCanister()
         {
@@ -107,18 +107,26 @@ namespace Game.Tests
             Run("wait 121");
             Assert.Equal(oil + 1, _game.getResourceValue("item_oil"));
 
-            Assert.True(_game.BuyOil(0, UnityEngine.Vector3.zero));
-            Assert.Equal(8, _game.getResourceValue("item_money"));
+            SkipTutorialAndCloseWindows();
+            Run("click FuelButton");
+            Assert.Equal(new[] { "[button] _buyButton", "8", "50" }, Shown().SkipWhile(line => line != "[button] _buyButton").Take(3));
+            Run("click _buyButton");
+            Assert.Equal(2, _game.getResourceValue("item_money"));
             _game.UseInventoryObject(Library.instance.getItemById("item_oil_canister"), UnityEngine.Vector2.zero);
-            Assert.Equal(oil + 21, _game.getResourceValue("item_oil"));
+            Assert.Equal(oil + 61, _game.getResourceValue("item_oil"));
             Assert.Equal(0, _game.getResourceValue("item_oil_canister"));
         }
 
         // T4: an NPC car drives along the main road; the same car later comes as a guest to the garage's road and a
-        // tap collects its bonus (a coin and a point of experience).
+        // tap collects its bonus (a coin and a point of experience). A guest ship sails to the seaport, and a tap
+        // collects its bonus too.
         [Fact]
         public void NpcTrafficAndAGuestCarWhoseBonusIsCollected()
         {
+            string data = OwnServerData("transportjobs");
+            EditLoad(data, progress => progress["objects"]["14"] = "seaport|12|8|3|0");
+            Server.Stop();
+            StartServer(data);
             LoginAsGuest();
             VehicleVO car = _transport.npcVehicles.args[0];
             Assert.True(WaitUntil(() => car.activeAction is ActionNPCVehicleAnimation && !car.guest));
@@ -128,6 +136,14 @@ namespace Game.Tests
             _game.OnVehicleClick(car);
             Assert.Equal(coins + 1, _game.getResourceValue("item_coin"));
             Assert.False(car.activeAction is ActionGuestVehicleWaiting);
+
+            // The ship stops at the sea lane's tile past the port's dock.
+            var lane = _game.field.Mask.GetObjectAt(16, 10, EcoFarm.Field.GameFieldLayer.Default);
+            VehicleVO ship = null;
+            Assert.True(WaitUntil(() => (ship = Enumerable.Range(0, lane.numChildren).Select(lane.getChildAt).OfType<VehicleSprite>()
+                .Select(sprite => sprite.vehicle).FirstOrDefault()) != null && ship.activeAction is ActionGuestVehicleWaiting));
+            _game.OnVehicleClick(ship);
+            Assert.Equal(coins + 2, _game.getResourceValue("item_coin"));
         }
     }
 }
