@@ -23,20 +23,18 @@ namespace UnityEngine.StandIn
 
         public static IEnumerable<GameObject> Roots() { return _roots.ToArray(); }
 
-        public static IEnumerable<GameObject> AllGameObjects() { return GameObjects(false); }
         /// <summary>The objects active in hierarchy (an inactive object's subtree is not walked).</summary>
-        internal static List<GameObject> ActiveGameObjects() { return GameObjects(true); }
-        private static List<GameObject> GameObjects(bool activeOnly)
+        internal static List<GameObject> ActiveGameObjects()
         {
             var result = new List<GameObject>();
-            foreach (var r in _roots.ToArray()) Walk(r.transform, result, activeOnly);
+            foreach (var r in _roots.ToArray()) Walk(r.transform, result);
             return result;
         }
-        private static void Walk(Transform t, List<GameObject> result, bool activeOnly)
+        private static void Walk(Transform t, List<GameObject> result)
         {
-            if (activeOnly && !t.gameObject.activeInHierarchy) return;
+            if (!t.gameObject.activeInHierarchy) return;
             result.Add(t.gameObject);
-            foreach (var c in t.children.ToArray()) Walk(c, result, activeOnly);
+            foreach (var c in t.children.ToArray()) Walk(c, result);
         }
 
         /// <summary>The active objects from the top of the screen down: the scene's own layers topmost (last drawn)
