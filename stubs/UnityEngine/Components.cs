@@ -1,7 +1,8 @@
 // Stand-in for Unity's engine (not Unity's code): built-in components kept as state. Nothing is drawn;
-// an Animator keeps its controller and when its state began.
+// an Animator keeps its controller and when its state began, and shows and hides its part on a trigger.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -55,8 +56,21 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
+        /// <summary>Set for the Animator a script holds in a field (StandIn.Filler), whose part starts hidden.</summary>
+        internal bool plays;
+
         public void Play(string stateName) { _stateStart = Time.time; }
-        public void SetTrigger(string name) { }
+
+        /// <summary>The clips are not here: a script's Animator shows its part on a trigger "Show" and hides it on
+        /// "Hide"; "XShow" and "XHide" show and hide the part beside it named for X (BankWindow2's "MainShow": _mainPane).</summary>
+        public void SetTrigger(string name)
+        {
+            var show = name.EndsWith("Show", StringComparison.OrdinalIgnoreCase);
+            if (!plays || !show && !name.EndsWith("Hide", StringComparison.OrdinalIgnoreCase)) return;
+            var x = name.Substring(0, name.Length - 4);
+            var part = x == "" ? transform : transform.parent.children.FirstOrDefault(c => c.name.IndexOf(x, StringComparison.OrdinalIgnoreCase) >= 0);
+            if (part != null) part.gameObject.SetActive(show);
+        }
         public float speed { get; set; } = 1f;
         public void SetBool(string name, bool value)
         {

@@ -32,8 +32,8 @@ namespace Game.Tests
             return window.GetComponentsInChildren<InventoryWindowItem>().FirstOrDefault(i => i.InventoryItem != null && i.InventoryItem.libraryItemId == itemId);
         }
 
-        // E1: the inventory lists the stock by pane; an oil canister is used, wheat recycled for coins; a full
-        // warehouse opens the insufficient-storage window.
+        // E1: the inventory lists the stock by pane; its item popup opens for a chosen item: an oil canister is used,
+        // wheat recycled for coins; a full warehouse opens the insufficient-storage window.
         [Fact]
         public void InventoryListsUsesRecyclesAndAFullWarehouseSaysSo()
         {
@@ -41,19 +41,19 @@ namespace Game.Tests
             Run("click InventoryButton");
             var window = Assert.IsType<InventoryWindow>(Facade.WindowsManager.WindowOnTop);
             Assert.NotNull(Listed(window, "item_wheat"));
+            Assert.DoesNotContain("[button] _btnUse", Run("show")); // the item popup waits for a chosen item
             int oil = _game.getResourceValue("item_oil");
             Press(Listed(window, "item_oil_canister"));
             Run("wait 1");
-            var popup = window.GetComponentInChildren<InventoryPopup>();
-            Assert.NotNull(popup);
-            popup.HandlerUseClick();
+            Run("click _btnUse");
             Assert.Equal(oil + 10, _game.getResourceValue("item_oil"));
             Assert.Null(Listed(window, "item_oil_canister"));
 
             int coins = _game.getResourceValue("item_coin");
             Press(Listed(window, "item_wheat"));
             Run("wait 1");
-            window.GetComponentInChildren<InventoryPopup>().HandlerSellClick();
+            Assert.DoesNotContain("[button] _btnUse", Run("show")); // wheat is sold, not used
+            Run("click _btnSell");
             Run("wait 3");
             Assert.True(_game.getResourceValue("item_wheat") < 4);
             Assert.Equal(coins + 4 - _game.getResourceValue("item_wheat"), _game.getResourceValue("item_coin"));
@@ -77,8 +77,7 @@ namespace Game.Tests
         {
             LoginAsGuest("e001");
             Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is ExchangeWindow));
-            var row = ((ExchangeWindow)Facade.WindowsManager.WindowOnTop).GetComponentsInChildren<ExchangeWindowItem>().Single();
-            row.OnClick();
+            Run("click _btnExchange");
             Assert.Equal(1, _game.getResourceValue("item_coupon"));
             Assert.Equal(1, _game.getResourceValue("flowerbed"));
             Facade.WindowsManager.CloseAllWindows();
@@ -97,30 +96,31 @@ namespace Game.Tests
             Assert.Equal(money - 1, _game.getResourceValue("item_money"));
         }
 
-        // E3: the bank shows its cards with the store's prices; a card's buy is refused by the store stand-in (the
-        // wait timer closes, nothing credited); a store paying for the test gets the pack credited from the
-        // purchase-complete window.
+        // E3: the bank shows its cards with the store's prices and switches its panes; a card's buy is refused by the
+        // store stand-in (the wait timer closes, nothing credited); a store paying for the test gets the pack credited
+        // from the purchase-complete window.
         [Fact]
         public void BankCardsBuyUnpaidThenPaidThroughPurchaseComplete()
         {
             LoginAsGuest();
             Run("click BankButton");
             var bank = Assert.IsType<BankWindow2>(Facade.WindowsManager.WindowOnTop);
-            var card = bank.GetComponentsInChildren<BankWindowProductBundle>(true).First(c => c.Product != null && c.Product.Id == "money_50");
-            Assert.Equal("USD 0.99", card.GetComponentsInChildren<UnityEngine.UI.Text>(true).Select(t => t.text).First(t => t.StartsWith("USD")));
+            var pane = bank.GetComponentsInChildren<BankWindow2Pane>().Single();
+            Run("click SwitchPanesButton");
+            Assert.NotSame(pane, bank.GetComponentsInChildren<BankWindow2Pane>().Single());
+            Assert.Contains("USD 0.99", Run("show")); // the money_50 card's buy button
             int money = _game.getResourceValue("item_money");
 
-            card.HandlerBuyClick();
+            Run("click USD 0.99");
             Assert.Same(bank, Facade.WindowsManager.WindowOnTop);
             Assert.Equal(money, _game.getResourceValue("item_money"));
 
             EcoFarm.Billing.BillingUnity.PaysForTest = true;
-            try { card.HandlerBuyClick(); }
+            try { Run("click USD 0.99"); }
             finally { EcoFarm.Billing.BillingUnity.PaysForTest = false; }
             Assert.IsType<PurchaseCompleteWindow2>(Facade.WindowsManager.WindowOnTop);
             Run("click _okButton");
-            Assert.True(WaitUntil(() => _game.getResourceValue("item_money") == money + card.TotalValue));
-            Assert.Equal(100, card.TotalValue); // 50, doubled for the first purchase
+            Assert.True(WaitUntil(() => _game.getResourceValue("item_money") == money + 100)); // 50, doubled for the first purchase
 
             // Too few coins for a cottage: the coins offer (its buy is refused too); a banknote discount's window
             // leads to the bank, whose cards carry the discount.

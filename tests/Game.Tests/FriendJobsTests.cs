@@ -60,14 +60,15 @@ namespace Game.Tests
             Assert.Contains("[button] FriendsButton", Run("show"));
         }
 
-        // F2: the neighbour's request comes with the notifications (load_notifications) and is answered from the
-        // notifications window; the gift window opens from the friends list with the giftable items.
+        // F2: the neighbour's two requests come with the notifications (load_notifications); one is answered from the
+        // notifications window, and its row goes; the gift window opens from the friends list with the giftable items.
         [Fact]
         public void AnswerTheNeighboursRequestAndOpenTheGiftWindow()
         {
             string data = OwnServerData("friendjobs");
             System.IO.File.WriteAllText(System.IO.Path.Combine(data, "load_notifications.json"),
-                "{\"data\": [{\"type\": \"request\", \"uid\": \"npc001\", \"time\": 1700000000, \"item\": \"item_wheat\"}]}");
+                "{\"data\": [{\"type\": \"request\", \"uid\": \"npc001\", \"time\": 1700000000, \"item\": \"item_wheat\"},"
+                + " {\"type\": \"request\", \"uid\": \"npc001\", \"time\": 1700000000, \"item\": \"item_flour\"}]}");
             Server.Stop();
             StartServer(data);
 
@@ -83,7 +84,7 @@ namespace Game.Tests
             Run("click _sendButton");
             Player.Wait(0.5f);
             Assert.False(neighbour.canSendResponseForRequest);
-            Assert.False(Windows.WindowOnTop is NotificationsWindow);
+            Assert.Single(Shown(), line => line == "[button] _sendButton"); // the answered row is gone, the other stays
 
             CloseStartWindows();
             Run("click FriendsButton");

@@ -42,9 +42,10 @@ namespace Game.Tests
         }
 
         // M1: a mission started after the tutorial moves by a game event (items collected) and the HUD's progress
-        // badge shows the fulfilled requirement; the missions list shows it, the briefing lists the requirements, one
-        // is skipped for money; the finish opens the mission-complete window, whose OK credits the reward, and the next
-        // mission starts; with the tutorial complete, the move-object animated tutorial shows once.
+        // badge shows the fulfilled requirement (not before); the missions list shows it, unfinished; the badge opens
+        // the briefing, which lists the requirements, one is skipped for money; the finish opens the mission-complete
+        // window, whose OK credits the reward, and the next mission starts; with the tutorial complete, the move-object
+        // animated tutorial shows once.
         [Fact]
         public void MissionProgressesIsSkippedForMoneyAndItsRewardIsCredited()
         {
@@ -56,6 +57,7 @@ namespace Game.Tests
             Assert.True(WaitUntil(() => mission.state == Mission.STATE_STARTED));
             Player.Wait(0.5f);
             CloseMessages();
+            Assert.DoesNotContain("[button] Button", Run("show")); // the progress badge has no mission yet
 
             _game.modifyResourceValue("item_wheat", 10);
             Player.Wait(0.5f);
@@ -65,8 +67,9 @@ namespace Game.Tests
             string list = Run("show");
             Assert.Contains("Bread for the village", list);
             Assert.Contains("1 / 2", list);
+            Assert.DoesNotContain("FinishButton", list); // an unfinished mission is not finished from the list
             Run("click _closeButton");
-            Facade.UserInterface.ShowMissionBriefingWindow(mission); // what the list's row and the badge open
+            Run("click Button"); // the badge opens the mission's briefing
             Player.Wait(0.5f);
             string briefing = Run("show");
             Assert.Contains("Make flour at the bakery", briefing);

@@ -171,18 +171,9 @@ namespace Game.Tests
             Assert.Equal(1, _game.getResourceValue("item_tulip"));
 
             Assert.True(tray.gameObject.activeSelf); // it hides 3 s after the last element lands
-            Press(tray.transform.Find("Button"));
+            Run("click Button"); // the tray's (the HUD's mission badge is hidden until it shows a mission)
             Run("wait 1");
             Assert.IsType<InventoryWindow>(Facade.WindowsManager.WindowOnTop);
-            // What the collections list's prefab gives and the stand-in lacks: its scroll view's viewport and content
-            // (the rows' container). The list lays out its rows on its next refresh (the first one that finds the
-            // first row's index unchanged only resets it).
-            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-            var pane = (InventoryWindowPane) typeof(InventoryWindow).GetField("_collectionsPane", flags).GetValue(Facade.WindowsManager.WindowOnTop);
-            pane.ListScrollRect.viewport = (UnityEngine.RectTransform) Facade.UserInterface.transform; // the screen
-            pane.ListScrollRect.content = (UnityEngine.RectTransform) (UnityEngine.Transform) typeof(InventoryWindowPane).GetField("_itemsContainer", flags).GetValue(pane);
-            pane.Refresh();
-            pane.Refresh();
             Answer("_buttonSell");
             Assert.Equal(0, _game.getResourceValue("item_rose"));
             Assert.Equal(coins + 500, _game.getResourceValue("item_coin"));

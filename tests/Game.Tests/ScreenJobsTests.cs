@@ -39,7 +39,7 @@ namespace Game.Tests
         }
 
         // O1: the consent shows on the first start and is kept once agreed; settings turn music and sound off and a restart
-        // keeps them; the exit window quits; logout goes back to the login panel.
+        // keeps them; the exit window quits; logout goes back to the login panel; both windows' Cancel closes them.
         [Fact]
         public void ConsentSettingsExitAndLogout()
         {
@@ -58,6 +58,9 @@ namespace Game.Tests
             Run("click _closeButton");
 
             Facade.UserInterface.OpenLogoutWindow();
+            Run("click _cancelButton");
+            Assert.False(Windows.IsAnyWindowOpened());
+            Facade.UserInterface.OpenLogoutWindow();
             Run("click _okButton");
             WaitForLoginPanel();
 
@@ -68,6 +71,9 @@ namespace Game.Tests
             Assert.False(Facade.AudioManager.MusicEnabled);
             Assert.False(Facade.AudioManager.SoundsEnabled);
 
+            Facade.UserInterface.OpenExitWindow();
+            Run("click _cancelButton");
+            Assert.False(Player.Quit || Windows.IsAnyWindowOpened());
             Facade.UserInterface.OpenExitWindow();
             Run("click _okButton");
             Assert.True(Player.Quit);

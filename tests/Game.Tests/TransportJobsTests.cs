@@ -62,8 +62,8 @@ namespace Game.Tests
             Assert.Equal(VehicleVO.IN_GARAGE, _truck.state);
         }
 
-        // T2: the garage window lists the truck; a car bought in the shop drives in and the new-vehicle window
-        // opens; a trip sped up for money comes back at once.
+        // T2: the garage window lists the truck and a buy button for each free slot; a car bought in the shop drives in,
+        // the new-vehicle window opens and the full garage shows no buy button; a trip sped up for money comes back at once.
         [Fact]
         public void GarageBuyingACarAndSpeedingATripUpForMoney()
         {
@@ -74,6 +74,7 @@ namespace Game.Tests
             TapObject(_game.field.GetObjectByLibraryItem("garage"));
             Assert.IsType<GarageWindow>(Facade.WindowsManager.WindowOnTop);
             Assert.Contains("Truck", Run("show"));
+            Assert.Single(Shown(), line => line == "[button] _buttonBuyVehicle"); // a buy button for its one free slot
 
             int coins = _game.getResourceValue("item_coin");
             Assert.True(BigFarm.instance.handlerShopBuyItem(Library.instance.getItemById("pickup_01"), null, "shop"));
@@ -81,6 +82,9 @@ namespace Game.Tests
             Assert.True(WaitUntil(() => _transport.freeVehicles.indexOf(bought) >= 0));
             Assert.IsType<NewVehicleWindow>(Facade.WindowsManager.WindowOnTop);
             Assert.Equal(coins - 250, _game.getResourceValue("item_coin"));
+            Facade.WindowsManager.CloseAllWindows();
+            TapObject(_game.field.GetObjectByLibraryItem("garage"));
+            Assert.DoesNotContain("[button] _buttonBuyVehicle", Run("show")); // now full
 
             SendTruckWithWheat();
             Assert.True(_game.vehicleSpeedUpForMoney(_truck));

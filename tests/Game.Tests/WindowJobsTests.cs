@@ -48,7 +48,7 @@ namespace Game.Tests
         }
 
         // T1: the trips window opens on its trips pane with the farm's trips; its tabs switch to the vehicles and
-        // collection panes.
+        // collection panes; a trip row's one send button sends its truck.
         [Fact]
         public void TripsWindowShowsTripsVehiclesAndCollectionPanes()
         {
@@ -57,7 +57,7 @@ namespace Game.Tests
             var trips = Assert.IsType<TripsWindow>(Facade.WindowsManager.WindowOnTop);
             string shown = Run("show");
             Assert.Contains("Wheat", shown);
-            Assert.Contains("[button] SendButton", shown);
+            Assert.DoesNotContain("SendButton", shown); // the row's one send button is its cargo's
 
             PressTab(trips, TripsWindow.TabGarage);
             Assert.Equal(TripsWindowTab.TabEnum.Garage, trips.SelectedTabEnum);
@@ -67,6 +67,11 @@ namespace Game.Tests
 
             PressTab(trips, TripsWindow.TabCollection);
             Assert.True(trips.GetComponentInChildren<TripsWindowPaneCollection>().gameObject.activeInHierarchy);
+
+            PressTab(trips, TripsWindow.TabTrips);
+            Run("click " + BigFarmTexts.TXT_TRIPS_SEND_BTN); // the first row's: flour by truck
+            var truck = com.evvidor.bigfarm.transport.TransportManager.instance.vehicles.args.First(v => v.libraryItem.id == "truck_01");
+            Assert.True(WaitUntil(() => truck.state == com.evvidor.bigfarm.transport.VehicleState.WAITING_FOR_LOAD));
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine.StandIn
 {
@@ -133,11 +134,16 @@ namespace UnityEngine.StandIn
                 // A scene object's camera field points at the scene's camera tagged MainCamera (GameGround, CameraController).
                 else if (t == typeof(Camera) && !prefab && Camera.main != null && Camera.main.gameObject.tag == "MainCamera")
                     value = Camera.main;
+                // A script's own picture is on its object (ShopAssetIcon takes its object's Image when _image is empty).
+                else if (t == typeof(UI.Image) && f.Name == "_image" && c is Component self)
+                    value = self.GetComponent<UI.Image>() ?? Engine.AddComponent(self.gameObject, t);
                 else if (typeof(Component).IsAssignableFrom(t))
                 {
                     if (t.IsAbstract || t.IsGenericTypeDefinition || _chain.Contains(t)) continue;
                     var child = Part(holder, f.Name, prefab, !Serialized.IsEngineType(t));
                     value = Engine.AddComponent(child.gameObject, Named(t, f.Name));
+                    // A script's Animator plays the show and hide of its part: the part starts hidden (Animator.SetTrigger).
+                    if (value is Animator shown) { shown.plays = true; child.gameObject.SetActiveInternal(false); }
                     // A button comes with its label, as Unity makes one (the scripts write it through GetComponentInChildren<Text>).
                     if (value.GetType() == typeof(UI.Button)) Engine.AddComponent(Part(child, "Text", false, false).gameObject, typeof(UI.Text));
                     // A scroll view comes with its viewport and content, as Unity makes one (the shop, trips and inventory lists scroll its content).
@@ -188,7 +194,23 @@ namespace UnityEngine.StandIn
                 if (value != null) f.SetValue(c, value);
             }
             LinkPanes(c);
+            Nest(c);
         }
+
+        /// <summary>A part stands inside the holder's part that is its container or block, named for the same thing:
+        /// InventoryWindow's _popup in _popupContainer, InventoryPopup's _btnUse in _blockUse (which its mode shows).</summary>
+        private static void Nest(Object c)
+        {
+            var parts = Serialized.Fields(c.GetType()).Select(f => (f.Name, part: (f.GetValue(c) as Component)?.transform ?? (f.GetValue(c) as GameObject)?.transform))
+                .Where(p => p.part != null && !p.part.gameObject.isAsset).ToList();
+            foreach (var (name, part) in parts)
+                foreach (var (boxName, box) in parts)
+                    if (box != part && Regex.IsMatch(boxName, "block|container", RegexOptions.IgnoreCase) && For(name) != "" && For(boxName) == For(name) && part.parent == box.parent)
+                        part.SetParentInternal(box);
+        }
+
+        /// <summary>What a part is named for: its field's name without "_", "btn", "button", "block" or "container".</summary>
+        private static string For(string field) { return Regex.Replace(field, "^_|btn|button|block|container", "", RegexOptions.IgnoreCase).ToLowerInvariant(); }
 
         /// <summary>A row of tabs shows the holder's panes, declared in the same order as its tab names
         /// (TripsWindow: trips, garage, collection and _paneTrips, _paneVehicles, _paneCollection).</summary>
@@ -290,10 +312,9 @@ namespace UnityEngine.StandIn
             var go = new GameObject(name, false);
             if (prefab) go.isAsset = true;
             else go.transform.SetParentInternal(holder.transform);
-            // The window manager's container for hidden windows is inactive (its Awake makes it so when none is
-            // set). UserInterface's _disabledTransform, where new windows are made and set up before they open,
-            // stays active: their setup reads their parts with GetComponentInChildren, which skips inactive ones.
-            if (name == "_disabledContainer") go.SetActiveInternal(false);
+            // A container of put-away objects is inactive: a cache's (pooled rows), the window manager's for hidden
+            // windows (its Awake makes it so when none is set), UserInterface's for windows not yet opened.
+            if (name.IndexOf("cache", StringComparison.OrdinalIgnoreCase) >= 0 || name.StartsWith("_disabled")) go.SetActiveInternal(false);
             ((RectTransform)go.transform).Stretch();
             if (animated)
             {

@@ -4,14 +4,19 @@
 // "_buttonOk" or "_btnOk" calls the public parameterless method OnOkClick (else OnClickOk, else OnOk)
 // of the holder, else of the nearest script above it that has one; a field named just "_button" calls
 // the holder's OnClick (else its OnTakeClick: PendingBonusWindow; else its one HandlerX: ComixWindow); a prefab's
-// HandlerXClick (else the one HandlerX...; any case) is taken likewise. No match, no wiring. A public parameterless
-// OnXClick, HandlerXClick or HandlerX that no button field calls gets a button of its own: a child "XButton" (just
-// "Button" for OnClick) wired to it, as the prefab's plain buttons (a HUD's) would be, standing on a block "X" that
-// carries an Animator.
+// HandlerXClick (else the one HandlerX...; any case) is taken likewise. A named button no method answers closes its
+// window for "Ok" or "Cancel" (OnCloseClick), else calls the holder's OnClick (ExchangeWindowItem's _btnExchange).
+// A public parameterless OnXClick, HandlerXClick or HandlerX that no button field calls is wired to a button of the
+// holder's parts whose own handler only raises an event no code of the game listens to (`_buttonReal` to OnRealClick,
+// a plain `_button` to the holder's one such handler: a trip row's send button); else, unless the game's code calls it
+// itself (MissionsListWindowItem.OnFinishClick), it gets a button of its own: a child "XButton" (just "Button" for
+// OnClick) wired to it, as the prefab's plain buttons (a HUD's) would be, standing on a block "X" that carries an
+// Animator (a plain "Button" stands on the part of the script's Animator field, if it has one).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 
 namespace UnityEngine.StandIn
 {
@@ -42,9 +47,10 @@ namespace UnityEngine.StandIn
                     return;
                 }
             }
-            // An "Ok" no script answers closes its window (ConnectionWindow: closing it resets the session).
-            var close = x == "Ok" ? holder.GetType().GetMethod("OnCloseClick", BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null) : null;
-            if (close != null) button.onClick.AddPersistent(holder, close);
+            // An "Ok" or "Cancel" no script answers closes its window (ConnectionWindow: closing it resets the session;
+            // ExitWindow), another name calls the holder's OnClick (ExchangeWindowItem's _btnExchange).
+            var other = x == "" ? null : holder.GetType().GetMethod(x == "Ok" || x == "Cancel" ? "OnCloseClick" : "OnClick", BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+            if (other != null && other.ReturnType == typeof(void)) button.onClick.AddPersistent(holder, other);
         }
 
         public static void AddButtons(Component holder)
@@ -55,15 +61,78 @@ namespace UnityEngine.StandIn
                 if (f.GetValue(holder) is UI.Button b && b)
                     foreach (var (target, method) in b.onClick.persistent)
                         if (ReferenceEquals(target, holder)) wired.Add(method);
-            foreach (var m in holder.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+            // OnXClick, HandlerXClick and HandlerX (GDPRWarningStartupWindow's HandlerOk) stand for X.
+            var handlers = holder.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                .Where(m => !Serialized.IsEngineType(m.DeclaringType) && m.ReturnType == typeof(void) && m.GetParameters().Length == 0 && !m.IsGenericMethod && !wired.Contains(m) && For(m.Name) != null).ToList();
+            // A button of the parts that only raises an event no code hears is the holder's (a trip row's cargo button).
+            foreach (var b in holder.GetComponentsInChildren<UI.Button>(true).Where(b => b.onClick.persistent.Count == 1 && b.onClick.persistent[0].target != holder && RaisesUnheard(b.onClick.persistent[0].method)))
             {
-                if (Serialized.IsEngineType(m.DeclaringType) || m.ReturnType != typeof(void) || m.GetParameters().Length != 0 || m.IsGenericMethod) continue;
-                if (wired.Contains(m)) continue;
-                // OnXClick, HandlerXClick and HandlerX (GDPRWarningStartupWindow's HandlerOk) stand for X.
-                if (m.Name.StartsWith("On") && m.Name.EndsWith("Click"))
-                    AddButton(holder, m, m.Name.Substring(2, m.Name.Length - 7) + "Button");
-                else if (m.Name.StartsWith("Handler"))
-                    AddButton(holder, m, (m.Name.EndsWith("Click") ? m.Name.Substring(7, m.Name.Length - 12) : m.Name.Substring(7)) + "Button");
+                var m = handlers.FirstOrDefault(h => For(h.Name) == Subject(b.name)) ?? (Subject(b.name) == "" && handlers.Count == 1 ? handlers[0] : null);
+                if (m == null) continue;
+                b.onClick.persistent.Clear();
+                b.onClick.AddPersistent(holder, m);
+                handlers.Remove(m);
+            }
+            foreach (var m in handlers.Where(m => !Called(m)))
+                AddButton(holder, m, For(m.Name) + "Button");
+        }
+
+        /// <summary>X for a handler OnXClick, HandlerXClick or HandlerX; else null.</summary>
+        private static string For(string method)
+        {
+            if (method.StartsWith("On") && method.EndsWith("Click")) return method.Substring(2, method.Length - 7);
+            if (method.StartsWith("Handler")) return method.EndsWith("Click") ? method.Substring(7, method.Length - 12) : method.Substring(7);
+            return null;
+        }
+
+        /// <summary>The handler does nothing but raise its script's events, and no code of the game listens to them.</summary>
+        private static bool RaisesUnheard(MethodInfo m)
+        {
+            var calls = Calls(m).ToList();
+            return calls.Count > 0 && calls.All(c => c.Name == "Invoke" && typeof(Delegate).IsAssignableFrom(c.DeclaringType))
+                && m.DeclaringType.GetEvents(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).All(e => !Called(e.AddMethod));
+        }
+
+        private static readonly Dictionary<Assembly, HashSet<(Module, int)>> _called = new Dictionary<Assembly, HashSet<(Module, int)>>();
+
+        /// <summary>Whether any code of the method's assembly calls it.</summary>
+        private static bool Called(MethodBase m)
+        {
+            if (!_called.TryGetValue(m.Module.Assembly, out var called))
+            {
+                _called[m.Module.Assembly] = called = new HashSet<(Module, int)>();
+                var all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+                foreach (var t in m.Module.Assembly.GetTypes())
+                    foreach (var x in t.GetMethods(all).Concat<MethodBase>(t.GetConstructors(all)))
+                        foreach (var c in Calls(x)) called.Add((c.Module, c.MetadataToken));
+            }
+            return called.Contains((m.Module, m.MetadataToken));
+        }
+
+        private static readonly Dictionary<short, OpCode> _opCodes = typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static).Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
+
+        /// <summary>The methods a method's body calls (read from its IL).</summary>
+        private static IEnumerable<MethodBase> Calls(MethodBase m)
+        {
+            var il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+            for (int i = 0; i < il.Length;)
+            {
+                var op = _opCodes[il[i] == 0xFE ? (short)(0xFE00 | il[i + 1]) : il[i]];
+                i += op.Size;
+                MethodBase called = null;
+                if (op == OpCodes.Call || op == OpCodes.Callvirt)
+                    try { called = m.Module.ResolveMethod(BitConverter.ToInt32(il, i), m.DeclaringType.IsGenericType ? m.DeclaringType.GetGenericArguments() : null, m.IsGenericMethod ? m.GetGenericArguments() : null); }
+                    catch (ArgumentException) { }
+                if (called != null) yield return called;
+                i += op.OperandType switch
+                {
+                    OperandType.InlineNone => 0,
+                    OperandType.ShortInlineBrTarget or OperandType.ShortInlineI or OperandType.ShortInlineVar => 1,
+                    OperandType.InlineVar => 2,
+                    OperandType.InlineI8 or OperandType.InlineR => 8,
+                    OperandType.InlineSwitch => 4 + 4 * BitConverter.ToInt32(il, i),
+                    _ => 4,
+                };
             }
         }
 
@@ -71,8 +140,11 @@ namespace UnityEngine.StandIn
         {
             // "XButton" stands on the prefab's block "X", which a script finds by name and animates
             // (HomeHud.OnExperienceClick: GameObject.Find("Experience") and its Animator).
+            // A plain "Button" stands on the part the script's Animator shows, if it has one (MissionProgressBadge).
             var parent = holder.transform;
-            if (name != "Button")
+            if (name == "Button")
+                parent = Serialized.Fields(holder.GetType()).Select(f => f.GetValue(holder) as Animator).FirstOrDefault(a => a != null && a.plays)?.transform ?? parent;
+            else
             {
                 parent = Filler.Part(parent, name.Substring(0, name.Length - "Button".Length), false, false);
                 Engine.AddComponent(parent.gameObject, typeof(Animator));
