@@ -100,15 +100,6 @@ namespace Game.Tests
             Player.Tap(screen.x, screen.y);
         }
 
-        /// <summary>Presses the UI element (a click on it), then a frame runs.</summary>
-        protected void Press(UnityEngine.Component target)
-        {
-            UnityEngine.EventSystems.ExecuteEvents.Execute<UnityEngine.EventSystems.IPointerClickHandler>(target.gameObject,
-                new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current),
-                (handler, data) => handler.OnPointerClick(data));
-            Player.Frame();
-        }
-
         /// <summary>What `show` printed, line by line.</summary>
         protected string[] Shown()
         {

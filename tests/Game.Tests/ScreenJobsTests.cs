@@ -39,9 +39,9 @@ namespace Game.Tests
         }
 
         // O1: the consent shows on the first start and is kept once agreed; settings turn music and sound off and a restart
-        // keeps them; the back key opens the exit window, which quits; logout goes back to the login panel.
+        // keeps them; the back key opens the exit window: its Cancel closes it, its OK quits.
         [Fact]
-        public void ConsentSettingsExitAndLogout()
+        public void ConsentSettingsAndExit()
         {
             PlayerPrefs.DeleteKey("LicenceAgreementAccepted");
             Start();
@@ -57,13 +57,9 @@ namespace Game.Tests
             Assert.Contains("[button] _musicOnButton", Run("show"));
             Run("click _closeButton");
 
-            Facade.UserInterface.OpenLogoutWindow();
-            Run("click _okButton");
-            WaitForLoginPanel();
-
             main.musicState = main.soundState = true;
             Start();
-            Assert.True(WaitUntil(() => Run("show").Contains("[button] _buttonGuest") || GameController.instance != null));
+            Assert.True(WaitUntil(() => GameController.instance != null));
             Assert.False(Windows.WindowOnTop is GDPRWarningStartupWindow);
             Assert.False(Facade.AudioManager.MusicEnabled);
             Assert.False(Facade.AudioManager.SoundsEnabled);
@@ -71,6 +67,9 @@ namespace Game.Tests
             WaitForFarm();
             CloseWindows();
             Run("back"); // the phone's back key, with no window open
+            Run("click _cancelButton");
+            Assert.False(Player.Quit || Windows.IsAnyWindowOpened());
+            Run("back");
             Assert.IsType<ExitWindow>(Windows.WindowOnTop);
             Run("click _okButton");
             Assert.True(Player.Quit);

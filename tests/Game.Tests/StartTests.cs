@@ -72,7 +72,8 @@ namespace Game.Tests
             Assert.Contains("1000", Shown());
         }
 
-        // S4: on Facebook the settings offer logout; its window's OK ends the session and the login panel comes back.
+        // S4: on Facebook the settings offer logout; its window's Cancel keeps the session, its OK ends it and the login
+        // panel comes back.
         [Fact]
         public void LogoutFromFacebookReturnsToTheLoginPanel()
         {
@@ -84,6 +85,12 @@ namespace Game.Tests
             Run("click SettingsButton");
             Run("click _logoutButton");
             Assert.IsType<LogoutWindow>(Facade.WindowsManager.WindowOnTop);
+            Run("click _cancelButton");
+            Assert.False(Facade.WindowsManager.WindowOnTop is LogoutWindow);
+            Assert.True(Facebook.Unity.FB.IsLoggedIn);
+            Run("wait 1");
+            Run("click SettingsButton");
+            Run("click _logoutButton");
             Run("click _okButton");
             WaitForLoginPanel();
             Assert.False(Facebook.Unity.FB.IsLoggedIn);

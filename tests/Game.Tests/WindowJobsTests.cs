@@ -43,7 +43,7 @@ namespace Game.Tests
         }
 
         // T1: the trips window opens on its trips pane with the farm's trips; its tabs switch to the vehicles and
-        // collection panes; a row's send (the third, wheat) sends its truck.
+        // collection panes; a trip row's one send button (the third row's, wheat) sends its truck.
         [Fact]
         public void TripsWindowShowsTripsVehiclesAndCollectionPanes()
         {
@@ -52,7 +52,7 @@ namespace Game.Tests
             var trips = Assert.IsType<TripsWindow>(Facade.WindowsManager.WindowOnTop);
             string shown = Run("show");
             Assert.Contains("Wheat", shown);
-            Assert.Contains("[button] SendButton", shown);
+            Assert.DoesNotContain("SendButton", shown); // the row's one send button is its cargo's
 
             Run("click garageButton");
             Assert.Equal(TripsWindowTab.TabEnum.Garage, trips.SelectedTabEnum);
@@ -64,7 +64,7 @@ namespace Game.Tests
             Assert.True(trips.GetComponentInChildren<TripsWindowPaneCollection>().gameObject.activeInHierarchy);
 
             Run("click tripsButton");
-            Run("click SendButton #3"); // the third row's: wheat, by truck
+            Run("click " + BigFarmTexts.TXT_TRIPS_SEND_BTN + " #3"); // the third row's: wheat, by truck
             var truck = com.evvidor.bigfarm.transport.TransportManager.instance.vehicles.args.First(v => v.libraryItem.id == "truck_01");
             Assert.True(WaitUntil(() => truck.state == com.evvidor.bigfarm.transport.VehicleState.WAITING_FOR_LOAD));
         }
