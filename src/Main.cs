@@ -261,6 +261,16 @@ public class main : Singleton<main>
         yield return InitializeFacebook();
         yield return LoadAssetBundles();
 
+        // The consent comes before the launch is marked, on every launch until it is given; closing its
+        // window without agreeing closes the game.
+        if (!PlayerPrefs.HasKey("LicenceAgreementAccepted"))
+        {
+            Facade.UserInterface.ShowGDPRWindow(null);
+            ((WindowWithCloseButton)Facade.WindowsManager.WindowOnTop).CloseClick += Facade.CloseApplication;
+            while (!PlayerPrefs.HasKey("LicenceAgreementAccepted"))
+                yield return null;
+        }
+
         // IsFirstLaunch is read again here and must still be true. MarkLaunched runs afterward, so
         // InitializeStatistics sees the same value.
         if (Facade.LoginHelper.IsFirstLaunch)
@@ -271,10 +281,7 @@ public class main : Singleton<main>
             PlayerPrefs.SetFloat(KeyInstallDay, DateTime.Now.DayOfYear);
 
             Facade.LoginHelper.MarkLaunched();
-            if (PlayerPrefs.HasKey("LicenceAgreementAccepted"))
-                Facade.UserInterface.ShowLoginPanel();
-            else
-                Facade.UserInterface.ShowGDPRWindow(Facade.UserInterface.ShowLoginPanel);
+            Facade.UserInterface.ShowLoginPanel();
         }
         else
         {

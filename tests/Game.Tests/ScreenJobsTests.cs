@@ -38,12 +38,17 @@ namespace Game.Tests
             Windows.CloseAllWindows(); // the first mission's shop may keep no close button
         }
 
-        // O1: the consent shows on the first start and is kept once agreed; settings turn music and sound off and a restart
-        // keeps them; the exit window quits; logout goes back to the login panel.
+        // O1: the consent shows on the first start, closing it unagreed closes the game and the next start asks again; it
+        // is kept once agreed; settings turn music and sound off and a restart keeps them; the exit window quits; logout
+        // goes back to the login panel.
         [Fact]
         public void ConsentSettingsExitAndLogout()
         {
             PlayerPrefs.DeleteKey("LicenceAgreementAccepted");
+            Start();
+            Assert.True(WaitUntil(() => Windows.WindowOnTop is GDPRWarningStartupWindow));
+            Run("click _closeButton");
+            Assert.True(Player.Quit);
             Start();
             Assert.True(WaitUntil(() => Windows.WindowOnTop is GDPRWarningStartupWindow));
             Assert.DoesNotContain("[button] _buttonGuest", Run("show"));
