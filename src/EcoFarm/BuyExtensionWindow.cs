@@ -13,7 +13,8 @@ namespace EcoFarm
     /// Buys one 8x8 land sector for coins or banknotes. The price is the extensionNumber-th entry
     /// of BigFarmGlobals.ExtensionPricesCoins/ExtensionPricesMoney (the last one past the end);
     /// a bought sector (areaX/areaY: its first cell, as GameController.TryToBuySector passes it) gets its
-    /// "opened_territory" object, which unlocks it on the ground.
+    /// "opened_territory" object, which unlocks it on the ground, and one more "opened_territory" in the count
+    /// of bought territories that the next sector's price is read from.
     /// </summary>
     public class BuyExtensionWindow : WindowWithCloseButton
     {
@@ -70,6 +71,7 @@ namespace EcoFarm
             BigFarmSounds.instance.playCoinOut();
             Game.Facade.WindowsManager.CloseWindow();
             game.modifyResourceValue(resourceId, -price);
+            game.modifyResourceValue("opened_territory", 1);
 
             var territory = new GameFieldObject(Library.instance.getItemById("opened_territory"));
             territory.isoX = _areaX;

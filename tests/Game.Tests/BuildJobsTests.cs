@@ -157,7 +157,7 @@ namespace Game.Tests
         }
 
         // B5: a tap on the land next to the farm offers it in the BuyExtensionWindow; bought for coins, it is
-        // the farm's and takes a building.
+        // the farm's and takes a building; the next sector is offered at the next price (200 coins, 10 money).
         [Fact]
         public void NeighbouringSectorIsBoughtForCoins()
         {
@@ -174,6 +174,16 @@ namespace Game.Tests
             TapCell(20, 4);
             Run("click ConfirmBuildButton");
             Assert.Null(_game.objectInHand);
+
+            Facade.CameraController.LookAt(IsoMath.ToWorld(new Vector3(20, 12, 0)));
+            Player.Wait(0.5f);
+            TapCell(20, 12);
+            string offer = string.Join("|", Shown());
+            Assert.Contains("_buyForCoinsButton|200|", offer);
+            Assert.Contains("_buyForMoneyButton|10|", offer);
+            Run("click _buyForCoinsButton");
+            Assert.Equal(600, _game.getResourceValue("item_coin"));
+            Assert.True(_game.field.isSectorBuyed(16, 8));
         }
 
         // B6: the warehouse is upgraded from its window (UpgradeWindow, paid), the upgrade is sped up for money
