@@ -187,10 +187,15 @@ namespace Game.Tests
         }
 
         // B6: the warehouse is upgraded from its window (UpgradeWindow, paid), the upgrade is sped up for money
-        // (BuildingSpeedupWindow), and the coop that waits for a refill is refilled with its wheat.
+        // (BuildingSpeedupWindow) and finished with its flour into the big warehouse, which holds 250; the coop that
+        // waits for a refill is refilled with its wheat.
         [Fact]
         public void BuildingIsUpgradedSpedUpAndRefilled()
         {
+            string data = OwnServerData("buildjobs");
+            EditLoad(data, progress => progress["inventory"]["item_flour"] = "2");
+            Server.Stop();
+            StartServer(data);
             LoginAsGuest();
             _game.playerSelf.level = 2; // the big warehouse is offered from level 2
             GameFieldObject warehouse = _game.field.GetObjectByLibraryItem("warehouse_1");
@@ -207,6 +212,14 @@ namespace Game.Tests
             Run("click _speedupButton");
             Assert.Equal(9, _game.getResourceValue("item_money"));
             Assert.True(WaitUntil(() => warehouse.buildingData.state == 15));
+            TapObject(warehouse);
+            Assert.IsType<BuyItemsWindow>(Facade.WindowsManager.WindowOnTop);
+            Run("click _buttonFinish");
+            Assert.Equal(3, _game.field.GetObjectByLibraryItem("warehouse_2").buildingData.state);
+            Assert.Equal(0, _game.getResourceValue("item_flour"));
+            Run("click InventoryButton");
+            Assert.Contains("4/250", Run("show"));
+            Run("click _closeButton");
 
             GameFieldObject coop = _game.field.GetObjectByLibraryItem("chicken_coop");
             Assert.Equal(17, coop.buildingData.state);

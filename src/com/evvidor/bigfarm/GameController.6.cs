@@ -308,7 +308,8 @@ namespace com.evvidor.bigfarm
 		}
 
 		/// <summary>
-		/// The upgrade is built: the object becomes its child item, with the child's modifiers.
+		/// The upgrade is built: the object becomes its child item; the old item's modifiers are taken off and
+		/// the child's applied.
 		/// </summary>
 		public void onUpgradeFinished(GameFieldObject gameFieldObject, LibraryItem childItem)
 		{
@@ -322,12 +323,11 @@ namespace com.evvidor.bigfarm
 			upgraded.isoY = gameFieldObject.isoY;
 			upgraded.setUpgradedObjectId(gameFieldObject.objectId);
 			field.replaceObjectWith(gameFieldObject, upgraded, false);
-			onFieldObjectRemoved(gameFieldObject, false);
+			onFieldObjectRemoved(gameFieldObject, true);
 			gameFieldObject.kill();
 			upgraded.buildingData.buildingTime = TimeManager.UnixTimeRound;
 			upgraded.buildingData.state = 3;
-			onFieldObjectAddedImpl(upgraded, false, false);
-			processModifiresForUpgrade(upgraded);
+			onFieldObjectAddedImpl(upgraded, true, false);
 
 			BigFarmNetworkPacket packet = new BigFarmNetworkPacket(BigFarmNetworkPacket.METHOD_UPGRADE_FINISHED);
 			packet.addField(BigFarmNetworkPacket.FIELD_OID, upgraded.objectId);
