@@ -71,10 +71,12 @@ namespace Game.Tests
 
         // P1: a crop bought in the shop grows by time; a tap harvests it and its bonus flies to the HUD into the
         // inventory; fertilizer bought in the BuyFertilizerWindow and brought to a growing crop from the container
-        // a tap opens ripens it at once; a ripe crop left alone withers and a tap clears it.
+        // a tap opens ripens it at once; a ripe crop left alone withers and a tap clears it with no harvest; a
+        // harvested apple tree stays and grows again.
         [Fact]
         public void CropIsPlantedGrowsIsHarvestedFertilizedAndWithers()
         {
+            Farm("2");
             LoginAsGuest();
             int coins = _game.getResourceValue("item_coin");
             int wheat = _game.getResourceValue("item_wheat");
@@ -111,6 +113,18 @@ namespace Game.Tests
             Assert.True(growing.growData.isWithered());
             TapObject(growing);
             Assert.DoesNotContain(growing, _game.field.getAllObjects.args);
+            Assert.False(Facade.BonusManager.hasBonuses);
+            Assert.Equal(wheat + 2, _game.getResourceValue("item_wheat"));
+
+            GameFieldObject tree = Place("apple_tree", 14, 4);
+            Later(300);
+            TapObject(tree);
+            Landed();
+            Assert.Equal(3, _game.getResourceValue("item_apple"));
+            Assert.Contains(tree, _game.field.getAllObjects.args);
+            Assert.False(tree.growData.isReady());
+            Later(300);
+            Assert.True(tree.growData.isReady());
         }
 
         // P2: the bakery's ProductionWindow refuses its recipe without the ingredients (the window to buy them opens),

@@ -231,9 +231,11 @@ namespace com.evvidor.bigfarm
 				Facade.UserInterface.ShowStatisticsWindow(gameFieldObject);
 		}
 
+		/// <summary>Only what is ripe pays its harvest; a crop (it can wither) leaves dirt, a tree grows again.</summary>
 		private void harvest(GameFieldObject gameFieldObject)
 		{
-			Facade.BonusManager.GenerateBonusForGrowingObject(gameFieldObject);
+			if (gameFieldObject.growData.isReady())
+				Facade.BonusManager.GenerateBonusForGrowingObject(gameFieldObject);
 			if (gameFieldObject.growData.canWither())
 				OnHarvestField(gameFieldObject);
 			else
