@@ -39,8 +39,8 @@ namespace Game.Tests
         }
 
         // O1: the consent shows on the first start, closing it unagreed closes the game and the next start asks again; it
-        // is kept once agreed; settings turn music and sound off and a restart keeps them; the exit window quits; logout
-        // goes back to the login panel.
+        // is kept once agreed; the music plays looping and a click sounds; settings mute them and a restart keeps them
+        // off; the exit window quits; logout goes back to the login panel.
         [Fact]
         public void ConsentSettingsExitAndLogout()
         {
@@ -57,8 +57,14 @@ namespace Game.Tests
 
             Run("click SettingsButton");
             Assert.IsType<SettingsWindow>(Windows.WindowOnTop);
+            AudioSource[] sources = BigFarmSounds.instance.GetComponentsInChildren<AudioSource>();
+            AudioSource music = sources.Single(source => source.loop);
+            AudioSource click = sources.Single(source => source.name.EndsWith("click"));
+            Assert.True(music.isPlaying && !music.mute && !click.mute);
             Run("click _musicOffButton");
+            Assert.True(music.mute && !click.mute);
             Run("click _soundOffButton");
+            Assert.True(click.mute);
             Assert.Contains("[button] _musicOnButton", Run("show"));
             Run("click _closeButton");
 

@@ -1,11 +1,13 @@
+using System.Collections.Generic;
+using flash.media;
 using UnityEngine;
 
 namespace com.evvidor.bigfarm
 {
 	/// <summary>
 	/// The game's sound effects and music, one method a sound. It lives on the scene object named
-	/// "BigFarmSounds", under which flash.media.USound hangs its sources. This build has no sound
-	/// output, so every sound is only named here and plays nothing.
+	/// "BigFarmSounds", under which flash.media.USound hangs its sources: one a sound, made when it
+	/// first plays; the music loops.
 	/// </summary>
 	public class BigFarmSounds : MonoBehaviour
 	{
@@ -23,11 +25,28 @@ namespace com.evvidor.bigfarm
 			}
 		}
 
+		private readonly Dictionary<string, USound> _sounds = new Dictionary<string, USound>();
+
 		/// <summary>
-		/// Where the sound with this name would be played; there is no sound output to play it on.
+		/// Plays the sound through its USound; the music's source loops and follows the music switch.
 		/// </summary>
 		private void play(string sound)
 		{
+			USound player;
+			if (!_sounds.TryGetValue(sound, out player))
+			{
+				player = _sounds[sound] = USound.create("Audio/sounds/" + sound);
+				if (player != null && sound == "music")
+				{
+					AudioSource source = player.GetComponent<AudioSource>();
+					source.loop = true;
+					source.mute = !main.musicState;
+				}
+			}
+			if (player != null)
+			{
+				player.playOnce();
+			}
 		}
 
 		public void InitializeMusic() { play("music"); }
