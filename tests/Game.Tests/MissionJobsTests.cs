@@ -101,7 +101,7 @@ namespace Game.Tests
 
         // M2: the first tutorial mission's arrow points at its step and is obligatory (a tap on another object is
         // refused); its steps (plant wheat, harvest it) complete it, the mission-complete window credits its reward and
-        // the next tutorial mission starts with its comix, shown once.
+        // the next tutorial mission starts with its comix, shown once; its arrow leads through building a cottage.
         [Fact]
         public void TutorialArrowLeadsAndBlocksUntilTheFirstMissionIsDone()
         {
@@ -117,10 +117,7 @@ namespace Game.Tests
             Run("click _buyButton");
             GameFieldObject wheat = _game.objectInHand;
             Assert.Equal("wheat", wheat.libraryItem.id);
-            Facade.CameraController.LookAt(IsoMath.ToWorld(new Vector3(3.5f, 15.5f, 0)));
-            Player.Wait(0.5f);
-            Vector3 cell = Camera.main.WorldToScreenPoint(IsoMath.ToWorld(new Vector3(3.5f, 15.5f, 0)));
-            TapScreen(cell);
+            TapCell(new Vector3(3.5f, 15.5f, 0));
             Run("click ConfirmBuildButton");
             Player.Wait(0.5f);
 
@@ -143,7 +140,33 @@ namespace Game.Tests
             Assert.Contains("The farm needs people. Build them a cottage.", Run("show"));
             Run("click _button");
             Player.Wait(2f);
-            Assert.Null(Facade.WindowsManager.WindowOnTop);
+
+            // t002 (a second cottage): the arrow leads to the shop's cottage, then to the new cottage's site until it is finished.
+            Assert.IsType<ShopWindow>(Facade.WindowsManager.WindowOnTop);
+            Assert.Equal(TutorialArrow.TargetTypeEnum.ShopBuyButton, arrow.TargetType);
+            Run("click _buyButton");
+            GameFieldObject cottage = _game.objectInHand;
+            Assert.Equal("house_1", cottage.libraryItem.id);
+            TapCell(new Vector3(7.5f, 2.5f, 0));
+            Run("click ConfirmBuildButton");
+            Player.Wait(0.5f);
+            Assert.Same(cottage, arrow.TargetObject);
+            Player.Wait(11f);
+            TapObject(cottage);
+            Assert.IsType<BuyItemsWindow>(Facade.WindowsManager.WindowOnTop);
+            Assert.Equal(TutorialArrow.TargetTypeEnum.BuildingFinishButton, arrow.TargetType);
+            Run("click _buttonFinish");
+            Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is MissionCompleteWindow));
+            Assert.Contains("A home for the farmers", Run("show"));
+            Run("click _okButton");
+            Assert.True(WaitUntil(() => MissionById("t002").state == Mission.STATE_COMPLETED));
+        }
+
+        private void TapCell(Vector3 cell)
+        {
+            Facade.CameraController.LookAt(IsoMath.ToWorld(cell));
+            Player.Wait(0.5f);
+            TapScreen(Camera.main.WorldToScreenPoint(IsoMath.ToWorld(cell)));
         }
     }
 }

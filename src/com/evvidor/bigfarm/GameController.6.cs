@@ -203,7 +203,14 @@ namespace com.evvidor.bigfarm
 				case 11:
 				case 15:
 					if (gameFieldObject.buildingData.isFinishRequired())
+					{
+						var arrow = Facade.UserInterface.TutorialArrow;
+						bool led = ReferenceEquals(arrow.TargetObject, gameFieldObject);
 						Facade.UserInterface.ShowBuyItemsWindow(gameFieldObject);
+						// The tutorial's arrow on this building goes on to the window's finish button.
+						if (led)
+							Facade.UserInterface.BuyItemsWindow.ShowHelpArrowAuto(arrow.Requirement, arrow.Obligatory);
+					}
 					else if (gameFieldObject.buildingData.state == 11)
 						openBuilding(gameFieldObject);
 					else

@@ -5,7 +5,7 @@ namespace com.evvidor.bigfarm.missions
 {
 	/// <summary>
 	/// A requirement about objects on the field: the event's object matches by its library item,
-	/// and help points the arrow at a matching object already on the field.
+	/// and help points the arrow at a matching object already on the field that can still do what is asked.
 	/// </summary>
 	public class AbstractMissionRequirementForFieldObject : AbstractMissionRequirementForItem
 	{
@@ -19,18 +19,26 @@ namespace com.evvidor.bigfarm.missions
 		}
 
 		/// <summary>
-		/// The first object on the player's field that matches, or null.
+		/// The first object on the player's field that matches and is a help target, or null.
 		/// </summary>
 		public GameFieldObject findObjectOnField()
 		{
 			foreach (GameFieldObject obj in GameController.instance.field.children.args)
 			{
-				if (obj != null && obj.libraryItem != null && isItemSuitable(obj.libraryItem.id))
+				if (obj != null && obj.libraryItem != null && isItemSuitable(obj.libraryItem.id) && isHelpTarget(obj))
 				{
 					return obj;
 				}
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// Whether help may lead to this matching object: a requirement to finish buildings takes only one not yet finished.
+		/// </summary>
+		protected virtual bool isHelpTarget(GameFieldObject obj)
+		{
+			return true;
 		}
 
 		public override bool canShowHelp()

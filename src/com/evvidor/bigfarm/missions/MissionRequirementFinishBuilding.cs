@@ -1,3 +1,5 @@
+using com.evvidor.bigfarm.field;
+
 namespace com.evvidor.bigfarm.missions
 {
 	/// <summary>
@@ -6,5 +8,10 @@ namespace com.evvidor.bigfarm.missions
 	public class MissionRequirementFinishBuilding : AbstractMissionRequirementForFieldObject
 	{
 		public const string TYPE_FINISH_BUILDING_BY_ID = "finishBuildingById";
+
+		protected override bool isHelpTarget(GameFieldObject obj)
+		{
+			return !obj.isModifiersActiveFinished();
+		}
 	}
 }

@@ -10,6 +10,11 @@ namespace com.evvidor.bigfarm.missions
 	{
 		public const string TYPE_HAVE_FINISHED_BUILDING_BY_ID = "haveFinishedBuildingById";
 
+		protected override bool isHelpTarget(GameFieldObject obj)
+		{
+			return !obj.isModifiersActiveFinished();
+		}
+
 		public override void onMissionStarted()
 		{
 			onMissionContinue();
