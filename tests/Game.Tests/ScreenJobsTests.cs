@@ -38,12 +38,17 @@ namespace Game.Tests
             Windows.CloseAllWindows(); // the first mission's shop may keep no close button
         }
 
-        // O1: the consent shows on the first start and is kept once agreed; settings turn music and sound off and a restart
-        // keeps them; the back key opens the exit window: its Cancel closes it, its OK quits.
+        // O1: the consent shows on the first start, closing it unagreed closes the game and the next start asks again; it
+        // is kept once agreed; the music plays looping and a click sounds; settings mute them and a restart keeps them
+        // off; the back key opens the exit window: its Cancel closes it, its OK quits.
         [Fact]
         public void ConsentSettingsAndExit()
         {
             PlayerPrefs.DeleteKey("LicenceAgreementAccepted");
+            Start();
+            Assert.True(WaitUntil(() => Windows.WindowOnTop is GDPRWarningStartupWindow));
+            Run("click _closeButton");
+            Assert.True(Player.Quit);
             Start();
             Assert.True(WaitUntil(() => Windows.WindowOnTop is GDPRWarningStartupWindow));
             Assert.DoesNotContain("[button] _buttonGuest", Run("show"));
@@ -52,8 +57,14 @@ namespace Game.Tests
 
             Run("click SettingsButton");
             Assert.IsType<SettingsWindow>(Windows.WindowOnTop);
+            AudioSource[] sources = BigFarmSounds.instance.GetComponentsInChildren<AudioSource>();
+            AudioSource music = sources.Single(source => source.loop);
+            AudioSource click = sources.Single(source => source.name.EndsWith("click"));
+            Assert.True(music.isPlaying && !music.mute && !click.mute);
             Run("click _musicOffButton");
+            Assert.True(music.mute && !click.mute);
             Run("click _soundOffButton");
+            Assert.True(click.mute);
             Assert.Contains("[button] _musicOnButton", Run("show"));
             Run("click _closeButton");
 

@@ -203,7 +203,14 @@ namespace com.evvidor.bigfarm
 				case 11:
 				case 15:
 					if (gameFieldObject.buildingData.isFinishRequired())
+					{
+						var arrow = Facade.UserInterface.TutorialArrow;
+						bool led = ReferenceEquals(arrow.TargetObject, gameFieldObject);
 						Facade.UserInterface.ShowBuyItemsWindow(gameFieldObject);
+						// The tutorial's arrow on this building goes on to the window's finish button.
+						if (led)
+							Facade.UserInterface.BuyItemsWindow.ShowHelpArrowAuto(arrow.Requirement, arrow.Obligatory);
+					}
 					else if (gameFieldObject.buildingData.state == 11)
 						openBuilding(gameFieldObject);
 					else
@@ -231,9 +238,11 @@ namespace com.evvidor.bigfarm
 				Facade.UserInterface.ShowStatisticsWindow(gameFieldObject);
 		}
 
+		/// <summary>Only what is ripe pays its harvest; a crop (it can wither) leaves dirt, a tree grows again.</summary>
 		private void harvest(GameFieldObject gameFieldObject)
 		{
-			Facade.BonusManager.GenerateBonusForGrowingObject(gameFieldObject);
+			if (gameFieldObject.growData.isReady())
+				Facade.BonusManager.GenerateBonusForGrowingObject(gameFieldObject);
 			if (gameFieldObject.growData.canWither())
 				OnHarvestField(gameFieldObject);
 			else
@@ -308,7 +317,8 @@ namespace com.evvidor.bigfarm
 		}
 
 		/// <summary>
-		/// The upgrade is built: the object becomes its child item, with the child's modifiers.
+		/// The upgrade is built: the object becomes its child item; the old item's modifiers are taken off and
+		/// the child's applied.
 		/// </summary>
 		public void onUpgradeFinished(GameFieldObject gameFieldObject, LibraryItem childItem)
 		{
@@ -322,12 +332,11 @@ namespace com.evvidor.bigfarm
 			upgraded.isoY = gameFieldObject.isoY;
 			upgraded.setUpgradedObjectId(gameFieldObject.objectId);
 			field.replaceObjectWith(gameFieldObject, upgraded, false);
-			onFieldObjectRemoved(gameFieldObject, false);
+			onFieldObjectRemoved(gameFieldObject, true);
 			gameFieldObject.kill();
 			upgraded.buildingData.buildingTime = TimeManager.UnixTimeRound;
 			upgraded.buildingData.state = 3;
-			onFieldObjectAddedImpl(upgraded, false, false);
-			processModifiresForUpgrade(upgraded);
+			onFieldObjectAddedImpl(upgraded, true, false);
 
 			BigFarmNetworkPacket packet = new BigFarmNetworkPacket(BigFarmNetworkPacket.METHOD_UPGRADE_FINISHED);
 			packet.addField(BigFarmNetworkPacket.FIELD_OID, upgraded.objectId);
