@@ -117,12 +117,7 @@ namespace Game.Tests
             Assert.Equal(TutorialArrow.TargetTypeEnum.ShopBuyButton, arrow.TargetType);
             Run("click _closeButton");
             Assert.IsType<ShopWindow>(Facade.WindowsManager.WindowOnTop);
-            Run("click _buyButton");
-            GameFieldObject wheat = _game.objectInHand;
-            Assert.Equal("wheat", wheat.libraryItem.id);
-            TapCell(new Vector3(3.5f, 15.5f, 0));
-            Run("click ConfirmBuildButton");
-            Player.Wait(0.5f);
+            GameFieldObject wheat = BuyAndPlace("wheat", new Vector3(3.5f, 15.5f, 0));
 
             Assert.True(Facade.TutorialManager.BlockedByTutorialArrow);
             Assert.Equal(TutorialArrow.TargetTypeEnum.ObjectOnField, arrow.TargetType);
@@ -147,12 +142,7 @@ namespace Game.Tests
             // t002 (a second cottage): the arrow leads to the shop's cottage, then to the new cottage's site until it is finished.
             Assert.IsType<ShopWindow>(Facade.WindowsManager.WindowOnTop);
             Assert.Equal(TutorialArrow.TargetTypeEnum.ShopBuyButton, arrow.TargetType);
-            Run("click _buyButton");
-            GameFieldObject cottage = _game.objectInHand;
-            Assert.Equal("house_1", cottage.libraryItem.id);
-            TapCell(new Vector3(7.5f, 2.5f, 0));
-            Run("click ConfirmBuildButton");
-            Player.Wait(0.5f);
+            GameFieldObject cottage = BuyAndPlace("house_1", new Vector3(7.5f, 2.5f, 0));
             Assert.Same(cottage, arrow.TargetObject);
             Player.Wait(11f);
             TapObject(cottage);
@@ -170,6 +160,18 @@ namespace Game.Tests
             Facade.CameraController.LookAt(IsoMath.ToWorld(cell));
             Player.Wait(0.5f);
             TapScreen(Camera.main.WorldToScreenPoint(IsoMath.ToWorld(cell)));
+        }
+
+        /// <summary>The shop's Buy (the item the arrow leads to) puts it in hand; it is set on the cell and confirmed.</summary>
+        private GameFieldObject BuyAndPlace(string id, Vector3 cell)
+        {
+            Run("click _buyButton");
+            GameFieldObject placed = _game.objectInHand;
+            Assert.Equal(id, placed.libraryItem.id);
+            TapCell(cell);
+            Run("click ConfirmBuildButton");
+            Player.Wait(0.5f);
+            return placed;
         }
     }
 }
