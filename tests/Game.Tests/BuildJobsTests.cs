@@ -12,9 +12,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// Building the farm (B1-B6) from the program's start: a guest login loads the stand-in's farm, then the
-    /// HUD's buttons, the windows' buttons and taps on the field. The shop's buy button is stood for by the call
-    /// it makes (BigFarm.handlerShopBuyItem: the shop window's tab list is prefab content the stand-in lacks);
-    /// finished buildings are opened by the call a tap makes (without their pictures they are too small to hit).
+    /// HUD's buttons, the windows' buttons and taps on the field.
     /// </summary>
     public class BuildJobsTests : PlayerScope
     {
@@ -49,7 +47,7 @@ namespace Game.Tests
         /// <summary>Buys a cottage and sets it with its corner on 5|0 (free ground by the warehouse).</summary>
         private GameFieldObject BuildCottage()
         {
-            Assert.True(BigFarm.instance.handlerShopBuyItem(Library.instance.getItemById("house_1"), null, "default"));
+            BuyInShop("housesButton", "Cottage");
             GameFieldObject house = _game.objectInHand;
             TapCell(7, 2);
             Run("click ConfirmBuildButton");
@@ -63,7 +61,7 @@ namespace Game.Tests
         public void BoughtBuildingIsPlacedPaidBuiltFinishedAndOpened()
         {
             LoginAsGuest();
-            Assert.True(BigFarm.instance.handlerShopBuyItem(Library.instance.getItemById("house_1"), null, "default"));
+            BuyInShop("housesButton", "Cottage");
             TapCell(3, 3);
             Run("click ConfirmBuildButton");
             Assert.Contains(BigFarmTexts.TXT_CANT_PLACE_OBJECT, Run("show"));
@@ -170,7 +168,7 @@ namespace Game.Tests
 
             Assert.Equal(900, _game.getResourceValue("item_coin"));
             Assert.True(_game.field.isSectorBuyed(16, 0));
-            Assert.True(BigFarm.instance.handlerShopBuyItem(Library.instance.getItemById("house_1"), null, "default"));
+            BuyInShop("housesButton", "Cottage");
             TapCell(20, 4);
             Run("click ConfirmBuildButton");
             Assert.Null(_game.objectInHand);

@@ -11,7 +11,7 @@ namespace Game.Tests
     /// <summary>
     /// The economy jobs E1-E3 from the program's start: a guest login loads the stand-in's farm (wheat 4, an oil
     /// canister, 1000 coins, 10 banknotes; 2 coupons given), the missions are taken as done (but the one a test
-    /// starts), then the HUD's buttons and the calls the windows' buttons make.
+    /// starts), then the HUD's buttons, the windows' buttons and a tap on the truck.
     /// </summary>
     public class EconomyJobsTests : PlayerScope
     {
@@ -97,23 +97,23 @@ namespace Game.Tests
             var transport = com.evvidor.bigfarm.transport.TransportManager.instance;
             var truck = transport.vehicles.args.First(v => v.libraryItem.id == "truck_01");
             _game.modifyResourceValue("item_wheat", -4);
-            _game.TrySendItemWithoutDialog(transport.getAvailableTripsByVehicleId("truck_01").args.First(t => t.cargoId == "item_wheat"), null);
+            Run("click TripsButton");
+            Run("click " + BigFarmTexts.TXT_TRIPS_SEND_BTN + " #3"); // the rows: flour, eggs, wheat
             Assert.True(WaitUntil(() => truck.state == com.evvidor.bigfarm.transport.VehicleState.WAITING_FOR_LOAD));
-            _game.OnVehicleClick(truck);
+            TapVehicle(truck);
             Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is BuyItemsWindow));
-            var wheat = ((BuyItemsWindow)Facade.WindowsManager.WindowOnTop).GetComponentsInChildren<BuyItemsWindowItem>().Single();
             int money = _game.getResourceValue("item_money");
-            wheat.HandlerBuyClick();
+            Run("click _buttonBuy"); // the wheat's
             Assert.Equal(1, _game.getResourceValue("item_wheat"));
             Assert.Equal(money - 1, _game.getResourceValue("item_money"));
             // Closed with wheat still missing, it stays closed; closed with all four bought, the truck is loaded.
             Run("click _closeButton");
             Run("wait 1");
             Assert.False(Facade.WindowsManager.IsAnyWindowOpened());
-            _game.OnVehicleClick(truck);
+            TapVehicle(truck);
             Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is BuyItemsWindow));
             for (int i = 0; i < 3; i++)
-                wheat.HandlerBuyClick();
+                Run("click _buttonBuy");
             Run("click _closeButton");
             Assert.True(WaitUntil(() => truck.state == com.evvidor.bigfarm.transport.VehicleState.LOADING));
         }
@@ -147,15 +147,16 @@ namespace Game.Tests
             // Too few coins for a cottage: the coins offer (its buy is refused too); a banknote discount's window
             // leads to the bank, whose cards carry the discount.
             _game.modifyResourceValue("item_coin", 50 - _game.getResourceValue("item_coin"));
-            BigFarm.instance.handlerShopBuyItem(Library.instance.getItemById("house_1"), null, "shop");
+            BuyInShop("housesButton", "Cottage");
+            Run("click _closeButton"); // the coins offer waits in the queue behind the shop
             var offer = Assert.IsType<CoinsOfferWindow>(Facade.WindowsManager.WindowOnTop);
-            offer.HandlerBuyClick();
+            Run("click BuyButton");
             Assert.Same(offer, Facade.WindowsManager.WindowOnTop);
             Assert.Equal(50, _game.getResourceValue("item_coin"));
             Facade.WindowsManager.CloseAllWindows();
             _game.discounts.addDiscount("d1", "bank", "item_money", 0, 20, 3600);
-            var discount = Assert.IsType<DiscountWindow>(_game.discounts.showNextDiscountWindow(true));
-            discount.OnOpenClick();
+            Assert.IsType<DiscountWindow>(_game.discounts.showNextDiscountWindow(true));
+            Run("click _openButton");
             bank = Assert.IsType<BankWindow2>(Facade.WindowsManager.WindowOnTop);
             Assert.Equal(20, bank.GetComponentsInChildren<BankWindowProductBundle>(true).First(c => c.Product != null).DiscountValue);
         }

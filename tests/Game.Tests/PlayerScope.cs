@@ -88,7 +88,17 @@ namespace Game.Tests
         /// <summary>The view is moved over the field object, then a finger taps its picture.</summary>
         protected void TapObject(com.evvidor.bigfarm.field.GameFieldObject obj)
         {
-            UnityEngine.Vector3 picture = obj.target.GetComponentInChildren<UnityEngine.Collider2D>().transform.position;
+            TapPicture(obj.target.GetComponentInChildren<UnityEngine.Collider2D>().transform.position);
+        }
+
+        /// <summary>The view is moved over the vehicle, then a finger taps its picture.</summary>
+        protected void TapVehicle(com.evvidor.bigfarm.transport.VehicleVO vehicle)
+        {
+            TapPicture(vehicle.vehicleSprite.target.transform.position);
+        }
+
+        private void TapPicture(UnityEngine.Vector3 picture)
+        {
             Facade.CameraController.LookAt(picture);
             Run("wait 0.1");
             TapScreen(UnityEngine.Camera.main.WorldToScreenPoint(picture));
@@ -98,6 +108,18 @@ namespace Game.Tests
         protected void TapScreen(UnityEngine.Vector3 screen)
         {
             Player.Tap(screen.x, screen.y);
+        }
+
+        /// <summary>Opens the shop on the tab, presses the plate whose title `show` lists (the plate's button comes
+        /// before its title) and its Buy.</summary>
+        protected void BuyInShop(string tab, string title)
+        {
+            Run("click ShopButton");
+            Run("click " + tab);
+            string[] shown = Shown();
+            int plate = Array.FindLastIndex(shown, Array.IndexOf(shown, title), line => line.StartsWith("[button] _button"));
+            Run("click " + shown[plate].Substring("[button] ".Length));
+            Run("click _buyButton");
         }
 
         /// <summary>What `show` printed, line by line.</summary>

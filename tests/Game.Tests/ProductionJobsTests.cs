@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.field;
-using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.missions;
 using EcoFarm;
 using EcoFarm.Core;
@@ -17,8 +16,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The production jobs P1-P4 from the program's start: a guest login loads the stand-in's farm (with the
-    /// test's own production buildings), then the calls the shop, a tap on a field object and the production
-    /// windows make.
+    /// test's own production buildings), then the shop, a tap on a field object and the production windows.
     /// </summary>
     public class ProductionJobsTests : PlayerScope
     {
@@ -50,10 +48,10 @@ namespace Game.Tests
             CloseDailyBonus();
         }
 
-        /// <summary>Buys the item in the shop and sets it on the given cell.</summary>
-        private GameFieldObject Place(string id, int x, int y)
+        /// <summary>Buys the crop or tree on the shop's farm tab and sets it on the given cell.</summary>
+        private GameFieldObject Place(string title, int x, int y)
         {
-            Assert.True(BigFarm.instance.handlerShopBuyItem(Library.instance.getItemById(id), null, "shop"));
+            BuyInShop("farmButton", title);
             GameFieldObject placed = _game.objectInHand;
             _game.UpdatePositionObjectInHand(new Vector3(x, y, 0));
             Run("click ConfirmBuildButton");
@@ -81,7 +79,7 @@ namespace Game.Tests
             int coins = _game.getResourceValue("item_coin");
             int wheat = _game.getResourceValue("item_wheat");
 
-            GameFieldObject crop = Place("wheat", 14, 0);
+            GameFieldObject crop = Place("Wheat", 14, 0);
             Assert.Equal(coins - 5, _game.getResourceValue("item_coin"));
             Run("wait 59");
             Assert.False(crop.growData.isReady());
@@ -101,7 +99,7 @@ namespace Game.Tests
             Assert.Equal(1, _game.getResourceValue("item_bulb_fertilizer"));
             Assert.Equal(8, _game.getResourceValue("item_money"));
 
-            GameFieldObject growing = Place("wheat", 14, 2);
+            GameFieldObject growing = Place("Wheat", 14, 2);
             TapObject(growing);
             Vector3 icon = UnityEngine.Object.FindObjectOfType<InteractiveResource>().transform.position;
             Vector3 picture = Camera.main.WorldToScreenPoint(growing.target.GetComponentInChildren<Collider2D>().transform.position);
@@ -116,7 +114,7 @@ namespace Game.Tests
             Assert.False(Facade.BonusManager.hasBonuses);
             Assert.Equal(wheat + 2, _game.getResourceValue("item_wheat"));
 
-            GameFieldObject tree = Place("apple_tree", 14, 4);
+            GameFieldObject tree = Place("Apple tree", 14, 4);
             Later(300);
             TapObject(tree);
             Landed();
@@ -169,7 +167,8 @@ namespace Game.Tests
             Farm("2", "packaging_plant|10|5|3|0");
             LoginAsGuest();
             GameFieldObject plant = _game.field.GetObjectByLibraryItem("packaging_plant");
-            Assert.True(BigFarm.instance.handlerShopBuyItem(Library.instance.getItemById("item_box"), null, "shop"));
+            BuyInShop("miscButton", "Box");
+            Run("click _closeButton");
             _game.modifyResourceValue("item_apple", 3); // a harvest of apples: weight 2 each, the wheat 1 each
 
             TapObject(plant);

@@ -103,9 +103,8 @@ namespace Game.Tests
             WaitForFarm();
             CloseWindows();
 
-            // The first mission's tutorial lets no tap reach the house (TargetChecker), so the window opens as
-            // GameController.openBuildingWindow opens it.
-            Facade.UserInterface.ShowStatisticsWindow(GameController.instance.field.GetObjectByLibraryItem("house_1"));
+            Facade.UserInterface.TutorialArrow.Kill(); // the first mission's arrow lets no tap reach the house (TargetChecker)
+            TapObject(GameController.instance.field.GetObjectByLibraryItem("house_1"));
             Assert.IsType<StatisticsWindow>(Windows.WindowOnTop);
             Assert.Contains(BigFarmTexts.TXT_TOOLTIP_POPULATION, Run("show"));
         }

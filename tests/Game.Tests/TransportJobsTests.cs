@@ -1,6 +1,5 @@
 using System.Linq;
 using com.evvidor.bigfarm;
-using com.evvidor.bigfarm.data;
 using com.evvidor.bigfarm.library;
 using com.evvidor.bigfarm.missions;
 using com.evvidor.bigfarm.transport;
@@ -13,7 +12,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// The transport jobs T1-T4 from the program's start: a guest login loads the stand-in's farm (a garage, a
-    /// truck and a road to the main road), then the calls the trips window and a tap on the truck make.
+    /// truck and a road to the main road), the tutorial dropped and the start's windows closed, then the trips window
+    /// and a tap on the truck.
     /// </summary>
     public class TransportJobsTests : PlayerScope
     {
@@ -24,6 +24,7 @@ namespace Game.Tests
         private void LoginAsGuest()
         {
             StartAsGuest();
+            SkipTutorialAndCloseWindows(); // the tutorial's arrow refuses other taps; the new-vehicle window waits for its end
             _transport = TransportManager.instance;
             _game = GameController.instance;
             _truck = _transport.vehicles.args.First(v => v.libraryItem.id == "truck_01");
@@ -31,10 +32,10 @@ namespace Game.Tests
 
         private void SendTruckWithWheat()
         {
-            TripVO trip = _transport.getAvailableTripsByVehicleId("truck_01").args.First(t => t.cargoId == "item_wheat");
-            _game.TrySendItemWithoutDialog(trip, null);
+            Run("click TripsButton");
+            Run("click " + BigFarmTexts.TXT_TRIPS_SEND_BTN + " #3"); // the rows: flour, eggs, wheat
             Assert.True(WaitUntil(() => _truck.state == VehicleState.WAITING_FOR_LOAD));
-            _game.OnVehicleClick(_truck);
+            TapVehicle(_truck);
             Assert.True(WaitUntil(() => _transport.getVehiclesOnDuty().indexOf(_truck) >= 0));
         }
 
@@ -50,13 +51,14 @@ namespace Game.Tests
             Assert.Equal(0, _game.getResourceValue("item_wheat"));
 
             Assert.True(WaitUntil(() => _truck.state == VehicleState.READY_FOR_COLLECTING_REVENUE));
-            _game.OnVehicleClick(_truck);
+            TapVehicle(_truck);
             Assert.True(WaitUntil(() => _truck.state == VehicleVO.IN_GARAGE));
             Assert.Equal(coins + 40, _game.getResourceValue("item_coin"));
 
             // With the road by the garage gone, the trucker says there is no way out.
             _game.destroyObject(_game.field.Mask.GetObjectAt(6, 8, EcoFarm.Field.GameFieldLayer.Default));
-            _game.TrySendItemWithoutDialog(_transport.getAvailableTripsByVehicleId("truck_01").args[0], null);
+            Run("click TripsButton");
+            Run("click " + BigFarmTexts.TXT_TRIPS_SEND_BTN);
             Assert.IsType<MessageWindow>(Facade.WindowsManager.WindowOnTop);
             Assert.Contains(BigFarmTexts.TXT_PATH_NOT_FOUND, Run("show"));
             Assert.Equal(VehicleVO.IN_GARAGE, _truck.state);
@@ -68,8 +70,6 @@ namespace Game.Tests
         public void GarageBuyingACarAndSpeedingATripUpForMoney()
         {
             LoginAsGuest();
-            CompleteMissions(); // the new-vehicle window waits for the end of the tutorial
-            CloseDailyBonus();
 
             TapObject(_game.field.GetObjectByLibraryItem("garage"));
             Assert.IsType<GarageWindow>(Facade.WindowsManager.WindowOnTop);
@@ -77,7 +77,8 @@ namespace Game.Tests
             Assert.Single(Shown(), line => line == "[button] _buttonBuyVehicle"); // a buy button for its one free slot
 
             int coins = _game.getResourceValue("item_coin");
-            Assert.True(BigFarm.instance.handlerShopBuyItem(Library.instance.getItemById("pickup_01"), null, "shop"));
+            Run("click _closeButton");
+            BuyInShop("transportButton", "Pickup");
             VehicleVO bought = _transport.vehicles.args.First(v => v.libraryItem.id == "pickup_01");
             Assert.True(WaitUntil(() => _transport.freeVehicles.indexOf(bought) >= 0));
             Assert.IsType<NewVehicleWindow>(Facade.WindowsManager.WindowOnTop);
@@ -85,6 +86,7 @@ namespace Game.Tests
             Facade.WindowsManager.CloseAllWindows();
             TapObject(_game.field.GetObjectByLibraryItem("garage"));
             Assert.DoesNotContain("[button] _buttonBuyVehicle", Run("show")); // now full
+            Run("click _closeButton");
 
             SendTruckWithWheat();
             Assert.True(_game.vehicleSpeedUpForMoney(_truck));
@@ -111,7 +113,6 @@ namespace Game.Tests
             Run("wait 121");
             Assert.Equal(oil + 1, _game.getResourceValue("item_oil"));
 
-            SkipTutorialAndCloseWindows();
             Run("click FuelButton");
             Assert.Equal(new[] { "[button] _buyButton", "8", "50" }, Shown().SkipWhile(line => line != "[button] _buyButton").Take(3));
             Run("click _buyButton");
