@@ -134,13 +134,13 @@ namespace Game.Tests
             Assert.True(WaitUntil(() => !Facade.BonusManager.hasBonuses));
         }
 
-        /// <summary>Runs frames until the condition holds (false after 60 s of real time).</summary>
+        /// <summary>Runs frames until the condition holds (false after 120 s of real time: a guest car drives a minute of game time, slow on a busy machine).</summary>
         protected bool WaitUntil(Func<bool> condition)
         {
             var clock = Stopwatch.StartNew();
             while (!condition())
             {
-                if (clock.Elapsed.TotalSeconds > 60)
+                if (clock.Elapsed.TotalSeconds > 120)
                     return false;
                 System.Threading.Thread.Sleep(1);
                 Player.Frame();
