@@ -104,7 +104,8 @@ namespace Game.Tests
 
         // M2: the first tutorial mission's arrow points at its step and is obligatory (a tap on another object is
         // refused); its steps (plant wheat, harvest it) complete it, the mission-complete window credits its reward and
-        // the next tutorial mission starts with its comix, shown once; its arrow leads through building a cottage.
+        // the next tutorial mission starts with its comix, shown once; its arrow leads through building a cottage, and is
+        // released once that last tutorial mission is done.
         [Fact]
         public void TutorialArrowLeadsAndBlocksUntilTheFirstMissionIsDone()
         {
@@ -153,6 +154,16 @@ namespace Game.Tests
             Assert.Contains("A home for the farmers", Run("show"));
             Run("click _okButton");
             Assert.True(WaitUntil(() => MissionById("t002").state == Mission.STATE_COMPLETED));
+
+            // With the tutorial done its arrow is released: the move tutorial and m001's message closed, a tap on the
+            // garage opens it.
+            Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is AnimatedTutorialWindow));
+            Run("click _closeButton");
+            Assert.True(WaitUntil(() => Run("show").Contains("Could you bring me wheat and flour for the bread?")));
+            CloseMessages();
+            Assert.True(WaitUntil(() => !Facade.WindowsManager.IsAnyWindowOpened()));
+            TapObject(_game.field.getAllObjects.args.Find(o => o.libraryItem.id == "garage"));
+            Assert.IsType<GarageWindow>(Facade.WindowsManager.WindowOnTop);
         }
 
         private void TapCell(Vector3 cell)

@@ -375,6 +375,11 @@ namespace com.evvidor.bigfarm.missions
 			mission.state = Mission.STATE_COMPLETED;
 			mission.finishTime = now;
 			mission.onMissionFinished();
+			if (mission.tutorial)
+			{
+				// A tutorial mission's arrow goes with it; a next tutorial mission shows its own.
+				TutorialManager.instance.abortCurrentTutorialEvents();
+			}
 
 			// mission_completed goes from GameController.OnMissionFinished, once the reward is taken.
 			sendMissionPacket(skipped ? BigFarmNetworkPacket.METHOD_MISSION_SKIP : BigFarmNetworkPacket.METHOD_UPDATE_MISSION_PROGRESS, mission);
