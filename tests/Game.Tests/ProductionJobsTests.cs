@@ -68,7 +68,7 @@ namespace Game.Tests
         }
 
         // P1: a crop bought in the shop grows by time; a tap harvests it and its bonus flies to the HUD into the
-        // inventory; fertilizer bought in the BuyFertilizerWindow and brought to a growing crop from the container
+        // inventory (with the warehouse full, the insufficient-storage window opens instead); fertilizer bought in the BuyFertilizerWindow and brought to a growing crop from the container
         // a tap opens ripens it at once; a ripe crop left alone withers and a tap clears it with no harvest; a
         // harvested apple tree stays and grows again.
         [Fact]
@@ -85,6 +85,16 @@ namespace Game.Tests
             Assert.False(crop.growData.isReady());
             Run("wait 2");
             Assert.True(crop.growData.isReady());
+
+            // With the warehouse full of wheat the tap opens the insufficient-storage window and harvests nothing.
+            int room = _game.playerSelf.warehouseCapacityWithMultiplier - wheat;
+            _game.modifyResourceValue("item_wheat", room);
+            TapObject(crop);
+            Assert.IsType<InsufficientStorageWindow>(Facade.WindowsManager.WindowOnTop);
+            Assert.Contains(crop, _game.field.getAllObjects.args);
+            Run("click _closeButton");
+            _game.modifyResourceValue("item_wheat", -room);
+            Run("wait 1");
 
             TapObject(crop);
             Assert.True(Facade.BonusManager.hasBonuses);
@@ -126,7 +136,8 @@ namespace Game.Tests
         }
 
         // P2: the bakery's ProductionWindow refuses its recipe without the ingredients (the window to buy them opens),
-        // starts it with them in stock, and when the recipe's time has passed a tap collects the product, flying to the HUD.
+        // starts it with them in stock, and when the recipe's time has passed a tap collects the product, flying to the HUD
+        // (with no room for it, the insufficient-storage window opens instead).
         [Fact]
         public void ProductionBuildingRefusesWithoutIngredientsProducesAndItsProductIsCollected()
         {
@@ -151,6 +162,16 @@ namespace Game.Tests
             Assert.Equal(4, bakery.buildingData.state);
             Later(30);
             Assert.Equal(13, bakery.buildingData.state);
+
+            // With no room for the flour the tap opens the insufficient-storage window and collects nothing.
+            int room = _game.playerSelf.warehouseCapacityWithMultiplier;
+            _game.modifyResourceValue("item_flour", room);
+            TapObject(bakery);
+            Assert.IsType<InsufficientStorageWindow>(Facade.WindowsManager.WindowOnTop);
+            Assert.Equal(13, bakery.buildingData.state);
+            Run("click _closeButton");
+            _game.modifyResourceValue("item_flour", -room);
+            Run("wait 1");
 
             TapObject(bakery);
             Assert.True(Facade.BonusManager.hasBonuses);

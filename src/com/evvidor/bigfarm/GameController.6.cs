@@ -217,7 +217,8 @@ namespace com.evvidor.bigfarm
 						onUpgradeFinished(gameFieldObject, Library.instance.getItemById(gameFieldObject.libraryItem.child_id));
 					break;
 				case 13:
-					onBuildingBonusCollect(gameFieldObject);
+					if (checkCanFitBonusesInInventory(gameFieldObject, true))
+						onBuildingBonusCollect(gameFieldObject);
 					break;
 				case 17:
 					Facade.UserInterface.ShowRefillBuildingWindow(gameFieldObject);
@@ -238,11 +239,18 @@ namespace com.evvidor.bigfarm
 				Facade.UserInterface.ShowStatisticsWindow(gameFieldObject);
 		}
 
-		/// <summary>Only what is ripe pays its harvest; a crop (it can wither) leaves dirt, a tree grows again.</summary>
+		/// <summary>
+		/// Only what is ripe pays its harvest, and only when it fits the warehouse (else the
+		/// InsufficientStorageWindow opens); a crop (it can wither) leaves dirt, a tree grows again.
+		/// </summary>
 		private void harvest(GameFieldObject gameFieldObject)
 		{
 			if (gameFieldObject.growData.isReady())
+			{
+				if (!checkCanFitBonusesInInventory(gameFieldObject, true))
+					return;
 				Facade.BonusManager.GenerateBonusForGrowingObject(gameFieldObject);
+			}
 			if (gameFieldObject.growData.canWither())
 				OnHarvestField(gameFieldObject);
 			else
