@@ -29,11 +29,11 @@ namespace EcoFarm
             _inventoryItem = item;
             _image.Load(Library.instance.getItemById(item.libraryItemId));
             var libraryItem = Library.instance.getItemById(item.libraryItemId);
-            if (libraryItem.modifierData != null)
+            if (libraryItem.modifierData != null && libraryItem.modifierData.warehouseCapacity < 0)
             {
                 // Item has a modifier, so its cap comes from warehouse capacity divided by the
                 // negated modifier capacity; e.g. 200 / -(-50) gives "qty/4". Integer division if
-                // both are ints, and a zero modifier capacity would divide by zero.
+                // both are ints. What the storage yard keeps takes no warehouse room: its count alone.
                 var maxQty =
                     GameController.instance.playerSelf.warehouseCapacityWithMultiplier /
                     -libraryItem.modifierData.warehouseCapacity;

@@ -81,7 +81,8 @@ namespace Game.Tests
             }
         }
 
-        // E2: the fair (an exchange mission) opens the exchange window: a coupon buys a flowerbed. A truck
+        // E2: the fair (an exchange mission) opens the exchange window: a coupon buys a flowerbed (not with the storage
+        // yard full). A truck
         // waiting for wheat the farm lacks opens the buy-items window: the wheat is bought for banknotes, and the truck
         // is loaded once it is all there.
         [Fact]
@@ -89,6 +90,18 @@ namespace Game.Tests
         {
             LoginAsGuest("e001");
             Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is ExchangeWindow));
+            // With the storage yard full (its 10 slots) the flowerbed does not fit: the insufficient-storage window
+            // shows it, and the coupons are kept.
+            string[] yard = { "fence", "house_1", "school", "kindergarten", "bus_stop", "bakery", "chicken_coop", "garage", "seaport", "fortune_wheel" };
+            foreach (string id in yard)
+                _game.modifyResourceValue(id, 1);
+            Run("click _btnExchange");
+            Assert.IsType<InsufficientStorageWindow>(Facade.WindowsManager.WindowOnTop);
+            Assert.Equal(2, _game.getResourceValue("item_coupon"));
+            Run("click _closeButton");
+            foreach (string id in yard)
+                _game.modifyResourceValue(id, -1);
+            Run("wait 1");
             Run("click _btnExchange");
             Assert.Equal(1, _game.getResourceValue("item_coupon"));
             Assert.Equal(1, _game.getResourceValue("flowerbed"));
