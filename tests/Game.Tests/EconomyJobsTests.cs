@@ -41,7 +41,8 @@ namespace Game.Tests
         }
 
         // E1: the inventory lists the stock by pane (its tabs switch them); its item popup opens for a chosen item: an oil
-        // canister is used, wheat recycled for coins; a full warehouse opens the insufficient-storage window.
+        // canister is used, wheat recycled for coins, as many as its arrows choose; a full warehouse opens the
+        // insufficient-storage window.
         [Fact]
         public void InventoryListsUsesRecyclesAndAFullWarehouseSaysSo()
         {
@@ -64,10 +65,14 @@ namespace Game.Tests
             int coins = _game.getResourceValue("item_coin");
             ClickListed(window, "item_wheat");
             Assert.DoesNotContain("[button] _btnUse", Run("show")); // wheat is sold, not used
+            Run("click _btnLeft");
+            Run("click _btnLeft");
+            Run("click _btnRight");
+            Assert.Contains("3/4", Shown()); // the count chosen of the stock
             Run("click _btnSell");
             Run("wait 3");
-            Assert.True(_game.getResourceValue("item_wheat") < 4);
-            Assert.Equal(coins + 4 - _game.getResourceValue("item_wheat"), _game.getResourceValue("item_coin"));
+            Assert.Equal(1, _game.getResourceValue("item_wheat"));
+            Assert.Equal(coins + 3, _game.getResourceValue("item_coin"));
 
             // A warehouse full of wheat: one more does not fit, the insufficient-storage window opens; it sells all.
             for (int time = 0; time < 2; time++)

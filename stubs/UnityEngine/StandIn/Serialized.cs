@@ -409,8 +409,8 @@ namespace UnityEngine.StandIn
             if (value is Events.UnityEventBase ev)
             {
                 var copy = (Events.UnityEventBase)Activator.CreateInstance(value.GetType());
-                foreach (var (target, method) in ev.persistent)
-                    copy.AddPersistent(map.TryGetValue(target, out var t) ? (Object)t : target, method);
+                foreach (var (target, method, arg) in ev.persistent)
+                    copy.AddPersistent(map.TryGetValue(target, out var t) ? (Object)t : target, method, arg);
                 return copy;
             }
             if (value is System.Array arr)

@@ -5,7 +5,8 @@
 // of the holder, else of the nearest script above it that has one; a field named just "_button" calls
 // the holder's OnClick (else its OnTakeClick: PendingBonusWindow; else its one HandlerX: ComixWindow); a prefab's
 // HandlerXClick (else the one HandlerX...; any case) is taken likewise. A named button no method answers closes its
-// window for "Ok" or "Cancel" (OnCloseClick), else calls the holder's OnClick (ExchangeWindowItem's _btnExchange).
+// window for "Ok" or "Cancel" (OnCloseClick); a "Left" or "Right" one steps the holder's one public HandlerX(int) by
+// -1 or +1 (InventoryPopup.HandlerChangeCount); another calls the holder's OnClick (ExchangeWindowItem's _btnExchange).
 // A public parameterless OnXClick, HandlerXClick or HandlerX that no button field calls is wired to a button of the
 // holder's parts whose own handler only raises an event no code of the game listens to (`_buttonReal` to OnRealClick,
 // a plain `_button` to the holder's one such handler: a trip row's send button); else, unless the game's code calls it
@@ -47,6 +48,9 @@ namespace UnityEngine.StandIn
                     return;
                 }
             }
+            // A "Left" or "Right" steps the holder's one handler of an int by -1 or +1 (InventoryPopup's count).
+            var step = holder.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(m => m.Name.StartsWith("Handler") && m.GetParameters().Select(p => p.ParameterType).SequenceEqual(new[] { typeof(int) })).ToArray();
+            if ((x == "Left" || x == "Right") && step.Length == 1) { button.onClick.AddPersistent(holder, step[0], x == "Left" ? -1 : 1); return; }
             // An "Ok" or "Cancel" no script answers closes its window (ConnectionWindow: closing it resets the session;
             // ExitWindow), another name calls the holder's OnClick (ExchangeWindowItem's _btnExchange).
             var other = x == "" ? null : holder.GetType().GetMethod(x == "Ok" || x == "Cancel" ? "OnCloseClick" : "OnClick", BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
@@ -59,7 +63,7 @@ namespace UnityEngine.StandIn
             var wired = new HashSet<MethodInfo>();
             foreach (var f in Serialized.Fields(holder.GetType()))
                 if (f.GetValue(holder) is UI.Button b && b)
-                    foreach (var (target, method) in b.onClick.persistent)
+                    foreach (var (target, method, _) in b.onClick.persistent)
                         if (ReferenceEquals(target, holder)) wired.Add(method);
             // OnXClick, HandlerXClick and HandlerX (GDPRWarningStartupWindow's HandlerOk) stand for X.
             var handlers = holder.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
