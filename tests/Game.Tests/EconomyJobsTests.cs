@@ -49,6 +49,7 @@ namespace Game.Tests
             LoginAsGuest();
             Run("click InventoryButton");
             var window = Assert.IsType<InventoryWindow>(Facade.WindowsManager.WindowOnTop);
+            Assert.DoesNotContain("[button] tab_fieldButton", Run("show")); // the tabs its panes serve
             Run("click tab_boostersButton");
             Assert.Null(Listed(window, "item_wheat"));
             Run("click tab_miscButton");

@@ -258,7 +258,8 @@ namespace UnityEngine.StandIn
         }
 
         /// <summary>The elements a prefab's row of tabs or cards holds, as the code names them: for a tab row the
-        /// holder's tab names (its string constants Tab*/TAB_*), for cards each value of their enum but None.</summary>
+        /// holder's tab names (its string constants Tab*/TAB_*; where they outnumber its panes, those a pane is named for:
+        /// InventoryWindow has no pane for TAB_FIELD), for cards each value of their enum but None.</summary>
         private static object[] Keys(Type holder, Type e)
         {
             var key = Key(e);
@@ -267,6 +268,9 @@ namespace UnityEngine.StandIn
             var names = holder.GetFields(BindingFlags.Public | BindingFlags.Static)
                 .Where(k => k.IsLiteral && k.FieldType == typeof(string) && k.Name.StartsWith("Tab", StringComparison.OrdinalIgnoreCase))
                 .Select(k => k.GetRawConstantValue()).ToArray();
+            var panes = Serialized.Fields(holder).Where(f => typeof(Component).IsAssignableFrom(f.FieldType) && f.Name.IndexOf("pane", StringComparison.OrdinalIgnoreCase) >= 0).ToArray();
+            if (panes.Length > 0 && panes.Length < names.Length)
+                names = names.Where(n => panes.Any(p => p.Name.IndexOf(Regex.Replace((string)n, "^tab_", ""), StringComparison.OrdinalIgnoreCase) >= 0)).ToArray();
             return names.Length > 0 ? names : null;
         }
 
