@@ -173,7 +173,7 @@ namespace EcoFarm
                 {
                     var child = _itemsContainer.GetChild(i);
                     var element = child.gameObject.GetComponent<CollectionWidget>();
-                    if (element.CollectionId.Equals(libraryItem.id))
+                    if (element.CollectionId == libraryItem.id)
                     {
                         return element.gameObject;
                     }

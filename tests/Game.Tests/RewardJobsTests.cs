@@ -171,7 +171,12 @@ namespace Game.Tests
             Assert.Equal(1, _game.getResourceValue("item_tulip"));
 
             Assert.True(tray.gameObject.activeSelf); // it hides 3 s after the last element lands
+            int exceptions = 0;
+            Action<string, UnityEngine.LogType> count = (m, t) => exceptions += t == UnityEngine.LogType.Exception ? 1 : 0;
+            UnityEngine.Debug.Logged += count;
             Run("click CollectionTrayButton");
+            UnityEngine.Debug.Logged -= count;
+            Assert.Equal(0, exceptions); // the collections pane found the collection's widget
             Run("wait 1");
             Assert.IsType<InventoryWindow>(Facade.WindowsManager.WindowOnTop);
             Answer("_buttonSell");
