@@ -28,7 +28,7 @@ namespace EcoFarm
             // The config value is cast to uint; a negative value would wrap to a very large count.
             uint count = (uint)BaseValue;
             _amount.Initialize(new PriceVO(GetResourceID(_product), count), false);
-            _discountValue.text = "-" + (discount * 100f) + "%";
+            _discountValue.text = "-" + (discount * 100f).ToString("G7") + "%";
             // The old price is truncated to an int, so 4.99 / 0.6 = 8.3167 shows as 8.
             _oldPrice.text = Currency + " " + ((int)(Price / discount)).ToString(CultureInfo.CurrentCulture);
             _newPrice.text = Currency + " " + Price.ToString(CultureInfo.CurrentCulture);

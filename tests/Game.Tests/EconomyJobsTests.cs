@@ -160,6 +160,13 @@ namespace Game.Tests
             Assert.Same(offer, Facade.WindowsManager.WindowOnTop);
             Assert.Equal(50, _game.getResourceValue("item_coin"));
             Facade.WindowsManager.CloseAllWindows();
+            // The last banknotes spent (the fuel window's barrel): the money offer shows its discount.
+            _game.modifyResourceValue("item_money", 8 - _game.getResourceValue("item_money"));
+            Run("click FuelButton");
+            Run("click _buyButton");
+            Assert.True(WaitUntil(() => Facade.WindowsManager.WindowOnTop is MoneyOfferWindow));
+            Assert.Contains("-60%", Shown());
+            Facade.WindowsManager.CloseAllWindows();
             _game.discounts.addDiscount("d1", "bank", "item_money", 0, 20, 3600);
             Assert.IsType<DiscountWindow>(_game.discounts.showNextDiscountWindow(true));
             Run("click _openButton");
