@@ -49,8 +49,11 @@ namespace UnityEngine.StandIn
                 }
             }
             // A "Left" or "Right" steps the holder's one handler of an int by -1 or +1 (InventoryPopup's count).
-            var step = holder.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(m => m.Name.StartsWith("Handler") && m.GetParameters().Select(p => p.ParameterType).SequenceEqual(new[] { typeof(int) })).ToArray();
-            if ((x == "Left" || x == "Right") && step.Length == 1) { button.onClick.AddPersistent(holder, step[0], x == "Left" ? -1 : 1); return; }
+            if (x == "Left" || x == "Right")
+            {
+                var step = holder.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(m => m.Name.StartsWith("Handler") && m.GetParameters().Select(p => p.ParameterType).SequenceEqual(new[] { typeof(int) })).ToArray();
+                if (step.Length == 1) { button.onClick.AddPersistent(holder, step[0], x == "Left" ? -1 : 1); return; }
+            }
             // An "Ok" or "Cancel" no script answers closes its window (ConnectionWindow: closing it resets the session;
             // ExitWindow), another name calls the holder's OnClick (ExchangeWindowItem's _btnExchange).
             var other = x == "" ? null : holder.GetType().GetMethod(x == "Ok" || x == "Cancel" ? "OnCloseClick" : "OnClick", BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
