@@ -60,7 +60,7 @@ namespace EcoFarm
             // apart before they settle.
             _velocity = new Vector3(UnityEngine.Random.Range(500f, 3000f), UnityEngine.Random.Range(100f, 150f));
             _speed = UnityEngine.Random.Range(0.1f, 0.5f);
-            TargetType = targetType == TargetTypeEnum.Auto ? DetectTargetType(ItemId) : targetType;
+            TargetType = targetType == TargetTypeEnum.Auto ? DetectTargetType(LibraryItemId) : targetType;
 
             // Collection icons start waiting, so they hover at their target until the collection
             // tray ends their flight.
