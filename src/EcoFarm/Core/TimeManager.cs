@@ -68,6 +68,7 @@ namespace EcoFarm.Core {
 			_initializeRealtimeSinceStartup = Time.realtimeSinceStartup;
 			_initializeServerUnixTime = serverUnixTime;
 			_currentUnixTime = _initializeServerUnixTime;
+			_currentUnixTimeRound = _initializeServerUnixTime;
 
 		}
 
