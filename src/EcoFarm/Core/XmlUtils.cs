@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 
 namespace EcoFarm.Core {
@@ -16,16 +17,16 @@ namespace EcoFarm.Core {
 
 		public static int GetInt(this XmlNode node, string attribute, int defaultValue = 0) {
 			// A present attribute that isn't a valid number throws from Parse rather than falling
-			// back to the default; float and double parsing follow the current culture.
+			// back to the default; float and double parsing use the invariant culture.
 			return node.Attributes == null || node.Attributes[attribute] == null ? defaultValue : int.Parse(node.Attributes[attribute].Value);
 		}
 
 		public static float GetFloat(this XmlNode node, string attribute, float defaultValue = 0) {
-			return node.Attributes == null || node.Attributes[attribute] == null ? defaultValue : float.Parse(node.Attributes[attribute].Value);
+			return node.Attributes == null || node.Attributes[attribute] == null ? defaultValue : float.Parse(node.Attributes[attribute].Value, CultureInfo.InvariantCulture);
 		}
 
 		public static double GetDouble(this XmlNode node, string attribute, double defaultValue = 0) {
-			return node.Attributes == null || node.Attributes[attribute] == null ? defaultValue : double.Parse(node.Attributes[attribute].Value);
+			return node.Attributes == null || node.Attributes[attribute] == null ? defaultValue : double.Parse(node.Attributes[attribute].Value, CultureInfo.InvariantCulture);
 		}
 	}
 }
