@@ -40,6 +40,11 @@ namespace EcoFarm
 			UpdatePriceText();
 		}
 
+		private void OnDestroy()
+		{
+			BigFarmTexts.TranslationLoaded -= UpdatePriceText;
+		}
+
 		private void UpdatePriceText()
 		{
 			// The label is the prefix, the price and the suffix, joined by single spaces, so a
