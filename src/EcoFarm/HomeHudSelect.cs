@@ -47,6 +47,11 @@ namespace EcoFarm
 			TranslationLoadedHandler();
 			BigFarmTexts.TranslationLoaded += TranslationLoadedHandler;
 		}
+
+		private void OnDestroy()
+		{
+			BigFarmTexts.TranslationLoaded -= TranslationLoadedHandler;
+		}
 		#endregion
 		//————————————————————————————————————————————————————————————————————————————————————
 		//————————————————————————————————————————————————————————————————————————————————————
