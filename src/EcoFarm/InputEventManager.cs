@@ -284,10 +284,11 @@ namespace EcoFarm
             if (StartZoom == true)
             {
                 float scale = 2 - Camera.main.orthographicSize / 360;
+                float target = Mathf.Clamp(com.evvidor.bigfarm.BigFarmGlobals.TargetStarupScale, 0.5f, 1.5f);
 
-                if (Mathf.Abs(scale - com.evvidor.bigfarm.BigFarmGlobals.TargetStarupScale) > 0.01f)
+                if (Mathf.Abs(scale - target) > 0.01f)
                 {
-                    AddScale((com.evvidor.bigfarm.BigFarmGlobals.TargetStarupScale - scale) / 40);
+                    AddScale((target - scale) / 40);
                     return;
                 }
                 else
