@@ -155,6 +155,7 @@ namespace EcoFarm
             _askButton.gameObject.SetActive(_requirement.canAsk() && !fulfilled && !BigFarm.instance.guest);
 
             _nav.gameObject.SetActive(_requirement.canShowHelp() && !fulfilled);
+            _showButton.gameObject.SetActive(_requirement.canShowHelp() && !fulfilled);
 
             _openButton.gameObject.SetActive(_requirement is MissionRequirementSharedObject 
                     && ((MissionRequirementSharedObject)_requirement).url != null
