@@ -77,11 +77,15 @@ namespace EcoFarm
                     _titleText.color = new Color(1, 0.9f, 0.5f);
                 }
 
-                // The reward block is only ever hidden here, never shown again, so a reused item
-                // stays hidden after a mission without bonus.
+                // The reward block is hidden for a mission without bonus and shown otherwise,
+                // since items are reused from the cache.
                 if (_mission.bonus == null || _mission.bonus.length == 0)
                 {
                     _rewardBlock.gameObject.SetActive(false);
+                }
+                else
+                {
+                    _rewardBlock.gameObject.SetActive(true);
                 }
 
                 _titleText.text = _mission.title;
