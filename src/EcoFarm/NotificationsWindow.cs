@@ -49,8 +49,15 @@ namespace EcoFarm
             {
                 _items = new List<NotificationsWindowItem>();
             }
-            // Only the list is cleared here; items from an earlier call stay active in the cache
-            // unless they were removed.
+            // Items still active from an earlier call are detached and returned to the cache
+            // before the list is cleared.
+            foreach (NotificationsWindowItem oldItem in new List<NotificationsWindowItem>(_itemsCache.ActiveItems))
+            {
+                oldItem.Send -= HandlerSendClick;
+                oldItem.Close -= HandlerCloseClick;
+                _itemsCache.ReturnToCache(oldItem);
+            }
+            _lastClickedItem = null;
             _items.Clear();
             foreach (NotificationVO notificationVO in notifications)
             {
