@@ -34,6 +34,8 @@ namespace EcoFarm
 
         public void ConcealObject(GameFieldObject gameFieldObject)
         {
+            if (_concealedObjects.Count == 0)
+                Progress = 0f;
             _concealedObjects.Add(gameFieldObject);
             SetGameFieldObjectMaterial(gameFieldObject, _hiddenMaterial);
             Concealed = true;
