@@ -64,6 +64,11 @@ namespace EcoFarm
 			gameObject.SetActive(false);
 		}
 
+		private void OnDisable()
+		{
+			anotherCheckOnline = false;
+		}
+
 		public void Reset()
 		{
 			_currentProgress = 0;
