@@ -223,7 +223,7 @@ namespace EcoFarm {
 			int money = GameController.instance.getResourceValue("item_money");
 
 			if (money >= _price) {
-				_button.Interactable = true;
+				_button.Interactable = false;
 				RefreshValues();
 
 				LibraryItem item = Library.instance.getItemById(_itemId);
