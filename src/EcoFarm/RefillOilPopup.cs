@@ -156,7 +156,7 @@ namespace EcoFarm {
 			int money = GameController.instance.getResourceValue("item_money");
 
 			if (money >= _price) {
-				_button.Interactable = true;
+				_button.Interactable = false;
 				RefreshValues();
 
 				GetComponent<Animator>().SetTrigger("Refill");
