@@ -73,7 +73,8 @@ namespace EcoFarm
 			}
 
 			// The sprite list is tried first; its URL is used only when no icon is found.
-			Load(sprite, detectedNativeSize: true, isVehicle: false);
+			_isVehicle = isVehicle;
+			Load(sprite, detectedNativeSize: true, isVehicle: isVehicle);
 		}
 
 		public void Load(string url, bool isVehicle = false)
