@@ -333,13 +333,14 @@ namespace EcoFarm
 			if (TutorialManager.BlockedByTutorialArrow)
 			{
 				TutorialArrow tutorialArrow = UserInterface.TutorialArrow;
-				// While the tutorial arrow blocks input every click is refused; the vignette only
-				// appears when the click was not on the arrow's own tab.
+				// While the tutorial arrow blocks input only a click on the arrow's own tab is
+				// accepted; any other click shows the vignette and is refused.
 				if (tutorialArrow.TargetType != TutorialArrow.TargetTypeEnum.ShopTab || ! ReferenceEquals(tutorialArrow.TargetObject, windowTab))
 				{
 					UserInterface.ShowVignetteOnArrowObject();
+					return false;
 				}
-				return false;
+				return true;
 			}
 			return true;
 		}
@@ -348,8 +349,8 @@ namespace EcoFarm
 			if (TutorialManager.BlockedByTutorialArrow)
 			{
 				TutorialArrow tutorialArrow = UserInterface.TutorialArrow;
-				// Unlike the other overloads, this one lets the click through when it matches the
-				// arrow's target.
+				// Unlike the other overloads, this one shows the vignette on every blocked click; it
+				// lets the click through when it matches the arrow's target.
 				UserInterface.ShowVignetteOnArrowObject();
 				return tutorialArrow.TargetType == targetType;
 			}
@@ -360,13 +361,14 @@ namespace EcoFarm
 			if (TutorialManager.BlockedByTutorialArrow)
 			{
 				TutorialArrow tutorialArrow = UserInterface.TutorialArrow;
-				// A click on the arrow's own item still returns false here, so while the arrow
-				// blocks input no shop item can be selected through this handler.
+				// While the arrow blocks input only a click on the arrow's own item is accepted;
+				// any other click shows the vignette and is refused.
 				if (tutorialArrow.TargetType != TutorialArrow.TargetTypeEnum.ShopItem || tutorialArrow.TargetObject != shopItem.LibraryItem)
 				{
 					UserInterface.ShowVignetteOnArrowObject();
+					return false;
 				}
-				return false;
+				return true;
 			}
 			return true;
 		}
