@@ -42,7 +42,7 @@ public class InputEventBridge : MonoBehaviour
 	/// Touches on field objects are not forwarded here; other taps become a bubbling "click" event.
 	/// </summary>
 	void OnMouseDown() {
-		if(GetGameFieldObject() == null) {
+		if(GetGameFieldObject() == null && dispObj != null) {
 			dispObj.processMouseEvent(new MouseEvent ("click", true , false , null , false ,false , false , false , 0));
 		}
 	}
