@@ -284,17 +284,18 @@ namespace UnityEngine
 
 		public Array concat(params object[] parametrs)
 		{
+			List<object> result = new List<object>(args);
 			for (int i = 0; i < parametrs.Length; i++)
 			{
 				// Each parameter must be an Array, otherwise arr is null and the loop throws.
-				// Items are appended to this array before the copy is returned.
+				// Items are appended to a copy of this array, and that copy is returned.
 				Array arr = parametrs[i] as Array;
 				for(int j = 0; j < arr.args.Count; j++)
 				{
-					args.Add(arr.args[j]);
+					result.Add(arr.args[j]);
 				}
 			}
-			return new Array(args.ToArray());
+			return new Array(result.ToArray());
 		}
 
 		public int lastIndexOf(object searchElement, int fromIndex = 0)
@@ -354,11 +355,13 @@ namespace UnityEngine
 					
 					// sorting
 					for (int i = 0; i < strList.Count; ) {
-						// Each sorted string is mapped back to the first item with the same text,
-						// so items whose ToString is equal all resolve to that first item.
-						object item = tmpArr.Find((o) => {
+						// Each sorted string is mapped back to the first remaining item with the same
+						// text, and that item is taken out so the next match finds the next one.
+						int found = tmpArr.FindIndex((o) => {
 							return o.ToString() == strList[i];
 						});
+						object item = tmpArr[found];
+						tmpArr.RemoveAt(found);
 						
 						temp.Add(item);
 						i++;
@@ -375,7 +378,8 @@ namespace UnityEngine
 					break;
 
 				case 2:
-					tmpArr = new List<object>();
+					tmpArr = new List<object>(sort(0).args);
+					tmpArr.Reverse();
 					break;
 
 				case 4:
@@ -416,10 +420,11 @@ namespace UnityEngine
 					
 					// sorting
 					foreach (string str in strList) {
-						object item = tmpArr.Find ((o) => {
+						int found = tmpArr.FindIndex ((o) => {
 							return o.ToString () == str;
 						});
-						temp.Add (item);
+						temp.Add (tmpArr[found]);
+						tmpArr.RemoveAt (found);
 					}
 
 				// equal
@@ -431,7 +436,8 @@ namespace UnityEngine
 					break;
 
 				case 2:
-					tmpArr = new List<object> ();
+					tmpArr = new List<object> (sortOn (fieldName, 0).args);
+					tmpArr.Reverse ();
 					break;
 
 				case 4:
@@ -453,10 +459,13 @@ namespace UnityEngine
 		/// <summary>
 		/// Natural order for strings: each side is cut into runs of digits or non-digits, digit
 		/// runs compare as int and other runs with string.CompareTo, so "item2" sorts before
-		/// "item10". If either side is not a string the pair counts as equal, and a digit run
-		/// beyond int range makes int.Parse throw.
+		/// "item10". Two numbers compare by value. Otherwise, if either side is not a string the
+		/// pair counts as equal, and a digit run beyond int range makes int.Parse throw.
 		/// </summary>
 		public int Compare(object x, object y) {
+			if (IsNumber(x) && IsNumber(y)) {
+				return Convert.ToDouble(x).CompareTo(Convert.ToDouble(y));
+			}
 			string StringX = x as string;
 			if (StringX == null) {
 				return 0;
@@ -523,6 +532,11 @@ namespace UnityEngine
 			}
 			// Every compared run matched, so the shorter string sorts first.
 			return (iLenX - iLenY);
+		}
+
+		internal static bool IsNumber(object o) {
+			return o is int || o is uint || o is long || o is ulong || o is short || o is ushort
+				|| o is byte || o is sbyte || o is float || o is double || o is decimal;
 		}
 	}
 }
