@@ -27,6 +27,10 @@ namespace UnityEngine
 		public string toString()
 		{
 			string str = string.Empty;
+			if (args.Length == 0)
+			{
+				return str;
+			}
 			List<List<object>> values = new List<List<object>>(args[0].Values);
 			List<object> item = values[0];
 			for (int i = 0; i < item.Count; i++)
