@@ -12,6 +12,11 @@ namespace UnityEngine
         /// This is a constant, so every instance reports a length of 1.
         /// </summary>
         public const int length = 1;
+        private static bool _ignoreComments;
+        private static bool _ignoreProcessingInstructions;
+        private static bool _ignoreWhitespace;
+        private static bool _prettyPrinting;
+        private static int _prettyIndent;
         public XML(object value = null)
         {
             
@@ -21,10 +26,11 @@ namespace UnityEngine
         {
             get
             {
-                return ignoreComments;
+                return _ignoreComments;
             }
             set
             {
+                _ignoreComments = value;
                 
             }
         }
@@ -33,10 +39,11 @@ namespace UnityEngine
         {
             get
             {
-                return ignoreProcessingInstructions;
+                return _ignoreProcessingInstructions;
             }
             set
             {
+                _ignoreProcessingInstructions = value;
 
             }
         }
@@ -45,10 +52,11 @@ namespace UnityEngine
         {
             get
             {
-                return ignoreWhitespace;
+                return _ignoreWhitespace;
             }
             set
             {
+                _ignoreWhitespace = value;
 
             }
         }
@@ -57,10 +65,11 @@ namespace UnityEngine
         {
             get
             {
-                return prettyPrinting;
+                return _prettyPrinting;
             }
             set
             {
+                _prettyPrinting = value;
 
             }
         }
@@ -69,10 +78,11 @@ namespace UnityEngine
         {
             get
             {
-                return prettyIndent;
+                return _prettyIndent;
             }
             set
             {
+                _prettyIndent = value;
 
             }
         }
