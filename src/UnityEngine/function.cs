@@ -8,18 +8,22 @@ namespace UnityEngine
         private static void emptyCtor() {
         }
 
+        private string _prototype;
+
+        private int _length;
+
         public string prototype {
             get {
-                return prototype;
+                return _prototype;
             }
             set {
-                prototype = value;
+                _prototype = value;
             }
         }
 
         public int length {
             get {
-                return length;
+                return _length;
             }
         }
 
