@@ -21,7 +21,7 @@ namespace com.evvidor.achievements
             this._id = null;
             this._order = 0;
             this._task = null;
-            this._ranks = null;
+            this._ranks = new Array();
             this._currentRank = 0;
             this._currentValue = 0;
             return;
