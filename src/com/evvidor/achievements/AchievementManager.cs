@@ -35,7 +35,7 @@ namespace com.evvidor.achievements
 			_initialized = false;
 			_achievementsInitialized = false;
 			_achievementsProgressInitialized = false;
-			_achievements = null;
+			_achievements = new Array();
 			_achievementsByTask = new Dictionary();
 			_achievementsById = new Dictionary();
 		}
@@ -343,7 +343,7 @@ namespace com.evvidor.achievements
 				Debug.LogError("Achievement already exists");
 			}
 			
-			if(_achievementsById.args[achievement.id] != null)
+			if(_achievementsById.args.ContainsKey(achievement.id))
 			{
 				Debug.LogError("Achievement with same id already exists "+achievement.id);
 			}
@@ -353,6 +353,7 @@ namespace com.evvidor.achievements
 			_achievements.push(achievement);
 			_achievementsById.args[achievement.id] = achievement;
 			
+			if(!_achievementsByTask.args.ContainsKey(achievement.task)) _achievementsByTask.args[achievement.task] = new Array();
 			(_achievementsByTask.args[achievement.task] as Array).push(achievement);
 			
 			// Achievement progress and rank events are cloned and re-dispatched from the manager,
