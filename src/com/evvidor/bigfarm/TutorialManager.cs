@@ -46,10 +46,9 @@ namespace com.evvidor.bigfarm {
             if (!mission.tutorial || mission.messagesQueueLength > 0) {
                 return false;
             }
-            // Shows help for the first requirement not yet done. Fulfilled ones are only skipped
-            // when the mission hides its icon, so otherwise the first requirement is always shown.
+            // Shows help for the first requirement not yet done. Fulfilled ones are skipped.
             foreach (MissionRequirement req in mission.finishRequirements.args) {
-                if (req.isFulfilled() && mission.hideIcon) {
+                if (req.isFulfilled()) {
                     continue;
                 }
                 req.showHelp();
@@ -380,13 +379,13 @@ namespace com.evvidor.bigfarm {
         public bool showVehicleOnDuty(Vector<VehicleVO> vehicles, MissionRequirement req = null) {
             VehicleVO vehicle = null;
             Vector<VehicleVO> vehiclesOnDuty = TransportManager.instance.getVehiclesOnDuty();
-            // The first vehicle in the list is always chosen, because vehicle is null on the first
-            // pass and the loop breaks. The other branch is never reached.
+            // A waiting vehicle is chosen at once. Otherwise the on-duty vehicle with the least
+            // time left is preferred, falling back to the first vehicle in the list.
             for (int i = 0; i < vehicles.length; i++) {
-                if (vehicle == null || vehicles.args[i].state == Constants.VEHICLE_WAITING_ON_PARKING || vehicles.args[i].state == Constants.VEHICLE_WAITING_FOR_ITEMS) {
+                if (vehicles.args[i].state == Constants.VEHICLE_WAITING_ON_PARKING || vehicles.args[i].state == Constants.VEHICLE_WAITING_FOR_ITEMS) {
                     vehicle = vehicles.args[i];
                     break;
-                } else if (vehiclesOnDuty.indexOf(vehicles.args[i], 0) > -1 && (vehiclesOnDuty.indexOf(vehicle, 0) == -1 || vehicles.args[i].timeLeft < vehicle.timeLeft)) {
+                } else if (vehicle == null || (vehiclesOnDuty.indexOf(vehicles.args[i], 0) > -1 && (vehiclesOnDuty.indexOf(vehicle, 0) == -1 || vehicles.args[i].timeLeft < vehicle.timeLeft))) {
                     vehicle = vehicles.args[i];
                 }
             }
