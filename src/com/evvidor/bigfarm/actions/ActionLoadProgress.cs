@@ -520,7 +520,7 @@ namespace com.evvidor.bigfarm.actions
             if (jsonProfile["beauty_bonus_taked"].str != null) { playerSelf.beautyBonusTaked = uint.Parse(jsonProfile["beauty_bonus_taked"].str); }
             if (jsonProfile["earnings_max"].str != null) { playerSelf.earningsMax = uint.Parse(jsonProfile["earnings_max"].str); }
             if (jsonProfile["earnings_prev"].str != null) { playerSelf.earningsPrev = uint.Parse(jsonProfile["earnings_prev"].str); }
-            if (jsonProfile["visits_today"] != null) { playerSelf.visitsToday = uint.Parse(jsonProfile["visits_today"].str); }
+            if (jsonProfile["visits_today"] != null && jsonProfile["visits_today"].str != null) { playerSelf.visitsToday = uint.Parse(jsonProfile["visits_today"].str); }
 
             int invitedCount = (jsonProfile["invited_success"].str != null) ? int.Parse(jsonProfile["invited_success"].str) : 0;
             int invitedFromMissionStart = (jsonProfile["invited_mission_start"].str != null) ? int.Parse(jsonProfile["invited_mission_start"].str) : 0;
