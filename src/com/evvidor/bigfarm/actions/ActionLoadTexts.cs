@@ -102,6 +102,7 @@ namespace com.evvidor.bigfarm.actions
 						}
 						_isProcessing = true;
 						_id = _reader.GetAttribute("id");
+						_value = "";
 					} else if (_reader.Name == "option")
 					{
 						_isOption = true;
@@ -144,6 +145,19 @@ namespace com.evvidor.bigfarm.actions
 			
 			if (completed)
 			{
+				if (_isOption)
+				{
+					if (_bfText.GetField(_id) != null)
+					{
+						_bfText.GetField(_id).SetValue(null, _op);
+					} else
+					{
+						Debug.Log("Cant find string: " + _id);
+					}
+					_textsList[_id] = true;
+					_isOption = false;
+				}
+
 				var notDefinedFields = string.Join(";", _textsList
 					.Where(x => x.Value == false)
 				    .Select(x => x.Key)
