@@ -1125,7 +1125,8 @@ namespace com.evvidor.bigfarm.field
 			{
 				Vector3 vector = _visualObject.transform.position;
 				vector.x += (float)x;
-				vector.y = -(vector.y+(float)y);
+				vector.y += (float)y;
+				_visualObject.transform.position = vector;
             } else
 			{
 				// For a bitmap that has not loaded yet, the offset is stored in bitmapOffset and
