@@ -187,7 +187,7 @@ namespace com.evvidor.bigfarm.field
 			EcoFarm.Field.GameFieldLayer gmLayer = gfm.GetObjectLayer(obj);
 
 			conn2 = gfm.GetObjectAt(obj.isoX, obj.isoY-1, gmLayer);
-			if (conn2 != null && conn.isConnectableTo(conn2))
+			if (conn2 != null && (conn.isConnectableTo(conn2) || (conn2.isConnectable && conn2.connectable.isConnectableTo(obj))))
 			{
 				conn.ne = null;
 				conn2.connectable.sw = null;
@@ -195,7 +195,7 @@ namespace com.evvidor.bigfarm.field
 			}
 
 			conn2 = gfm.GetObjectAt(obj.isoX-1, obj.isoY, gmLayer);
-			if (conn2 != null && conn.isConnectableTo(conn2))
+			if (conn2 != null && (conn.isConnectableTo(conn2) || (conn2.isConnectable && conn2.connectable.isConnectableTo(obj))))
 			{
 				conn.nw = null;
 				conn2.connectable.se = null;
@@ -203,7 +203,7 @@ namespace com.evvidor.bigfarm.field
 			}
 
 			conn2 = gfm.GetObjectAt(obj.isoX, obj.isoY+obj.isoSizeY, gmLayer);
-			if (conn2 != null && conn.isConnectableTo(conn2))
+			if (conn2 != null && (conn.isConnectableTo(conn2) || (conn2.isConnectable && conn2.connectable.isConnectableTo(obj))))
 			{
 				conn.sw = null;
 				conn2.connectable.ne = null;
@@ -211,7 +211,7 @@ namespace com.evvidor.bigfarm.field
 			}
 
 			conn2 = gfm.GetObjectAt(obj.isoX+obj.isoSizeX, obj.isoY, gmLayer);
-			if (conn2 != null && conn.isConnectableTo(conn2))
+			if (conn2 != null && (conn.isConnectableTo(conn2) || (conn2.isConnectable && conn2.connectable.isConnectableTo(obj))))
 			{
 				conn.se = null;
 				conn2.connectable.nw = null;
