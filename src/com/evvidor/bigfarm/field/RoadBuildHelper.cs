@@ -116,7 +116,8 @@ namespace com.evvidor.bigfarm.field
                     pathDirection = direction;
                     break;
                 }
-                direction = variants[0];
+                if (variants.Count > 0)
+                    direction = variants[0];
             }
 
             return startPosition;
