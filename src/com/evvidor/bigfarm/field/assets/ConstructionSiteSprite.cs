@@ -27,6 +27,7 @@ namespace com.evvidor.bigfarm.field.assets
         private Vector<Point3D> floorBoundingPoints;
         private FSprite _backWalls;
         private FSprite _frontWalls;
+        private List<FSprite> _wallPieces = new List<FSprite>();
         
         private bool _craneVisible;
         
@@ -260,6 +261,7 @@ namespace com.evvidor.bigfarm.field.assets
                     var newPoint = new Point(starPos.x  - floorBoundingPoints.args[3].x-firstLvlFencesY.width+8+i*16, starPos.y+SEGMENT_HEIGHT-firstLvlFencesY.height-k*15+20+i*16);
                     var picPng = new FSprite();
                     picPng.sprite = firstLvlFencesY.sprite;
+                    _wallPieces.Add(picPng);
                     if (!front)
                     {
                         _backWalls.addChild(picPng);                        
@@ -281,6 +283,7 @@ namespace com.evvidor.bigfarm.field.assets
                     var newPoint = new Point(starPos.x  - floorBoundingPoints.args[3].x-32-i*32, starPos.y+SEGMENT_HEIGHT-firstLvlFencesX.height-k*15+8+i*8-1);
                     var picPng = new FSprite();
                     picPng.sprite = firstLvlFencesX.sprite;
+                    _wallPieces.Add(picPng);
                     if (!front)
                     {
                         _backWalls.addChild(picPng);                        
@@ -314,6 +317,14 @@ namespace com.evvidor.bigfarm.field.assets
             _isoSizeY = sy;
             _isoSizeZ = sz;
             reset();
+            foreach (var piece in _wallPieces)
+            {
+                if (piece.parent != null)
+                {
+                    piece.parent.removeChild(piece);
+                }
+            }
+            _wallPieces.Clear();
             calcFloorBoundingPoints(_isoSizeX,_isoSizeY);
             createFloor();
             // Walls are always built with a single tier, whatever sz is.
