@@ -175,12 +175,12 @@ namespace com.evvidor.bigfarm.field.assets
 			if(child.numChildren > 0)
 			{
                 var scaf = child.getChildAt(child.numChildren-1) as MovieClip;
-				scaf.gotoAndStop(this.getFrameIdxByFloor(floor - 2,side,idxOnSide,floor-1));
+				scaf.gotoAndStop(this.getFrameIdxByFloor(floor - 1,side,idxOnSide,floor-1));
 
 				if(child.numChildren > 1)
 				{
                     scaf = child.getChildAt(child.numChildren-2) as MovieClip;
-					scaf.gotoAndStop(this.getFrameIdxByFloor(floor - 3,side,idxOnSide,floor-2));
+					scaf.gotoAndStop(this.getFrameIdxByFloor(floor - 2,side,idxOnSide,floor-1));
 				}
 			}
 				this._totalElements--;
