@@ -123,14 +123,17 @@ namespace com.evvidor.bigfarm.gui
 			else if (_icon != ICON_NONE)
 			{
 				_iconSprite = getIconSprite(icon);
-				_iconSprite.x = StatePopUp.OFFSET_X;
-				_iconSprite.y = StatePopUp.OFFSET_Y;
-				this.addChild(_iconSprite);
+				if (_iconSprite != null)
+				{
+					_iconSprite.x = StatePopUp.OFFSET_X;
+					_iconSprite.y = StatePopUp.OFFSET_Y;
+					this.addChild(_iconSprite);
 
-				if (icon == ICON_WAREHOUSE)
-					_iconSprite.scaleX = _iconSprite.scaleY = 1;
-				else
-					_iconSprite.scaleX = _iconSprite.scaleY = 0.8f;
+					if (icon == ICON_WAREHOUSE)
+						_iconSprite.scaleX = _iconSprite.scaleY = 1;
+					else
+						_iconSprite.scaleX = _iconSprite.scaleY = 0.8f;
+				}
 			}
 
 			_flipQueue = 0;
@@ -160,7 +163,7 @@ namespace com.evvidor.bigfarm.gui
             // factory, not created.
             this._hilightEffect.transform.SetParent(target.transform);
             /* Расположение эффекта */
-            this._hilightEffect.transform.position = new Vector3( StatePopUp.OFFSET_X, 28 );
+            this._hilightEffect.transform.localPosition = new Vector3( StatePopUp.OFFSET_X, 28 );
 		}
 
         private static flash.display.DisplayObject getBackgroundSprite(int bg)
