@@ -69,6 +69,7 @@ namespace com.evvidor.bigfarm.gui
 			// A screen that is already hidden does not start a fade-out.
 			if (_alpha == 0)
             {
+				_alphaMultiplier = 0;
 				return;
 			}
 			_alphaMultiplier = -1;
