@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 
 namespace com.evvidor.bigfarm.library
@@ -22,9 +23,9 @@ namespace com.evvidor.bigfarm.library
         {
             if (node.Attributes["value"] != null)
             {
-                // double.Parse follows the current culture, so a value like "0.5" can fail or
-                // misread where the decimal separator is a comma.
-                this.value = double.Parse(node.Attributes["value"].Value);
+                // Parsed with the invariant culture, so a value like "0.5" reads the same
+                // whatever the device's decimal separator.
+                this.value = double.Parse(node.Attributes["value"].Value, CultureInfo.InvariantCulture);
             }
             if (node.Attributes["url"] != null)
             {
