@@ -17,9 +17,9 @@ namespace com.evvidor.bigfarm.missions
     {
         public int Compare(Mission a, Mission b)
         {
-            // When both are trade events this still returns -1, so the order between them is left
+            // When both are trade events this returns 0, so the order between them is left
             // to the sort.
-            if (a.mission_type == Mission.MISSION_TYPE_ACTION_EXCHNAGE) return -1;
+            if (a.mission_type == Mission.MISSION_TYPE_ACTION_EXCHNAGE) return b.mission_type == Mission.MISSION_TYPE_ACTION_EXCHNAGE ? 0 : -1;
             if (b.mission_type == Mission.MISSION_TYPE_ACTION_EXCHNAGE) return 1;
             return 0;
         }
