@@ -128,9 +128,9 @@ namespace com.evvidor.bigfarm.snowfall {
 					// lifeTime / SNOWFLAKE_LIFETIME.
 					snowflake.scaleY = snowflake.scaleX = snowflake.ratio;
 					
-					if (snowflake.x < -(_screenWidth + 50)) {
+					if (snowflake.x < -50) {
 						snowflake.x = _screenWidth + 50;
-					} else if (snowflake.x > _screenWidth - 50) {
+					} else if (snowflake.x > _screenWidth + 50) {
 						snowflake.x = -50;
 					}
 					
