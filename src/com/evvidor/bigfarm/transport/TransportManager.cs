@@ -153,7 +153,7 @@ public void registerGarage(GameFieldObject fobject) {
 			road.isoX = isoX;
 			road.isoY = isoY;
 			GameController.instance.field.addObject(road, false);
-			addRoad(road);
+			addRoad(road, false);
 			_data.seaRoads.push(road);
 			// The first tile placed is kept as the dock tile; seaRoadAway is overwritten on every
 			// pass and ends on the far end.
@@ -191,6 +191,8 @@ public void registerGarage(GameFieldObject fobject) {
 			_stuckShips.splice(0, (uint) _stuckShips.length);
 			_stuckShips = null;
 		}
+		// The lane's tiles join no segment, so paths are reset and waiting vehicles retried once here.
+		onAddRoad();
 		GameController.instance.field.sort(true);
 	} else {
 		// A non-seaport garage needs no sea lane; it only retries vehicles waiting for a path,
