@@ -97,6 +97,7 @@ namespace com.evvidor.bigfarm.transport.actions
 				if (_nearGarage && _currNode.prev != null)
 				{
 					_nearGarage = false;
+					_vehicle.state = VehicleState.MOVING;
 					_currNode.prev.road.removeVehicleFromRoad(_vehicle);
 				}
 				// Once past the garage, the vehicle speeds up when less than half its duration,
