@@ -271,7 +271,8 @@ namespace com.evvidor.bigfarm.transport.actions
 										   " old " + _vehicle.activeAction.ToString() +
 										   (this != _vehicle.activeAction ? string.Empty : "[they equals]"));
 			}
-			_vehicle.activeAction = null;
+			if (_vehicle.activeAction == this)
+				_vehicle.activeAction = null;
 			// Both road locks are released so roads can be deleted after the vehicle is gone.
 			if(_currNode != null)
 				_currNode.road.canNotDelete = false;
