@@ -30,7 +30,7 @@ namespace com.evvidor.iso.transformations {
 		}
 		
 		public Point3D screenToSpace(Point3D screenPoint) {
-			return (new Point3D(((screenPoint.x / _cellWidth) - (screenPoint.y / _cellHeight)) + screenPoint.z, ((screenPoint.x / _cellWidth) + (screenPoint.y / _cellHeight)) + screenPoint.z, screenPoint.z));
+			return (new Point3D(((screenPoint.x / _cellWidth) + (screenPoint.y / _cellHeight)) + screenPoint.z, ((screenPoint.y / _cellHeight) - (screenPoint.x / _cellWidth)) + screenPoint.z, screenPoint.z));
 		}
 		/// <summary>
 		/// Each map unit moves half a cell across and down, and each z unit lifts by a full cell
