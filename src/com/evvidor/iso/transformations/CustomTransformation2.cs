@@ -21,7 +21,7 @@ namespace com.evvidor.iso.transformations {
 		/// and 0/40 = 0.
 		/// </summary>
 		public Point3D screenToSpace(Point3D screenPoint) {
-			return (new Point3D((screenPoint.x + (screenPoint.y * 4)) / 0x50, (screenPoint.y - screenPoint.x) / 40, screenPoint.z));
+			return (new Point3D((screenPoint.x + ((screenPoint.y + (screenPoint.z * 16)) * 4)) / 0x50, ((screenPoint.y + (screenPoint.z * 16)) - screenPoint.x) / 40, screenPoint.z));
 		}
 		/// <summary>
 		/// x moves 16 across and 16 down. y moves 32 left and 8 down. Each z unit lifts by 16. For
