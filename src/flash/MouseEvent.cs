@@ -74,12 +74,16 @@ namespace flash
 			}
 
 			/// <summary>
-			/// The clone does not copy stage, deltaMove, startPoint or the inaccessible flag, and
+			/// The clone copies stage, deltaMove and startPoint but not the inaccessible flag, and
 			/// it gets a new id.
 			/// </summary>
 			public override FEvent clone ()
 			{
-				return new MouseEvent (type, bubbles, cancelable, m_relatedObject, m_ctrlKey, m_altKey, m_shiftKey, m_buttonDown, m_delta);
+				MouseEvent copy = new MouseEvent (type, bubbles, cancelable, m_relatedObject, m_ctrlKey, m_altKey, m_shiftKey, m_buttonDown, m_delta);
+				copy.stage = stage;
+				copy.deltaMove = deltaMove;
+				copy.startPoint = startPoint;
+				return copy;
 			}
 
 			public const string CLICK = "click";
