@@ -137,9 +137,9 @@ namespace flash
                 {
                     frameNum = 0;
                 }
-                // An index at or past the end falls back to spriteClips[1], and to nothing when
-                // the list is empty. With 3 frames, gotoAndStop(7) shows index 1.
-                lastClip = (frameNum >= spriteClips.Count) ? ((spriteClips.Count > 0) ? spriteClips[1] : null) : spriteClips[frameNum];
+                // An index at or past the end falls back to spriteClips[1] (the only frame when there
+                // is one), and to nothing when the list is empty. With 3 frames, gotoAndStop(7) shows index 1.
+                lastClip = (frameNum >= spriteClips.Count) ? ((spriteClips.Count > 0) ? spriteClips[Mathf.Min(1, spriteClips.Count - 1)] : null) : spriteClips[frameNum];
                 if (lastClip != null)
                 {
                     lastClip.visible = true;
