@@ -57,9 +57,11 @@ namespace flash.display
 
 		public BitmapData clone()
 		{
-            // The same instance is returned, so changes made through the result also reach the
-            // original.
-            return (this);
+            // A new instance is returned; child objects stay with the original, so disposing the
+            // result leaves them in place.
+            BitmapData copy = (BitmapData)MemberwiseClone();
+            copy.childs = null;
+            return (copy);
 		}
 
 
