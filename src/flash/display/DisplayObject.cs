@@ -525,7 +525,7 @@ namespace flash.display
 			}
 			set{
 				_rotationX = value;
-				if(this.target != null) this.target.transform.rotation = new Quaternion((float)value, this.target.transform.rotation.y , this.target.transform.rotation.y , this.target.transform.rotation.z );
+				if(this.target != null) this.target.transform.rotation = Quaternion.Euler((float)_rotationX, (float)_rotationY, (float)_rotationZ);
 			}
 		}
 		
@@ -536,7 +536,7 @@ namespace flash.display
 			}
 			set{
 				_rotationY = value;
-				if(this.target != null) this.target.transform.rotation = new Quaternion(this.target.transform.rotation.x , (float)value , this.target.transform.rotation.y , this.target.transform.rotation.z );
+				if(this.target != null) this.target.transform.rotation = Quaternion.Euler((float)_rotationX, (float)_rotationY, (float)_rotationZ);
 				fixRotationY(value);
 			}
 		}
@@ -548,7 +548,7 @@ namespace flash.display
 			}
 			set{
 				_rotationZ = value;
-				if(this.target != null) this.target.transform.Rotate(new Vector3(this.target.transform.rotation.x , this.target.transform.rotation.y, (float)value));
+				if(this.target != null) this.target.transform.rotation = Quaternion.Euler((float)_rotationX, (float)_rotationY, (float)_rotationZ);
 			}
 		}
 
