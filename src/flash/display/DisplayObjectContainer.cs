@@ -88,10 +88,11 @@ namespace flash.display
 			child.updatePosition ();
 			if(child.visible) child.target.SetActive(true);
 			if (!isObjectExist || isObjectExist && childIsSpriteRenderer != false) child.setupSprite();
-			if (child.gui || child.guiPosition != string.Empty) guiObjects.Add(child);
+			if ((child.gui || child.guiPosition != string.Empty) && !guiObjects.Contains(child)) guiObjects.Add(child);
 			// Sibling order is reversed: Flash index i maps to sibling numChildren - index, so the
 			// childsList position follows the sibling index, not the Flash index.
 			child.target.transform.SetSiblingIndex(numChildren - index);
+			childsList.Remove(child);
 			childsList.Insert(child.target.transform.GetSiblingIndex (), child);
 			this.updateTree();
 
@@ -151,6 +152,7 @@ namespace flash.display
 						Singleton<GarbageCollector>.Instance.MoveToGarbage(removeItem.target.transform);
 
 						childsList.Remove(removeItem);
+						if (guiObjects != null) guiObjects.Remove(removeItem);
 						break;
 					}
 				}
