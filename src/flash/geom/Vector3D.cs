@@ -148,7 +148,7 @@ namespace flash.geom
 
         public bool equals(Vector3D toCompare, bool allFour = false)
         {
-            if (toCompare.x == this.x && toCompare.y == this.y && toCompare.z == this.z && toCompare.w == this.w)
+            if (toCompare.x == this.x && toCompare.y == this.y && toCompare.z == this.z && (!allFour || toCompare.w == this.w))
             {
                 return true;
             }
