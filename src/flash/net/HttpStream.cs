@@ -42,8 +42,8 @@ namespace flash.net
 			yield return webPage;
 			
 			// The bytes are assigned before the completion call, so the stream's handler can read
-			// them.
-			parentStream.bytes = webPage.bytes;
+			// them. A failed download leaves them null, which the stream reports as "ioError".
+			parentStream.bytes = string.IsNullOrEmpty(webPage.error) ? webPage.bytes : null;
 			parentStream.httpRequestComplete();
 			
 			// Destroying the object comes last, because it stops the running coroutine.
