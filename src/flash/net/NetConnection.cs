@@ -31,20 +31,25 @@ namespace flash.net
 		{
 		}
 		
+		private static uint _defaultObjectEncoding;
+		private bool _connected;
+		private string _uri;
+		private object _client;
+		
 		public static uint defaultObjectEncoding 
 		{
-			get { return defaultObjectEncoding; }
-			set { defaultObjectEncoding = value; }
+			get { return _defaultObjectEncoding; }
+			set { _defaultObjectEncoding = value; }
 		}
 		
 		public bool connected 
 		{
-			get { return connected; }
+			get { return _connected; }
 		}
 		
 		public string uri 
 		{
-			get { return uri; }
+			get { return _uri; }
 		}
 		
 		public void close() 
@@ -72,8 +77,8 @@ namespace flash.net
 		
 		public object client
 		{
-			get { return client; }
-			set { client = value; }
+			get { return _client; }
+			set { _client = value; }
 		}
 		
 		public uint objectEncoding
