@@ -29,10 +29,12 @@ namespace flash.net
 			return new SharedObject();
 		}
 		
+		private static uint _defaultObjectEncoding;
+		
 		public static uint defaultObjectEncoding
 		{
-			get { return defaultObjectEncoding; }
-			set { }
+			get { return _defaultObjectEncoding; }
+			set { _defaultObjectEncoding = value; }
 		}
 		
 		public void connect( NetConnection myConnection, string parametrs = null) 
