@@ -24,14 +24,14 @@ namespace flash.net
             int index = 0;
             string key = null;
             string value = null;
-            Array parsedData = null;
+            Array parsedData = new Array();
 
             // The source is split on "&", one chunk per name=value pair.
             Array destArray = Array.Split(source, "&");
             for (int i = 0; i < destArray.length; i++)
             {
-                pair = destArray.getObjectFromIndex(i).ToString();
-                index = destArray.indexOf("=");
+                pair = destArray.getObjectFromIndex(i + 1).ToString();
+                index = pair.IndexOf('=');
                 if (index == -1) continue;
                 key = _unescape(pair.Substring(0, index));
                 value = _unescape(pair.Substring(index + 1));
