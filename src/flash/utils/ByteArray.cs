@@ -316,7 +316,7 @@ namespace flash.utils
         {
             int value = System.BitConverter.ToInt32(ghost, (int)position);
             byte[] temp = System.BitConverter.GetBytes(value);
-            position = (uint)temp.Length;
+            position += (uint)temp.Length;
             return value;
         }
 
