@@ -135,8 +135,7 @@ namespace flash.utils
             get { return m_delay; }
             set
             {
-                // Changing delay restarts the timer. Stop only clears the running flag, so
-                // coroutines started earlier keep running.
+                // Changing delay restarts the timer. Stop ends coroutines started earlier.
                 m_delay = value;
                 stop();
                 start();
@@ -183,6 +182,8 @@ namespace flash.utils
         public void start()
         {
             _running = true;
+            instance.delay = (float)m_delay;
+            instance.repeatCount = m_repeatCount;
             instance.start();
         }
 
@@ -221,6 +222,7 @@ namespace flash.utils
         public void stop()
         {
             _running = false;
+            instance.StopAllCoroutines();
         }
 
         /// <summary>
