@@ -248,9 +248,9 @@ namespace UnityEngine
             {
                 case 0:
                     {
-                        // Orders by ToString using ordinal comparison. Find returns the first
-                        // element with a matching string, so distinct elements that share a string
-                        // all come back as that first one.
+                        // Orders by ToString using ordinal comparison. Each sorted string takes the
+                        // first remaining element with that string, so distinct elements that share
+                        // a string all come back.
                         System.Collections.Generic.List<T> res = new System.Collections.Generic.List<T>();
                         System.Collections.Generic.List<string> tempList = new System.Collections.Generic.List<string>();
                             
@@ -261,12 +261,13 @@ namespace UnityEngine
                         tempList.Sort(StringComparer.Ordinal);
                         foreach (string temp in tempList)
                         {
-                            T listItem = list.Find(delegate(T item)
+                            int found = list.FindIndex(delegate(T item)
                             {
                                 return item.ToString() == temp;
                             });
 
-                            res.Add(listItem);
+                            res.Add(list[found]);
+                            list.RemoveAt(found);
                             
                         }
                         list = res;
@@ -275,11 +276,12 @@ namespace UnityEngine
                 case 1:
                     list.Sort();
                     break;
-                // Option 2 returns an empty vector. Options 4 and 8, and any unlisted values, keep
-                // the original order.
+                // Option 2 sorts as option 0, descending. Options 4 and 8, and any unlisted values,
+                // keep the original order.
                 case 2:
                     {
-                        list = new System.Collections.Generic.List<T>();
+                        list = new System.Collections.Generic.List<T>(sort(0).args);
+                        list.Reverse();
                         break;
                     }
                 case 4:
@@ -300,12 +302,15 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Natural-order comparison for strings; any non-string pair compares equal. Each string is
-        /// cut into runs of digits or non-digits. Two runs that both start with a digit go through
-        /// int.Parse and compare as numbers. All other runs compare with string.CompareTo.
+        /// Natural-order comparison for strings; two numbers compare by value, and any other
+        /// non-string pair compares equal. Each string is cut into runs of digits or non-digits.
+        /// Two runs that both start with a digit go through int.Parse and compare as numbers. All
+        /// other runs compare with string.CompareTo.
         /// </summary>
         public int Compare(T x, T y)
         {
+            if (Array.IsNumber(x) && Array.IsNumber(y))
+                return Convert.ToDouble(x).CompareTo(Convert.ToDouble(y));
             if (x is string == false)
                 return 0;
             if (y is string == false)
