@@ -263,7 +263,7 @@ namespace flash.utils
             // remain than the value needs.
             bool value = System.BitConverter.ToBoolean(ghost, (int)position);
             byte[] temp = System.BitConverter.GetBytes(value);
-            position = (uint)temp.Length;
+            position += (uint)temp.Length;
             return value;
         }
 
@@ -300,7 +300,7 @@ namespace flash.utils
         {
             short value = System.BitConverter.ToInt16(ghost, (int)position);
             byte[] temp = System.BitConverter.GetBytes(value);
-            position = (uint)temp.Length;
+            position += (uint)temp.Length;
             return value;
         }
 
@@ -308,7 +308,7 @@ namespace flash.utils
         {
             ushort value = System.BitConverter.ToUInt16(ghost, (int)position);
             byte[] temp = System.BitConverter.GetBytes(value);
-            position = (uint)temp.Length;
+            position += (uint)temp.Length;
             return value;
         }
 
@@ -324,7 +324,7 @@ namespace flash.utils
         {
             uint value = System.BitConverter.ToUInt32(ghost, (int)position);
             byte[] temp = System.BitConverter.GetBytes(value);
-            position = (uint)temp.Length;
+            position += (uint)temp.Length;
             return value;
         }
 
@@ -332,7 +332,7 @@ namespace flash.utils
         {
             float value = System.BitConverter.ToSingle(ghost, (int)position);
             byte[] temp = System.BitConverter.GetBytes(value);
-            position = (uint)temp.Length;
+            position += (uint)temp.Length;
             return value;
         }
 
@@ -340,7 +340,7 @@ namespace flash.utils
         {
             double value = System.BitConverter.ToDouble(ghost, (int)position);
             byte[] temp = System.BitConverter.GetBytes(value);
-            position = (uint)temp.Length;
+            position += (uint)temp.Length;
             return value;
         }
 
