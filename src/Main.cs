@@ -514,8 +514,8 @@ public class main : Singleton<main>
                 case XmlNodeType.Element:
                     if (reader.Name == "row")
                     {
-                        // A row made of options is stored only when the next row starts. The
-                        // options of the last row in the file are never stored.
+                        // A row made of options is stored when the next row starts, and the
+                        // last row's options after the loop.
                         if (opt)
                         {
                             if (T.GetField(id) != null)
@@ -534,6 +534,7 @@ public class main : Singleton<main>
                         }
                         startVar = true;
                         id = reader.GetAttribute("id");
+                        text = string.Empty;
                     }
                     else if (reader.Name == "option")
                     {
@@ -572,6 +573,19 @@ public class main : Singleton<main>
                     }
                     break;
             }
+        }
+
+        if (opt)
+        {
+            if (T.GetField(id) != null)
+            {
+                T.GetField(id).SetValue(null, arr);
+            }
+            else
+            {
+                Debug.Log("Cant find string: " + id);
+            }
+            names[id] = true;
         }
 
         // Collects the ids of text fields that were never assigned.
