@@ -133,6 +133,20 @@ namespace Game.Tests
             Assert.False(tree.growData.isReady());
             Later(300);
             Assert.True(tree.growData.isReady());
+
+            // Out of fertilizer, the container over a growing crop opens the quick-buy popup; a second tap on its
+            // button before it closes buys nothing more.
+            _game.modifyResourceValue("item_money", 22);
+            growing = Place("Wheat", 14, 6);
+            TapObject(growing);
+            icon = UnityEngine.Object.FindObjectOfType<InteractiveResource>().transform.position;
+            picture = Camera.main.WorldToScreenPoint(growing.target.GetComponentInChildren<Collider2D>().transform.position);
+            Run($"drag {icon.x} {icon.y} {picture.x + 20} {picture.y}");
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<QuickBuyItemPopup>());
+            Run("click _button");
+            Run("click _button");
+            Assert.Equal(15, _game.getResourceValue("item_money"));
+            Assert.Equal(10, _game.getResourceValue("item_bulb_fertilizer"));
         }
 
         // P2: the bakery's ProductionWindow refuses its recipe without the ingredients (the window to buy them opens),
