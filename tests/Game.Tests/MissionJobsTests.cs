@@ -74,6 +74,7 @@ namespace Game.Tests
             string briefing = Run("show");
             Assert.Contains("Make flour at the bakery", briefing);
             Assert.Contains("0/2", briefing);
+            Assert.Contains("[button] _showButton", briefing); // the unmet requirement's help
             int money = _game.getResourceValue("item_money");
             Run("click _skipButton");
             Assert.Equal(money - 3, _game.getResourceValue("item_money"));
