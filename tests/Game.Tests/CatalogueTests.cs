@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using com.evvidor.bigfarm;
 using com.evvidor.bigfarm.data;
@@ -51,6 +52,16 @@ namespace Game.Tests
             Assert.Equal("plants/wheat_1.png", grow.getRowByPercent(0.7).url);
             Assert.Equal("plants/wheat_2.png", grow.getFullyGrownState().url);
             Assert.Equal("plants/wheat_withered.png", grow.getRowByPercent(2).url);
+
+            // Read where the decimal separator is a comma, the rows' thresholds are the same.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            CultureInfo.CurrentCulture = comma;
+            try { grow = LoadCatalogue().getItemById("wheat").growData; }
+            finally { CultureInfo.CurrentCulture = culture; }
+            Assert.Equal("plants/wheat_1.png", grow.getRowByPercent(0.7).url);
         }
 
         [Fact]
