@@ -52,21 +52,21 @@ namespace flash.utils
             
         }
 
-        public void writeBytes(ByteArray param1, uint offset = 0, uint length = 0)
+        public void writeBytes(ByteArray source, uint offset = 0, uint length = 0)
         {
             List<byte> temp = new List<byte>(this.bytes);
             // An offset past the end of the source falls back to 0.
-            if ((offset > param1.bytes.Length) || (offset < 0))
+            if ((offset > source.bytes.Length) || (offset < 0))
                 offset = 0;
             // The length is trimmed to what the source holds from offset on. Example: a 10-byte
             // source with offset 4 and length 10 gives length 6, copying source[4] through
             // source[9]. A length of 0 copies nothing.
-            if (offset + length > param1.bytes.Length)
+            if (offset + length > source.bytes.Length)
             {
-                length = (uint)param1.bytes.Length - offset;
+                length = (uint)source.bytes.Length - offset;
             }
             for (uint i = offset; i < offset+length; i++)
-                temp.Add(param1.bytes[i]);
+                temp.Add(source.bytes[i]);
 
             this.bytes = temp.ToArray();
 
@@ -74,23 +74,23 @@ namespace flash.utils
             // of the scalar writers.
             temp = new List<byte>(this.ghost);
             for (uint i = (offset+length); i > offset; i--)
-                temp.Add(param1.bytes[i - 1]);
+                temp.Add(source.bytes[i - 1]);
 
             this.ghost = temp.ToArray();
 
         }
 
-        public void writeString(string param1)
+        public void writeString(string hex)
         {
             // Expects hex text in the dashed form that BitConverter.ToString produces: two digits
             // per byte plus a separator. Example: "0A-FF" has length 5, giving (5+1)/3 = 2 bytes,
             // 0x0A and 0xFF. Non-hex digits make Convert.ToByte throw FormatException.
-            int bytelen = (param1.Length + 1)/3;
+            int bytelen = (hex.Length + 1)/3;
             byte[] bytets = new byte[bytelen];
             int i;
             for (i = 0; i < bytelen; i++)
             {
-                bytets[i] = Convert.ToByte(param1.Substring(3*i, 2), 16);
+                bytets[i] = Convert.ToByte(hex.Substring(3*i, 2), 16);
             }
             
             List<byte> temp = new List<byte>(this.bytes);
@@ -111,9 +111,9 @@ namespace flash.utils
             position= (uint)bytes.Length;
         }
 
-        public void writeBoolean(bool param1)
+        public void writeBoolean(bool value)
         {
-            byte[] bytes = System.BitConverter.GetBytes(param1);
+            byte[] bytes = System.BitConverter.GetBytes(value);
             List<byte> temp = new List<byte>(this.bytes);
             for (int i = bytes.Length-1; i >= 0 ; i--)
                 temp.Add(bytes[i]);
@@ -134,9 +134,9 @@ namespace flash.utils
             
         }
 
-        public void writeShort(short param1)
+        public void writeShort(short value)
         {
-            byte[] bytes = System.BitConverter.GetBytes(param1);
+            byte[] bytes = System.BitConverter.GetBytes(value);
             List<byte> temp = new List<byte>(this.bytes);
             for (int i = bytes.Length-1; i >= 0 ; i--)
                 temp.Add(bytes[i]);
@@ -152,9 +152,9 @@ namespace flash.utils
             position = (uint)this.bytes.Length;
         }
 
-        public void writeUnsignedShort (ushort param1)
+        public void writeUnsignedShort (ushort value)
         {
-            byte[] bytes = System.BitConverter.GetBytes(param1);
+            byte[] bytes = System.BitConverter.GetBytes(value);
             List<byte> temp = new List<byte>(this.bytes);
             for (int i = bytes.Length-1; i >= 0 ; i--)
                 temp.Add(bytes[i]);
@@ -170,9 +170,9 @@ namespace flash.utils
             position = (uint)this.bytes.Length;
         }
 
-        public void writeInt(int param1)
+        public void writeInt(int value)
         {
-            byte[] bytes = System.BitConverter.GetBytes(param1);
+            byte[] bytes = System.BitConverter.GetBytes(value);
             List<byte> temp = new List<byte>(this.bytes);
             for (int i = bytes.Length-1; i >= 0 ; i--)
                 temp.Add(bytes[i]);
@@ -188,9 +188,9 @@ namespace flash.utils
             position = (uint)this.bytes.Length;
         }
 
-        public void writeUnsignedInt(uint param1)
+        public void writeUnsignedInt(uint value)
         {
-            byte[] bytes = System.BitConverter.GetBytes(param1);
+            byte[] bytes = System.BitConverter.GetBytes(value);
             List<byte> temp = new List<byte>(this.bytes);
             for (int i = bytes.Length-1; i >= 0 ; i--)
                 temp.Add(bytes[i]);
@@ -206,9 +206,9 @@ namespace flash.utils
             position = (uint)this.bytes.Length;
         }
 
-        public void writeFloat(float param1)
+        public void writeFloat(float value)
         {
-            byte[] bytes = System.BitConverter.GetBytes(param1);
+            byte[] bytes = System.BitConverter.GetBytes(value);
             List<byte> temp = new List<byte>(this.bytes);
             for (int i = bytes.Length-1; i >= 0 ; i--)
                 temp.Add(bytes[i]);
@@ -224,9 +224,9 @@ namespace flash.utils
             position = (uint)this.bytes.Length;
         }
 
-        public void writeDouble(double param1)
+        public void writeDouble(double value)
         {
-            byte[] bytes = System.BitConverter.GetBytes(param1);
+            byte[] bytes = System.BitConverter.GetBytes(value);
             List<byte> temp = new List<byte>(this.bytes);
             for (int i = bytes.Length-1; i >= 0 ; i--)
                 temp.Add(bytes[i]);
