@@ -33,15 +33,15 @@ namespace flash.xml
 			// directly leaves it out of step with the links.
 			get
 			{
-				XMLNode _loc1_ = null;
+				XMLNode child = null;
 				if (this._childNodes == null)
 				{
 					this._childNodes = new Array();
-					_loc1_ = this.firstChild;
-					while (_loc1_ != null)
+					child = this.firstChild;
+					while (child != null)
 					{
-						this._childNodes.push(_loc1_);
-						_loc1_ = _loc1_.nextSibling;
+						this._childNodes.push(child);
+						child = child.nextSibling;
 					}
 				}
 				return this._childNodes;
@@ -128,7 +128,7 @@ namespace flash.xml
 		/// </summary>
 		public void removeNode()
 		{
-			int _loc1_ = 0;
+			int index = 0;
 			if (this.parentNode == null)
 			{
 				return;
@@ -153,15 +153,15 @@ namespace flash.xml
 			// would still list a detached child.
 			if (this.parentNode._childNodes != null)
 			{
-				_loc1_ = 0;
-				while (_loc1_ < this.parentNode._childNodes.length)
+				index = 0;
+				while (index < this.parentNode._childNodes.length)
 				{
-					if (this.parentNode._childNodes.getObjectFromIndex(_loc1_) == this)
+					if (this.parentNode._childNodes.getObjectFromIndex(index) == this)
 					{
-						this.parentNode._childNodes.splice(_loc1_, 1);
+						this.parentNode._childNodes.splice(index, 1);
 						break;
 					}
-					_loc1_++;
+					index++;
 				}
 			}
 			// Cleared last because the steps above still read these links.
@@ -177,7 +177,7 @@ namespace flash.xml
 		/// <param name="before">The node before which node is to be inserted. </param>
 		public void insertBefore(XMLNode node, XMLNode before)
 		{
-			int _loc3_ = 0;
+			int index = 0;
 			// Detach first so node is not left linked into its old parent as well.
 			node.removeNode();
 			if (before.previousSibling == null)
@@ -197,15 +197,15 @@ namespace flash.xml
 			node.parentNode = this;
 			if (this._childNodes != null)
 			{
-				_loc3_ = 0;
-				while (_loc3_ < this._childNodes.length)
+				index = 0;
+				while (index < this._childNodes.length)
 				{
-					if (this._childNodes.getObjectFromIndex(_loc3_) == before)
+					if (this._childNodes.getObjectFromIndex(index) == before)
 					{
-						this._childNodes.splice(_loc3_, 0, new object[] { node });
+						this._childNodes.splice(index, 0, new object[] { node });
 						break;
 					}
-					_loc3_++;
+					index++;
 				}
 			}
 		}
