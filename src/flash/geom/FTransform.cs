@@ -19,9 +19,9 @@ namespace flash.geom
             this._matrix = new Matrix(1, 0, 0, 1, 0, 0);
         }
 
-        private void ctor(DisplayObject param1)
+        private void ctor(DisplayObject displayObject)
         {
-            this._displayObject = param1;
+            this._displayObject = displayObject;
         }
 
         public Matrix matrix

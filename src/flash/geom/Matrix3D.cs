@@ -10,9 +10,9 @@ namespace flash.geom
     {
         public Matrix3D(List<double> v= null) { }
 
-        static public Matrix3D interpolate(Matrix3D param1, Matrix3D param2, double param3)
+        static public Matrix3D interpolate(Matrix3D thisMat, Matrix3D param2, double param3)
         {
-            return param1;
+            return thisMat;
         }
 
         private void ctor(List<double> param1) { }
@@ -85,14 +85,14 @@ namespace flash.geom
         {
         }
 
-        public UnityEngine.Vector3 transformVector(UnityEngine.Vector3 param1)
+        public UnityEngine.Vector3 transformVector(UnityEngine.Vector3 vector)
         {
-            return param1;
+            return vector;
         }
 
-        public UnityEngine.Vector3 deltaTransformVector(UnityEngine.Vector3 param1)
+        public UnityEngine.Vector3 deltaTransformVector(UnityEngine.Vector3 vector)
         {
-            return param1;
+            return vector;
         }
 
         public void transformVectors(List<double> param1, List<double> param2)
