@@ -696,12 +696,12 @@ namespace flash.display
 			}
 		}
 		
-		public Point globalToLocal (Point param1){
-			return param1;
+		public Point globalToLocal (Point point){
+			return point;
 		}
 		
-		public Point localToGlobal (Point param1){
-			return param1;
+		public Point localToGlobal (Point point){
+			return point;
 		}
 		
 		public Rectangle getBounds(DisplayObject param1){
