@@ -110,17 +110,17 @@ namespace flash
             }
             FSprite lastClip;
             /// <summary>
-            /// An int in param1 is read as a one-based frame number. Any other value, param2
+            /// An int in frame is read as a one-based frame number. Any other value, param2
             /// included, leaves the index at the frame count.
             /// </summary>
-            public virtual void gotoAndStop(System.Object param1, string param2 = null)
+            public virtual void gotoAndStop(System.Object frame, string param2 = null)
             {
 
                 int frameNum = spriteClips.Count;
 
-                if (param1 is int)
+                if (frame is int)
                 {
-                    frameNum = int.Parse(param1.ToString()) - 1;
+                    frameNum = int.Parse(frame.ToString()) - 1;
                 }
 
 
