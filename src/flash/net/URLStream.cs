@@ -22,9 +22,9 @@ namespace flash.net
         {
         }
 
-        public void load(URLRequest param1)
+        public void load(URLRequest request)
         {
-            Debug.LogError("Using not implemented URLStream.load with url " + param1.url);
+            Debug.LogError("Using not implemented URLStream.load with url " + request.url);
         }
 
         /// <summary>
