@@ -22,7 +22,7 @@ namespace com.evvidor.bigfarm.missions
         public Mission mission;
         private bool _isStart;
         public bool displayedStatus;
-        protected bool qq;
+        protected bool _obligatory;
         public bool promo;
         public bool missionComplete;
 
@@ -30,14 +30,14 @@ namespace com.evvidor.bigfarm.missions
         {
             missionComplete = false;
             promo = false;
-            qq = false;
+            _obligatory = false;
         }
 
         public bool obligatory
         {
             get
             {
-                return qq;
+                return _obligatory;
             }
         }
 
