@@ -11,8 +11,8 @@ public class GetObjectsUnderCursor : MonoBehaviour
     List<GameObject> _listOfGrounds;
     List<flash.display.DisplayObject> _objectsUnderCursor;
 
-    GameObject _monkey;
-    GameObject _goat;
+    GameObject _fieldObjectRoot;
+    GameObject _groundRoot;
     bool _pressed;
 
     private void Awake()
@@ -44,18 +44,18 @@ public class GetObjectsUnderCursor : MonoBehaviour
 
         for (int i = 0; i < list.Length; i++)
         {
-            Monkey(list[i].collider.gameObject);
-            if (_monkey == null) continue;
-            _listOfObjects.Add(_monkey);
+            FindFieldObjectRoot(list[i].collider.gameObject);
+            if (_fieldObjectRoot == null) continue;
+            _listOfObjects.Add(_fieldObjectRoot);
         }
 
-        // Ground hits are collected in a second pass, so any road tiles GoatCheck adds land after
+        // Ground hits are collected in a second pass, so any road tiles AddPickableRoad adds land after
         // every object from the first pass.
         for (int i = 0; i < list.Length; i++)
         {
-            Goat(list[i].collider.gameObject);
-            if (_goat == null) continue;
-            _listOfGrounds.Add(_goat);
+            FindGroundRoot(list[i].collider.gameObject);
+            if (_groundRoot == null) continue;
+            _listOfGrounds.Add(_groundRoot);
         }
 
         if (_listOfObjects.Count > 0)
@@ -90,58 +90,58 @@ public class GetObjectsUnderCursor : MonoBehaviour
 
     /// <summary>
     /// Climbs toward the root until it meets a GameFieldObject or StatePopUp; a root object is
-    /// never matched, and no match leaves _monkey null.
+    /// never matched, and no match leaves _fieldObjectRoot null.
     /// </summary>
-    void Monkey(GameObject gobj)
+    void FindFieldObjectRoot(GameObject gobj)
     {
         while(true)
         {
             if(gobj.transform.parent == null)
             {
-                _monkey = null;
+                _fieldObjectRoot = null;
                 return;
             }
             if (gobj.name == "GameFieldObject" || gobj.name == "StatePopUp") break;
             gobj = gobj.transform.parent.gameObject;
         }
 
-        _monkey = gobj;
+        _fieldObjectRoot = gobj;
     }
 
     /// <summary>
-    /// Same climb for ground sprites; a match is then checked by GoatCheck to see whether it may be
+    /// Same climb for ground sprites; a match is then checked by AddPickableRoad to see whether it may be
     /// picked.
     /// </summary>
-    void Goat(GameObject gobj)
+    void FindGroundRoot(GameObject gobj)
     {
         while(true)
         {
             if (gobj.transform.parent == null)
             {
-                _goat = null;
+                _groundRoot = null;
                 return;
             }
             if (gobj.name == "GameFieldGroundSprite") break;
             gobj = gobj.transform.parent.gameObject;
         }
 
-        _goat = gobj;
+        _groundRoot = gobj;
 
-        GoatCheck();
+        AddPickableRoad();
     }
 
-    void GoatCheck()
+    void AddPickableRoad()
     {
-        if(_goat.GetComponent<InputEventBridge>() == null)
+        if(_groundRoot.GetComponent<InputEventBridge>() == null)
         {
             return;
         }
-        com.evvidor.bigfarm.field.GameFieldGroundSprite gfgs = _goat.GetComponent<InputEventBridge>().dispObj as com.evvidor.bigfarm.field.GameFieldGroundSprite;
+        com.evvidor.bigfarm.field.GameFieldGroundSprite gfgs = _groundRoot.GetComponent<InputEventBridge>().dispObj as com.evvidor.bigfarm.field.GameFieldGroundSprite;
         // Only 2x2 road tiles count as pickable ground, and only while nothing has been put in
         // ObjectsUnderCursor.
         if (gfgs != null && gfgs.gameFieldObject.libraryItem.id == "road_2x2" && _objectsUnderCursor.Count == 0)
         {
-            _listOfObjects.Add (_goat);
+            _listOfObjects.Add (_groundRoot);
         }
     }
 }
