@@ -62,18 +62,18 @@ namespace EcoFarm.Field
         if (!maskLayer.ContainsKey(y))
           maskLayer[y] = new Dictionary<int, GameFieldObject>();
 
-        var my = maskLayer[y];
+        var row = maskLayer[y];
 
         for (int x = minIX; x <= maxIX; x++)
         {
-          GameFieldObject o = !my.ContainsKey(x) ? null : my[x];
+          GameFieldObject o = !row.ContainsKey(x) ? null : row[x];
           if (value)
           {
             if (o != null)
             {
               Debug.LogErrorFormat("ERR542 Mask object {0} at cell {2}:{3} was overwritten with {1}.", o.libraryItem.id, fobject.libraryItem.id, x, y);
             }
-            my[x] = fobject;
+            row[x] = fobject;
           }
           else
           {
@@ -87,7 +87,7 @@ namespace EcoFarm.Field
             }
             // Cleared cells keep a null entry rather than being removed, so row dictionaries only
             // grow.
-            my[x] = null;
+            row[x] = null;
           }
         }
       }
@@ -106,8 +106,8 @@ namespace EcoFarm.Field
       if (!maskLayer.ContainsKey(isoY))
         maskLayer[isoY] = new Dictionary<int, GameFieldObject>();
 
-      var my = maskLayer[isoY];
-      my[isoX] = gameFieldObject;
+      var row = maskLayer[isoY];
+      row[isoX] = gameFieldObject;
     }
 
     public GameFieldObject GetObjectAt(int isoX, int isoY, GameFieldLayer layer)
@@ -120,11 +120,11 @@ namespace EcoFarm.Field
       if (!maskLayer.ContainsKey(isoY))
         return null;
 
-      var my = maskLayer[isoY];
-      if (!my.ContainsKey(isoX))
+      var row = maskLayer[isoY];
+      if (!row.ContainsKey(isoX))
         return null;
 
-      return my[isoX];
+      return row[isoX];
     }
 
     /// <summary>
@@ -142,20 +142,20 @@ namespace EcoFarm.Field
       var maskLayer = _mask[layer];
       GameFieldObject resultObject = null;
 
-      for (int S = isoY; S <= maxIY; ++S)
+      for (int y = isoY; y <= maxIY; ++y)
       {
-        if (!maskLayer.ContainsKey(S))
+        if (!maskLayer.ContainsKey(y))
           return null;
 
-        var my = maskLayer[S];
-        for (int Q = isoX; Q <= maxIX; ++Q)
+        var row = maskLayer[y];
+        for (int x = isoX; x <= maxIX; ++x)
         {
-          if (!my.ContainsKey(Q) || my[Q] == null)
+          if (!row.ContainsKey(x) || row[x] == null)
             return null;
 
           if (resultObject == null)
-            resultObject = my[Q];
-          else if (resultObject != my[Q])
+            resultObject = row[x];
+          else if (resultObject != row[x])
             return null;
         }
       }
@@ -182,15 +182,15 @@ namespace EcoFarm.Field
         if (!maskLayer.ContainsKey(y))
           continue;
 
-        var my = maskLayer[y];
+        var row = maskLayer[y];
         for (int x = isoX; x <= maxIX; ++x)
         {
-          if (!my.ContainsKey(x))
+          if (!row.ContainsKey(x))
             continue;
 
-          if (my[x] != null)
+          if (row[x] != null)
           {
-            if (ignoreDirt && my[x].libraryItem.id == "dirt")
+            if (ignoreDirt && row[x].libraryItem.id == "dirt")
               continue;
 
             return false;
@@ -215,15 +215,15 @@ namespace EcoFarm.Field
 
       var maskLayer = _mask[layer];
 
-      for (int S = isoY; S <= maxIY; ++S)
+      for (int y = isoY; y <= maxIY; ++y)
       {
-        if (!maskLayer.ContainsKey(S))
+        if (!maskLayer.ContainsKey(y))
           return false;
 
-        var my = maskLayer[S];
-        for (int Q = isoX; Q <= maxIX; ++Q)
+        var row = maskLayer[y];
+        for (int x = isoX; x <= maxIX; ++x)
         {
-          if (!my.ContainsKey(Q) || my[Q] == null)
+          if (!row.ContainsKey(x) || row[x] == null)
             return false;
         }
       }
@@ -237,8 +237,8 @@ namespace EcoFarm.Field
     public void Clear()
     {
       foreach (var maskLayer in _mask.Values)
-        foreach (var my in maskLayer.Values)
-          my.Clear();
+        foreach (var row in maskLayer.Values)
+          row.Clear();
     }
   }
 }
