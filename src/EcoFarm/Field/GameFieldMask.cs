@@ -202,10 +202,10 @@ namespace EcoFarm.Field
     }
 
     /// <summary>
-    /// Not the negation of IsEmpty: true only when every cell in the area is filled, by any
-    /// objects.
+    /// True only when every cell in the area is filled, by any objects; not the negation of
+    /// IsEmpty.
     /// </summary>
-    public bool IsNotEmpty(int isoX, int isoY, int w = 1, int h = 1, GameFieldLayer layer = GameFieldLayer.Default)
+    public bool IsFull(int isoX, int isoY, int w = 1, int h = 1, GameFieldLayer layer = GameFieldLayer.Default)
     {
       int maxIX = isoX + w - 1;
       int maxIY = isoY + h - 1;

@@ -19,7 +19,7 @@ namespace EcoFarm.Field
 
     bool IsEmpty(int isoX, int isoY, int w = 1, int h = 1, GameFieldLayer layer = GameFieldLayer.Default, bool ignoreDirt = false);
 
-    bool IsNotEmpty(int isoX, int isoY, int w = 1, int h = 1, GameFieldLayer layer = GameFieldLayer.Default);
+    bool IsFull(int isoX, int isoY, int w = 1, int h = 1, GameFieldLayer layer = GameFieldLayer.Default);
 
     void Clear();
   }

@@ -783,7 +783,7 @@ namespace com.evvidor.bigfarm.field
 			}
 			else {
 				// Anything not itself on the Legal layer needs bought land under it.
-				if (fobject.libraryItem.fieldData.Layer != GameFieldLayer.Legal && !Mask.IsNotEmpty(fobject.isoX, fobject.isoY, fobject.isoSizeX, fobject.isoSizeY, GameFieldLayer.Legal)) {
+				if (fobject.libraryItem.fieldData.Layer != GameFieldLayer.Legal && !Mask.IsFull(fobject.isoX, fobject.isoY, fobject.isoSizeX, fobject.isoSizeY, GameFieldLayer.Legal)) {
 					_lastCanPlaceResult = CAN_PLACE_NO_EXTENSION;
 					return false;
 				}

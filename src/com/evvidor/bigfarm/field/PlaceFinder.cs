@@ -132,19 +132,19 @@ namespace com.evvidor.bigfarm.field
                 if (road.roadData.isDeadEnd())
                 {
                     int busySides = 0;
-                    if (!field.Mask.IsNotEmpty(road.isoX, road.isoY - 2, 2, 2, EcoFarm.Field.GameFieldLayer.Legal) ||
+                    if (!field.Mask.IsFull(road.isoX, road.isoY - 2, 2, 2, EcoFarm.Field.GameFieldLayer.Legal) ||
                         !field.Mask.IsEmpty(road.isoX, road.isoY - 2, 2, 2, EcoFarm.Field.GameFieldLayer.Default, false))
                         busySides +=1;
 
-                    if (!field.Mask.IsNotEmpty(road.isoX, road.isoY + 2, 2, 2, EcoFarm.Field.GameFieldLayer.Legal) ||
+                    if (!field.Mask.IsFull(road.isoX, road.isoY + 2, 2, 2, EcoFarm.Field.GameFieldLayer.Legal) ||
                         !field.Mask.IsEmpty(road.isoX, road.isoY + 2, 2, 2, EcoFarm.Field.GameFieldLayer.Default, false))
                         busySides++;
 
-                    if (!field.Mask.IsNotEmpty(road.isoX - 2, road.isoY, 2, 2, EcoFarm.Field.GameFieldLayer.Legal) ||
+                    if (!field.Mask.IsFull(road.isoX - 2, road.isoY, 2, 2, EcoFarm.Field.GameFieldLayer.Legal) ||
                         !field.Mask.IsEmpty(road.isoX - 2, road.isoY, 2, 2, EcoFarm.Field.GameFieldLayer.Default, false))
                         busySides++;
 
-                    if (!field.Mask.IsNotEmpty(road.isoX + 2, road.isoY, 2, 2, EcoFarm.Field.GameFieldLayer.Legal) ||
+                    if (!field.Mask.IsFull(road.isoX + 2, road.isoY, 2, 2, EcoFarm.Field.GameFieldLayer.Legal) ||
                         !field.Mask.IsEmpty(road.isoX + 2, road.isoY, 2, 2, EcoFarm.Field.GameFieldLayer.Default, false))
                         busySides++;
                     // A side counts as busy if it is illegal ground or is occupied.

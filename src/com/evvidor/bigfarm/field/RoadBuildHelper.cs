@@ -213,7 +213,7 @@ namespace com.evvidor.bigfarm.field
 
             // A road cell needs legal ground on the whole 2x2 and must be empty on the default
             // layer.
-            if (!field.Mask.IsNotEmpty(position.x, position.y, 2, 2, EcoFarm.Field.GameFieldLayer.Legal))
+            if (!field.Mask.IsFull(position.x, position.y, 2, 2, EcoFarm.Field.GameFieldLayer.Legal))
                 return false;
 
             if (!field.Mask.IsEmpty(position.x, position.y, 2, 2, EcoFarm.Field.GameFieldLayer.Default, true))
