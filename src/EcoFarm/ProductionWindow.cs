@@ -34,7 +34,7 @@ namespace EcoFarm
         const int MaxSlots = 16;
         const int BuildingTypeProduction = 3;
         const int BuildingTypeFeedMill = 10;
-        const int StateProducing = 3;
+        const int StateReady = 3;
 
         Cache<ProductionWindowItem> _cache;
         GameFieldObject _gameFieldObject;
@@ -167,7 +167,7 @@ namespace EcoFarm
 
 
         /// <summary>
-        /// An upgrade is allowed only while the building is in the producing state and a next level
+        /// An upgrade is allowed only while the building is in the ready (idle) state and a next level
         /// exists.
         /// </summary>
         bool CanUpgrade
@@ -176,7 +176,7 @@ namespace EcoFarm
             {
                 return _gameFieldObject != null
                     && _gameFieldObject.buildingData != null
-                    && _gameFieldObject.buildingData.state == StateProducing
+                    && _gameFieldObject.buildingData.state == StateReady
                     && _gameFieldObject.libraryItem.child_id != null;
             }
         }
