@@ -67,7 +67,7 @@ public class main : Singleton<main>
 
     public bool force = false;
 
-    bool compare = false;
+    bool guiClickBlocked = false;
     bool closed = false;
 
 
@@ -199,7 +199,7 @@ public class main : Singleton<main>
 
         ReInitialize();
 
-        compare = false;
+        guiClickBlocked = false;
 
         _timer = false;
         _timeStart = false;
@@ -774,11 +774,11 @@ public class main : Singleton<main>
         }
 
         // Handles a GUI click on mouse-up once, then blocks repeats for 0.2 seconds through
-        // saveMe.
-        if (guiClick && Input.GetMouseButtonUp(0) && !compare)
+        // UnblockGuiClick.
+        if (guiClick && Input.GetMouseButtonUp(0) && !guiClickBlocked)
         {
-            StartCoroutine(saveMe());
-            compare = true;
+            StartCoroutine(UnblockGuiClick());
+            guiClickBlocked = true;
         }
 
         FixOrientation();
@@ -833,10 +833,10 @@ public class main : Singleton<main>
 
     [HideInInspector]
     public static bool guiClick;
-    private IEnumerator saveMe()
+    private IEnumerator UnblockGuiClick()
     {
         yield return new WaitForSeconds(0.2f);
-        compare = false;
+        guiClickBlocked = false;
         guiClick = false;
     }
 
