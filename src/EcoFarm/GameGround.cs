@@ -66,7 +66,7 @@ namespace EcoFarm
         [SerializeField] private Camera _camera;
         [SerializeField] private FieldGenerator fieldGenerator;
 
-        private float _t;
+        private float _lastUpdateTime;
 
         /// <summary>
         /// Sectors keyed by GetSectorIndex; a sector is only ever created once per key.
@@ -252,7 +252,7 @@ namespace EcoFarm
         /// </summary>
         private void OnGUI()
         {
-            if (Time.time - _t < UpdateDeltaTime)
+            if (Time.time - _lastUpdateTime < UpdateDeltaTime)
             {
                 return;
             }
@@ -260,12 +260,12 @@ namespace EcoFarm
             var cameraTransform = _camera.transform;
             Vector3 cameraPos = cameraTransform.position;
 
-            if (_t > 0 && (_lastCameraPosition - cameraPos).sqrMagnitude < Step)
+            if (_lastUpdateTime > 0 && (_lastCameraPosition - cameraPos).sqrMagnitude < Step)
             {
                 return;
             }
 
-            _t = Time.time;
+            _lastUpdateTime = Time.time;
             _lastCameraPosition = cameraPos;
 
             float orthographicSize = _camera.orthographicSize;
