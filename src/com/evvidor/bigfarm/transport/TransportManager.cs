@@ -1760,16 +1760,16 @@ public static TripVO getSmallestTripWithBonusFromArray(Vector<VehicleVO> vehicle
 	return result.length <= 0 ? null : result.args[0];
 }
 public static VehicleVO getFirstVehicleWhichCanTransportCargoFromArray(List<VehicleVO> vehicles, string cargoId) {
-	List<VehicleVO> vvmdArr = getVehiclesWhichCanTransportCargoFromArray(vehicles, cargoId);
-	if (vvmdArr.Count > 0) {
-		return vvmdArr[0];
+	List<VehicleVO> matching = getVehiclesWhichCanTransportCargoFromArray(vehicles, cargoId);
+	if (matching.Count > 0) {
+		return matching[0];
 	}
 	return null;
 }
 public static VehicleVO getFirstVehicleWithBonusFromArray(List<VehicleVO> vehicles, string bonusId) {
-	List<VehicleVO> vvmdArr = getVehiclesWithBonusFromArray(vehicles, bonusId);
-	if (vvmdArr.Count > 0) {
-		return vvmdArr[0];
+	List<VehicleVO> matching = getVehiclesWithBonusFromArray(vehicles, bonusId);
+	if (matching.Count > 0) {
+		return matching[0];
 	}
 	return null;
 }
