@@ -343,23 +343,23 @@ namespace com.evvidor.bigfarm.transport.actions
 				{
 					var p1 = _vehicle.vehicleSprite.target.transform.position;
 					var p2 = v.vehicleSprite.target.transform.position;
-					var hack = false;
+					var closeAhead = false;
 					var dist = Vector3.Distance(p1, p2);
 					switch (_vehicle.vehicleSprite.direction)
 					{
 						case Direction.NE:
-							if(p1.x < p2.x && dist <= 130 && dist > 0) hack = true;
+							if(p1.x < p2.x && dist <= 130 && dist > 0) closeAhead = true;
 							break;
 						case Direction.NW:
 							break;
 						case Direction.SE:
 							break;
 						case Direction.SW:
-							if(p1.x > p2.x && dist <= 130 && dist > 0) hack = true;
+							if(p1.x > p2.x && dist <= 130 && dist > 0) closeAhead = true;
 							break;
 					}
 
-					if (hack && v.vehicleSprite.alpha == 1.0)
+					if (closeAhead && v.vehicleSprite.alpha == 1.0)
 					{
 						sameRoad = true;
 					}
