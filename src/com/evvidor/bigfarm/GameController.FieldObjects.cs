@@ -205,10 +205,10 @@ namespace com.evvidor.bigfarm
 					if (gameFieldObject.buildingData.isFinishRequired())
 					{
 						var arrow = Facade.UserInterface.TutorialArrow;
-						bool led = ReferenceEquals(arrow.TargetObject, gameFieldObject);
+						bool arrowOnBuilding = ReferenceEquals(arrow.TargetObject, gameFieldObject);
 						Facade.UserInterface.ShowBuyItemsWindow(gameFieldObject);
 						// The tutorial's arrow on this building goes on to the window's finish button.
-						if (led)
+						if (arrowOnBuilding)
 							Facade.UserInterface.BuyItemsWindow.ShowHelpArrowAuto(arrow.Requirement, arrow.Obligatory);
 					}
 					else if (gameFieldObject.buildingData.state == 11)
