@@ -83,19 +83,19 @@ namespace EcoFarm
             // Every previous row goes back to the cache before refilling, so switching tabs never
             // stacks duplicate rows.
             cache.ReturnToCacheAll();
-            GameController godInstance = GameController.instance;
+            GameController gameController = GameController.instance;
 
             string startsWithId = null;
 
             switch (tab)
             {
                 case BankWindowTab.TabEnum.Coins:
-                    _discountVo = godInstance.discounts.getDiscount("item_coin", true);
+                    _discountVo = gameController.discounts.getDiscount("item_coin", true);
                     _resourceId = "item_coin";
                     startsWithId = "coins_";
                     break;
                 case BankWindowTab.TabEnum.Money:
-                    _discountVo = godInstance.discounts.getDiscount("item_money", true);
+                    _discountVo = gameController.discounts.getDiscount("item_money", true);
                     _resourceId = "item_money";
                     startsWithId = "money_";
                     break;
