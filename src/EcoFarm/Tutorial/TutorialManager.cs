@@ -31,8 +31,8 @@ namespace EcoFarm.Tutorial
 		{
 			get
 			{
-				TutorialArrow knightTutorialArrow = TutorialArrow;
-				return knightTutorialArrow != null && knightTutorialArrow.Visible && knightTutorialArrow.Obligatory;
+				TutorialArrow arrow = TutorialArrow;
+				return arrow != null && arrow.Visible && arrow.Obligatory;
 			}
 		}
 		
