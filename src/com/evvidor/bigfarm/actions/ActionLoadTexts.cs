@@ -19,13 +19,13 @@ namespace com.evvidor.bigfarm.actions
 		private XmlReader _reader;
 		
 		private Type _bfText;
-		private FieldInfo[] _myField;
+		private FieldInfo[] _textFields;
 		private Dictionary<string, bool> _textsList;
 		private bool _isOption;
 		private bool _isProcessing;
 		private String _id;
 		private String _value;
-		private Vector<string> _op;
+		private Vector<string> _options;
 		
 		public String url
 		{
@@ -49,10 +49,10 @@ namespace com.evvidor.bigfarm.actions
                 // then doubles as the "started" flag.
                 if (_loadAnyTxt.CheckUrl(url)) {
 					_bfText = typeof(BigFarmTexts);
-					_myField = _bfText.GetFields();
+					_textFields = _bfText.GetFields();
 
 					_textsList = new Dictionary<string, bool>();
-					foreach (FieldInfo field in _myField)
+					foreach (FieldInfo field in _textFields)
 						_textsList[field.Name] = false;
 					// Marked as filled up front so its absence from the file never shows in the
 					// missing-texts warning.
@@ -62,7 +62,7 @@ namespace com.evvidor.bigfarm.actions
 					_isProcessing = false;
 					_id = "";
 					_value = "";
-					_op = new Vector<string>();
+					_options = new Vector<string>();
 
                     _reader = XmlReader.Create(new StringReader(_loadAnyTxt.GetText(url)));
 				}
@@ -91,14 +91,14 @@ namespace com.evvidor.bigfarm.actions
 						{
 							if (_bfText.GetField(_id) != null)
 							{
-								_bfText.GetField(_id).SetValue(null, _op);
+								_bfText.GetField(_id).SetValue(null, _options);
 							} else
 							{
 								Debug.Log("Cant find string: " + _id);
 							}
 							_textsList[_id] = true;
 							_isOption = false;
-                            _op = new Vector<string>();
+                            _options = new Vector<string>();
 						}
 						_isProcessing = true;
 						_id = _reader.GetAttribute("id");
@@ -113,7 +113,7 @@ namespace com.evvidor.bigfarm.actions
 				case XmlNodeType.Text:
 					if (_isOption)
 					{
-                        _op.push(new string[]{_reader.Value});
+                        _options.push(new string[]{_reader.Value});
 					}
 					else
 					{
@@ -149,7 +149,7 @@ namespace com.evvidor.bigfarm.actions
 				{
 					if (_bfText.GetField(_id) != null)
 					{
-						_bfText.GetField(_id).SetValue(null, _op);
+						_bfText.GetField(_id).SetValue(null, _options);
 					} else
 					{
 						Debug.Log("Cant find string: " + _id);
@@ -179,10 +179,10 @@ namespace com.evvidor.bigfarm.actions
 				
 				_reader = null;
 				_bfText = null;
-				_myField = null;
+				_textFields = null;
 				_textsList.Clear();
 				_textsList = null;
-				_op = null;
+				_options = null;
 				
 				finishAction();
 			}
