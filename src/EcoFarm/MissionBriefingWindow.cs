@@ -133,10 +133,10 @@ namespace EcoFarm
 
             // Finish is offered only when the mission state is 1 and the requirements check
             // passes; once finishable, the timer block and icon are hidden.
-            bool flag = _mission.state == 1 && _mission.checkFinishRequirements();
-            _finishButton.gameObject.SetActive(flag);
-            _timerBlock.SetActive(this._mission.hasTimeout && !flag);
-            _timerIcon.gameObject.SetActive(this._mission.hasTimeout && !flag);
+            bool canFinish = _mission.state == 1 && _mission.checkFinishRequirements();
+            _finishButton.gameObject.SetActive(canFinish);
+            _timerBlock.SetActive(this._mission.hasTimeout && !canFinish);
+            _timerIcon.gameObject.SetActive(this._mission.hasTimeout && !canFinish);
         }
 
         public void beforeWindowShown()
