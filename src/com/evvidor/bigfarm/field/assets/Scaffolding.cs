@@ -112,9 +112,9 @@ namespace com.evvidor.bigfarm.field.assets
             // For example, index 7 with 6 per row gives floor 1, position 1 on the front side.
             int floor = ((int)(UnityEngine.Mathf.Floor((float)(index / this.elementsPerRow))));
             int posInRow = index % elementsPerRow;
-            int side = (int)(posInRow < _isoSizeY ? 0 : 1);
+            int side = (posInRow < _isoSizeY ? 0 : 1);
             var fsprite = (posInRow >= _isoSizeY ? _contLeft : _contFront);
-            int idxOnSide = (int)(posInRow >= _isoSizeY ? posInRow - _isoSizeY : posInRow);
+            int idxOnSide = (posInRow >= _isoSizeY ? posInRow - _isoSizeY : posInRow);
             var mc = (posInRow < _isoSizeY) 
                 ? (MovieClip)new SYMB_Scaffolding_Front()
                     : (MovieClip)new SYMB_Scaffolding_Left();
@@ -125,11 +125,11 @@ namespace com.evvidor.bigfarm.field.assets
             flash.display.FSprite child = fsprite.getChildAt(idxOnSide) as FSprite;
            
 
-            mc.gotoAndStop((this.getFrameIdxByFloor(((int)(floor)),side,((int)(idxOnSide)),(int)floor)));
+            mc.gotoAndStop((this.getFrameIdxByFloor(floor,side,idxOnSide,floor)));
             
             // Each new element in a column sits SEGMENT_HEIGHT pixels above the previous one.
-            mc.y = (-SEGMENT_HEIGHT * child.numChildren + (int)(idxOnSide * (side != 0 ? 16 : 8)) + (int)(side != 0 ? this._isoSizeY * 8 - 25 : this._isoSizeX * 16 - 38));
-            mc.x = (int) idxOnSide * (side != 0 ? 16 : -32) + (int)(side != 0 ? -this._isoSizeY * 32 + 8 : this._isoSizeX * 16 - 47);
+            mc.y = (-SEGMENT_HEIGHT * child.numChildren + idxOnSide * (side != 0 ? 16 : 8) + (side != 0 ? this._isoSizeY * 8 - 25 : this._isoSizeX * 16 - 38));
+            mc.x = idxOnSide * (side != 0 ? 16 : -32) + (side != 0 ? -this._isoSizeY * 32 + 8 : this._isoSizeX * 16 - 47);
             
             child.addChild(mc);
             // The element below the new top is switched from the top-floor frame to an inner-floor
@@ -137,7 +137,7 @@ namespace com.evvidor.bigfarm.field.assets
             if(child.numChildren > 1)
             {
                 var scaf = child.getChildAt(child.numChildren-2) as MovieClip;
-                scaf.gotoAndStop(this.getFrameIdxByFloor(floor - 1,side,(int)(idxOnSide),(int)floor));
+                scaf.gotoAndStop(this.getFrameIdxByFloor(floor - 1,side,idxOnSide,floor));
             }
             _totalElements++;
            
