@@ -405,7 +405,7 @@ namespace com.evvidor.bigfarm.field
 			// Opening a territory unlocks its sector; isoX / 8 turns cells into sector
 			// coordinates, for example isoX 48 gives sector 6.
 			if (fobject.libraryItem.id == "opened_territory") {
-				GameGround.SetSectorUnlocked((int)fobject.isoX / 8, (int)fobject.isoY / 8);
+				GameGround.SetSectorUnlocked(fobject.isoX / 8, fobject.isoY / 8);
 
 				// In the column at isoX 48, cells from offset 6 on become water, and in rows at
 				// |isoY| >= 24 offsets 4..5 also become coast; every column from 56 on is water in
@@ -415,10 +415,10 @@ namespace com.evvidor.bigfarm.field
 					var taggedSectorWater = taggedSectors.getSectorByTag("water") as TagCheckerMask;
 					if (taggedSectorWater != null) {
 						taggedSectorWater.addRectangleArea(
-							(int)fobject.isoX + 6,
-							(int)fobject.isoY,
-							(int)fobject.isoX + (int)fobject.isoSizeX - 1,
-							(int)fobject.isoY + (int)fobject.isoSizeY - 1
+							fobject.isoX + 6,
+							fobject.isoY,
+							fobject.isoX + fobject.isoSizeX - 1,
+							fobject.isoY + fobject.isoSizeY - 1
 						);
 					}
 						
@@ -426,10 +426,10 @@ namespace com.evvidor.bigfarm.field
 						var taggedSectorCoast = taggedSectors.getSectorByTag("coast") as TagCheckerMask;
 						if (taggedSectorCoast != null) {
 							taggedSectorCoast.addRectangleArea(
-								(int)fobject.isoX + 4,
-								(int)fobject.isoY,
-								(int)fobject.isoX + 5,
-								(int)fobject.isoY + (int)fobject.isoSizeY - 1
+								fobject.isoX + 4,
+								fobject.isoY,
+								fobject.isoX + 5,
+								fobject.isoY + fobject.isoSizeY - 1
 							);
 						}
 					}
@@ -439,10 +439,10 @@ namespace com.evvidor.bigfarm.field
 					var taggedSector = taggedSectors.getSectorByTag("water") as TagCheckerMask;
 					if (taggedSector != null) {
 						taggedSector.addRectangleArea(
-							(int)fobject.isoX,
-							(int)fobject.isoY,
-							(int)fobject.isoX + (int)fobject.isoSizeX - 1,
-							(int)fobject.isoY + (int)fobject.isoSizeY - 1
+							fobject.isoX,
+							fobject.isoY,
+							fobject.isoX + fobject.isoSizeX - 1,
+							fobject.isoY + fobject.isoSizeY - 1
 						);
 					}
 				}
@@ -641,7 +641,7 @@ namespace com.evvidor.bigfarm.field
 			
 			// The main road is the Default-layer object at cell (MAIN_ROAD_1_CELL_X, 0); without
 			// it, road links are left unchanged.
-			var mainRoad = Mask.GetObjectAt((int)BigFarmGlobals.MAIN_ROAD_1_CELL_X, 0, GameFieldLayer.Default);
+			var mainRoad = Mask.GetObjectAt(BigFarmGlobals.MAIN_ROAD_1_CELL_X, 0, GameFieldLayer.Default);
 			if (mainRoad == null) return;
 
 			// Only roads in the main road's segment update nearby buildings, since other segments
@@ -661,7 +661,7 @@ namespace com.evvidor.bigfarm.field
 			if (gameFieldObject.buildingData == null)
 				return;
 			
-			var mainRoad = Mask.GetObjectAt((int)BigFarmGlobals.MAIN_ROAD_1_CELL_X, 0, GameFieldLayer.Default);
+			var mainRoad = Mask.GetObjectAt(BigFarmGlobals.MAIN_ROAD_1_CELL_X, 0, GameFieldLayer.Default);
 			if (mainRoad == null) return;
 			
 			var nearestRoad = getConnectedRoad(gameFieldObject, mainRoad);
@@ -802,10 +802,10 @@ namespace com.evvidor.bigfarm.field
 		/// each cell is looked up fresh.
 		/// </summary>
 		private void RemoveDirtUnderObject(GameFieldObject gameFieldObject) {
-			var isoMinX = (int)gameFieldObject.isoX;
-			var isoMaxX = (int)gameFieldObject.isoX + (int)gameFieldObject.isoSizeX;
-			var isoMinY = (int)gameFieldObject.isoY;
-			var isoMaxY = (int)gameFieldObject.isoY + (int)gameFieldObject.isoSizeY;
+			var isoMinX = gameFieldObject.isoX;
+			var isoMaxX = gameFieldObject.isoX + gameFieldObject.isoSizeX;
+			var isoMinY = gameFieldObject.isoY;
+			var isoMaxY = gameFieldObject.isoY + gameFieldObject.isoSizeY;
 			var layer = Mask.GetObjectLayer(gameFieldObject);
 			
 			for (var i = isoMinY; i < isoMaxY; i++) {
