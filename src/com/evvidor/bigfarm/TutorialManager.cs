@@ -184,7 +184,7 @@ namespace com.evvidor.bigfarm {
         public string showBuildingWhichCanProducingItem(string itemId, MissionRequirement req = null) {
             bool strictly = (req != null && req.mission.tutorial);
             //if there is production building on the field
-            Vector<GameFieldObject> buildings = GameController.instance.field.getBuildingObjectsByTypes(new int[] { (int)Constants.BUILDING_PRODUCTION, (int)Constants.BUILDING_FABRIC });
+            Vector<GameFieldObject> buildings = GameController.instance.field.getBuildingObjectsByTypes(new int[] { Constants.BUILDING_PRODUCTION, Constants.BUILDING_FABRIC });
             GameFieldObject building = getBuildingFieldObjectForProduceItem(itemId, buildings);
             if (building != null) {
                 BigFarmGUI.instance.showHelpArrowOnFieldObject(req, building, strictly);
