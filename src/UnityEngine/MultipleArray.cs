@@ -70,7 +70,7 @@ namespace UnityEngine
 		public object getObject(string type, int index = 0)
 		{
 			Dictionary<string, List<object>>[] dictionaryArrays = args;
-			for (int i = 0; i < (int)dictionaryArrays.Length; i++)
+			for (int i = 0; i < dictionaryArrays.Length; i++)
 			{
 				Dictionary<string, List<object>> strs = dictionaryArrays[i];
 				if (strs.ContainsKey(type))
@@ -90,7 +90,7 @@ namespace UnityEngine
 		{
 			List<Dictionary<string, List<object>>> dictionaries = new List<Dictionary<string, List<object>>>(args);
 			Dictionary<string, List<object>>[] strs = parametrs;
-			for (int i = 0; i < (int)strs.Length; i++)
+			for (int i = 0; i < strs.Length; i++)
 			{
 				Dictionary<string, List<object>> item = strs[i];
 				foreach (string strs1 in item.Keys)
@@ -111,7 +111,7 @@ namespace UnityEngine
 		public List<object> containsKey(string key)
 		{
 			Dictionary<string, List<object>>[] dictionaryArrays = args;
-			for (int i = 0; i < (int)dictionaryArrays.Length; i++)
+			for (int i = 0; i < dictionaryArrays.Length; i++)
 			{
 				foreach (string keys in dictionaryArrays[i].Keys)
 				{
@@ -132,7 +132,7 @@ namespace UnityEngine
 		public MultipleArray getSingleStroke(int index)
 		{
 			List<Dictionary<string, List<object>>> dictionaries = new List<Dictionary<string, List<object>>>();
-			for (int i = 0; i < (int)args.Length; i++)
+			for (int i = 0; i < args.Length; i++)
 			{
 				List<string> strs = new List<string>(args[i].Keys);
 				string item = strs[0];
@@ -152,7 +152,7 @@ namespace UnityEngine
 		public Dictionary<string, object> getSingleDictionary(int index)
 		{
 			Dictionary<string, object> strs = new Dictionary<string, object>();
-			for (int i = 0; i < (int)args.Length; i++)
+			for (int i = 0; i < args.Length; i++)
 			{
 				List<string> keys = new List<string>(args[i].Keys);
 				string item = keys[0];

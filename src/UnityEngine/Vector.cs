@@ -185,7 +185,7 @@ namespace UnityEngine
                 {
                     // Values are inserted at the original start and keep their order.
                     int valIndex = 0;
-                    for (int i = (int)values.Length; i > 0; i--)
+                    for (int i = values.Length; i > 0; i--)
                     {
                         args.Insert(index, values[valIndex]);
                         valIndex++;
