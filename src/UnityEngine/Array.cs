@@ -42,27 +42,18 @@ namespace UnityEngine
 			string[] arr = target.Split(splitter, System.StringSplitOptions.None);
 			
 			
-			Array _array = new Array(arr);
-			
-			
-			return _array;
+			return new Array(arr);
 		}
 
 		public System.Object  getObjectFromIndex(int index)
 		{
 			// Index is 1-based, so 1 gives args[0] and 0 throws.
-			System.Object value = args[index - 1];
-			
-			
-			return value;
+			return args[index - 1];
 		}
 
 		public System.Object  getObjectFromIndex(uint index)
 		{
-			System.Object value = args[(int)index - 1];
-			
-			
-			return value;
+			return args[(int)index - 1];
 		}
 
 		public object getObjectFromIndex(string index)
