@@ -58,9 +58,7 @@ namespace EcoFarm.Core {
 		}
 
 		public static string EscapeLineBreak(this string s) {
-			var result = s.Replace("\\n", "\n");
-
-			return result;
+			return s.Replace("\\n", "\n");
 		}
 
     /// <summary>
