@@ -122,8 +122,7 @@ namespace com.evvidor.bigfarm {
 		public bool canVisitingFriend(string userId) {
 			// True when no visit is active, or when the target differs from the friend currently
 			// being visited.
-			bool result = (!isVisitingFriend() || (_friendFieldController.player.userId != userId));
-			return result;
+			return (!isVisitingFriend() || (_friendFieldController.player.userId != userId));
 		}
 
 		/**
@@ -158,8 +157,7 @@ namespace com.evvidor.bigfarm {
 		public bool isFriendReachedMinLevel(string userId) {
 			Player friend = PlayerList.getInstance().getPlayerById(userId);
 			// A friend who is missing from the list never qualifies.
-			bool result = (friend == null) ? false : (friend.level >= 5);
-			return result;
+			return (friend == null) ? false : (friend.level >= 5);
 		}
 
 		/**
