@@ -470,8 +470,7 @@ namespace com.evvidor.bigfarm
 
         public int getResourceValueInInventory(string libraryItemId)
         {
-            var total = (int)playerSelf.inventory.getItemQtyTotal(libraryItemId);
-            return total;
+            return (int)playerSelf.inventory.getItemQtyTotal(libraryItemId);
         }
 
         public int getResourceValueInInventoryWithChilds(string libraryItemId, bool fromMostParent = false)
@@ -554,8 +553,7 @@ namespace com.evvidor.bigfarm
         
         public int getResourceValue(string itemId)
         {
-            var total = (int)playerSelf.inventory.getItemQty(itemId);
-            return total;
+            return (int)playerSelf.inventory.getItemQty(itemId);
         }
 
         public int getResourceValueVisual(string itemId)
