@@ -254,7 +254,7 @@ namespace com.evvidor.bigfarm
          this._initialized = true;
          // Switching to use mode (1) through the property also refreshes building state icons and
          // the HUD.
-         this.gameMode = 1;
+         this.gameMode = MODE_READY_TO_WORK;
          this.viewPort.mouseEnabled = true;
          this.viewPort.mouseChildren = true;
          this.viewPort.onGameInitialized();
@@ -398,11 +398,11 @@ namespace com.evvidor.bigfarm
             }
             switch(this._gameMode)
             {
-               case 1:
+               case MODE_READY_TO_WORK:
                   this.field.highlightEnabled = true;
                   Game.Facade.UserInterface.HomeHud.SetUseMode();
                   break;
-               case 7:
+               case MODE_BUILD:
                   Game.Facade.UserInterface.HomeHud.SetBuildSelectMode();
                   break;
             }
@@ -441,7 +441,7 @@ namespace com.evvidor.bigfarm
               return;
           }
 
-          if (this.gameMode == 7)
+          if (this.gameMode == MODE_BUILD)
           {
               return;
           }
@@ -492,7 +492,7 @@ namespace com.evvidor.bigfarm
          {
             switch(this.gameMode)
             {
-               case 1:
+               case MODE_READY_TO_WORK:
                   // In use mode a vehicle hit takes priority over a field object under it.
                   if(viewPortEvent.vehicleSprite != null)
                   {
@@ -507,7 +507,7 @@ namespace com.evvidor.bigfarm
                      BigFarmSounds.instance.playWrongAction();
                   }
                   break;
-               case 7:
+               case MODE_BUILD:
                   if (buildMode == 4) {
                         break;
                   }
@@ -644,9 +644,9 @@ namespace com.evvidor.bigfarm
          MissionManagerEvent missionEvent = e as MissionManagerEvent;
          // Finishing or timing out a mission forces use mode, so any build or move in progress is
          // left.
-         if(this.gameMode != 1)
+         if(this.gameMode != MODE_READY_TO_WORK)
          {
-            this.gameMode = 1;
+            this.gameMode = MODE_READY_TO_WORK;
          }
          Mission mission = missionEvent.mission;
          MissionManager.instance.showMissionMessages(mission,Message.AT_FINISH,false);
@@ -665,9 +665,9 @@ namespace com.evvidor.bigfarm
       private void handlerMissionTimeout(FEvent e)
       {
          MissionManagerEvent missionEvent = e as MissionManagerEvent;
-         if(this.gameMode != 1)
+         if(this.gameMode != MODE_READY_TO_WORK)
          {
-            this.gameMode = 1;
+            this.gameMode = MODE_READY_TO_WORK;
          }
          Mission mission = missionEvent.mission;
          // A mission that timed out before launch gets launch-timeout messages instead of the
@@ -748,11 +748,11 @@ namespace com.evvidor.bigfarm
          if (_pushDownObject != null && _pushDownCountdown <= 0)
          {
              Game.Facade.UserInterface.HomeHud.SetBuildMode();
-             this.gameMode = 7;
+             this.gameMode = MODE_BUILD;
              
             if(this.takeObjectInHandFromField(_pushDownObject, null, false) == false)
             {
-               this.gameMode = 1;
+               this.gameMode = MODE_READY_TO_WORK;
                Game.Facade.UserInterface.HomeHud.SetUseMode();
             }
             CancelClick = true;

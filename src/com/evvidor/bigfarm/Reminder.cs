@@ -45,7 +45,7 @@ namespace com.evvidor.bigfarm
             {
                 _time++;
                 // Tutorial arrows, another game mode or an open window restart the idle count.
-                if (BigFarmGUI.instance.blockedByTutorialArrow() || GameController.instance.gameMode != 1 || WindowsManager.IsAnyWindowOpened())
+                if (BigFarmGUI.instance.blockedByTutorialArrow() || GameController.instance.gameMode != GameController.MODE_READY_TO_WORK || WindowsManager.IsAnyWindowOpened())
                 {
                     reset();
                 }

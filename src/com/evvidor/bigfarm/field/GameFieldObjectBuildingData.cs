@@ -759,7 +759,7 @@ public class GameFieldObjectBuildingData : GameFieldObjectExtension
 
 			// In game mode 7 only the road warning is shown; a popup that started unfolding is
 			// completed first.
-			if (GameController.instance.gameMode == 7)
+			if (GameController.instance.gameMode == GameController.MODE_BUILD)
 			{
 				// #116345
 				if (gameFieldObject.statePopUpIcon != null && gameFieldObject.statePopUpIcon.unfoldingStart)

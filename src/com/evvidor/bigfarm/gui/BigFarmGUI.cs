@@ -198,7 +198,7 @@ namespace com.evvidor.bigfarm.gui
 		/// </summary>
 		private void handlerEditClick()
 		{
-			if (canUseHud()) gameController.gameMode = 7;
+			if (canUseHud()) gameController.gameMode = GameController.MODE_BUILD;
 		}
 
 		/// <summary>
@@ -209,7 +209,7 @@ namespace com.evvidor.bigfarm.gui
 		{
 			if (!canUseHud()) return;
 			if (gameController.buildMode == 1) gameController.returnAndReleaseObjectInHand();
-			gameController.gameMode = 7;
+			gameController.gameMode = GameController.MODE_BUILD;
 			gameController.buildMode = 4;
 			Facade.RoadBuilder.Reinitialize();
 			LibraryItem road = Library.instance.getItemById("road_2x2");
@@ -228,7 +228,7 @@ namespace com.evvidor.bigfarm.gui
 		{
 			if (!canUseHud()) return;
 			gameController.buildMode = 0;
-			gameController.gameMode = 1;
+			gameController.gameMode = GameController.MODE_READY_TO_WORK;
 		}
 
 		/// <summary>
