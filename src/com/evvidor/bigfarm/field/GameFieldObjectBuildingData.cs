@@ -236,14 +236,14 @@ public class GameFieldObjectBuildingData : GameFieldObjectExtension
 							gameFieldObject.setCustomAssetURL(gameFieldObject.libraryItem.url, null, null);
 						}
 
-						gameFieldObject.displayMode = 2;
+						gameFieldObject.displayMode = GameFieldObject.DISPLAY_MODE_CONSTRUCTION_SITE;
 
 						break;
 
 					case VISUAL_STATE_NORMAL:
 
 						gameFieldObject.setCustomAssetURL(gameFieldObject.libraryItem.url, gameFieldObject.libraryItem.url_anim, null);
-						gameFieldObject.displayMode = 1;
+						gameFieldObject.displayMode = GameFieldObject.DISPLAY_MODE_NORMAL;
 
 						break;
 
@@ -280,13 +280,13 @@ public class GameFieldObjectBuildingData : GameFieldObjectExtension
 							gameFieldObject.setCustomAssetURL(buildingSiteLibraryItem.url, buildingSiteLibraryItem.url_anim, extraOffset);
 						}
 
-						gameFieldObject.displayMode = 2;
+						gameFieldObject.displayMode = GameFieldObject.DISPLAY_MODE_CONSTRUCTION_SITE;
 
 						break;
 
 					default:
 
-						gameFieldObject.displayMode = 1;
+						gameFieldObject.displayMode = GameFieldObject.DISPLAY_MODE_NORMAL;
 
 						break;
 				}
