@@ -623,9 +623,9 @@ namespace com.evvidor.bigfarm
       {
          MissionManagerEvent missionEvent = e as MissionManagerEvent;
          
-         // Only missions in state 1 update the HUD. A mission whose finish requirements are
+         // Only started missions update the HUD. A mission whose finish requirements are
          // already met is shown as pre-complete instead of in progress.
-         if(missionEvent != null && missionEvent.mission.state == 1)
+         if(missionEvent != null && missionEvent.mission.state == Mission.STATE_STARTED)
          {
             if (missionEvent.mission.checkFinishRequirements())
             {
