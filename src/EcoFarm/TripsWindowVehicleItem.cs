@@ -84,11 +84,11 @@ namespace EcoFarm
 
         public void Refresh()
         {
-            // Each state icon matches the state its click handler accepts: 4 for fuel, 6 for load
-            // and 2 for collect.
-            _iconStateFuel.gameObject.SetActive(_vehicle.state == 4);
-            _iconStateLoad.gameObject.SetActive(_vehicle.state == 6);
-            _iconStateCollect.gameObject.SetActive(_vehicle.state == 2);
+            // Each state icon matches the state its click handler accepts: WAITING_FOR_FUEL for
+            // fuel, WAITING_FOR_LOAD for load and READY_FOR_COLLECTING_REVENUE for collect.
+            _iconStateFuel.gameObject.SetActive(_vehicle.state == VehicleState.WAITING_FOR_FUEL);
+            _iconStateLoad.gameObject.SetActive(_vehicle.state == VehicleState.WAITING_FOR_LOAD);
+            _iconStateCollect.gameObject.SetActive(_vehicle.state == VehicleState.READY_FOR_COLLECTING_REVENUE);
             _speedUpText.gameObject.SetActive(false);
             _arrow.gameObject.SetActive(true);
             // The states counted as on duty show the cargo block, the progress bar and the timer.
@@ -139,8 +139,8 @@ namespace EcoFarm
         }
 
         /// <summary>
-        /// Opening trips is allowed only in state 0 and only when the tutorial target check allows
-        /// it.
+        /// Opening trips is allowed only in the Idle state and only when the tutorial target check
+        /// allows it.
         /// </summary>
         public void OnSendClick()
         {
@@ -148,7 +148,7 @@ namespace EcoFarm
             {
                 return;
             }
-            if (_vehicle.state != 0)
+            if (_vehicle.state != VehicleState.Idle)
             {
                 return;
             }
@@ -164,7 +164,7 @@ namespace EcoFarm
 
         public void OnFuelClick()
         {
-            if (_vehicle.state != 4)
+            if (_vehicle.state != VehicleState.WAITING_FOR_FUEL)
             {
                 return;
             }
@@ -183,7 +183,7 @@ namespace EcoFarm
 
         public void OnLoadClick()
         {
-            if (_vehicle.state != 6)
+            if (_vehicle.state != VehicleState.WAITING_FOR_LOAD)
             {
                 return;
             }
@@ -200,7 +200,7 @@ namespace EcoFarm
 
         public void OnCollectRewardClick()
         {
-            if (_vehicle.state != 2)
+            if (_vehicle.state != VehicleState.READY_FOR_COLLECTING_REVENUE)
             {
                 return;
             }
@@ -283,14 +283,14 @@ namespace EcoFarm
             }
             switch (_vehicle.state)
             {
-                case 0:
+                case VehicleState.Idle:
                     return transform.Find("Content");
                 case 1:
                 case 10:
                     return transform.Find("Content");
-                case 4:
+                case VehicleState.WAITING_FOR_FUEL:
                     return transform.Find("IconStateFuel");
-                case 6:
+                case VehicleState.WAITING_FOR_LOAD:
                     return transform.Find("IconStateLoad");
                 default:
                     return null;

@@ -6,7 +6,7 @@ namespace com.evvidor.bigfarm.transport
 	/// IN_GARAGE, MOVING is TRIP_STARTED, WAITING_FOR_FUEL is READY_TO_START_TRIP and
 	/// READY_FOR_COLLECTING_REVENUE is TRIP_COMPLETED, and FADING is IN_GARAGE (once the reward
 	/// is collected the vehicle is back in its garage and its picture fades out). The windows test
-	/// the numbers 0, 1, 2, 4, 6, 10, 11, 21 and 22 directly.
+	/// the numbers 0, 1, 10, 11, 21 and 22 directly.
 	/// </summary>
 	public class VehicleState
 	{
