@@ -427,7 +427,7 @@ namespace com.evvidor.bigfarm.actions
 			
 			// States 1, 21 and 22 are the only ones that carry trip fields; other states are added
 			// with just state and send time.
-			if (vehicle.state == 1 || vehicle.state == 21 || vehicle.state == 22)
+			if (vehicle.state == VehicleVO.TRIP_STARTED || vehicle.state == VehicleVO.MISSION_INITIAL_PART_STARTED || vehicle.state == VehicleVO.MISSION_FINAL_PART_STARTED)
 			{
 				// Stored 1-based, so 0 becomes -1 and means "no cargo"; then the recipe path is
 				// tried instead.
