@@ -93,7 +93,6 @@ public class GameFieldObjectBuildingData : GameFieldObjectExtension
 						break;
 				}
 
-				// #5236
 				if (buildingType == 4 && !gameFieldObject.isFriendOwner && _state == 13)
 				{
 					GameController.instance.registerGeneratorBuildingPendingCollection(gameFieldObject);
@@ -761,7 +760,6 @@ public class GameFieldObjectBuildingData : GameFieldObjectExtension
 			// completed first.
 			if (GameController.instance.gameMode == GameController.MODE_BUILD)
 			{
-				// #116345
 				if (gameFieldObject.statePopUpIcon != null && gameFieldObject.statePopUpIcon.unfoldingStart)
 				{
 					gameFieldObject.statePopUpIcon.onComplete(new FEvent());
