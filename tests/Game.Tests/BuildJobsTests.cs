@@ -11,7 +11,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Building the farm (B1-B6) from the program's start: a guest login loads the stand-in's farm, then the
+    /// Building the farm from the program's start: a guest login loads the stand-in's farm, then the
     /// HUD's buttons, the windows' buttons and taps on the field.
     /// </summary>
     public class BuildJobsTests : PlayerScope
@@ -55,7 +55,7 @@ namespace Game.Tests
             return house;
         }
 
-        // B1: a building bought in the shop is refused on occupied ground, placed on free ground for its price,
+        // A building bought in the shop is refused on occupied ground, placed on free ground for its price,
         // built as a construction site, finished with its items in the BuyItemsWindow and opened.
         [Fact]
         public void BoughtBuildingIsPlacedPaidBuiltFinishedAndOpened()
@@ -82,7 +82,7 @@ namespace Game.Tests
             Assert.Equal(2, _game.getResourceValue("item_wheat"));
         }
 
-        // B2: in the edit mode a pressed object is lifted, moved and set down; then put into the warehouse and
+        // In the edit mode a pressed object is lifted, moved and set down; then put into the warehouse and
         // set on the field again from there.
         [Fact]
         public void ObjectIsMovedAndGoesToTheWarehouseAndBack()
@@ -113,7 +113,7 @@ namespace Game.Tests
             Assert.Equal(2, _game.field.getAllObjects.args.FindAll(o => o.libraryItem.id == "house_1").Count);
         }
 
-        // B3: a lifted object is destroyed after the DestroyConfirmWindow's confirmation.
+        // A lifted object is destroyed after the DestroyConfirmWindow's confirmation.
         [Fact]
         public void ObjectIsDestroyedAfterConfirmation()
         {
@@ -131,7 +131,7 @@ namespace Game.Tests
             Assert.Equal(0, _game.getResourceValue("house_1"));
         }
 
-        // B4: the road mode shows a tile's price; dragging lays a bought tile on each cell passed; the cottage the
+        // The road mode shows a tile's price; dragging lays a bought tile on each cell passed; the cottage the
         // new road reaches learns its link to the main road; confirm leaves the road mode.
         [Fact]
         public void DraggedRoadIsPaidPerTileAndLinksTheCottage()
@@ -154,7 +154,7 @@ namespace Game.Tests
             Assert.Equal(0, _game.buildMode);
         }
 
-        // B5: a tap on the land next to the farm offers it in the BuyExtensionWindow; bought for coins, it is
+        // A tap on the land next to the farm offers it in the BuyExtensionWindow; bought for coins, it is
         // the farm's and takes a building; the next sector is offered at the next price (200 coins, 10 money).
         [Fact]
         public void NeighbouringSectorIsBoughtForCoins()
@@ -184,7 +184,7 @@ namespace Game.Tests
             Assert.True(_game.field.isSectorBuyed(16, 8));
         }
 
-        // B6: the warehouse is upgraded from its window (UpgradeWindow, paid), the upgrade is sped up for money
+        // The warehouse is upgraded from its window (UpgradeWindow, paid), the upgrade is sped up for money
         // (BuildingSpeedupWindow) and finished with its flour into the big warehouse, which holds 250; the coop that
         // waits for a refill is refilled with its wheat.
         [Fact]

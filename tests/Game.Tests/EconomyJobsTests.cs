@@ -9,7 +9,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The economy jobs E1-E3 from the program's start: a guest login loads the stand-in's farm (wheat 4, an oil
+    /// The economy jobs from the program's start: a guest login loads the stand-in's farm (wheat 4, an oil
     /// canister, 1000 coins, 10 banknotes; 2 coupons given), the missions are taken as done (but the one a test
     /// starts), then the HUD's buttons, the windows' buttons and a tap on the truck.
     /// </summary>
@@ -40,7 +40,7 @@ namespace Game.Tests
             Run("wait 1");
         }
 
-        // E1: the inventory lists the stock by pane (its tabs switch them); its item popup opens for a chosen item: an oil
+        // The inventory lists the stock by pane (its tabs switch them); its item popup opens for a chosen item: an oil
         // canister is used, wheat recycled for coins, as many as its arrows choose; a full warehouse opens the
         // insufficient-storage window.
         [Fact]
@@ -87,7 +87,7 @@ namespace Game.Tests
             }
         }
 
-        // E2: the fair (an exchange mission) opens the exchange window: a coupon buys a flowerbed (not with the storage
+        // The fair (an exchange mission) opens the exchange window: a coupon buys a flowerbed (not with the storage
         // yard full). A truck
         // waiting for wheat the farm lacks opens the buy-items window: the wheat is bought for banknotes, and the truck
         // is loaded once it is all there.
@@ -137,7 +137,7 @@ namespace Game.Tests
             Assert.True(WaitUntil(() => truck.state == com.evvidor.bigfarm.transport.VehicleState.LOADING));
         }
 
-        // E3: the bank shows its cards with the store's prices and switches its panes; a card's buy is refused by the
+        // The bank shows its cards with the store's prices and switches its panes; a card's buy is refused by the
         // store stand-in (the wait timer closes, nothing credited); a store paying for the test gets the pack credited
         // from the purchase-complete window.
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Friends (jobs F1, F2) from the program's start: the guest's neighbour, a visit, help, gifts, requests.</summary>
+    /// <summary>Friends from the program's start: the guest's neighbour, a visit, help, gifts, requests.</summary>
     public class FriendJobsTests : PlayerScope
     {
         private static WindowsManager Windows { get { return Facade.WindowsManager; } }
@@ -19,7 +19,7 @@ namespace Game.Tests
             Player.Wait(1f);
         }
 
-        // F1: the friends window lists the neighbour; visiting loads its farm with the friend HUD; helping a building
+        // The friends window lists the neighbour; visiting loads its farm with the friend HUD; helping a building
         // gives the friend-action reward and counts against the day's limit; home restores the own farm.
         [Fact]
         public void VisitTheNeighbourHelpThereAndReturnHome()
@@ -60,7 +60,7 @@ namespace Game.Tests
             Assert.Contains("[button] FriendsButton", Run("show"));
         }
 
-        // F2: the neighbour's two requests come with the notifications (load_notifications); one is answered from the
+        // The neighbour's two requests come with the notifications (load_notifications); one is answered from the
         // notifications window, and its row goes; the gift window opens from the friends list with the giftable items.
         [Fact]
         public void AnswerTheNeighboursRequestAndOpenTheGiftWindow()
@@ -99,7 +99,7 @@ namespace Game.Tests
             Assert.True(gifts.GetComponentsInChildren<ButtonWithText>().First(b => b.name == "_sendButton").Interactable);
         }
 
-        // F2: on Facebook a free gift to a friend goes to the server (send_gift) and is not offered again that day; the
+        // On Facebook a free gift to a friend goes to the server (send_gift) and is not offered again that day; the
         // oil window's Ask sends the friends the request (ask_for_item).
         [Fact]
         public void SendAFreeGiftToAFacebookFriendAndAskForOil()

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The HUD, input modes, camera and window stack (jobs U1-U4), from the program's start.</summary>
+    /// <summary>The HUD, input modes, camera and window stack, from the program's start.</summary>
     public class HudJobsTests : PlayerScope
     {
         private static WindowsManager Windows { get { return Facade.WindowsManager; } }
@@ -40,7 +40,7 @@ namespace Game.Tests
             return IsoMath.ToIso(Camera.main.transform.position);
         }
 
-        // U1: the HUD shows the player's coins, money, level and oil and follows an earning and a spending; its buttons open
+        // The HUD shows the player's coins, money, level and oil and follows an earning and a spending; its buttons open
         // their windows and panels.
         [Fact]
         public void HudShowsTheCountersAndItsButtonsOpenTheirWindows()
@@ -79,7 +79,7 @@ namespace Game.Tests
             Assert.Equal(HomeHud.ModeEnum.Use, Hud.Mode);
         }
 
-        // U2: in the use mode a tap on a field object picks it (the garage opens its window), but not through an open
+        // In the use mode a tap on a field object picks it (the garage opens its window), but not through an open
         // window; a press held on a building lifts it into the hand, and the move mode takes the next tap to move it
         // there; Roads puts it back.
         [Fact]
@@ -115,7 +115,7 @@ namespace Game.Tests
             Assert.Equal(isoX, inHand.isoX);
         }
 
-        // U3: a drag pans the camera, a flick slides on, the camera stays within the field's bounds, a look-at glides there.
+        // A drag pans the camera, a flick slides on, the camera stays within the field's bounds, a look-at glides there.
         [Fact]
         public void DragPansTheCameraWithInertiaWithinTheBounds()
         {
@@ -142,7 +142,7 @@ namespace Game.Tests
             Assert.True(((Vector2)(Camera.main.transform.position - target)).magnitude < 5f);
         }
 
-        // U4: a message over an open window stacks on it and closes back to it (by the name of its close button, which
+        // A message over an open window stacks on it and closes back to it (by the name of its close button, which
         // the window under it has too); the wait timer covers the window
         // until it is closed; closing the last window gives the pointer back to the field.
         [Fact]

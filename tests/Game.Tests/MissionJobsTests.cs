@@ -10,7 +10,7 @@ using TutorialArrow = EcoFarm.TutorialArrow;
 namespace Game.Tests
 {
     /// <summary>
-    /// Missions (M1) and the tutorial (M2) from the program's start: a new guest's farm, its daily bonus taken,
+    /// Missions and the tutorial from the program's start: a new guest's farm, its daily bonus taken,
     /// then the missions of content/xml/missions.xml as the game starts them.
     /// </summary>
     public class MissionJobsTests : PlayerScope
@@ -41,7 +41,7 @@ namespace Game.Tests
                 Run("click _okButton");
         }
 
-        // M1: a mission started after the tutorial moves by a game event (items collected) and the HUD's progress
+        // A mission started after the tutorial moves by a game event (items collected) and the HUD's progress
         // badge shows the fulfilled requirement (not before); the missions list shows it, unfinished; the badge opens
         // the briefing, which lists the requirements, one is skipped for money; the finish opens the mission-complete
         // window, whose OK credits the reward, and the next mission starts; with the tutorial complete, the move-object
@@ -103,7 +103,7 @@ namespace Game.Tests
             return false;
         }
 
-        // M2: the first tutorial mission's arrow points at its step and is obligatory (a tap on another object is
+        // The first tutorial mission's arrow points at its step and is obligatory (a tap on another object is
         // refused); its steps (plant wheat, harvest it) complete it, the mission-complete window credits its reward and
         // the next tutorial mission starts with its comix, shown once; its arrow leads through building a cottage, and is
         // released once that last tutorial mission is done.

@@ -15,7 +15,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The production jobs P1-P4 from the program's start: a guest login loads the stand-in's farm (with the
+    /// The production jobs from the program's start: a guest login loads the stand-in's farm (with the
     /// test's own production buildings), then the shop, a tap on a field object and the production windows.
     /// </summary>
     public class ProductionJobsTests : PlayerScope
@@ -67,7 +67,7 @@ namespace Game.Tests
             Run("wait 1.1");
         }
 
-        // P1: a crop bought in the shop grows by time; a tap harvests it and its bonus flies to the HUD into the
+        // A crop bought in the shop grows by time; a tap harvests it and its bonus flies to the HUD into the
         // inventory (with the warehouse full, the insufficient-storage window opens instead); fertilizer bought in the BuyFertilizerWindow and brought to a growing crop from the container
         // a tap opens ripens it at once; a ripe crop left alone withers and a tap clears it with no harvest; a
         // harvested apple tree stays and grows again.
@@ -149,7 +149,7 @@ namespace Game.Tests
             Assert.Equal(10, _game.getResourceValue("item_bulb_fertilizer"));
         }
 
-        // P2: the bakery's ProductionWindow refuses its recipe without the ingredients (the window to buy them opens),
+        // The bakery's ProductionWindow refuses its recipe without the ingredients (the window to buy them opens),
         // starts it with them in stock, and when the recipe's time has passed a tap collects the product, flying to the HUD
         // (with no room for it, the insufficient-storage window opens instead).
         [Fact]
@@ -194,7 +194,7 @@ namespace Game.Tests
             Assert.Equal(3, bakery.buildingData.state);
         }
 
-        // P3: the packaging plant takes a box: its window lists the goods that fit, they fill the box by weight and
+        // The packaging plant takes a box: its window lists the goods that fit, they fill the box by weight and
         // Pack starts it (the goods and the box leave the inventory); the packed box is collected when ready.
         [Fact]
         public void PackagingPlantPacksGoodsIntoABox()
@@ -224,7 +224,7 @@ namespace Game.Tests
             Assert.Equal(1, _game.getResourceValue("item_box_packed"));
         }
 
-        // P4: the chicken coop yields by time: its eggs are collected with a tap and fly to the HUD; it then works again
+        // The chicken coop yields by time: its eggs are collected with a tap and fly to the HUD; it then works again
         // and has a new yield once its generation time has passed. The beauty bonus a level-5 farm with decor gets on a
         // government building is collected with a tap.
         [Fact]

@@ -15,7 +15,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The reward job E4 from the program's start: a guest login loads a level-5 progress whose pending
+    /// The reward job from the program's start: a guest login loads a level-5 progress whose pending
     /// bonuses, bonus link, daily bonus and fortune wheel are due; the windows are answered with `click`.
     /// </summary>
     public class RewardJobsTests : PlayerScope

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The other screens and the effects (jobs O1, O2), from the program's start.</summary>
+    /// <summary>The other screens and the effects, from the program's start.</summary>
     public class ScreenJobsTests : PlayerScope
     {
         private static WindowsManager Windows { get { return Facade.WindowsManager; } }
@@ -38,7 +38,7 @@ namespace Game.Tests
             Windows.CloseAllWindows(); // the first mission's shop may keep no close button
         }
 
-        // O1: the consent shows on the first start, closing it unagreed closes the game and the next start asks again; it
+        // The consent shows on the first start, closing it unagreed closes the game and the next start asks again; it
         // is kept once agreed; the music plays looping and a click sounds; settings mute them and a restart keeps them
         // off; the back key opens the exit window: its Cancel closes it, its OK quits.
         [Fact]
@@ -86,7 +86,7 @@ namespace Game.Tests
             Assert.True(Player.Quit);
         }
 
-        // O1: a building without production opens the statistics window; a lost server connection opens the connection
+        // A building without production opens the statistics window; a lost server connection opens the connection
         // window and its button starts the session again.
         [Fact]
         public void ConnectionLostAndStatistics()
@@ -109,7 +109,7 @@ namespace Game.Tests
             Assert.Contains(BigFarmTexts.TXT_TOOLTIP_POPULATION, Run("show"));
         }
 
-        // O1: news the server sends with the farm opens its window once the farm has loaded (from level 5).
+        // News the server sends with the farm opens its window once the farm has loaded (from level 5).
         [Fact]
         public void NewsAfterLoadingOpensItsWindow()
         {
@@ -143,7 +143,7 @@ namespace Game.Tests
             Assert.Contains("The fair opens today.", Run("show"));
         }
 
-        // O2: a bonus flies with its value as a flying text; the snowfall, once enabled, lets flakes fall over the farm.
+        // A bonus flies with its value as a flying text; the snowfall, once enabled, lets flakes fall over the farm.
         [Fact]
         public void FlyingTextAndSnowfall()
         {

@@ -11,7 +11,7 @@ namespace Game.Tests
 {
     public class StartTests : PlayerScope
     {
-        // S1: the loading screen warns while the connection probe fails and goes on once the host answers.
+        // The loading screen warns while the connection probe fails and goes on once the host answers.
         [Fact]
         public void StartWaitsForTheConnectionWithAWarning()
         {
@@ -25,7 +25,7 @@ namespace Game.Tests
             Assert.DoesNotContain(LocalTexts.NetworkWarningText, Run("show"));
         }
 
-        // S2: the first launch offers the login panel; the guest login keeps the server's uid and token.
+        // The first launch offers the login panel; the guest login keeps the server's uid and token.
         [Fact]
         public void FirstLaunchGuestLoginKeepsTheAccount()
         {
@@ -35,7 +35,7 @@ namespace Game.Tests
             Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("token")));
         }
 
-        // S2: a later launch logs in by itself, without the panel.
+        // A later launch logs in by itself, without the panel.
         [Fact]
         public void SecondLaunchLogsInByItself()
         {
@@ -48,7 +48,7 @@ namespace Game.Tests
             Assert.Equal(uid, PlayerPrefs.GetString("uid"));
         }
 
-        // S3: the loaded farm shows the coins, money and level of the server's progress.
+        // The loaded farm shows the coins, money and level of the server's progress.
         [Fact]
         public void LoadedFarmShowsTheProgressInTheHud()
         {
@@ -60,7 +60,7 @@ namespace Game.Tests
             Assert.Contains("1", shown);
         }
 
-        // S4: a reset after an error tears the session down and logs in again by itself.
+        // A reset after an error tears the session down and logs in again by itself.
         [Fact]
         public void ResetAfterErrorLoadsTheFarmAgain()
         {
@@ -72,7 +72,7 @@ namespace Game.Tests
             Assert.Contains("1000", Shown());
         }
 
-        // S4: on Facebook the settings offer logout; its window's Cancel keeps the session, its OK ends it and the login
+        // On Facebook the settings offer logout; its window's Cancel keeps the session, its OK ends it and the login
         // panel comes back.
         [Fact]
         public void LogoutFromFacebookReturnsToTheLoginPanel()
@@ -97,7 +97,7 @@ namespace Game.Tests
             Assert.Equal("guest", Facade.LoginHelper.WasLoggedInNetwork);
         }
 
-        // S5: Facebook or Odnoklassniki on the login panel loads the farm for the sign-in stand-in's user, with their
+        // Facebook or Odnoklassniki on the login panel loads the farm for the sign-in stand-in's user, with their
         // friend among the players; a later launch logs in by itself on the same network.
         [Theory]
         [InlineData("Facebook", "100001", "100002")]
@@ -115,7 +115,7 @@ namespace Game.Tests
             Assert.Equal(uid, BigFarmNetwork.VIEWER_ID);
         }
 
-        // S5: from a guest's settings the Facebook login asks in its progress panel; OK starts the session again as the
+        // From a guest's settings the Facebook login asks in its progress panel; OK starts the session again as the
         // Facebook user.
         [Fact]
         public void FacebookLoginFromAGuestGoesOnAsTheFacebookUser()

@@ -11,7 +11,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The transport jobs T1-T4 from the program's start: a guest login loads the stand-in's farm (a garage, a
+    /// The transport jobs from the program's start: a guest login loads the stand-in's farm (a garage, a
     /// truck and a road to the main road), the tutorial dropped and the start's windows closed, then the trips window
     /// and a tap on the truck.
     /// </summary>
@@ -39,7 +39,7 @@ namespace Game.Tests
             Assert.True(WaitUntil(() => _transport.getVehiclesOnDuty().indexOf(_truck) >= 0));
         }
 
-        // T1: pick a trip, fuel, load, the truck leaves and comes back when the trip time has passed; its revenue is collected.
+        // Pick a trip, fuel, load, the truck leaves and comes back when the trip time has passed; its revenue is collected.
         [Fact]
         public void TripFuelsLoadsLeavesReturnsAndPaysItsRevenue()
         {
@@ -64,7 +64,7 @@ namespace Game.Tests
             Assert.Equal(VehicleVO.IN_GARAGE, _truck.state);
         }
 
-        // T2: the garage window lists the truck and a buy button for each free slot; a car bought in the shop drives in,
+        // The garage window lists the truck and a buy button for each free slot; a car bought in the shop drives in,
         // the new-vehicle window opens and the full garage shows no buy button; a trip sped up for money comes back at once.
         [Fact]
         public void GarageBuyingACarAndSpeedingATripUpForMoney()
@@ -98,7 +98,7 @@ namespace Game.Tests
             Assert.True(WaitUntil(() => _truck.state == VehicleState.READY_FOR_COLLECTING_REVENUE));
         }
 
-        // T3: a trip sped up for oil pays in oil; the generator adds one unit per 120 s below its maximum; the fuel
+        // A trip sped up for oil pays in oil; the generator adds one unit per 120 s below its maximum; the fuel
         // window's barrel costs the banknotes it shows and puts 50 oil in the tank, a canister from the inventory 10.
         [Fact]
         public void OilSpeedUpGeneratorBoughtOilAndCanister()
@@ -122,7 +122,7 @@ namespace Game.Tests
             Assert.Equal(0, _game.getResourceValue("item_oil_canister"));
         }
 
-        // T4: an NPC car drives along the main road; the same car later comes as a guest to the garage's road and a
+        // An NPC car drives along the main road; the same car later comes as a guest to the garage's road and a
         // tap collects its bonus (a coin and a point of experience). A guest ship sails to the seaport, and a tap
         // collects its bonus too.
         [Fact]

@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The windows the HUD opens whose tabs, panes and lists were prefab content (B1 shop, T1 trips): from a guest
+    /// The windows the HUD opens whose tabs, panes and lists were prefab content (the shop and trips windows): from a guest
     /// login on the stand-in's farm, through the HUD's buttons and the windows' own buttons.
     /// </summary>
     public class WindowJobsTests : PlayerScope
@@ -21,7 +21,7 @@ namespace Game.Tests
             SkipTutorialAndCloseWindows();
         }
 
-        // B1: the shop opens on its houses tab with the cottage for sale; the farm tab shows the level-2 tree as locked, the
+        // The shop opens on its houses tab with the cottage for sale; the farm tab shows the level-2 tree as locked, the
         // transport tab the vehicles; on the houses tab the cottage's plate and the Buy button put a cottage in hand.
         [Fact]
         public void ShopListsItemsByTabAndLevelAndBuyPutsTheItemInHand()
@@ -42,7 +42,7 @@ namespace Game.Tests
             Assert.Equal("house_1", GameController.instance.objectInHand.libraryItem.id);
         }
 
-        // T1: the trips window opens on its trips pane with the farm's trips; its tabs switch to the vehicles and
+        // The trips window opens on its trips pane with the farm's trips; its tabs switch to the vehicles and
         // collection panes; a trip row's one send button (the third row's, wheat) sends its truck.
         [Fact]
         public void TripsWindowShowsTripsVehiclesAndCollectionPanes()
