@@ -93,7 +93,6 @@ public class GameFieldObjectBuildingData : GameFieldObjectExtension
 						break;
 				}
 
-				// #5236
 				if (buildingType == 4 && !gameFieldObject.isFriendOwner && _state == 13)
 				{
 					GameController.instance.registerGeneratorBuildingPendingCollection(gameFieldObject);
@@ -236,14 +235,14 @@ public class GameFieldObjectBuildingData : GameFieldObjectExtension
 							gameFieldObject.setCustomAssetURL(gameFieldObject.libraryItem.url, null, null);
 						}
 
-						gameFieldObject.displayMode = 2;
+						gameFieldObject.displayMode = GameFieldObject.DISPLAY_MODE_CONSTRUCTION_SITE;
 
 						break;
 
 					case VISUAL_STATE_NORMAL:
 
 						gameFieldObject.setCustomAssetURL(gameFieldObject.libraryItem.url, gameFieldObject.libraryItem.url_anim, null);
-						gameFieldObject.displayMode = 1;
+						gameFieldObject.displayMode = GameFieldObject.DISPLAY_MODE_NORMAL;
 
 						break;
 
@@ -280,13 +279,13 @@ public class GameFieldObjectBuildingData : GameFieldObjectExtension
 							gameFieldObject.setCustomAssetURL(buildingSiteLibraryItem.url, buildingSiteLibraryItem.url_anim, extraOffset);
 						}
 
-						gameFieldObject.displayMode = 2;
+						gameFieldObject.displayMode = GameFieldObject.DISPLAY_MODE_CONSTRUCTION_SITE;
 
 						break;
 
 					default:
 
-						gameFieldObject.displayMode = 1;
+						gameFieldObject.displayMode = GameFieldObject.DISPLAY_MODE_NORMAL;
 
 						break;
 				}
@@ -759,9 +758,8 @@ public class GameFieldObjectBuildingData : GameFieldObjectExtension
 
 			// In game mode 7 only the road warning is shown; a popup that started unfolding is
 			// completed first.
-			if (GameController.instance.gameMode == 7)
+			if (GameController.instance.gameMode == GameController.MODE_BUILD)
 			{
-				// #116345
 				if (gameFieldObject.statePopUpIcon != null && gameFieldObject.statePopUpIcon.unfoldingStart)
 				{
 					gameFieldObject.statePopUpIcon.onComplete(new FEvent());
