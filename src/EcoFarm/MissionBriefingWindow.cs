@@ -131,9 +131,9 @@ namespace EcoFarm
                 fromCache.UpdateRequirement();
             }
 
-            // Finish is offered only when the mission state is 1 and the requirements check
+            // Finish is offered only when the mission is started and the requirements check
             // passes; once finishable, the timer block and icon are hidden.
-            bool canFinish = _mission.state == 1 && _mission.checkFinishRequirements();
+            bool canFinish = _mission.state == Mission.STATE_STARTED && _mission.checkFinishRequirements();
             _finishButton.gameObject.SetActive(canFinish);
             _timerBlock.SetActive(this._mission.hasTimeout && !canFinish);
             _timerIcon.gameObject.SetActive(this._mission.hasTimeout && !canFinish);
