@@ -506,6 +506,24 @@ public class main : Singleton<main>
         string text = string.Empty;
         Vector<string> arr = new Vector<string>(new string[0]);
 
+        // Stores the options collected for the current row as its field's value.
+        void storeOptions()
+        {
+            if (T.GetField(id) != null)
+            {
+                T.GetField(id).SetValue(null, arr);
+            }
+            else
+            {
+                Debug.Log("Cant find string: " + id);
+            }
+            // Ids that have no matching field are still recorded here, so they do
+            // not show up in the warning below.
+            names[id] = true;
+            opt = false;
+            arr = new Vector<string>(new string[0]);
+        }
+
         XmlReader reader = XmlReader.Create(new StringReader(a));
         while (reader.Read())
         {
@@ -518,19 +536,7 @@ public class main : Singleton<main>
                         // last row's options after the loop.
                         if (opt)
                         {
-                            if (T.GetField(id) != null)
-                            {
-                                T.GetField(id).SetValue(null, arr);
-                            }
-                            else
-                            {
-                                Debug.Log("Cant find string: " + id);
-                            }
-                            // Ids that have no matching field are still recorded here, so they do
-                            // not show up in the warning below.
-                            names[id] = true;
-                            opt = false;
-                            arr = new Vector<string>(new string[0]);
+                            storeOptions();
                         }
                         startVar = true;
                         id = reader.GetAttribute("id");
@@ -577,15 +583,7 @@ public class main : Singleton<main>
 
         if (opt)
         {
-            if (T.GetField(id) != null)
-            {
-                T.GetField(id).SetValue(null, arr);
-            }
-            else
-            {
-                Debug.Log("Cant find string: " + id);
-            }
-            names[id] = true;
+            storeOptions();
         }
 
         // Collects the ids of text fields that were never assigned.

@@ -89,16 +89,7 @@ namespace com.evvidor.bigfarm.actions
 						// are stored when the next row starts.
 						if (_isOption)
 						{
-							if (_bfText.GetField(_id) != null)
-							{
-								_bfText.GetField(_id).SetValue(null, _options);
-							} else
-							{
-								Debug.Log("Cant find string: " + _id);
-							}
-							_textsList[_id] = true;
-							_isOption = false;
-                            _options = new Vector<string>();
+							storeOptions();
 						}
 						_isProcessing = true;
 						_id = _reader.GetAttribute("id");
@@ -147,15 +138,7 @@ namespace com.evvidor.bigfarm.actions
 			{
 				if (_isOption)
 				{
-					if (_bfText.GetField(_id) != null)
-					{
-						_bfText.GetField(_id).SetValue(null, _options);
-					} else
-					{
-						Debug.Log("Cant find string: " + _id);
-					}
-					_textsList[_id] = true;
-					_isOption = false;
+					storeOptions();
 				}
 
 				var notDefinedFields = string.Join(";", _textsList
@@ -186,6 +169,23 @@ namespace com.evvidor.bigfarm.actions
 				
 				finishAction();
 			}
+		}
+
+		/// <summary>
+		/// Stores the options collected for the current row as its field's value.
+		/// </summary>
+		private void storeOptions()
+		{
+			if (_bfText.GetField(_id) != null)
+			{
+				_bfText.GetField(_id).SetValue(null, _options);
+			} else
+			{
+				Debug.Log("Cant find string: " + _id);
+			}
+			_textsList[_id] = true;
+			_isOption = false;
+			_options = new Vector<string>();
 		}
 
 		override public void onActionFinish()
