@@ -79,14 +79,7 @@ namespace EcoFarm
 
                 // The reward block is hidden for a mission without bonus and shown otherwise,
                 // since items are reused from the cache.
-                if (_mission.bonus == null || _mission.bonus.length == 0)
-                {
-                    _rewardBlock.gameObject.SetActive(false);
-                }
-                else
-                {
-                    _rewardBlock.gameObject.SetActive(true);
-                }
+                _rewardBlock.gameObject.SetActive(_mission.bonus != null && _mission.bonus.length != 0);
 
                 _titleText.text = _mission.title;
 
