@@ -161,8 +161,8 @@ namespace EcoFarm
                 trayElement.StartBlinking();
 
                 var effectFactoryItem = Singleton<EffectFactory>.Instance.BonusAddedCanvasEffect;
-                effectFactoryItem.transform.position = trayElement.transform.position;
                 effectFactoryItem.transform.SetParent(transform, false);
+                effectFactoryItem.transform.position = trayElement.transform.position;
             }
 
             // Coroutines cannot start on an inactive object, hence the activeInHierarchy check.

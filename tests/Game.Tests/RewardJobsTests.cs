@@ -169,6 +169,8 @@ namespace Game.Tests
             Landed();
             Assert.Equal(1, _game.getResourceValue("item_rose"));
             Assert.Equal(1, _game.getResourceValue("item_tulip"));
+            var slots = tray.GetComponentsInChildren<CollectionTrayElement>().Select(element => element.transform.position).ToList();
+            Assert.Equal(2, tray.GetComponentsInChildren<EffectFactoryItem>().Count(effect => slots.Contains(effect.transform.position))); // one sparkle on each element's slot
 
             Assert.True(tray.gameObject.activeSelf); // it hides 3 s after the last element lands
             int exceptions = 0;
