@@ -105,6 +105,7 @@ namespace EcoFarm
                     _speedUpText.gameObject.SetActive(!_vehicle.JobFinished);
                     _tripsWindowVehicleCargo.CountText = mainCargo.cnt.ToString();
                     _tripsWindowVehicleCargo.PriceReal = _vehicle.speedUpPriceMoney;
+                    _tripsWindowVehicleCargo.PriceOil = _vehicle.speedUpPriceOil;
                     _speedUpCnt.text = _vehicle.speedUpPriceOil.ToString();
                     _tripsWindowVehicleCargo.gameObject.SetActive(true);
                 }

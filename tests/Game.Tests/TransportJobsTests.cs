@@ -105,6 +105,11 @@ namespace Game.Tests
         {
             LoginAsGuest();
             SendTruckWithWheat();
+            Run("click TripsButton");
+            Run("click garageButton");
+            // The truck's row prices its speed-up in oil too.
+            Assert.Equal(new[] { "[button] _buttonOil", "1" }, Shown().SkipWhile(line => line != "[button] _buttonOil").Take(2));
+            Facade.WindowsManager.CloseAllWindows();
             Assert.True(_game.vehicleSpeedUpForOil(_truck));
             Assert.Equal(94, _game.getResourceValue("item_oil"));
             Assert.True(WaitUntil(() => _truck.state == VehicleState.READY_FOR_COLLECTING_REVENUE));
