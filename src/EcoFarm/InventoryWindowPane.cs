@@ -132,10 +132,10 @@ namespace EcoFarm
             // Tells the layout the total row count so the content size and scroll range match the
             // list.
             _layoutGroup.ElementsCount = _libItems.Count;
-            OnScrollChanged(Vector2.zero);
-            // Reset after the layout pass so the next scroll event rebinds every widget, since
-            // list contents may have changed without the first row moving.
+            // Reset before the layout pass so it rebinds every widget, since list contents may
+            // have changed without the first row moving.
             _minIndexPrev = -2; //force update contents
+            OnScrollChanged(Vector2.zero);
         }
 
         public void AddItem(InventoryItem inventoryItem)
