@@ -3,7 +3,7 @@ using com.evvidor.actions;
 namespace com.evvidor.bigfarm.snowfall
 {
     /// <summary>
-    /// Fills 48 cosine and sine entries at 5-degree steps, covering 0 to 235 degrees, spread over
+    /// Fills 73 cosine and sine entries at 5-degree steps, covering 0 to 360 degrees, spread over
     /// frames.
     /// </summary>
     public class ActionSnowfallInit : com.evvidor.actions.Action
@@ -32,14 +32,14 @@ namespace com.evvidor.bigfarm.snowfall
         public override void onActionStart()
         {
             _counter = 0;
-            _countTotal = 48;
+            _countTotal = 73;
             _cos = new UnityEngine.Vector<double>((int)_countTotal, false);
             _sin = new UnityEngine.Vector<double>((int)_countTotal, false);
         }
 
         public override void onActionUpdate()
         {
-            // At most 10 entries per update, so the tables are complete after 5 updates.
+            // At most 10 entries per update, so the tables are complete after 8 updates.
             int limit = (int)_counter + 10;
             limit = limit <= (int)_countTotal ? limit : (int)_countTotal;
             while (_counter < limit)

@@ -210,8 +210,7 @@ namespace com.evvidor.bigfarm.snowfall {
 				direction = direction % 360;
 			}
 			// The tables hold one entry per 5 degrees, so 0..360 maps to index 0..72. For example,
-			// 270 degrees gives index 54. Index 72 (exactly 360) needs the tables to hold 73
-			// entries.
+			// 270 degrees gives index 54, and index 72 (exactly 360) is the tables' last entry.
 			direction = direction / 5;
 
 			// Velocity is the unit direction from the table scaled by the flake's speed, so every
