@@ -65,8 +65,8 @@ namespace flash
 			}
 
 			/// <summary>
-			/// No Unity call reaches this, because the class is not a MonoBehaviour. The stage
-			/// field stays null unless it is assigned directly.
+			/// No Unity call reaches this, because the class is not a MonoBehaviour, so the stage
+			/// getters call it on their first read.
 			/// </summary>
 			void Start ()
 			{
@@ -157,7 +157,7 @@ namespace flash
 
 			/// <summary>
 			/// Reads the current mouse position when accessed, not the position when the event was
-			/// made. It throws if stage is null.
+			/// made. It throws if the Stage object carries no MouseEventCatch.
 			/// </summary>
 			public double stageX {
 				get {
@@ -176,12 +176,14 @@ namespace flash
 
 			private double getStageX ()
 			{
+				if (stage == null) Start ();
 				return stage.stageX;
 			}
 
 
 			private double getStageY ()
 			{
+				if (stage == null) Start ();
 				return stage.stageY;
 			}
 
