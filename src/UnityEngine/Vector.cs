@@ -109,7 +109,7 @@ namespace UnityEngine
 
         public int indexOf(T searchElement, int fromIndex = 0)
         {
-            return args.IndexOf(searchElement);
+            return args.IndexOf(searchElement, fromIndex);
         }
 
         /// <summary>
@@ -125,9 +125,9 @@ namespace UnityEngine
             return str;
         }
 
-        public int lastIndexOf(T searchElement, int fromIndex = 0)
+        public int lastIndexOf(T searchElement, int fromIndex = int.MaxValue)
         {
-            return args.LastIndexOf(searchElement);
+            return args.LastIndexOf(searchElement, Math.Min(fromIndex, args.Count - 1));
         }
 
         /// <summary>
