@@ -393,7 +393,11 @@ namespace UnityEngine
 		public Array sortOn(System.Object fieldName, uint sortOptions)
 		{
 			List<object> tmpArr = new List<object>(args);
-			
+			// Items are ordered by the named property or field, read through reflection.
+			Func<object, object> field = (o) => {
+				var property = o.GetType().GetProperty(fieldName.ToString());
+				return property != null ? property.GetValue(o) : o.GetType().GetField(fieldName.ToString()).GetValue(o);
+			};
 			
 			switch (sortOptions)
 			{
@@ -405,14 +409,14 @@ namespace UnityEngine
                     List<string> strList = new List<string> ();
 					
 					foreach (object arg in this.args) {
-						strList.Add (arg.ToString ());
+						strList.Add (field (arg).ToString ());
 					}
 					strList.Sort (StringComparer.Ordinal);
 					
 					// sorting
 					foreach (string str in strList) {
 						int found = tmpArr.FindIndex ((o) => {
-							return o.ToString () == str;
+							return field (o).ToString () == str;
 						});
 						temp.Add (tmpArr[found]);
 						tmpArr.RemoveAt (found);
@@ -423,7 +427,7 @@ namespace UnityEngine
 				break;
 
 				case 1:
-					tmpArr.Sort ();
+					tmpArr.Sort ((x, y) => Comparer<object>.Default.Compare (field (x), field (y)));
 					break;
 
 				case 2:
@@ -439,7 +443,7 @@ namespace UnityEngine
 
 				//Числовая сортировка
 				case 16:
-					tmpArr.Sort (Compare);
+					tmpArr.Sort ((x, y) => Compare (field (x), field (y)));
 					break;
 			}
 			

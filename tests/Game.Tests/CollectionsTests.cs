@@ -32,6 +32,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void VectorSearchesFromTheStartIndex()
+        {
+            var v = new Vector<string>("a", "b", "a", "b");
+            Assert.Equal(2, v.indexOf("a", 1));
+            Assert.Equal(3, v.lastIndexOf("b"));
+            Assert.Equal(1, v.lastIndexOf("b", 2));
+        }
+
+        [Fact]
+        public void AchievementRanksAreOrderedByTheirMaxValue()
+        {
+            var achievement = new com.evvidor.achievements.Achievement();
+            achievement.addRank("gold", "", 30, "", "", "");
+            achievement.addRank("bronze", "", 10, "", "", "");
+            Assert.Equal(10, achievement.getRankMaximumValue(0));
+            Assert.Equal(30, achievement.getRankMaximumValue(1));
+        }
+
+        [Fact]
         public void ArrayIndexesFromOneAndSplitsKeepingEmptyParts()
         {
             var a = Array.Split("a,,b", ",");

@@ -39,7 +39,7 @@ namespace com.evvidor.achievements
             this._ranks.push(loc1);
             // Keeps the ranks ascending by maxValue, so ranks may be added in any order. Flag 16
             // is the Flash numeric sort option.
-            this._ranks.sortOn("maxValue", 16);
+            this._ranks = this._ranks.sortOn("maxValue", 16);
         }
 
         private void recalculateRank(int total)
