@@ -93,6 +93,7 @@ namespace com.evvidor.achievements
 		private void handlerXMLLoadError(FEvent fevent)
 		{
 			Debug.Log("!!!WARNING!!!");
+			dispatchEvent(new AchievementEvent(AchievementEvent.ACHIEVEMENTS_LOAD_ERROR));
 		}
 		
 		private void parseXML(String str)
