@@ -34,8 +34,8 @@ namespace com.evvidor.bigfarm.transport.actions
 			if (_path == null || _path.length == 0)
 			{
 				// activeAction is set so onActionFinish finds a matching owner when no path
-				// exists.
-				_vehicle.activeAction = this;
+				// exists, unless another action already holds the vehicle.
+				if (_vehicle.activeAction == null) _vehicle.activeAction = this;
 				finishAction();
 				return;
 			}
